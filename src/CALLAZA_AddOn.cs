@@ -12,7 +12,6 @@ using CALLAZA.Base.AddOn;
 using CALLAZA.Base.MainAddOn;
 using CALLAZA.Base.Form;
 using CALLAZA.Base.Menu;
-using CALLAZA.Base.Functions;
 
 namespace CALLAZA.MAJETOK
 {

@@ -1,5 +1,4 @@
 using System;
-using CALLAZA.Base.EventTab;
 using SAPbouiCOM;
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Form;

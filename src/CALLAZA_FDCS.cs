@@ -1,4 +1,3 @@
-using CALLAZA.Base.EventTab;
 using SAPbouiCOM;
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Form;

@@ -927,7 +927,7 @@ namespace CALLAZA.MAJETOK
                                     // The movement row is inserted before the asset is archived
                                     // and updated, all inside the same transaction, so a later
                                     // failure also removes the inserted row.
-                                    oRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordInsert(callaza_i_sUserTableNameMPOH, out sDatePoh, null, base.CALLAZA_p_AdditiveValues);
+                                    oRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordInsert(callaza_i_sUserTableNameMPOH, ref sDatePoh, null, base.CALLAZA_p_AdditiveValues);
                                     if (!oRecordResult.CALLAZA_p_IsError)
                                     {
                                         alParams.Clear();

@@ -483,7 +483,7 @@ namespace CALLAZA.MAJETOK
                     // established here and deleted again on close if never saved.
                     if (CALLAZA_m_ParseInt(callaza_l_dsDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value) == 0)
                     {
-                        CALLAZA_RecordResult callaza_l_clsRR = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, ref callaza_l_sRecordKeyId, null, null);
+                        CALLAZA_RecordResult callaza_l_clsRR = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out callaza_l_sRecordKeyId, null, null);
                         if (!callaza_l_clsRR.CALLAZA_p_IsError)
                         {
                             CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = callaza_l_sRecordKeyId;
@@ -711,7 +711,7 @@ namespace CALLAZA.MAJETOK
                             // remove them.
                             if (CALLAZA_p_Items["CALLAZA_HPCK"].CALLAZA_p_Value == "Y" && CALLAZA_p_Items["CALLAZA_HPCK"].CALLAZA_p_ValueChanged)
                             {
-                                if (!CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_i_sInsertInventurneSablony.Replace("callaza_parameter", CALLAZA_p_AddOn.CALLAZA_p_CLCEx), ref callaza_i_sErrMsg))
+                                if (!CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_i_sInsertInventurneSablony.Replace("callaza_parameter", CALLAZA_p_AddOn.CALLAZA_p_CLCEx), out callaza_i_sErrMsg))
                                 {
                                     callaza_l_bInicializacia = false;
 

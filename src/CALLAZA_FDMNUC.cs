@@ -175,7 +175,7 @@ namespace CALLAZA.MAJETOK
                         // Creates the empty settings row and returns its key in sID. That key
                         // becomes the primary key item so later updates and close cleanup target
                         // this row.
-                        CALLAZA.Base.Record.CALLAZA_RecordResult clsRecordResult = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, ref sID, null, null);
+                        CALLAZA.Base.Record.CALLAZA_RecordResult clsRecordResult = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, out sID, null, null);
                         if (clsRecordResult.CALLAZA_p_IsError == false)
                         {
                             this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = sID;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using DataTable = System.Data.DataTable;
 
 using SAPbouiCOM;
 using CALLAZA.Base.Form;

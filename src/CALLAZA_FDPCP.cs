@@ -357,7 +357,7 @@ namespace CALLAZA.MAJETOK
             try
             {
                 //Kontrola povinných kľúčov
-                if (CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_l_sValidateErrorMessage))
+                if (CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_l_sValidateErrorMessage))
                 {
                     // A zero or negative amount is rejected with a message, and nothing is
                     // written.

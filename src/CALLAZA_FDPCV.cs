@@ -356,7 +356,7 @@ namespace CALLAZA.MAJETOK
             try
             {
                 //Kontrola povinných kľúčov
-                if (CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_l_sValidateErrorMessage))
+                if (CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_l_sValidateErrorMessage))
                 {
                     // The amount is checked on CALLAZA_ECMDO, which differs from the incoming
                     // form's field. A zero or negative amount is rejected, and nothing is written.

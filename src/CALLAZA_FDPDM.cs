@@ -12,7 +12,6 @@ using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Bussiness;
 using CALLAZA.Base.JournalEntries;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Table;
 using CALLAZA.Base.Record;
 using CALLAZA.Base.StoredProcs;
 using CALLAZA.Base.DataSupply;
@@ -1469,7 +1468,7 @@ namespace CALLAZA.MAJETOK
                     // The record is created now, before the user confirms, so that the new card
                     // has an ID for child forms. That is why closing an unconfirmed card deletes
                     // it when it has no acquisition.
-                    CALLAZA_RecordResult recordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, ref id, base.CALLAZA_p_ItemsChanged, base.CALLAZA_p_AdditiveValues);
+                    CALLAZA_RecordResult recordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out id, base.CALLAZA_p_ItemsChanged, base.CALLAZA_p_AdditiveValues);
                     if (!recordResult.CALLAZA_p_IsError)
                     {
                         base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = id;
@@ -3691,7 +3690,7 @@ namespace CALLAZA.MAJETOK
                     callaza_loc_doubleSuma = -1.0 * this.CALLAZA_m_ParseDouble(drKodStredika["CiastkaOdpisu_STR"].ToString());
                     callaza_loc_dblSoSuma = -1.0 * this.CALLAZA_m_ParseDouble(drKodStredika["CiastkaOdpisuSM_STR"].ToString());
 
-                    valvatorJournalEntriesLine = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.valvator_o6_DA_JElinesOperation_ADD);
+                    valvatorJournalEntriesLine = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
                     valvatorJournalEntriesLine.CALLAZA_p_ShortName = callaza_loc_sMD;
                     valvatorJournalEntriesLine.CALLAZA_p_ContraAccount = callaza_loc_sDAL;
                     valvatorJournalEntriesLine.CALLAZA_p_Debit = callaza_loc_doubleSuma;
@@ -3736,7 +3735,7 @@ namespace CALLAZA.MAJETOK
                 callaza_loc_sSosuma = callaza_a_drHodnoty["SumaSM"].ToString();
                 callaza_loc_dblSoSuma = -1.0 * this.CALLAZA_m_ParseDouble(callaza_loc_sSosuma);
 
-                valvatorJournalEntriesLine = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.valvator_o6_DA_JElinesOperation_ADD);
+                valvatorJournalEntriesLine = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
                 valvatorJournalEntriesLine.CALLAZA_p_ShortName = callaza_loc_sMD;
                 valvatorJournalEntriesLine.CALLAZA_p_ContraAccount = callaza_loc_sDAL;
                 valvatorJournalEntriesLine.CALLAZA_p_Debit = callaza_loc_doubleSuma;
@@ -3782,7 +3781,7 @@ namespace CALLAZA.MAJETOK
             }
 
             // Protiuctovanie
-            valvatorJournalEntriesLine = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.valvator_o6_DA_JElinesOperation_UPDATE);
+            valvatorJournalEntriesLine = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
             valvatorJournalEntriesLine.CALLAZA_p_ShortName = callaza_loc_sDAL;
             valvatorJournalEntriesLine.CALLAZA_p_ContraAccount = callaza_loc_sMD;
             valvatorJournalEntriesLine.CALLAZA_p_Credit = callaza_loc_doubleSuma;
@@ -4428,7 +4427,7 @@ namespace CALLAZA.MAJETOK
                     base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_STAT", this.callaza_i_sUserTableName, "U_CALLAZA_STAT", "0");
 
                     string id = "";
-                    CALLAZA_RecordResult recordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, ref id, base.CALLAZA_p_ItemsChanged, base.CALLAZA_p_AdditiveValues);
+                    CALLAZA_RecordResult recordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out id, base.CALLAZA_p_ItemsChanged, base.CALLAZA_p_AdditiveValues);
                     if (!recordResult.CALLAZA_p_IsError)
                     {
                         base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = id;

@@ -990,7 +990,7 @@ namespace CALLAZA.MAJETOK
 
                 this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("VSG", this.callaza_i_sUserTableName, "U_CALLAZA_VSG", this.CALLAZA_p_AddOn.CALLAZA_p_AddOnVersion);
 
-                CALLAZA_RecordResult resultRecordEstablish = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, ref sUserTablePrimaryKey, null, this.CALLAZA_p_AdditiveValues);
+                CALLAZA_RecordResult resultRecordEstablish = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, out sUserTablePrimaryKey, null, this.CALLAZA_p_AdditiveValues);
 
                 this.CALLAZA_p_AdditiveValues.Clear();
 
@@ -1824,7 +1824,7 @@ namespace CALLAZA.MAJETOK
             if (callaza_i_bZauctujCelkovuCenu)
             {
                 CALLAZA_JournalEntries callaza_lcl_clsJE1 = new CALLAZA_JournalEntries(this.CALLAZA_p_SboCompany);
-                CALLAZA_JournalEntriesLine callaza_lcl_clsJE1_1 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.callaza_debit);
+                CALLAZA_JournalEntriesLine callaza_lcl_clsJE1_1 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
                 callaza_lcl_clsJE1_1.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
                 callaza_lcl_clsJE1_1.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
                 callaza_lcl_clsJE1_1.CALLAZA_p_Debit = dblSuma;
@@ -1890,7 +1890,7 @@ namespace CALLAZA.MAJETOK
                             callaza_lcl_clsJE1_1.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                 }
 
-                CALLAZA_JournalEntriesLine callaza_lcl_clsJE1_2 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.callaza_credit);
+                CALLAZA_JournalEntriesLine callaza_lcl_clsJE1_2 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
                 callaza_lcl_clsJE1_2.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
                 callaza_lcl_clsJE1_2.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
                 callaza_lcl_clsJE1_2.CALLAZA_p_Credit = dblSuma;
@@ -2008,7 +2008,7 @@ namespace CALLAZA.MAJETOK
                             dblSumaSM = -1 * dblSumaSM;
                         }
 
-                        CALLAZA_JournalEntriesLine callaza_lcl_clsJE_1 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.callaza_debit);
+                        CALLAZA_JournalEntriesLine callaza_lcl_clsJE_1 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
                         callaza_lcl_clsJE_1.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
                         callaza_lcl_clsJE_1.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
                         callaza_lcl_clsJE_1.CALLAZA_p_Debit = dblSuma;
@@ -2072,7 +2072,7 @@ namespace CALLAZA.MAJETOK
                         dblSumaSM = -1 * dblSumaSM;
                     }
 
-                    CALLAZA_JournalEntriesLine callaza_lcl_clsJE_1 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.callaza_debit);
+                    CALLAZA_JournalEntriesLine callaza_lcl_clsJE_1 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
                     callaza_lcl_clsJE_1.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
                     callaza_lcl_clsJE_1.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
                     callaza_lcl_clsJE_1.CALLAZA_p_Debit = dblSuma;
@@ -2140,7 +2140,7 @@ namespace CALLAZA.MAJETOK
                     callaza_lcl_clsJE.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE_1);
                 }
 
-                CALLAZA_JournalEntriesLine callaza_lcl_clsJE_2 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.callaza_credit);
+                CALLAZA_JournalEntriesLine callaza_lcl_clsJE_2 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
                 callaza_lcl_clsJE_2.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
                 callaza_lcl_clsJE_2.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
                 callaza_lcl_clsJE_2.CALLAZA_p_Credit = dblSuma;

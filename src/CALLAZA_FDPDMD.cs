@@ -1,5 +1,4 @@
 using System;
-using CALLAZA.Base.Form.Item;
 
 namespace CALLAZA.MAJETOK
 {
@@ -610,7 +609,7 @@ namespace CALLAZA.MAJETOK
                         // and checks. It is deleted on close if it is never saved.
                         CALLAZA.Base.Record.CALLAZA_RecordResult l_clsRecordResult =
                             this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(
-                            this.callaza_i_sUserTableName, ref l_sPrimaryKey, null, null);
+                            this.callaza_i_sUserTableName, out l_sPrimaryKey, null, null);
 
                         if (!l_clsRecordResult.CALLAZA_p_IsError)
                         {
@@ -1983,7 +1982,7 @@ namespace CALLAZA.MAJETOK
             }
 
             CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine l_clsJournalEntriesLineDebit = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(
-                    CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debitné);
+                    CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
 
             l_clsJournalEntriesLineDebit.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
             l_clsJournalEntriesLineDebit.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
@@ -2032,7 +2031,7 @@ namespace CALLAZA.MAJETOK
 
 
             CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine l_clsJournalEntriesLineCredit = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(
-                    CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Opravné);
+                    CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
             l_clsJournalEntriesLineCredit.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
             l_clsJournalEntriesLineCredit.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
             l_clsJournalEntriesLineCredit.CALLAZA_p_Credit = l_dSUMA;

@@ -45,7 +45,7 @@ namespace CALLAZA.MAJETOK
 			CALLAZA_m_SettingParentForms();
 			CALLAZA_m_SettingFormSelects();
 			string callaza_l_sMandatory = "";
-			CALLAZA_p_Bussiness.CALLAZA_m_GetAdminInfo("RateAccuracy", out callaza_l_sMandatory );
+			CALLAZA_p_Bussiness.CALLAZA_m_GetAdminInfo("RateAccuracy", ref callaza_l_sMandatory );
 			callaza_i_iRateAccuracy = Int32.Parse( callaza_l_sMandatory );
 			callaza_i_bDisplayCurrencyontheRight = CALLAZA_p_AddOn.CALLAZA_p_DisplayCurrencyontheRight;
 			callaza_i_iAccuracy = CALLAZA_p_AddOn.CALLAZA_p_TotalsAccuracy;
@@ -600,7 +600,7 @@ namespace CALLAZA.MAJETOK
 			try
 			{
 				string callaza_l_sErrorMessage = "";
-				if (CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_l_sErrorMessage))
+				if (CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_l_sErrorMessage))
 				{
 					if (CALLAZA_m_KontrolaSumy(out callaza_l_sErrorMessage))
 					{

@@ -1,7 +1,6 @@
 using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.DataSupply;
-using CALLAZA.Base.Extensions;
 using CALLAZA.Base.Form;
 using CALLAZA.Base.Record;
 using CALLAZA.Base.StoredProcs;
@@ -331,7 +330,7 @@ namespace CALLAZA.MAJETOK {
                   }
 
                   String l_callazaValue = "";
-                  CALLAZA_RecordResult l_clsRecordResult = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, ref l_callazaValue, null, null);
+                  CALLAZA_RecordResult l_clsRecordResult = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, out l_callazaValue, null, null);
                   if (!l_clsRecordResult.CALLAZA_p_IsError) {
                      this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = l_callazaValue;
                   } else {
@@ -1048,7 +1047,7 @@ namespace CALLAZA.MAJETOK {
             l_sStorno = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_ZauctujJournalEntries_01");
          }
 
-         CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine l_sJournalEntriesLineMD = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.jloAddition);
+         CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine l_sJournalEntriesLineMD = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
          l_sJournalEntriesLineMD.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
          l_sJournalEntriesLineMD.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
          l_sJournalEntriesLineMD.CALLAZA_p_Debit = l_dSuma;
@@ -1082,7 +1081,7 @@ namespace CALLAZA.MAJETOK {
          }
 
 
-         CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine l_sJournalEntriesLineDAL = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.jloSubtraction);
+         CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine l_sJournalEntriesLineDAL = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
          l_sJournalEntriesLineDAL.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
          l_sJournalEntriesLineDAL.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
          l_sJournalEntriesLineDAL.CALLAZA_p_Credit = l_dSuma;

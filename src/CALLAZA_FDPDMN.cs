@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using CALLAZA.Base.DataSupply;
-using CALLAZA.Base.Error;
 using CALLAZA.Base.Form;
 using CALLAZA.Base.Record;
 using SAPbouiCOM;
@@ -385,7 +384,7 @@ namespace CALLAZA.MAJETOK
                 // The checks run in order: mandatory fields, then an open period, then
                 // neighbouring movements, then the last tax depreciation. The first failure shows
                 // its message, and nothing is written.
-                if (this.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_sErrorMessage))
+                if (this.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_sErrorMessage))
                 {
                     if (this.CALLAZA_m_OvereniePlatnostiDatumu(out callaza_sErrorMessage))
                     {

@@ -3,11 +3,8 @@ using System.Collections;
 using System.Data;
 
 using CALLAZA.Base;
-using CALLAZA.Base.Attribute;
-using CALLAZA.Base.Dialogs;
 using CALLAZA.Base.Form;
 using CALLAZA.Base.JournalEntries;
-using CALLAZA.Base.Query;
 using CALLAZA.Base.Record;
 using CALLAZA.Base.StoredProcs;
 using CALLAZA.Base.DataSupply;
@@ -1084,7 +1081,7 @@ namespace CALLAZA.MAJETOK
 			CALLAZA_RecordResult callaza_attr_clsRecordResult =
 				CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(
 					callaza_i_sUserTableName,
-					ref callaza_attr_sPrimaryKey,
+					out callaza_attr_sPrimaryKey,
 					null,
 					null);
 
@@ -3189,7 +3186,7 @@ namespace CALLAZA.MAJETOK
 
 			// create line for debet account
 			CALLAZA_JournalEntriesLine callaza_attr_clsJournalEntriesLineDebit =
-				new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.callaza_enum_Debit);
+				new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
 
 			callaza_attr_clsJournalEntriesLineDebit.CALLAZA_p_ShortName = CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
 
@@ -3275,7 +3272,7 @@ namespace CALLAZA.MAJETOK
 
 			// create line for credit account
 			CALLAZA_JournalEntriesLine callaza_attr_clsJournalEntriesLineCredit =
-				new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.callaza_enum_Credit);
+				new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
 
 			callaza_attr_clsJournalEntriesLineCredit.CALLAZA_p_ShortName = CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
 

@@ -174,7 +174,7 @@ namespace CALLAZA.MAJETOK
 			}
 		}				
 
-		public Base.CALLAZA_Bussiness CALLAZA_p_Bussiness
+		public CALLAZA_Bussiness CALLAZA_p_Bussiness
 		{
 			get
 			{
@@ -641,7 +641,7 @@ namespace CALLAZA.MAJETOK
 				string sCode = "";
 				// A header record is created now and its code becomes the form key; extra values
 				// set during load are discarded.
-				CALLAZA_RecordResult result = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, ref sCode, null, null);
+				CALLAZA_RecordResult result = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out sCode, null, null);
 				CALLAZA_p_AdditiveValues.Clear();
 
 				if (!result.CALLAZA_p_IsError)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using DataTable = System.Data.DataTable;
 
 using SAPbouiCOM;
 using SAPbobsCOM;
@@ -553,7 +554,7 @@ namespace CALLAZA.MAJETOK
                         }
 
                         string sErrorDescription = "";
-                        CALLAZA_RecordResult clsRecordResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, ref sErrorDescription, null, null);
+                        CALLAZA_RecordResult clsRecordResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out sErrorDescription, null, null);
 
                         if (!clsRecordResult.CALLAZA_p_IsError)
                         {
@@ -1817,7 +1818,7 @@ namespace CALLAZA.MAJETOK
             }
 
             // DEBIT
-            CALLAZA_JournalEntriesLine clsJournalEntriesLineMD = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.AccountDebit);
+            CALLAZA_JournalEntriesLine clsJournalEntriesLineMD = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
             clsJournalEntriesLineMD.CALLAZA_p_ShortName = CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
             clsJournalEntriesLineMD.CALLAZA_p_ContraAccount = CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
             clsJournalEntriesLineMD.CALLAZA_p_Debit = fSumaPohybu;
@@ -1864,7 +1865,7 @@ namespace CALLAZA.MAJETOK
             }
 
             // CREDIT
-            CALLAZA_JournalEntriesLine clsJournalEntriesLineDAL = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.AccountCredit);
+            CALLAZA_JournalEntriesLine clsJournalEntriesLineDAL = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
             clsJournalEntriesLineDAL.CALLAZA_p_ShortName = CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
             clsJournalEntriesLineDAL.CALLAZA_p_ContraAccount = CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
             clsJournalEntriesLineDAL.CALLAZA_p_Credit = fSumaPohybu;

@@ -1051,7 +1051,7 @@ namespace CALLAZA.MAJETOK
                 }
                 //-----
                 string callaza_l_sUserTablePrimaryKey = "";
-                CALLAZA.Base.Record.CALLAZA_RecordResult callaza_l_cRecordResultEstablish = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, ref callaza_l_sUserTablePrimaryKey, null, this.CALLAZA_p_AdditiveValues);
+                CALLAZA.Base.Record.CALLAZA_RecordResult callaza_l_cRecordResultEstablish = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out callaza_l_sUserTablePrimaryKey, null, this.CALLAZA_p_AdditiveValues);
                 this.CALLAZA_p_AdditiveValues.Clear();
                 //-----
                 if (callaza_l_cRecordResultEstablish.CALLAZA_p_IsError == false)
@@ -1794,7 +1794,7 @@ namespace CALLAZA.MAJETOK
             {
                 // --- Pohyb MD ---
                 callaza_l_clsJournalEntries = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntries(this.CALLAZA_p_SboCompany);
-                callaza_l_clsJournalEntriesLine = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.EnumMD);
+                callaza_l_clsJournalEntriesLine = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
                 callaza_l_clsJournalEntriesLine.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
                 callaza_l_clsJournalEntriesLine.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
                 callaza_l_clsJournalEntriesLine.CALLAZA_p_Debit = callaza_l_dObstaranieCeny;
@@ -1866,7 +1866,7 @@ namespace CALLAZA.MAJETOK
                 //-----
 
                 // --- Pohyb DAL ---
-                CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine callaza_l_clsJournalEntriesLine1 = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.EnumDAL);
+                CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine callaza_l_clsJournalEntriesLine1 = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
                 callaza_l_clsJournalEntriesLine1.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
                 callaza_l_clsJournalEntriesLine1.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
                 callaza_l_clsJournalEntriesLine1.CALLAZA_p_Credit = callaza_l_dObstaranieCeny;
@@ -1994,7 +1994,7 @@ namespace CALLAZA.MAJETOK
                             callaza_l_dObstaranieCenySM = (-1) * callaza_l_dObstaranieCenySM;
                         }
 
-                        callaza_l_clsJournalEntriesLine = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.EnumMD);
+                        callaza_l_clsJournalEntriesLine = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
 
                         callaza_l_clsJournalEntriesLine.CALLAZA_p_ShortName = CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
                         callaza_l_clsJournalEntriesLine.CALLAZA_p_ContraAccount = CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
@@ -2064,7 +2064,7 @@ namespace CALLAZA.MAJETOK
                     }
 
                     // --- Obstaravanie ---
-                    callaza_l_clsJournalEntriesLine = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.EnumMD);
+                    callaza_l_clsJournalEntriesLine = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
                     callaza_l_clsJournalEntriesLine.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
                     callaza_l_clsJournalEntriesLine.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
                     callaza_l_clsJournalEntriesLine.CALLAZA_p_Debit = callaza_l_dObstaranieCeny;
@@ -2136,7 +2136,7 @@ namespace CALLAZA.MAJETOK
                 }
 
                 // --- Opravna polozka ---
-                callaza_l_clsJournalEntriesLine = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.EnumDAL);
+                callaza_l_clsJournalEntriesLine = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
                 callaza_l_clsJournalEntriesLine.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
                 callaza_l_clsJournalEntriesLine.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
                 callaza_l_clsJournalEntriesLine.CALLAZA_p_Credit = callaza_l_dObstaranieCeny;

@@ -232,7 +232,7 @@ namespace CALLAZA.MAJETOK
                 base.CALLAZA_p_Items["CALLAZA_EMNU"].CALLAZA_p_Value = CALLAZA_p_AddOn.CALLAZA_p_LocalCurrency;
 
                 string callaza_loc_sNewPrimaryKey = "";
-                CALLAZA.Base.Record.CALLAZA_RecordResult callaza_loc_oRecordsResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, ref callaza_loc_sNewPrimaryKey, null, base.CALLAZA_p_AdditiveValues);
+                CALLAZA.Base.Record.CALLAZA_RecordResult callaza_loc_oRecordsResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, out callaza_loc_sNewPrimaryKey, null, base.CALLAZA_p_AdditiveValues);
 
                 // Cleared whether the insert succeeded or not.
                 base.CALLAZA_p_AdditiveValues.Clear();

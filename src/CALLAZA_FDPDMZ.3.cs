@@ -5,12 +5,6 @@ using SAPbouiCOM;
 using CALLAZA.Base;
 using CALLAZA.Base.DataSupply;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Button;
-using CALLAZA.Base.ComboBox;
-using CALLAZA.Base.Item;
-using CALLAZA.Base.Matrix;
-using CALLAZA.Base.Format;
-using CALLAZA.Base.Message;
 #endregion
 
 namespace CALLAZA.MAJETOK

@@ -5,7 +5,6 @@ using SAPbobsCOM;
 
 using CALLAZA.Base;
 using CALLAZA.Base.DataSupply;
-using CALLAZA.Base.DataTable;
 using CALLAZA.Base.Form;
 
 namespace CALLAZA.MAJETOK

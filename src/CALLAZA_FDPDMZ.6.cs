@@ -1,7 +1,6 @@
 using System;
 using SAPbouiCOM;
 using CALLAZA.Base;
-using CALLAZA.Base.DataProcess;
 using CALLAZA.Base.DataSupply;
 using CALLAZA.Base.Form;
 using CALLAZA.Base.Record;

@@ -7,7 +7,6 @@ using SAPbouiCOM;
 
 using CALLAZA.Base;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Data.Errors;
 
 
 namespace CALLAZA.MAJETOK

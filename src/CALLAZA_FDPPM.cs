@@ -1478,7 +1478,7 @@ namespace CALLAZA.MAJETOK
             // reads it to decide whether closing may go ahead.
             callaza_loc_bUpdateOK = false;
             string callaza_a_sErrorMessage = "";
-            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_a_sErrorMessage))
+            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_a_sErrorMessage))
             {
                 string lv_Obstaravacia_cena = base.CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted;
 
@@ -1503,7 +1503,7 @@ namespace CALLAZA.MAJETOK
 
             callaza_loc_bUpdateOK = false;
             string callaza_a_sErrorMessage = "";
-            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_a_sErrorMessage))
+            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_a_sErrorMessage))
             {
                 string lv_Obstaravacia_cena = base.CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted;
                 // Adding completes the record established earlier, which is why this is an update
@@ -2286,7 +2286,7 @@ namespace CALLAZA.MAJETOK
             string sMD_PC = callaza_a_drHodnoty["ProjectCode"].ToString();
 
             // Zauctovacie riadky
-            CALLAZA_JournalEntriesLine nvJournalEntriesLineMD = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debet);
+            CALLAZA_JournalEntriesLine nvJournalEntriesLineMD = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
 
             nvJournalEntriesLineMD.CALLAZA_p_ShortName = sMD;
             nvJournalEntriesLineMD.CALLAZA_p_ContraAccount = sDAL;

@@ -62,23 +62,23 @@ namespace CALLAZA.MAJETOK
                 {
                     case "CALLAZA.MAJETOK.CALLAZA_FDPDMO":
                         callaza_l_iFormIndex = 1;
-                        DateTime callaza_l_dtParentDatumPohybu = callaza_i_clsFDPDMO.CALLAZA_p_DatumPohybu;
+                        DateTime callaza_l_dtParentDatumPohybu = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_i_clsFDPDMO.CALLAZA_p_DatumPohybu));
                         break;
                     case "CALLAZA.MAJETOK.CALLAZA_FDPDMZ":
                         callaza_l_iFormIndex = 2;
-                        callaza_l_dtParentDatumPohybu = callaza_i_clsFDPDMZ.CALLAZA_p_DatumPohybu;
+                        callaza_l_dtParentDatumPohybu = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_i_clsFDPDMZ.CALLAZA_p_DatumPohybu));
                         break;
                     case "CALLAZA.MAJETOK.CALLAZA_FDPDMT":
                         callaza_l_iFormIndex = 3;
-                        callaza_l_dtParentDatumPohybu = callaza_i_clsFDPDMT.CALLAZA_p_DatumPohybu;
+                        callaza_l_dtParentDatumPohybu = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_i_clsFDPDMT.CALLAZA_p_DatumPohybu));
                         break;
                     case "CALLAZA.MAJETOK.CALLAZA_FDPDMI":
                         callaza_l_iFormIndex = 4;
-                        callaza_l_dtParentDatumPohybu = callaza_i_clsFDPDMI.CALLAZA_p_DatumPohybu;
+                        callaza_l_dtParentDatumPohybu = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_i_clsFDPDMI.CALLAZA_p_DatumPohybu));
                         break;
                     case "CALLAZA.MAJETOK.CALLAZA_FDPDMD":
                         callaza_l_iFormIndex = 5;
-                        callaza_l_dtParentDatumPohybu = callaza_i_clsFDPDMD.CALLAZA_p_DatumPohybu;
+                        callaza_l_dtParentDatumPohybu = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_i_clsFDPDMD.CALLAZA_p_DatumPohybu));
                         break;
                 }
 

@@ -111,7 +111,7 @@ namespace CALLAZA.MAJETOK
         {
             if (pVal.ItemUID == "CALLAZA_BZAU")
             {
-                if (this.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_i_sErrMsg))
+                if (this.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_i_sErrMsg))
                 {
                     this.CALLAZA_m_ZauctujPohyb();
                 }

@@ -4,7 +4,6 @@ using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.DataSupply;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Structure;
 using SAPbouiCOM;
 
 namespace CALLAZA.MAJETOK

@@ -7,7 +7,6 @@ using SAPbouiCOM;
 using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.API;
 using CALLAZA.Base.DataSupply;
 
 namespace CALLAZA.MAJETOK

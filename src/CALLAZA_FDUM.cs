@@ -3,7 +3,6 @@ using SAPbouiCOM;
 using CALLAZA.Base.Form;
 using CALLAZA.Base.Record;
 using CALLAZA.Base.DataSupply;
-using CALLAZA.Base.Border;
 
 
 namespace CALLAZA.MAJETOK

@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
 using System.Threading;
-using CALLAZA.Base.Border;
 using CALLAZA.Base.DataSupply;
 using CALLAZA.Base.Form;
 using SAPbouiCOM;
 using CALLAZA;
 using CALLAZA.Base;
-using CALLAZA.Base.Reports;
 
 
 namespace CALLAZA.MAJETOK

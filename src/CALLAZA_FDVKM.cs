@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using SAPbouiCOM;
 using SAPbobsCOM;
 
-using CALLAZA.Base.Report.Crystal;
 using CrystalDecisions.Shared;
 
 namespace CALLAZA.MAJETOK
@@ -283,7 +282,7 @@ namespace CALLAZA.MAJETOK
                     this.callaza_i_sDatumOd = this.CALLAZA_p_Items["CALLAZA_EDOD"].CALLAZA_p_ValueConverted;
                     this.callaza_i_sDatumDo = this.CALLAZA_p_Items["CALLAZA_EDDO"].CALLAZA_p_ValueConverted;
 
-                    CALLAZA.MAJETOK.Tlac.CALLAZA_TlacEvidenciaKM callaza_l_TEKM = new Tlac.CALLAZA_TlacEvidenciaKM(this.CALLAZA_p_Bussiness);
+                    CALLAZA.MAJETOK.CALLAZA_TlacEvidenciaKM callaza_l_TEKM = new CALLAZA_TlacEvidenciaKM(this.CALLAZA_p_Bussiness);
 
                     callaza_l_TEKM.CALLAZA_m_TlacEvidenciaKM(this.callaza_i_sDatumOd, this.callaza_i_sDatumDo,
                                                      this.CALLAZA_p_Items["CALLAZA_EKST"].CALLAZA_p_Value,

@@ -634,7 +634,7 @@ namespace CALLAZA.MAJETOK
                                                 // transaction as the inserts. If it fails, the whole
                                                 // branch is skipped, and the transaction is only
                                                 // rolled back by the finally of this method.
-                                                if (!this.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(this.callaza_i_sUpdateCDATE.Replace("callaza_parameter", this.callaza_i_sUserTablePrimaryKey), ref this.callaza_i_sErrMsg))
+                                                if (!this.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(this.callaza_i_sUpdateCDATE.Replace("callaza_parameter", this.callaza_i_sUserTablePrimaryKey), out this.callaza_i_sErrMsg))
                                                 {
                                                     ok_CreateHeader = false;
                                                     this.CALLAZA_p_SboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");
@@ -944,7 +944,7 @@ namespace CALLAZA.MAJETOK
                 s_SQLSpracovanie = s_SQLSpracovanie.Replace("callaza_parameter8", this.CALLAZA_p_Items["CALLAZA_HCI"].CALLAZA_p_Value);
                 s_SQLSpracovanie = s_SQLSpracovanie.Replace("callaza_parameter9", this.CALLAZA_p_SboCompany.UserSignature.ToString());
 
-                this.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(s_SQLSpracovanie, ref this.callaza_i_sErrMsg);
+                this.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(s_SQLSpracovanie, out this.callaza_i_sErrMsg);
 
                 // Success is judged by the error text staying empty, not by the return value, so
                 // callaza_i_sErrMsg is expected to be empty when this method starts.
@@ -975,7 +975,7 @@ namespace CALLAZA.MAJETOK
                 if (!b_Import)
                 {
 
-                    if (this.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(this.callaza_i_sDELETEInventura.Replace("callaza_parameter", this.callaza_i_sUserTablePrimaryKey), ref this.callaza_i_sErrMsg))
+                    if (this.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(this.callaza_i_sDELETEInventura.Replace("callaza_parameter", this.callaza_i_sUserTablePrimaryKey), out this.callaza_i_sErrMsg))
                     {
                         this.callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_ImportSpracovanie_07") + "\r\n" + this.callaza_i_sErrMsg;
                         this.CALLAZA_p_SboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");

@@ -4,9 +4,7 @@ using System.Data;
 using System.Threading;
 using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
-using CALLAZA.Base.DataBase;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Utilities;
 using SAPbouiCOM;
 
 namespace CALLAZA.MAJETOK

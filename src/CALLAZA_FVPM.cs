@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Data;
+using DataTable = System.Data.DataTable;
+using DataColumn = System.Data.DataColumn;
 using System.Threading;
 using System.Windows.Forms;
 using System.IO;
@@ -306,6 +309,718 @@ namespace CALLAZA.MAJETOK
             }
         } //CALLAZA_m_VytvorKarty0
 
+        private void CALLAZA_m_VytvorKarty()
+        {
+            ArrayList callaza_l_alTlacidla = new ArrayList(2);
+            bool callaza_l_bLoading_Items_Disable = false;
+
+            try
+            {
+                string callaza_l_sErrMsg = "";
+                string callaza_l_sInputDoklad = "";
+                string callaza_l_sOutputDoklad = "";
+                string callaza_l_sOutputDokladPriprava = "";
+
+                CALLAZA_AdditiveValues callaza_l_clsAdditiveValues = new CALLAZA_AdditiveValues((CALLAZA_Form)this);
+                DataTable callaza_l_dtVlastnostiNastavenia = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(this.callaza_i_sSelectVlastnostiNastavenia);
+                DataRow[] callaza_l_dtRowVlastnostiNastavenia = null;
+                DataTable callaza_l_dtParametreUctovania = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(this.callaza_i_sSelectParametreUctovania);
+                CALLAZA_RecordResult callaza_l_clsRecordResult = null;
+
+                string callaza_l_sDOV_Predtym = "";
+                string callaza_l_sDOV = "";
+                DataRow[] callaza_l_dtRowDokladVydajky = null;
+                string callaza_l_sDatumDokladu_SQL = "";
+                string callaza_l_sDatumDokladu_SAP = "";
+                decimal callaza_l_dSuma = 0;
+                decimal callaza_l_dMnozstvo = 0;
+                string callaza_l_sUpdateSP;
+                bool callaza_l_bExitWithError = false;
+                int callaza_l_iP_pocetSpracovanych = 0;
+                int callaza_l_iP_pocetVytvorenych = 0;
+                int callaza_l_iP_pocetVytvorenychZauctovanych = 0;
+
+                ArrayList callaza_l_alNevytvoreneIdVydajky = new ArrayList();
+                ArrayList callaza_l_alNevytvoreneErrMessage = new ArrayList();
+
+
+                // The buttons are disabled only when at least one row has a group id, so the
+                // restore below is tied to the same flag.
+                if (callaza_i_dtMatrixVydajky.Select("CALLAZA_VID <> ''").Length > 0)
+                {
+                    callaza_l_bLoading_Items_Disable = true;
+                    callaza_l_alTlacidla.Add("CALLAZA_BV");
+                    callaza_l_alTlacidla.Add("CALLAZA_BVP");
+                    base.CALLAZA_m_SwitchItemsEnable(callaza_l_alTlacidla, false);
+                    base.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_VytvorKarty_06"),
+                                                                BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_Warning);
+                }
+
+                // Rows are taken in matrix order and a new card starts whenever the group id
+                // changes; this assumes rows of one group are adjacent, otherwise the same group
+                // is processed twice and gets two cards.
+                foreach (DataRow callaza_l_drRow in callaza_i_dtMatrixVydajky.Select("CALLAZA_VID <> ''"))
+                {
+                    callaza_l_sErrMsg = "";
+
+                    // The demo check runs for every row, not only for each new group; when it
+                    // fails the row is skipped and no message is recorded.
+                    if (CALLAZA_DEMO.CALLAZA_m_CheckDemo(this, this.CALLAZA_p_Bussiness, out callaza_l_sErrMsg))
+                    {
+                        callaza_l_sDOV = callaza_l_drRow["CALLAZA_VID"].ToString();
+
+                        if (callaza_l_sDOV != callaza_l_sDOV_Predtym)
+                        {
+                            callaza_l_iP_pocetSpracovanych++;
+                            callaza_l_sDOV_Predtym = callaza_l_sDOV;
+
+
+                            // Exactly one settings row must match the group id; zero or several
+                            // matches skip the group silently, and it is counted as processed but
+                            // not as failed.
+                            callaza_l_dtRowVlastnostiNastavenia = callaza_l_dtVlastnostiNastavenia.Select("ItmsTypCod='" + callaza_l_sDOV + "'");
+
+                            if (callaza_l_dtRowVlastnostiNastavenia.GetLength(0) == 1)
+                            {
+                                // Every column of the settings row must be non-empty; the first
+                                // empty one marks the group as failed with that group's name and
+                                // stops the check.
+                                foreach (DataColumn callaza_l_dtCol in callaza_l_dtVlastnostiNastavenia.Columns)
+                                {
+                                    if (callaza_l_dtRowVlastnostiNastavenia[0][callaza_l_dtCol.ColumnName].ToString() == "")
+                                    {
+                                        callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                        callaza_l_alNevytvoreneErrMessage.Add(callaza_l_dtRowVlastnostiNastavenia[0]["ItmsGrpNam"].ToString() + "\t" + CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_VytvorKarty_03"));
+                                        break;
+                                    }
+                                }
+
+
+                                // A group that already failed in this run is never retried,
+                                // because the failure list is also used as a skip list.
+                                if (!callaza_l_alNevytvoreneIdVydajky.Contains(callaza_l_sDOV))
+                                {
+                                    // One transaction covers all records of a card, so any failure
+                                    // in the steps below rolls back the card, its movements,
+                                    // components and source document links together.
+                                    if (!base.CALLAZA_p_SboCompany.InTransaction)
+                                    {
+                                        base.CALLAZA_p_SboCompany.StartTransaction();
+                                    }
+
+
+                                    // All rows of the group sorted by document date; the last row
+                                    // holds the latest date, which becomes the acquisition date of
+                                    // the card.
+                                    callaza_l_dtRowDokladVydajky = callaza_i_dtMatrixVydajky.Select("CALLAZA_VID = '" + callaza_l_sDOV + "'", "CALLAZA_DD");
+
+                                    // The same date is converted twice: the first form is stored
+                                    // in the database fields, the second is used only to build the
+                                    // card name.
+                                    callaza_l_sDatumDokladu_SQL = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(callaza_l_dtRowDokladVydajky[callaza_l_dtRowDokladVydajky.GetLength(0) - 1]["CALLAZA_DD"].ToString(), true, base.CALLAZA_p_SboCompany);
+                                    callaza_l_sDatumDokladu_SAP = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(callaza_l_dtRowDokladVydajky[callaza_l_dtRowDokladVydajky.GetLength(0) - 1]["CALLAZA_DD"].ToString(), false, base.CALLAZA_p_SboCompany);
+
+
+                                    #region CALLAZA_MEM
+                                    //karta majetku
+                                    base.CALLAZA_p_AdditiveValues.Clear();
+                                    base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_PEM", callaza_i_sUserTableNameKarta, "U_CALLAZA_PEM", callaza_i_sMajetok_Flag);
+
+                                    // The number is taken before the card is created; if the
+                                    // stored procedure returns no row, an empty number is used
+                                    // after a message box is shown.
+                                    string callaza_l_sInvCislo = CALLAZA_m_GetInventarneCislo(callaza_i_sMajetok_Flag);
+
+
+                                    base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_IC", callaza_i_sUserTableNameKarta, "U_CALLAZA_IC", callaza_l_sInvCislo);
+                                    base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_IIC", callaza_i_sUserTableNameKarta, "U_CALLAZA_IIC", callaza_l_sDOV);
+                                    // The card name is the property text plus characters 4-5 and
+                                    // then 0-3 of the date, for example a date form beginning
+                                    // "20240315" gives "032024".
+                                    base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_NM", callaza_i_sUserTableNameKarta, "U_CALLAZA_NM", callaza_l_drRow["CALLAZA_VLAS"].ToString() + " " + callaza_l_sDatumDokladu_SAP.Substring(4, 2) + callaza_l_sDatumDokladu_SAP.Substring(0, 4));
+
+                                    callaza_l_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_VytvorKarty_02");
+                                    callaza_l_sErrMsg = callaza_l_sErrMsg.Replace("%par1%", callaza_l_drRow["CALLAZA_VLAS"].ToString());
+                                    callaza_l_sErrMsg = callaza_l_sErrMsg.Replace("%par2%", DateTime.Today.ToString("d", new CultureInfo("de-DE")));
+                                    base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_PPM", callaza_i_sUserTableNameKarta, "U_CALLAZA_PPM", callaza_l_sErrMsg);
+
+                                    base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_KST", callaza_i_sUserTableNameKarta, "U_CALLAZA_KST", callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_KST"].ToString());
+                                    base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_DRM", callaza_i_sUserTableNameKarta, "U_CALLAZA_DRM", "1");
+
+                                    // The new card key comes back in the input document string;
+                                    // every later record links to the card through it.
+                                    callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableNameKarta, out callaza_l_sInputDoklad, null, base.CALLAZA_p_AdditiveValues);
+
+                                    if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
+                                    {
+                                        callaza_l_bExitWithError = true;
+                                        callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                        callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                    }
+                                    #endregion CALLAZA_MEM
+
+
+                                    // Each step below runs only while no earlier step failed, and
+                                    // one failure adds exactly one entry to the failure list for
+                                    // the group.
+                                    if (!callaza_l_bExitWithError)
+                                    {
+                                        #region CALLAZA_MPOH
+                                        // The local value set holds the movement fields while the
+                                        // form-wide set collects the card fields, so both records
+                                        // are built at the same time.
+                                        callaza_l_clsAdditiveValues.Clear();
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_EM", callaza_i_sUserTableNamePohyb, "U_CALLAZA_EM", callaza_l_sInputDoklad);
+                                        // Movement type "O" is the acquisition movement, already
+                                        // flagged as posted.
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_PPOH", callaza_i_sUserTableNamePohyb, "U_CALLAZA_PPOH", "O");
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_PZAU", callaza_i_sUserTableNamePohyb, "U_CALLAZA_PZAU", "Y");
+
+
+                                        base.CALLAZA_p_AdditiveValues.Clear();
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_SOM", callaza_i_sUserTableNameKarta, "U_CALLAZA_SOM", "A");
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_PSP", callaza_i_sUserTableNamePohyb, "U_CALLAZA_PSP", "A");
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_DOM", callaza_i_sUserTableNameKarta, "U_CALLAZA_DOM", callaza_l_sDatumDokladu_SQL);
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_DPOH", callaza_i_sUserTableNamePohyb, "U_CALLAZA_DPOH", callaza_l_sDatumDokladu_SQL);
+
+
+                                        // Amount and quantity are totals over all rows of the
+                                        // group, for example rows of 10.50 and 4.50 give an amount
+                                        // of 15.00.
+                                        callaza_l_dSuma = 0;
+                                        callaza_l_dMnozstvo = 0;
+
+                                        foreach (DataRow callaza_l_drRow1 in callaza_l_dtRowDokladVydajky)
+                                        {
+                                            callaza_l_dSuma = callaza_l_dSuma + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow1["CALLAZA_CENA"].ToString()));
+                                            callaza_l_dMnozstvo = callaza_l_dMnozstvo + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow1["CALLAZA_MN"].ToString()));
+                                        }
+
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_OCM", callaza_i_sUserTableNameKarta, "U_CALLAZA_OCM", callaza_l_dSuma.ToString());
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SUMA", callaza_i_sUserTableNamePohyb, "U_CALLAZA_SUMA", callaza_l_dSuma.ToString());
+                                        // The quantity is rounded to a whole number, so 2.5
+                                        // becomes 2 under banker's rounding and 3.5 becomes 4.
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_MNOZ", callaza_i_sUserTableNameKarta, "U_CALLAZA_MNOZ", Convert.ToInt32(callaza_l_dMnozstvo).ToString());
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_MJ", callaza_i_sUserTableNameKarta, "U_CALLAZA_MJ", callaza_l_dtRowDokladVydajky[0]["CALLAZA_MJ"].ToString());
+
+                                        // The movement key is kept in the output document string
+                                        // because the source document records below point to this
+                                        // acquisition movement.
+                                        callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableNamePohyb, out callaza_l_sOutputDoklad, null, callaza_l_clsAdditiveValues);
+
+                                        if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
+                                        {
+                                            callaza_l_bExitWithError = true;
+                                            callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                            callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                        }
+                                        else
+                                        {
+                                            // The card is updated only after its movement was
+                                            // written, so the card never shows acquisition values
+                                            // without a movement row.
+                                            callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableNameKarta, callaza_l_sInputDoklad, null, base.CALLAZA_p_AdditiveValues);
+
+                                            if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
+                                            {
+                                                callaza_l_bExitWithError = true;
+                                                callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                                callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                            }
+                                        }
+                                        #endregion CALLAZA_MPOH
+                                    }
+
+
+
+                                    if (!callaza_l_bExitWithError)
+                                    {
+                                        #region CALLAZA_MPOH Priprava
+                                        callaza_l_clsAdditiveValues.Clear();
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_EM", callaza_i_sUserTableNamePohyb, "U_CALLAZA_EM", callaza_l_sInputDoklad);
+                                        // Movement type "Z" is the preparation movement; its key
+                                        // is kept separately because it is the one flagged as
+                                        // posted after the journal entry.
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_PPOH", callaza_i_sUserTableNamePohyb, "U_CALLAZA_PPOH", "Z");
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MD", callaza_i_sUserTableNamePohyb, "U_CALLAZA_MD", callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_UZA"].ToString());
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_DAL", callaza_i_sUserTableNamePohyb, "U_CALLAZA_DAL", callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_UO"].ToString());
+
+
+                                        base.CALLAZA_p_AdditiveValues.Clear();
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_VCMD", callaza_i_sUserTableNameKarta, "U_CALLAZA_VCMD", callaza_l_dSuma.ToString());
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_DZM", callaza_i_sUserTableNameKarta, "U_CALLAZA_DZM", callaza_l_sDatumDokladu_SQL);
+                                        callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_DPOH", callaza_i_sUserTableNamePohyb, "U_CALLAZA_DPOH", callaza_l_sDatumDokladu_SQL);
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_TU", callaza_i_sUserTableNameKarta, "U_CALLAZA_TU", callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_UZA"].ToString());
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_OM", callaza_i_sUserTableNameKarta, "U_CALLAZA_OM", "C");
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_DPR", callaza_i_sUserTableNameKarta, "U_CALLAZA_DPR", callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_OS"].ToString());
+                                        // The depreciation start is computed from the acquisition
+                                        // date, and the end adds the period from U_CALLAZA_OS to
+                                        // that start; int.Parse throws if the setting is not a
+                                        // whole number, and that ends the whole run.
+                                        string callaza_l_sD_COO = this.CALLAZA_p_Bussiness.CALLAZA_m_SetDateFrom(callaza_l_sDatumDokladu_SQL, true, true);
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_DCOO", callaza_i_sUserTableNameKarta, "U_CALLAZA_DCOO", callaza_l_sD_COO);
+                                        callaza_l_sD_COO = this.CALLAZA_p_Bussiness.CALLAZA_m_SetDateTo(callaza_l_sD_COO, int.Parse(callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_OS"].ToString()), true);
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_DCOD", callaza_i_sUserTableNameKarta, "U_CALLAZA_DCOD", callaza_l_sD_COO);
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_PUO", callaza_i_sUserTableNameKarta, "U_CALLAZA_PUO", "Y");
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_UP", callaza_i_sUserTableNameKarta, "U_CALLAZA_UP", "2");
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_MDO", callaza_i_sUserTableNameKarta, "U_CALLAZA_MDO", callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_UOD"].ToString());
+                                        base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_DO", callaza_i_sUserTableNameKarta, "U_CALLAZA_DO", callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_UOP"].ToString());
+
+                                        callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableNamePohyb, out callaza_l_sOutputDokladPriprava, null, callaza_l_clsAdditiveValues);
+
+                                        if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
+                                        {
+                                            callaza_l_bExitWithError = true;
+                                            callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                            callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                        }
+                                        else
+                                        {
+                                            callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableNameKarta, callaza_l_sInputDoklad, null, base.CALLAZA_p_AdditiveValues);
+
+                                            if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
+                                            {
+                                                callaza_l_bExitWithError = true;
+                                                callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                                callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                            }
+                                        }
+                                        #endregion CALLAZA_MPOH Priprava
+                                    }
+
+
+                                    if (!callaza_l_bExitWithError)
+                                    {
+                                        #region CALLAZA_MSUCA
+
+                                        string callaza_l_sOutputSucasti;
+
+                                        // Components are merged per material code, adding quantity
+                                        // and price, so a material issued in several rows gives
+                                        // one component row.
+                                        DataTable callaza_l_dtMaterialy = new DataTable("Materialy");
+                                        callaza_l_dtMaterialy.Columns.Add("Material", typeof(string));
+                                        callaza_l_dtMaterialy.Columns.Add("Nazov", typeof(string));
+                                        callaza_l_dtMaterialy.Columns.Add("Mnozstvo", typeof(decimal));
+                                        callaza_l_dtMaterialy.Columns.Add("MJ", typeof(string));
+                                        callaza_l_dtMaterialy.Columns.Add("Cena", typeof(decimal));
+
+
+                                        foreach (DataRow callaza_l_drWHMaterialy in callaza_l_dtRowDokladVydajky)
+                                        {
+                                            DataRow callaza_l_drMaterialy;
+
+                                            // The material code is put into a filter expression
+                                            // unquoted, so a code containing an apostrophe breaks
+                                            // the filter and throws.
+                                            if (callaza_l_dtMaterialy.Select("Material='" + callaza_l_drWHMaterialy["CALLAZA_MAT"].ToString() + "'").GetLength(0) == 0)
+                                            {
+                                                callaza_l_drMaterialy = callaza_l_dtMaterialy.NewRow();
+                                                callaza_l_drMaterialy["Material"] = callaza_l_drWHMaterialy["CALLAZA_MAT"].ToString();
+                                                callaza_l_drMaterialy["Nazov"] = callaza_l_drWHMaterialy["CALLAZA_POP"].ToString();
+                                                callaza_l_drMaterialy["Mnozstvo"] = decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drWHMaterialy["CALLAZA_MN"].ToString()));
+                                                callaza_l_drMaterialy["MJ"] = callaza_l_drWHMaterialy["CALLAZA_MJ"].ToString();
+                                                callaza_l_drMaterialy["Cena"] = decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drWHMaterialy["CALLAZA_CENA"].ToString()));
+
+                                                callaza_l_dtMaterialy.Rows.Add(callaza_l_drMaterialy);
+                                            }
+                                            else
+                                            {
+                                                callaza_l_drMaterialy = callaza_l_dtMaterialy.Select("Material='" + callaza_l_drWHMaterialy["CALLAZA_MAT"].ToString() + "'")[0];
+                                                callaza_l_drMaterialy["Mnozstvo"] = Convert.ToDecimal(callaza_l_drMaterialy["Mnozstvo"]) + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drWHMaterialy["CALLAZA_MN"].ToString()));
+                                                callaza_l_drMaterialy["Cena"] = Convert.ToDecimal(callaza_l_drMaterialy["Cena"]) + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drWHMaterialy["CALLAZA_CENA"].ToString()));
+                                            }
+                                        }
+
+
+
+                                        foreach (DataRow callaza_l_drMaterialy in callaza_l_dtMaterialy.Rows)
+                                        {
+                                            callaza_l_clsAdditiveValues.Clear();
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_EM", callaza_i_sUserTableNameSucasti, "U_CALLAZA_EM", callaza_l_sInputDoklad);
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_TYP", callaza_i_sUserTableNameSucasti, "U_CALLAZA_TYP", "P");
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_KOD", callaza_i_sUserTableNameSucasti, "U_CALLAZA_KOD", callaza_l_drMaterialy["Material"].ToString());
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_NAZ", callaza_i_sUserTableNameSucasti, "U_CALLAZA_NAZ", callaza_l_drMaterialy["Nazov"].ToString());
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MNOZ", callaza_i_sUserTableNameSucasti, "U_CALLAZA_MNOZ", callaza_l_drMaterialy["Mnozstvo"].ToString());
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MNZA", callaza_i_sUserTableNameSucasti, "U_CALLAZA_MNZA", callaza_l_drMaterialy["Mnozstvo"].ToString());
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MNVY", callaza_i_sUserTableNameSucasti, "U_CALLAZA_MNVY", "0");
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MJ", callaza_i_sUserTableNameSucasti, "U_CALLAZA_MJ", callaza_l_drMaterialy["MJ"].ToString());
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SUMA", callaza_i_sUserTableNameSucasti, "U_CALLAZA_SUMA", callaza_l_drMaterialy["Cena"].ToString());
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_OBS", callaza_i_sUserTableNameSucasti, "U_CALLAZA_OBS", callaza_l_drMaterialy["Cena"].ToString());
+                                            // The share of each component in the total price, in
+                                            // percent; for example 25 of 200 gives 12.5, and a
+                                            // total of zero gives 0 instead of a division by zero.
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_PRCH", callaza_i_sUserTableNameSucasti, "U_CALLAZA_PRCH", (callaza_l_dSuma != 0 ? (Convert.ToDecimal(callaza_l_drMaterialy["Cena"].ToString()) / callaza_l_dSuma) * 100 : 0).ToString());
+                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SUVY", callaza_i_sUserTableNameSucasti, "U_CALLAZA_SUVY", "0");
+
+                                            callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableNameSucasti, out callaza_l_sOutputSucasti, null, callaza_l_clsAdditiveValues);
+
+                                            // A failed component does not stop the loop, so later
+                                            // components are still written before the transaction
+                                            // is rolled back.
+                                            if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
+                                            {
+                                                callaza_l_bExitWithError = true;
+                                                callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                                callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                            }
+                                        }
+                                        #endregion CALLAZA_MSUCA
+                                    }
+
+
+                                    if (!callaza_l_bExitWithError)
+                                    {
+                                        #region Vypocet
+                                        // The calculation runs inside the same transaction as the
+                                        // card, so a failed calculation also rolls back the card.
+                                        if (this.CALLAZA_m_VypocetNaKarte(int.Parse(callaza_l_sInputDoklad), "Y") == false)
+                                        {
+                                            callaza_l_bExitWithError = true;
+                                        }
+                                        #endregion Vypocet
+                                    }
+
+
+                                    if (!callaza_l_bExitWithError)
+                                    {
+                                        #region CALLAZA_MHD, CALLAZA_MPD
+                                        string callaza_l_sID;
+                                        string callaza_l_sID_Predtym = "";
+                                        string callaza_l_sOuputDoklad = "";
+                                        decimal callaza_l_dSumaDokladu = 0;
+
+                                        // The rows are sorted by date, not by document id, so one
+                                        // source document appears once only if its rows are
+                                        // adjacent in that order.
+                                        foreach (DataRow callaza_l_drRow1 in callaza_l_dtRowDokladVydajky)
+                                        {
+                                            if (callaza_l_bExitWithError)
+                                            {
+                                                break;
+                                            }
+
+                                            callaza_l_sID = callaza_l_drRow1["CALLAZA_ID"].ToString();
+
+                                            // One header record per source document, followed by
+                                            // one line record for each row of that document and
+                                            // then its summed amount.
+                                            if (callaza_l_sID != callaza_l_sID_Predtym)
+                                            {
+                                                callaza_l_sID_Predtym = callaza_l_sID;
+
+                                                //Doklady
+                                                callaza_l_clsAdditiveValues.Clear();
+
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_EM", callaza_i_sUserTableNameDoklad, "U_CALLAZA_EM", callaza_l_sInputDoklad);
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_POH", callaza_i_sUserTableNameDoklad, "U_CALLAZA_POH", callaza_l_sOutputDoklad);
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_CD", callaza_i_sUserTableNameDoklad, "U_CALLAZA_CD", callaza_l_drRow1["CALLAZA_ID"].ToString());
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_CISD", callaza_i_sUserTableNameDoklad, "U_CALLAZA_CISD", callaza_l_drRow1["CALLAZA_CISV"].ToString());
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_TYPD", callaza_i_sUserTableNameDoklad, "U_CALLAZA_TYPD", "VM");
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_DV", callaza_i_sUserTableNameDoklad, "U_CALLAZA_DV", this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(callaza_l_drRow1["CALLAZA_DD"].ToString(), true, base.CALLAZA_p_SboCompany));
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_OP", callaza_i_sUserTableNameDoklad, "U_CALLAZA_OP", callaza_l_drRow1["CALLAZA_OP"].ToString());
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_NOP", callaza_i_sUserTableNameDoklad, "U_CALLAZA_NOP", callaza_l_drRow1["CALLAZA_NOP"].ToString());
+
+
+                                                callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableNameDoklad, out callaza_l_sOuputDoklad, null, callaza_l_clsAdditiveValues);
+
+
+                                                if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
+                                                {
+                                                    callaza_l_bExitWithError = true;
+                                                    callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                                    callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                                }
+
+                                                if (!callaza_l_bExitWithError)
+                                                {
+                                                    string callaza_l_sObrat;
+                                                    callaza_l_dSumaDokladu = 0;
+
+                                                    // The inner loop goes through all rows of the group
+                                                    // again and keeps only those of the current
+                                                    // document.
+                                                    foreach (DataRow callaza_l_drRow2 in callaza_l_dtRowDokladVydajky)
+                                                    {
+                                                        if (callaza_l_drRow2["CALLAZA_ID"].ToString() == callaza_l_sID)
+                                                        {
+                                                            callaza_l_dSumaDokladu = callaza_l_dSumaDokladu + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow2["CALLAZA_CENA"].ToString()));
+                                                            //Riadky dokladu
+                                                            callaza_l_clsAdditiveValues.Clear();
+
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_HD", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_HD", callaza_l_sOuputDoklad);
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_EM", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_EM", callaza_l_sInputDoklad);
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_CPD", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_CPD", callaza_l_drRow2["CALLAZA_LN"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MAT", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_MAT", callaza_l_drRow2["CALLAZA_MAT"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_PPD", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_PPD", callaza_l_drRow2["CALLAZA_POP"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MNOZ", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_MNOZ", this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow2["CALLAZA_MN"].ToString()));
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MJ", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_MJ", callaza_l_drRow2["CALLAZA_MJ"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SKL", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_SKL", callaza_l_drRow2["CALLAZA_SKL"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SS", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_SS", this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow2["CALLAZA_CENA"].ToString()));
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_UCET", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_UCET", callaza_l_drRow2["CALLAZA_ACT"].ToString());
+
+                                                            callaza_l_sObrat = "";
+                                                            callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableNameRiadkyDokladu, out callaza_l_sObrat, null, callaza_l_clsAdditiveValues);
+
+                                                            if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
+                                                            {
+                                                                callaza_l_bExitWithError = true;
+                                                                callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                                                callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                                                break;
+                                                            }
+                                                        }
+                                                    }
+                                                }
+
+
+                                                if (!callaza_l_bExitWithError)
+                                                {
+                                                    callaza_l_clsAdditiveValues.Clear();
+                                                    callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SUMA", callaza_i_sUserTableNameDoklad, "U_CALLAZA_SUMA", callaza_l_dSumaDokladu.ToString());
+
+                                                    callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableNameDoklad, callaza_l_sOuputDoklad, null, callaza_l_clsAdditiveValues);
+
+                                                    if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
+                                                    {
+                                                        callaza_l_bExitWithError = true;
+                                                        callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                                        callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                                        break;
+                                                    }
+
+                                                    if (!callaza_l_bExitWithError)
+                                                    {
+                                                        SAPbobsCOM.Documents callaza_l_clsVydajka = (SAPbobsCOM.Documents)base.CALLAZA_p_SboCompany.GetBusinessObject(BoObjectTypes.oInventoryGenExit);
+
+                                                        // The goods issue must exist before its lines are
+                                                        // marked as used; if it is not found, the error text
+                                                        // added is that of the last record update.
+                                                        if (callaza_l_clsVydajka.GetByKey(base.CALLAZA_m_ParseInt(callaza_l_sID)))
+                                                        {
+                                                            try
+                                                            {
+                                                                foreach (DataRow callaza_l_drRow3 in callaza_l_dtRowDokladVydajky)
+                                                                {
+                                                                    if (callaza_l_drRow3["CALLAZA_ID"].ToString() == callaza_l_sID)
+                                                                    {
+                                                                        // The placeholder is spelled "callaza_paramater"
+                                                                        // here, unlike the other statements, and must match
+                                                                        // the text in the SQL source file.
+                                                                        callaza_l_sUpdateSP = callaza_i_sUpdateUplatnenieRiadkuVydajky.Replace("callaza_paramater1", callaza_l_sID);
+                                                                        callaza_l_sUpdateSP = callaza_l_sUpdateSP.Replace("callaza_paramater2", callaza_l_drRow3["CALLAZA_LN"].ToString());
+                                                                        this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_l_sUpdateSP).Dispose();
+                                                                    }
+                                                                }
+                                                            }
+                                                            catch (Exception callaza_l_clsEx)
+                                                            {
+                                                                callaza_l_bExitWithError = true;
+                                                                callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                                                callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsEx.Message);
+                                                                break;
+                                                            }
+                                                        }
+                                                        else
+                                                        {
+                                                            callaza_l_bExitWithError = true;
+                                                            callaza_l_alNevytvoreneIdVydajky.Add(callaza_l_sDOV);
+                                                            callaza_l_alNevytvoreneErrMessage.Add(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                                                            break;
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+                                        #endregion CALLAZA_MHD, CALLAZA_MPD
+                                    }
+
+
+                                    // The transaction is committed before the journal entry, so a
+                                    // card is kept even when posting fails; such a card counts as
+                                    // created but not as posted.
+                                    if (!callaza_l_bExitWithError)
+                                    {
+                                        if (base.CALLAZA_p_SboCompany.InTransaction)
+                                        {
+                                            callaza_l_iP_pocetVytvorenych++;
+                                            base.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
+
+
+                                            #region Zauctovanie
+                                            // Posting needs exactly one row of posting parameters;
+                                            // otherwise cards are created without a journal entry
+                                            // and without the posted flag.
+                                            if (callaza_l_dtParametreUctovania != null && callaza_l_dtParametreUctovania.Rows.Count == 1)
+                                            {
+                                                bool callaza_l_bZauctovanie = false;
+
+                                                // A zero amount needs no journal entry, and the card
+                                                // is treated as posted.
+                                                if (callaza_l_dSuma != 0)
+                                                {
+                                                    bool callaza_l_bCostingCodeMD = false;
+                                                    bool callaza_l_bCostingCodeDAL = false;
+                                                    bool callaza_l_bProjectCodeMD = false;
+                                                    bool callaza_l_bProjectCodeDAL = false;
+
+                                                    if (callaza_l_dtParametreUctovania.Rows[0]["U_CALLAZA_2SM"].ToString() == "Y")
+                                                    {
+                                                        callaza_l_bCostingCodeMD = true;
+                                                    }
+                                                    else
+                                                    {
+                                                        callaza_l_bCostingCodeMD = false;
+                                                    }
+
+                                                    if (callaza_l_dtParametreUctovania.Rows[0]["U_CALLAZA_2SD"].ToString() == "Y")
+                                                    {
+                                                        callaza_l_bCostingCodeDAL = true;
+                                                    }
+                                                    else
+                                                    {
+                                                        callaza_l_bCostingCodeDAL = false;
+                                                    }
+
+                                                    if (callaza_l_dtParametreUctovania.Rows[0]["U_CALLAZA_2PM"].ToString() == "Y")
+                                                    {
+                                                        callaza_l_bProjectCodeMD = true;
+                                                    }
+                                                    else
+                                                    {
+                                                        callaza_l_bProjectCodeMD = false;
+                                                    }
+
+                                                    if (callaza_l_dtParametreUctovania.Rows[0]["U_CALLAZA_2PD"].ToString() == "Y")
+                                                    {
+                                                        callaza_l_bProjectCodeDAL = true;
+                                                    }
+                                                    else
+                                                    {
+                                                        callaza_l_bProjectCodeDAL = false;
+                                                    }
+
+                                                    string callaza_l_sUcetDolar = callaza_l_dtParametreUctovania.Rows[0]["U_CALLAZA_2D"].ToString();
+
+                                                    // The card number for the memo is read back from the
+                                                    // database after commit.
+                                                    string callaza_l_sSelectKarta = callaza_i_sSelectKartaUdaje.Replace("callaza_parameter", callaza_l_sInputDoklad);
+                                                    string callaza_l_sKartaIC = this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sSelectKarta);
+
+
+                                                    callaza_l_bZauctovanie = CALLAZA_m_ZauctujJournalEntries(callaza_l_bCostingCodeMD, callaza_l_bCostingCodeDAL, callaza_l_bProjectCodeMD, callaza_l_bProjectCodeDAL,
+                                                                                                     callaza_l_sUcetDolar, callaza_l_dSuma, callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_UZA"].ToString(),
+                                                                                                     callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_UO"].ToString(), callaza_l_dtRowVlastnostiNastavenia[0]["U_CALLAZA_KST"].ToString(),
+                                                                                                     "", callaza_l_sDatumDokladu_SQL, callaza_l_sKartaIC);
+                                                }
+                                                else
+                                                {
+                                                    callaza_l_bZauctovanie = true;
+                                                }
+
+
+                                                // The posted flag and the lock are set only when the
+                                                // journal entry succeeded, and outside of any
+                                                // transaction.
+                                                if (callaza_l_bZauctovanie)
+                                                {
+                                                    CALLAZA_m_NastavPriznakZauctovania(callaza_i_sUserTableNamePohyb, callaza_l_sOutputDokladPriprava);
+                                                    CALLAZA_m_UpdateLockObstaranie(callaza_l_sInputDoklad);
+                                                    callaza_l_iP_pocetVytvorenychZauctovanych++;
+                                                }
+                                            }
+                                            #endregion Zauctovanie
+                                        }
+                                    }
+                                    else if (base.CALLAZA_p_SboCompany.InTransaction)
+                                    {
+                                        base.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+
+
+                // The buttons are enabled here and again in the finally block; the flag is cleared
+                // first so the finally block does not repeat it on success.
+                if (callaza_l_bLoading_Items_Disable)
+                {
+                    callaza_l_bLoading_Items_Disable = false;
+                    base.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_VytvorKarty_07"),
+                                                                BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_Warning);
+
+                    callaza_l_alTlacidla.Add("CALLAZA_BV");
+                    callaza_l_alTlacidla.Add("CALLAZA_BVP");
+                    base.CALLAZA_m_SwitchItemsEnable(callaza_l_alTlacidla, true);
+                }
+
+                callaza_i_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_VytvorKarty_04");
+                callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", callaza_l_iP_pocetSpracovanych.ToString());
+                callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par2%", callaza_l_iP_pocetVytvorenych.ToString());
+                callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par3%", callaza_l_alNevytvoreneIdVydajky.Count.ToString());
+                callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par4%", callaza_l_iP_pocetVytvorenychZauctovanych.ToString());
+                base.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "", "", "");
+
+
+                if (callaza_l_alNevytvoreneIdVydajky.Count > 0)
+                {
+                    string callaza_l_sNevytvoreneId;
+
+                    this.CALLAZA_m_ZapisDoSuboruNevytvorene(out callaza_l_sNevytvoreneId, callaza_l_alNevytvoreneIdVydajky, callaza_l_alNevytvoreneErrMessage);
+
+                    callaza_i_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_VytvorKarty_05");
+                    callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", callaza_l_sNevytvoreneId);
+
+                    string callaza_l_sMessageYes;
+                    // The message text carries the two button captions after its last two "%"
+                    // signs, and "#" in them stands for "&".
+                    string callaza_l_sMessageNo = callaza_i_sErrMsg.Substring(callaza_i_sErrMsg.LastIndexOf("%") + 1).Replace("#", "&");
+                    callaza_i_sErrMsg = callaza_i_sErrMsg.Substring(0, callaza_i_sErrMsg.LastIndexOf("%"));
+                    callaza_l_sMessageYes = callaza_i_sErrMsg.Substring(callaza_i_sErrMsg.LastIndexOf("%") + 1).Replace("#", "&");
+                    callaza_i_sErrMsg = callaza_i_sErrMsg.Substring(0, callaza_i_sErrMsg.LastIndexOf("%"));
+
+                    if (CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, callaza_l_sMessageYes, callaza_l_sMessageNo) == 1)
+                    {
+                        try
+                        {
+                            System.Diagnostics.Process.Start("notepad.exe", "\"" + callaza_l_sNevytvoreneId + "\"");
+                        }
+                        catch { }
+                    }
+                }
+
+                // The list is reloaded without the empty-result message, so the processed rows no
+                // longer show when the query excludes them.
+                this.CALLAZA_m_NajdiVydajky(false);
+            }
+            catch (Exception callaza_l_clsEx)
+            {
+                base.CALLAZA_p_SboApplication.MessageBox(base.CALLAZA_p_FormName + ".CALLAZA_m_VytvorKarty: " + callaza_l_clsEx.Message, 1, "", "", "");
+            }
+            finally
+            {
+                // The transaction of the card in progress is rolled back if an exception ended the
+                // loop.
+                if (base.CALLAZA_p_SboCompany.InTransaction)
+                {
+                    base.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                }
+
+
+                if (callaza_l_bLoading_Items_Disable)
+                {
+                    base.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_VytvorKarty_07"),
+                                                                BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_Warning);
+
+                    callaza_l_alTlacidla.Add("CALLAZA_BV");
+                    callaza_l_alTlacidla.Add("CALLAZA_BVP");
+                    base.CALLAZA_m_SwitchItemsEnable(callaza_l_alTlacidla, true);
+                }
+            }
+        }
+
         // Metoda vráti ďalši inventarne číslo podľa DM_Flag
         private string CALLAZA_m_GetInventarneCislo(string callaza_a_sDM_Flag)
         {
@@ -429,7 +1144,7 @@ namespace CALLAZA.MAJETOK
                 // entry always balances; decimal is converted to double for the entry API.
                 double callaza_l_dDebit = Convert.ToDouble(callaza_a_dObstaravaciaCena);
 
-                CALLAZA_JournalEntriesLine callaza_l_jellMD = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.callaza_o_md);
+                CALLAZA_JournalEntriesLine callaza_l_jellMD = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
                 callaza_l_jellMD.CALLAZA_p_ShortName = callaza_a_sUcetMD;
                 // Each line names the other line's account as its contra account.
                 callaza_l_jellMD.CALLAZA_p_ContraAccount = callaza_a_sUcetDAL;
@@ -440,7 +1155,7 @@ namespace CALLAZA.MAJETOK
                 callaza_l_jellMD.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
                 callaza_l_jellMD.CALLAZA_p_LineMemo = this.callaza_i_sMemoJE + callaza_a_sKartaIC;
                 //-----
-                CALLAZA_JournalEntriesLine callaza_l_jellDAL = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.callaza_o_dal);
+                CALLAZA_JournalEntriesLine callaza_l_jellDAL = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
 
                 callaza_l_jellDAL.CALLAZA_p_ShortName = callaza_a_sUcetDAL;
                 callaza_l_jellDAL.CALLAZA_p_ContraAccount = callaza_a_sUcetMD;

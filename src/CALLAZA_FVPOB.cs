@@ -8,25 +8,10 @@ using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Bussiness;
 using CALLAZA.Base.DataSupply;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Form.Items.Button;
-using CALLAZA.Base.Form.Items.ComboBox;
-using CALLAZA.Base.Form.Items.Grid;
-using CALLAZA.Base.Form.Items.GroupBox;
-using CALLAZA.Base.Form.Items.Matrix;
-using CALLAZA.Base.Form.Items.MaxLengthOptionSet;
-using CALLAZA.Base.Form.Items.OptionBtn;
-using CALLAZA.Base.Form.Items.Picture;
-using CALLAZA.Base.Form.Items.Static;
-using CALLAZA.Base.Form.Items.TextBox;
-using CALLAZA.Base.ImpExp;
 using CALLAZA.Base.JournalEntries;
 using CALLAZA.Base.Menu;
 using CALLAZA.Base.Record;
-using CALLAZA.Base.Report;
 using CALLAZA.Base.StoredProcs;
-using CALLAZA.Base.UDO;
-using CALLAZA.Base.UDO.UDO_AJEB;
-using CALLAZA.Base.Upgrade;
 
 
 

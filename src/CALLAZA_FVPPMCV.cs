@@ -180,7 +180,7 @@ namespace CALLAZA.MAJETOK
                     break;
             }
 
-            base.CALLAZA_m_CHOOSE_FROM_LIST_BeforeActionFALSE(ref pVal, ref BubbleEvent);
+            base.CALLAZA_m_CHOOSE_FROM_LIST_BeforeActionFALSE(ref pVal, out BubbleEvent);
         }
 
         protected override void CALLAZA_m_DOUBLE_CLICK_BeforeActionFALSE(ref ItemEvent pVal, out bool BubbleEvent)
@@ -197,7 +197,7 @@ namespace CALLAZA.MAJETOK
 
             }
 
-            base.CALLAZA_m_DOUBLE_CLICK_BeforeActionFALSE(ref pVal, ref BubbleEvent);
+            base.CALLAZA_m_DOUBLE_CLICK_BeforeActionFALSE(ref pVal, out BubbleEvent);
         }
 
         protected override void CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE(ref ItemEvent pVal, out bool BubbleEvent)
@@ -241,7 +241,7 @@ namespace CALLAZA.MAJETOK
                     break;
             }
 
-            base.CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE(ref pVal, ref BubbleEvent);
+            base.CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE(ref pVal, out BubbleEvent);
         }
 
         protected override void CALLAZA_m_VALIDATE_BeforeActionTRUE(ref ItemEvent pVal, out bool BubbleEvent)
@@ -314,7 +314,7 @@ namespace CALLAZA.MAJETOK
             // The base handler runs only when this validation has passed.
             if (BubbleEvent)
             {
-                base.CALLAZA_m_VALIDATE_BeforeActionTRUE(ref pVal, ref BubbleEvent);
+                base.CALLAZA_m_VALIDATE_BeforeActionTRUE(ref pVal, out BubbleEvent);
             }
 
         }
@@ -369,7 +369,7 @@ namespace CALLAZA.MAJETOK
                     break;
             }
 
-            base.CALLAZA_m_VALIDATE_BeforeActionFALSE(ref pVal, ref BubbleEvent);
+            base.CALLAZA_m_VALIDATE_BeforeActionFALSE(ref pVal, out BubbleEvent);
         }
         #endregion "CALLAZA_m_ITEM_PRESSED"
 
@@ -413,7 +413,7 @@ namespace CALLAZA.MAJETOK
                 this.CALLAZA_p_AddOn.CALLAZA_p_FormFDPDMCV = null;
             }
 
-            base.CALLAZA_m_MATRIX_LINK_PRESSED_BeforeActionFALSE(ref pVal, ref BubbleEvent);
+            base.CALLAZA_m_MATRIX_LINK_PRESSED_BeforeActionFALSE(ref pVal, out BubbleEvent);
 
         }
 
@@ -445,7 +445,7 @@ namespace CALLAZA.MAJETOK
                 }
             }
 
-                base.CALLAZA_m_RIGHT_CLICK_BeforeActionTRUE(ref ContextMenuInfo, ref BubbleEvent);
+                base.CALLAZA_m_RIGHT_CLICK_BeforeActionTRUE(ref ContextMenuInfo, out BubbleEvent);
         }
 
         protected override void CALLAZA_m_RIGHT_CLICK_BeforeActionFALSE(ref ContextMenuInfo ContextMenuInfo, out bool BubbleEvent)
@@ -458,7 +458,7 @@ namespace CALLAZA.MAJETOK
                 base.CALLAZA_m_RemoveContextMenu("CALLAZA_1293");
             }
 
-            base.CALLAZA_m_RIGHT_CLICK_BeforeActionFALSE(ref ContextMenuInfo, ref BubbleEvent);
+            base.CALLAZA_m_RIGHT_CLICK_BeforeActionFALSE(ref ContextMenuInfo, out BubbleEvent);
         }
 
         protected override void CALLAZA_m_RowDelete_BeforeActionTRUE(ref Form callaza_a_sboForm, ref MenuEvent pVal, out bool BubbleEvent)
@@ -484,7 +484,7 @@ namespace CALLAZA.MAJETOK
 
             if (BubbleEvent)
             {
-                base.CALLAZA_m_RowDelete_BeforeActionTRUE(ref callaza_a_sboForm, ref pVal, ref BubbleEvent);
+                base.CALLAZA_m_RowDelete_BeforeActionTRUE(ref callaza_a_sboForm, ref pVal, out BubbleEvent);
             }
         }
 
@@ -903,7 +903,7 @@ namespace CALLAZA.MAJETOK
 
                                         // On success the new movement key is collected. The
                                         // listing after posting reads those keys back.
-                                        CALLAZA_RecordResult callaza_loc_ciRecord = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableNamePohyb, ref callaza_loc_svPKey, null, this.CALLAZA_p_AdditiveValues);
+                                        CALLAZA_RecordResult callaza_loc_ciRecord = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableNamePohyb, out callaza_loc_svPKey, null, this.CALLAZA_p_AdditiveValues);
                                         this.CALLAZA_p_AdditiveValues.Clear();
 
                                         if (callaza_loc_ciRecord.CALLAZA_p_IsError)

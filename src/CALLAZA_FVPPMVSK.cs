@@ -2,10 +2,7 @@ using System;
 using System.Data;
 using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
-using CALLAZA.Base.DataProcess;
-using CALLAZA.Base.Database;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.TableStructure;
 
 namespace CALLAZA.MAJETOK
 {

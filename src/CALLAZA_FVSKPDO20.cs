@@ -1,17 +1,18 @@
 using System;
 using System.Collections;
 using System.Data;
+using DataTable = System.Data.DataTable;
 using System.IO;
 using System.Threading;
 using System.Drawing;
 using System.Diagnostics;
 
 using SAPbouiCOM;
+using SAPbobsCOM;
 using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Form;
 using CALLAZA.Base.DataSupply;
-using CALLAZA.Base.Item;
 using CALLAZA.Base.StoredProcs;
 
 namespace CALLAZA.MAJETOK

@@ -5,7 +5,6 @@ using System.Data;
 
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.DIAPI;
 using _BDB = SAPbobsCOM.BoDataServerTypes;
 using _BiDB = SAPbobsCOM.BoFieldTypes;
 using _BDF = SAPbouiCOM.BoFormItemTypes;

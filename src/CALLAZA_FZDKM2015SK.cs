@@ -116,6 +116,35 @@ namespace CALLAZA.MAJETOK
                 }
             }
 
+		private void CALLAZA_m_RefreshForm(bool callaza_a_bLoad)
+		{
+			Item callaza_sbo_item = null;
+			Grid callaza_sbo_grid = null;
+
+			try
+			{
+				this.CALLAZA_p_SboForm.Freeze(true);
+				callaza_sbo_item = this.CALLAZA_p_SboForm.Items.Item(this.callaza_i_sGridName);
+				callaza_sbo_grid = (Grid)((dynamic)callaza_sbo_item).Specific;
+				// The data table is added only on the first load; adding the same name again on
+				// refresh would fail, so refresh reuses the existing table.
+				if (callaza_a_bLoad == true) this.CALLAZA_p_SboForm.DataSources.DataTables.Add(this.callaza_i_sGridName);
+				this.CALLAZA_p_SboForm.DataSources.DataTables.Item(this.callaza_i_sGridName).ExecuteQuery(this.callaza_i_sSelectZoznamKariet);
+				callaza_sbo_grid.DataTable = this.CALLAZA_p_SboForm.DataSources.DataTables.Item(this.callaza_i_sGridName);
+				// Column positions are fixed by the query text: the first and last columns are
+				// hidden, the two before the last are right-justified, and column 1 links to
+				// object type 1.
+				callaza_sbo_grid.Columns.Item(0).Visible = false;
+				callaza_sbo_grid.Columns.Item(callaza_sbo_grid.Columns.Count - 1).Visible = false;
+				callaza_sbo_grid.Columns.Item(callaza_sbo_grid.Columns.Count - 2).RightJustified = true;
+				callaza_sbo_grid.Columns.Item(callaza_sbo_grid.Columns.Count - 3).RightJustified = true;
+				((EditTextColumn)callaza_sbo_grid.Columns.Item(1)).LinkedObjectType = "1";
+				this.CALLAZA_p_SboForm.Freeze(false);
+				this.CALLAZA_p_SboForm.Update();
+			}
+			catch (Exception ex) { throw ex; }
+		}
+
             private void CALLAZA_m_HandleMATRIX_LINK_PRESSED(SAPbouiCOM.ItemEvent pVal)
             {
                 try

@@ -3,18 +3,12 @@ using SAPbouiCOM;
 using SAPbobsCOM;
 using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
-using CALLAZA.Base.Db;
 using CrystalDecisions.CrystalReports.Engine;
 using System.Windows.Forms;
 using System.Collections;
 using System.Data;
-using CALLAZA.Base.Reporting;
 using CALLAZA.Base.Form;
 using CALLAZA.Base.StoredProcs;
-using CALLAZA.Base.Query;
-using CALLAZA.Base.UDF;
-using CALLAZA.Base.Matrix;
-using CALLAZA.Base.Sbocom;
 
 namespace CALLAZA.MAJETOK
 {

@@ -227,7 +227,7 @@ namespace CALLAZA.MAJETOK
                 base.CALLAZA_p_SboCompany.StartTransaction();
 
                 // Rows are deleted before the header that they belong to.
-                if (!(CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_i_sDeleteMINVR.Replace("callaza_parameter1", callaza_l_sINVH), ref callaza_i_sErrMsg)))
+                if (!(CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_i_sDeleteMINVR.Replace("callaza_parameter1", callaza_l_sINVH), out callaza_i_sErrMsg)))
                 {
                     base.CALLAZA_p_SboApplication.MessageBox(base.CALLAZA_p_FormName + ".CALLAZA_m_VymazanieInventury :: " + callaza_i_sErrMsg, 1, CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel);
                     // The early return skips the commit, so the finally block rolls back the open
@@ -235,7 +235,7 @@ namespace CALLAZA.MAJETOK
                     return;
                 }
 
-                if (!(CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_i_sDeleteMINVH.Replace("callaza_parameter1", callaza_l_sINVH), ref callaza_i_sErrMsg)))
+                if (!(CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_i_sDeleteMINVH.Replace("callaza_parameter1", callaza_l_sINVH), out callaza_i_sErrMsg)))
                 {
                     base.CALLAZA_p_SboApplication.MessageBox(base.CALLAZA_p_FormName + ".CALLAZA_m_VymazanieInventury :: " + callaza_i_sErrMsg, 1, CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel);
                     return;

@@ -8,7 +8,6 @@ using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Form;
 using CALLAZA.Base.DataSupply;
 using CALLAZA.Base.Record;
-using CALLAZA.Base.Crystal;
 
 namespace CALLAZA.MAJETOK
 {

@@ -3,14 +3,12 @@ using System.Collections;
 
 using System.Data;
 
-using CALLAZA.DataAccess;
 using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
 
 using SAPbouiCOM;
 using SAPbobsCOM;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Utility;
 
 namespace CALLAZA.MAJETOK
 {

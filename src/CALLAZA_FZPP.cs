@@ -2,11 +2,9 @@ using System;
 
 using SAPbobsCOM;
 using SAPbouiCOM;
-using CALLAZA.DataAccess;
 using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Utility;
 
 namespace CALLAZA.MAJETOK
 {

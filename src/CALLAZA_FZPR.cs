@@ -228,7 +228,7 @@ namespace CALLAZA.MAJETOK
 
                 // A failed insert returns false after showing the error, so the caller does not
                 // refresh either form.
-                CALLAZA_RecordResult callaza_l_recordResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordInsert(callaza_i_sUserTableName, out callaza_l_sNewID, null, CALLAZA_p_AdditiveValues);
+                CALLAZA_RecordResult callaza_l_recordResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordInsert(callaza_i_sUserTableName, ref callaza_l_sNewID, null, CALLAZA_p_AdditiveValues);
                 if (!callaza_l_recordResult.CALLAZA_p_IsError)
                 {
                     callaza_l_bFinish = true;

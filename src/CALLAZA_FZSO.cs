@@ -6,12 +6,10 @@ using System.Threading;
 using CALLAZA.Base;
 using CALLAZA.Base.DataSupply;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.SAPFunctions;
 using CALLAZA.Base.StoredProcs;
 using CALLAZA.Base.JournalEntries;
 using SAPbouiCOM;
 using SAPbobsCOM;
-using CALLAZA.Base.FileIndependence;
 
 namespace CALLAZA.MAJETOK
 {

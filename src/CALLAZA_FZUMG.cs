@@ -635,7 +635,7 @@ namespace CALLAZA.MAJETOK
                 // parents get the location with no date check.
                 if (this.CALLAZA_p_ParentFormFDPKM != null || this.CALLAZA_p_ParentFormFDPDM != null)
                 {
-                    if (this.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_i_sErrMsg))
+                    if (this.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_i_sErrMsg))
                     {
                         // This query had its parameter filled with the parent record's key in
                         // CALLAZA_m_LoadForm, so it only makes sense for the FDPKM and FDPDM

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using SAPbouiCOM;
 using CALLAZA.Base.AddOn;
-using CALLAZA.Base.Application;
 using CALLAZA.Base.DataSupply;
 using CALLAZA.Base.Form;
 

@@ -56,4 +56,6 @@ namespace CALLAZA.MAJETOK
 			get {return callaza_loc_lInsertingTableCurrentRow;}
 		}
 	}
+
+	public delegate void callaza_InsertingEventHandler(object sender, CALLAZA_InsertingEventArgs e);
 }

@@ -1,7 +1,6 @@
 using CrystalDecisions.Windows.Forms;
 using CrystalDecisions.Shared;
 using CALLAZA.Base;
-using CALLAZA.Base.SBO;
 using System;
 using SAPbouiCOM;
 using SAPbobsCOM;

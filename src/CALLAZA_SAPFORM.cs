@@ -1,9 +1,6 @@
 using CALLAZA.Base;
 using CALLAZA.Base.AddOn;
-using CALLAZA.Base.Cache;
-using CALLAZA.Base.Data;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Form.Items.Grids;
 using SAPbobsCOM;
 using System;
 using SAPDLL = SAPbouiCOM;

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Menu;
 using CALLAZA.Base.DataSupply;
-using CALLAZA.Base.Crystal;
 using CALLAZA.Base;
 
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using DataTable = System.Data.DataTable;
 using System.Collections;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;

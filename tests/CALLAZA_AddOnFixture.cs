@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace CALLAZA.MAJETOK.Tests
+{
+    /// <summary>
+    /// Starts the add-on once, as Program does, on the stand-in client and a fresh stand-in company database;
+    /// the tests then drive it with typed lines.
+    /// </summary>
+    public class CALLAZA_AddOnFixture : IDisposable
+    {
+        private readonly StringWriter callaza_i_swOutput = new StringWriter();
+        private readonly TextWriter callaza_i_twConsole = Console.Out;
+
+        public CALLAZA_AddOnFixture()
+        {
+            string callaza_loc_sDb = Path.Combine(Path.GetTempPath(), "majetok-test-" + Guid.NewGuid().ToString("N") + ".db");
+            Environment.SetEnvironmentVariable("MAJETOK_COMPANY_DB", callaza_loc_sDb);
+            SAPbouiCOM.SboGuiApi.ReadConsole = false;
+            Console.SetOut(callaza_i_swOutput);
+            // the first start creates the add-on's tables in the new company and asks for a restart
+            CALLAZA_p_FirstStartActive = Program.CALLAZA_m_Start(new[] { "0030002C0030002C00530041005000420044" }).CALLAZA_p_AddOnActive;
+            callaza_i_swOutput.GetStringBuilder().Clear();
+            CALLAZA_p_AddOn = Program.CALLAZA_m_Start(new[] { "0030002C0030002C00530041005000420044" });
+            CALLAZA_p_StartOutput = callaza_i_swOutput.ToString();
+        }
+
+        public CALLAZA_AddOn CALLAZA_p_AddOn { get; private set; }
+
+        /// <summary>Runs typed lines on the stand-in client and returns what the client printed meanwhile.</summary>
+        public string CALLAZA_m_Run(params string[] callaza_a_asLines)
+        {
+            lock (this)
+            {
+                callaza_i_swOutput.GetStringBuilder().Clear();
+                foreach (string callaza_loc_sLine in callaza_a_asLines)
+                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.RunLine(callaza_loc_sLine);
+                return callaza_i_swOutput.ToString();
+            }
+        }
+
+        public bool CALLAZA_p_FirstStartActive { get; private set; }
+
+        /// <summary>What the client printed while the add-on started the second time.</summary>
+        public string CALLAZA_p_StartOutput { get; private set; }
+
+        public void Dispose()
+        {
+            Console.SetOut(callaza_i_twConsole);
+        }
+    }
+
+    [CollectionDefinition("AddOn")]
+    public class CALLAZA_AddOnCollection : ICollectionFixture<CALLAZA_AddOnFixture> { }
+}
