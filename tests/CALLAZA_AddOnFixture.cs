@@ -21,9 +21,7 @@ namespace CALLAZA.MAJETOK.Tests
             Console.SetOut(callaza_i_swOutput);
             // the first start creates the add-on's tables in the new company and asks for a restart
             CALLAZA_p_FirstStartActive = Program.CALLAZA_m_Start(new[] { "0030002C0030002C00530041005000420044" }).CALLAZA_p_AddOnActive;
-            callaza_i_swOutput.GetStringBuilder().Clear();
             CALLAZA_p_AddOn = Program.CALLAZA_m_Start(new[] { "0030002C0030002C00530041005000420044" });
-            CALLAZA_p_StartOutput = callaza_i_swOutput.ToString();
         }
 
         public CALLAZA_AddOn CALLAZA_p_AddOn { get; private set; }
@@ -42,8 +40,6 @@ namespace CALLAZA.MAJETOK.Tests
 
         public bool CALLAZA_p_FirstStartActive { get; private set; }
 
-        /// <summary>What the client printed while the add-on started the second time.</summary>
-        public string CALLAZA_p_StartOutput { get; private set; }
 
         public void Dispose()
         {

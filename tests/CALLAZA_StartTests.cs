@@ -13,12 +13,27 @@ namespace CALLAZA.MAJETOK.Tests
         }
 
         [Fact]
-        public void CALLAZA_m_StartBuildsTheMenuInTheClient()
+        public void CALLAZA_m_StartCreatesTablesThenBuildsTheMenuInDemoMode()
         {
+            // first start: the company's tables are created, the add-on waits for a restart
             Assert.False(callaza_i_clsFixture.CALLAZA_p_FirstStartActive);
+            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
+            callaza_loc_rs.DoQuery("SELECT COUNT(*) FROM \"@CALLAZA_MEM\"");
+            Assert.Equal("0", callaza_loc_rs.Fields.Item(0).Value.ToString());
+
+            // second start: the tables are found, the menu stands in the client, the licence is refused
             Assert.True(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_AddOnActive);
-            Assert.Contains("menu: CALLAZA_MJ_KartaDM", callaza_i_clsFixture.CALLAZA_p_StartOutput);
             Assert.True(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Exists("CALLAZA_MJ_KartaDM"));
+            Assert.True(CALLAZA.CALLAZA_DEMO.CALLAZA_p_UseDemo);
+        }
+
+        [Fact]
+        public void CALLAZA_m_MenuOpensTheCodeListFilledFromItsSql()
+        {
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_SystCLUctovnyPlan", "show CALLAZA_FZCIS", "close CALLAZA_FZCIS");
+            Assert.Contains("form opened: CALLAZA_FZCIS", callaza_loc_sOut);
+            Assert.Contains("Col1=013000", callaza_loc_sOut);
+            Assert.Contains("form closed: CALLAZA_FZCIS", callaza_loc_sOut);
         }
     }
 }

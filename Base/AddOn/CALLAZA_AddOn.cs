@@ -370,14 +370,22 @@ namespace CALLAZA.Base.AddOn
         /// </summary>
         public CALLAZA_Form CALLAZA_m_CreateForm(string callaza_a_sFormName, object callaza_a_ParentObject, object callaza_a_oShow = null)
         {
+            CALLAZA_Form callaza_loc_clsBefore = callaza_i_clsForm;
             CALLAZA_Form callaza_loc_clsForm = CALLAZA_m_LoaderCallazaForms(callaza_a_sFormName, callaza_a_ParentObject);
-            if (callaza_loc_clsForm == null) return null;
+            // neznamy nazov: zavadzac vrati predchadzajuci formular, ktory je uz nacitany
+            if (callaza_loc_clsForm == null || callaza_loc_clsForm == callaza_loc_clsBefore) return callaza_loc_clsForm;
             callaza_i_clsForm = callaza_loc_clsForm;
 
-            if (callaza_loc_clsForm.CALLAZA_p_SboForm == null)
+            if (string.Equals(callaza_a_sFormName, callaza_i_sPrefixNamespace + "SAPFORM", StringComparison.OrdinalIgnoreCase))
             {
                 // formular bez vlastneho formulara SAP (CALLAZA_SAPFORM) obsluhuje formulare klienta
                 callaza_i_clsSapForm = callaza_loc_clsForm;
+            }
+            else if (callaza_loc_clsForm.CALLAZA_p_SboForm == null)
+            {
+                string callaza_loc_sMsg = "Form definition not found: " + Path.Combine(callaza_i_sFormsDirectoryPath, callaza_a_sFormName + CALLAZA_p_FormExtension);
+                CALLAZA_p_SboApplication.StatusBar.SetText(callaza_loc_sMsg, BoMessageTime.bmt_Short, BoStatusBarMessageType.smt_Error);
+                throw new FileNotFoundException(callaza_loc_sMsg);
             }
             else
             {

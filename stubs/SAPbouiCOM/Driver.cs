@@ -2,7 +2,7 @@
 // user action; it raises the events the real client raises for that action (before, then after; a handler
 // that sets BubbleEvent=false stops the action) and prints what the client would show.
 //   menu UID | set FORM ITEM value | cell FORM MATRIX COLUMN ROW value | click FORM ITEM [ROW] [COLUMN]
-//   dblclick FORM ITEM [ROW] [COLUMN] | rclick FORM ITEM [ROW] [COLUMN] | key FORM ITEM CHAR
+//   dblclick FORM ITEM [ROW] [COLUMN] | rclick FORM ITEM [ROW] [COLUMN] [menu UID] | key FORM ITEM CHAR
 //   select FORM ITEM value | close FORM | show FORM | forms | language CODE | quit
 // FORM = form UID, or form type (the newest open form of that type).
 using System;
@@ -74,10 +74,18 @@ namespace SAPbouiCOM
                 case "rclick":
                     t = callaza_m_Split(callaza_loc_sLine, 2, out v);
                     string[] callaza_loc_Rest = v == "" ? new string[0] : v.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                    string callaza_loc_sPick = "";
+                    int callaza_loc_iMenu = Array.IndexOf(callaza_loc_Rest, "menu");
+                    if (callaza_loc_sCmd == "rclick" && callaza_loc_iMenu >= 0)
+                    {
+                        if (callaza_loc_iMenu + 1 >= callaza_loc_Rest.Length) { throw new InvalidOperationException("missing argument"); }
+                        callaza_loc_sPick = callaza_loc_Rest[callaza_loc_iMenu + 1];
+                        callaza_loc_Rest = callaza_loc_Rest.Take(callaza_loc_iMenu).ToArray();
+                    }
                     Form f = callaza_m_Touch(t[0]);
                     int callaza_loc_iRow = callaza_loc_Rest.Length > 0 ? callaza_m_Row(callaza_loc_Rest[0]) : -1;
                     string callaza_loc_sCol = callaza_loc_Rest.Length > 1 ? callaza_loc_Rest[1] : "";
-                    if (callaza_loc_sCmd == "rclick") { callaza_m_RightClick(f, f.Items.Item(t[1]), callaza_loc_iRow, callaza_loc_sCol); }
+                    if (callaza_loc_sCmd == "rclick") { callaza_m_RightClick(f, f.Items.Item(t[1]), callaza_loc_iRow, callaza_loc_sCol, callaza_loc_sPick); }
                     else { callaza_m_Click(f, f.Items.Item(t[1]), callaza_loc_iRow, callaza_loc_sCol, callaza_loc_sCmd == "dblclick"); }
                     break;
                 case "key":
@@ -235,6 +243,7 @@ namespace SAPbouiCOM
         /// 1286 (Close) closes the active form after the after event, if it is still open.</summary>
         internal void callaza_m_MenuAction(string callaza_a_sUID)
         {
+            callaza_m_Print("menu: " + callaza_a_sUID + " " + callaza_i_MenuIndex[callaza_a_sUID].String);
             if (!callaza_m_RaiseMenuEvent(new SAPbouiCOM.MenuEvent { MenuUID = callaza_a_sUID, BeforeAction = true })) { return; }
             Form callaza_loc_Form = callaza_i_ActiveForm;
             if (callaza_loc_Form != null && callaza_a_sUID == "1281") { callaza_loc_Form.Mode = BoFormMode.fm_FIND_MODE; }
@@ -409,12 +418,21 @@ namespace SAPbouiCOM
             }
         }
 
-        /// <summary>RightClickEvent before/after (the add-on may add context menu entries during it).</summary>
-        private void callaza_m_RightClick(Form f, Item it, int callaza_a_iRow, string callaza_a_sCol)
+        /// <summary>RightClickEvent before (the add-on may add context menu entries under "1280"; new ones are printed as
+        /// `context: UID text`), then the entry the user picks (`menu UID` at the end of the line, optional: the menu action), then RightClickEvent after.</summary>
+        private void callaza_m_RightClick(Form f, Item it, int callaza_a_iRow, string callaza_a_sCol, string callaza_a_sMenuUID)
         {
             callaza_m_CheckEnabled(it);
+            Menus callaza_loc_Popup = Menus.Item("1280").SubMenus;
+            List<MenuItem> callaza_loc_Before = callaza_loc_Popup.callaza_i_List.ToList();
             var callaza_loc_Info = new ContextMenuInfo { FormUID = f.UniqueID, ItemUID = it.UniqueID, ColUID = callaza_a_sCol, Row = callaza_a_iRow, BeforeAction = true };
             if (!callaza_m_RaiseRightClickEvent(callaza_loc_Info)) { return; }
+            foreach (MenuItem callaza_loc_New in callaza_loc_Popup.callaza_i_List.Except(callaza_loc_Before)) { callaza_m_Print("context: " + callaza_loc_New.UID + " " + callaza_loc_New.String); }
+            if (callaza_a_sMenuUID != "")
+            {
+                if (callaza_i_MenuIndex.ContainsKey(callaza_a_sMenuUID)) { callaza_m_MenuAction(callaza_a_sMenuUID); }
+                else { callaza_m_Print("error: menu not found: " + callaza_a_sMenuUID); }
+            }
             callaza_m_RaiseRightClickEvent(new ContextMenuInfo { FormUID = f.UniqueID, ItemUID = it.UniqueID, ColUID = callaza_a_sCol, Row = callaza_a_iRow, BeforeAction = false, ActionSuccess = true });
         }
 

@@ -24,9 +24,7 @@ namespace SAPbouiCOM
 
         public MenuItem AddEx(MenuCreationParams oParams)
         {
-            MenuItem callaza_loc_Item = callaza_m_Add(oParams);
-            Application.callaza_m_Print("menu: " + callaza_loc_Item.UID + " " + callaza_loc_Item.String);
-            return callaza_loc_Item;
+            return callaza_m_Add(oParams);
         }
 
         internal MenuItem callaza_m_Add(MenuCreationParams callaza_a_Params)
