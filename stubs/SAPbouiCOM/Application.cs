@@ -204,9 +204,22 @@ namespace SAPbouiCOM
             callaza_loc_Reader.Start();
         }
 
+        private bool callaza_i_bMenusShown;
+
+        private void callaza_m_PrintMenus(Menus callaza_a_Menus, string callaza_a_sIndent)
+        {
+            foreach (MenuItem callaza_loc_Item in callaza_a_Menus)
+            {
+                callaza_m_Print("menu: " + callaza_a_sIndent + callaza_loc_Item.UID + " " + callaza_loc_Item.String);
+                callaza_m_PrintMenus(callaza_loc_Item.SubMenus, callaza_a_sIndent + "  ");
+            }
+        }
+
         private void callaza_m_TimerTick(object sender, EventArgs e)
         {
             callaza_i_Timer.Stop();
+            // the client shows its modules menu, with what the add-on put there, once the add-on's loop runs
+            if (!callaza_i_bMenusShown) { callaza_i_bMenusShown = true; callaza_m_PrintMenus(Menus.Item("43520").SubMenus, ""); }
             string callaza_loc_sLine;
             bool callaza_loc_bQuit = false;
             while (!callaza_loc_bQuit && callaza_i_Lines.TryDequeue(out callaza_loc_sLine))
