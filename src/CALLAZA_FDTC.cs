@@ -621,10 +621,10 @@ namespace CALLAZA.MAJETOK
                         this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboItem.Visible = false;
                         break;
                 }
-                // The "-1" entry is added after any database values and selected by index -1
-                // position key. Its description is whatever message text callaza_i_sErrMsg held last.
+                // The "-1" entry is added after any database values and selected by its value; index -1
+                // is no position. Its description is whatever message text callaza_i_sErrMsg held last.
                 this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox.ValidValues.Add("-1", callaza_i_sErrMsg);
-                this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox.Select("-1", BoSearchKey.psk_Index);
+                this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox.Select("-1", BoSearchKey.psk_ByValue);
             }
             catch (Exception ex)
             {
