@@ -1,5 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace CALLAZA.MAJETOK.Tests
@@ -23,6 +26,55 @@ namespace CALLAZA.MAJETOK.Tests
             return callaza_loc_fi == null ? "" : File.ReadAllText(callaza_loc_fi.FullName);
         }
 
+        /// <summary>
+        /// Runs the lines and waits (up to 20 s) until the client printed the text: the prints that go through
+        /// CALLAZA_ReportView run on their own thread, which prints after the lines are done.
+        /// </summary>
+        private string CALLAZA_m_RunAndWait(string callaza_a_sWaitFor, params string[] callaza_a_asLines)
+        {
+            StringBuilder callaza_loc_sb = new StringBuilder();
+            TextWriter callaza_loc_twOld = Console.Out;
+            Console.SetOut(new CALLAZA_Tee(callaza_loc_twOld, callaza_loc_sb));
+            try
+            {
+                callaza_i_clsFixture.CALLAZA_m_Run(callaza_a_asLines);
+                for (int callaza_loc_i = 0; callaza_loc_i < 200 && !CALLAZA_m_Text(callaza_loc_sb).Contains(callaza_a_sWaitFor); callaza_loc_i++)
+                    Thread.Sleep(100);
+                return CALLAZA_m_Text(callaza_loc_sb);
+            }
+            finally
+            {
+                Console.SetOut(callaza_loc_twOld);
+            }
+        }
+
+        private static string CALLAZA_m_Text(StringBuilder callaza_a_sb)
+        {
+            lock (callaza_a_sb) return callaza_a_sb.ToString();
+        }
+
+        /// <summary>Writes to the fixture's writer and to a buffer of the test.</summary>
+        private class CALLAZA_Tee : TextWriter
+        {
+            private readonly TextWriter callaza_i_tw;
+            private readonly StringBuilder callaza_i_sb;
+            public CALLAZA_Tee(TextWriter callaza_a_tw, StringBuilder callaza_a_sb) { callaza_i_tw = callaza_a_tw; callaza_i_sb = callaza_a_sb; }
+            public override Encoding Encoding { get { return Encoding.UTF8; } }
+            public override void Write(char callaza_a_c) { callaza_i_tw.Write(callaza_a_c); lock (callaza_i_sb) callaza_i_sb.Append(callaza_a_c); }
+            public override void Write(string callaza_a_s) { callaza_i_tw.Write(callaza_a_s); lock (callaza_i_sb) callaza_i_sb.Append(callaza_a_s); }
+            public override void WriteLine(string callaza_a_s) { Write(callaza_a_s + "\n"); }
+        }
+
+        /// <summary>The settings row the print forms read, entered through the settings form.</summary>
+        private void CALLAZA_m_Settings()
+        {
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS"
+                , "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
+                , "click CALLAZA_FDMJNAS 1"
+                , "close CALLAZA_FDMJNAS");
+        }
+
         [Fact]
         public void CALLAZA_m_FDTC_ValuablesRegisterWritesReport()
         {
@@ -39,6 +91,23 @@ namespace CALLAZA.MAJETOK.Tests
             string callaza_loc_sReport = CALLAZA_m_NewestReport("TlacEvidenciaCenin*.pdf");
             Assert.Contains("TlacEvidenciaCenin.rpt", callaza_loc_sReport);
             Assert.Contains("2025/03/01\t2025/03/31", callaza_loc_sReport);
+        }
+    
+        [Fact]
+        public void CALLAZA_m_FDVDM_StatementEndsInReportViewPasswordError()
+        {
+            CALLAZA_m_Settings();
+            string callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FDVDM.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_TlacVykazDM_nove"
+                , "click CALLAZA_FDVDM 5"
+                , "select CALLAZA_FDVDM CALLAZA_CAPA 1"
+                , "select CALLAZA_FDVDM CALLAZA_CAPD 3"
+                , "select CALLAZA_FDVDM CALLAZA_CARA 2026"
+                , "click CALLAZA_FDVDM 5"
+                , "close CALLAZA_FDVDM");
+            // without period and year the mandatory check stops the print
+            Assert.Contains("msgbox: Fill in the mandatory fields: Obdobie od Obdobie do Rok", callaza_loc_sOut);
+            // the report viewer decrypts the report password first: encrypted data are refused (owner's rule)
+            Assert.Contains("CALLAZA_FDVDM.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
         }
     }
 }
