@@ -137,7 +137,7 @@ namespace CALLAZA.MAJETOK
 
                 //Vytvorenie zvolenej pobočky prázdnou pre jednoduchšíe spracovanie v source code-u
                 ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).ValidValues.Add("-1", this.callaza_i_sErrMsg);
-                ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_Index);
+                ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_ByValue);
             }
             catch (Exception ex)
             {

@@ -109,5 +109,21 @@ namespace CALLAZA.MAJETOK.Tests
             // the report viewer decrypts the report password first: encrypted data are refused (owner's rule)
             Assert.Contains("CALLAZA_FDVDM.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
         }
+    
+        [Fact]
+        public void CALLAZA_m_FDVKM_ShortTermRegisterEndsInProcedureError()
+        {
+            CALLAZA_m_Settings();
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_TlacEvidencieKM"
+                , "set CALLAZA_FDVKM CALLAZA_EDOD "
+                , "click CALLAZA_FDVKM 5"
+                , "set CALLAZA_FDVKM CALLAZA_EDOD 20260101"
+                , "select CALLAZA_FDVKM CALLAZA_CORD 2"
+                , "click CALLAZA_FDVKM 5"
+                , "close CALLAZA_FDVKM");
+            Assert.Contains("msgbox: Fill in the mandatory fields: Dátum od", callaza_loc_sOut);
+            // the register's rows come from a stored procedure, which the stand-in database has not
+            Assert.Contains("msgbox: sp_CALLAZA_MJ_EvidenciaKM: ", callaza_loc_sOut);
+        }
     }
 }
