@@ -4440,6 +4440,7 @@ namespace CALLAZA.MAJETOK
                         callaza_loc_vlastnyDotaz = callaza_loc_vlastnyDotaz.Replace("callaza_parameter2", callaza_loc_KopiaIDMajetok);
                         callaza_loc_vlastnyDotaz = callaza_loc_vlastnyDotaz.Replace("callaza_parameter3", "--");
                         base.CALLAZA_p_FormDataSupply.CALLAZA_m_SetItemsValuesFromRecord(callaza_loc_vlastnyDotaz);
+                        base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = id; // the select also returns the copied card's key
 
                         this.CALLAZA_m_HandleStrediska(false);
 

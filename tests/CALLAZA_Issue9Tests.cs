@@ -1,0 +1,156 @@
+using Xunit;
+
+namespace CALLAZA.MAJETOK.Tests
+{
+    /// <summary>
+    /// Issue 9: the long-term asset card (menu CALLAZA_MJ_KartaDM, form FDPDM) and the forms it opens,
+    /// driven by typed lines; the menu's guards (settings, posting rules) are met through the settings forms.
+    /// </summary>
+    [Collection("AddOn")]
+    public class CALLAZA_Issue9Tests
+    {
+        private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
+
+        public CALLAZA_Issue9Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        {
+            callaza_i_clsFixture = callaza_a_clsFixture;
+        }
+
+        #region Helpers
+
+        private string CALLAZA_m_Run(params string[] callaza_a_asLines)
+        {
+            return callaza_i_clsFixture.CALLAZA_m_Run(callaza_a_asLines);
+        }
+
+        private string CALLAZA_m_Value(string callaza_a_sSql)
+        {
+            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
+            callaza_loc_rs.DoQuery(callaza_a_sSql);
+            return callaza_loc_rs.RecordCount == 0 ? "" : callaza_loc_rs.Fields.Item(0).Value.ToString();
+        }
+
+        /// <summary>The menu's guards: add-on settings (period) and posting rules, typed into their forms.</summary>
+        private void CALLAZA_m_Nastavenia()
+        {
+            if (CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MNUC\"") == "0")
+            {
+                CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101", "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
+                    , "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS"
+                    , "menu CALLAZA_MJ_NastavenieUctovania", "set CALLAZA_FDMNUC CALLAZA_E1D 321000", "set CALLAZA_FDMNUC CALLAZA_E2D 042000"
+                    , "click CALLAZA_FDMNUC 1", "close CALLAZA_FDMNUC");
+            }
+        }
+
+        /// <summary>Opens the card form and adds a card (add mode, demo check, "1"); the form stays open on it.</summary>
+        private string CALLAZA_m_NovaKarta(string callaza_a_sIC, string callaza_a_sNazov)
+        {
+            CALLAZA_m_Nastavenia();
+            return CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM", "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC " + callaza_a_sIC
+                , "set CALLAZA_FDPDM CALLAZA_ENM " + callaza_a_sNazov, "click CALLAZA_FDPDM 1");
+        }
+
+        private string CALLAZA_m_KodKarty(string callaza_a_sIC)
+        {
+            return CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = '" + callaza_a_sIC + "'");
+        }
+
+        #endregion
+
+        [Fact]
+        public void CALLAZA_m_CardSaveStopsOnAnEmptyNameThenWritesTheCard()
+        {
+            CALLAZA_m_Nastavenia();
+            string callaza_loc_sOut = CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM", "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC I9-SAVE", "click CALLAZA_FDPDM 1");
+            // the inventory number comes from a stored procedure the stand-in database has not
+            Assert.Contains("msgbox: sp_CALLAZA_MJ_GetINVCislo", callaza_loc_sOut);
+            Assert.Contains("msgbox: Fill in the mandatory fields: Nazov majetku", callaza_loc_sOut);
+            Assert.Equal("", CALLAZA_m_KodKarty("I9-SAVE"));
+
+            CALLAZA_m_Run("set CALLAZA_FDPDM CALLAZA_ENM Notebook", "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+            Assert.Equal("Notebook|D|1", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" || '|' || \"U_CALLAZA_PEM\" || '|' || \"U_CALLAZA_STAT\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-SAVE'"));
+        }
+
+        [Fact]
+        public void CALLAZA_m_FindLoadsTheChosenCard()
+        {
+            CALLAZA_m_NovaKarta("I9-FIND", "Stol");
+            string callaza_loc_sOut = CALLAZA_m_Run("menu 1282", "close CALLAZA_FDPDM", "menu CALLAZA_MJ_KartaDM", "menu 1281"
+                , "select CALLAZA_FIND CALLAZA_CFIND 1", "set CALLAZA_FIND CALLAZA_EFIND i9-fi", "key CALLAZA_FIND CALLAZA_EFIND 13"
+                , "click CALLAZA_FIND CALLAZA_BFIND", "show CALLAZA_FDPDM", "close CALLAZA_FDPDM");
+            Assert.Contains("form closed: CALLAZA_FIND", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_ENM EDIT = Stol", callaza_loc_sOut);
+        }
+
+        [Fact]
+        public void CALLAZA_m_DeleteAsksThenEndsInTheMissingProcedure()
+        {
+            CALLAZA_m_NovaKarta("I9-DEL", "Skrina");
+            string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM 5", "answer 1", "click CALLAZA_FDPDM 5", "close CALLAZA_FDPDM");
+            Assert.Contains("msgbox: Delete this asset card? [&Yes, &No] -> 2", callaza_loc_sOut);
+            Assert.Contains("msgbox: Delete this asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
+            // sp_CALLAZA_MJ_DeleteKartaMajetku does not exist: the card stays
+            Assert.NotEqual("", CALLAZA_m_KodKarty("I9-DEL"));
+        }
+
+        [Fact]
+        public void CALLAZA_m_CopyMakesANewCardWithTheCopiedValues()
+        {
+            CALLAZA_m_NovaKarta("I9-KOP", "Tlaciaren");
+            string callaza_loc_sOut = CALLAZA_m_Run("answer 1", "click CALLAZA_FDPDM CALLAZA_BKK", "set CALLAZA_FDPDM CALLAZA_EIC I9-KOP2"
+                , "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+            Assert.Contains("msgbox: Create a copy of this asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
+            Assert.Equal("Tlaciaren", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP2'"));
+            Assert.NotEqual(CALLAZA_m_KodKarty("I9-KOP"), CALLAZA_m_KodKarty("I9-KOP2"));
+        }
+
+        [Fact]
+        public void CALLAZA_m_LookupOfResponsiblePersonFillsTheCard()
+        {
+            CALLAZA_m_NovaKarta("I9-OZ", "Monitor");
+            string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BOZ", "click CALLAZA_FZOZ CALLAZA_B6"
+                , "set CALLAZA_FDOZ CALLAZA_EKOZ I9OZ", "set CALLAZA_FDOZ CALLAZA_ENOZ Jan Novak", "click CALLAZA_FDOZ 1"
+                , "click CALLAZA_FZOZ CALLAZA_MMOZ 1 Col1", "set CALLAZA_FZOZ CALLAZA_EIADZ 20260115", "click CALLAZA_FZOZ CALLAZA_B1"
+                , "click CALLAZA_FDPDM 1", "click CALLAZA_FDPDM CALLAZA_BKST", "close CALLAZA_FDPDM");
+            Assert.Contains("form closed: CALLAZA_FZOZ", callaza_loc_sOut);
+            // one cost-centre dimension in the company: the cost-centre picker stays disabled
+            Assert.Contains("error: item CALLAZA_BKST is disabled", callaza_loc_sOut);
+            Assert.Equal("I9OZ|Jan Novak|20260115", CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-OZ'"));
+        }
+
+        [Fact]
+        public void CALLAZA_m_AttachmentsAndChangeHistoryOpenForTheCard()
+        {
+            CALLAZA_m_NovaKarta("I9-PR", "Skener");
+            string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BIAZZ", "show CALLAZA_FZIAZZ", "close CALLAZA_FZIAZZ"
+                , "click CALLAZA_FDPDM CALLAZA_FS", "click CALLAZA_FDPDM CALLAZA_OPR"
+                , "rclick CALLAZA_FDPDM CALLAZA_MPR 0 PRCol0 menu CALLAZA_1292", "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPDM");
+            Assert.Contains("CALLAZA_MZZ MATRIX 0 rows", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_ENAZ EDIT = Attachments of card I9-PR", callaza_loc_sOut);
+        }
+
+        [Fact]
+        public void CALLAZA_m_MovementRowMenusOpenTransferListOnly()
+        {
+            CALLAZA_m_NovaKarta("I9-POH", "Server");
+            string callaza_loc_sOut = CALLAZA_m_Run("select CALLAZA_FDPDM CALLAZA_COS 1", "select CALLAZA_FDPDM CALLAZA_COM R", "click CALLAZA_FDPDM 1"
+                , "click CALLAZA_FDPDM CALLAZA_BAO", "set CALLAZA_FDPDMO CALLAZA_EDOM 20260110", "select CALLAZA_FDPDMO CALLAZA_CSOM K"
+                , "set CALLAZA_FDPDMO CALLAZA_EOCM 1200", "set CALLAZA_FDPDMO CALLAZA_EMD 042000", "set CALLAZA_FDPDMO CALLAZA_EDAL 321000"
+                , "click CALLAZA_FDPDMO 1", "close CALLAZA_FDPDMO", "click CALLAZA_FDPDM CALLAZA_FS", "click CALLAZA_FDPDM CALLAZA_OP"
+                , "rclick CALLAZA_FDPDM CALLAZA_MPOH 1 PCol0 menu 1299", "show CALLAZA_FZPP", "close CALLAZA_FZPP", "close CALLAZA_FDPDM");
+            // an acquisition ("O") gets the transfer list (1299) but no transfer entry (CALLAZA_1294: Z, T, I, D, W only)
+            Assert.DoesNotContain("context: CALLAZA_1294", callaza_loc_sOut);
+            Assert.Contains("form opened: CALLAZA_FZPP", callaza_loc_sOut);
+            Assert.Contains("Zoznam preradeni pohybu Obstaranie", callaza_loc_sOut);
+        }
+
+        [Fact]
+        public void CALLAZA_m_MainMenuFormRefreshesTheUserName()
+        {
+            callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_UserName = "";
+            CALLAZA_m_Run("activate 169", "close 169");
+            Assert.Equal(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Company.UserName, callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_UserName);
+            Assert.NotEqual("", callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_UserName);
+        }
+    }
+}
