@@ -111,10 +111,13 @@ namespace CALLAZA.MAJETOK.Tests
             string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BOZ", "click CALLAZA_FZOZ CALLAZA_B6"
                 , "set CALLAZA_FDOZ CALLAZA_EKOZ I9OZ", "set CALLAZA_FDOZ CALLAZA_ENOZ Jan Novak", "click CALLAZA_FDOZ 1"
                 , "click CALLAZA_FZOZ CALLAZA_MMOZ 1 Col1", "set CALLAZA_FZOZ CALLAZA_EIADZ 20260115", "click CALLAZA_FZOZ CALLAZA_B1"
-                , "click CALLAZA_FDPDM 1", "click CALLAZA_FDPDM CALLAZA_BKST", "close CALLAZA_FDPDM");
+                , "click CALLAZA_FDPDM 1", "click CALLAZA_FDPDM CALLAZA_BKST", "click CALLAZA_FDPDM CALLAZA_BUM", "close CALLAZA_FZUMG"
+                , "close CALLAZA_FDPDM");
             Assert.Contains("form closed: CALLAZA_FZOZ", callaza_loc_sOut);
             // one cost-centre dimension in the company: the cost-centre picker stays disabled
             Assert.Contains("error: item CALLAZA_BKST is disabled", callaza_loc_sOut);
+            // the location list needs its column captions (CALLAZA_MNASP), which no typed line can enter here
+            Assert.Contains("msgbox: Column captions for form CALLAZA_FZUMG are missing", callaza_loc_sOut);
             Assert.Equal("I9OZ|Jan Novak|20260115", CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-OZ'"));
         }
 
@@ -130,18 +133,21 @@ namespace CALLAZA.MAJETOK.Tests
         }
 
         [Fact]
-        public void CALLAZA_m_MovementRowMenusOpenTransferListOnly()
+        public void CALLAZA_m_MovementRowOffersTransferListAndJournalLink()
         {
             CALLAZA_m_NovaKarta("I9-POH", "Server");
             string callaza_loc_sOut = CALLAZA_m_Run("select CALLAZA_FDPDM CALLAZA_COS 1", "select CALLAZA_FDPDM CALLAZA_COM R", "click CALLAZA_FDPDM 1"
-                , "click CALLAZA_FDPDM CALLAZA_BAO", "set CALLAZA_FDPDMO CALLAZA_EDOM 20260110", "select CALLAZA_FDPDMO CALLAZA_CSOM K"
+                , "click CALLAZA_FDPDM CALLAZA_BAO", "set CALLAZA_FDPDMO CALLAZA_EDOM 20260110", "select CALLAZA_FDPDMO CALLAZA_CSOM A"
                 , "set CALLAZA_FDPDMO CALLAZA_EOCM 1200", "set CALLAZA_FDPDMO CALLAZA_EMD 042000", "set CALLAZA_FDPDMO CALLAZA_EDAL 321000"
                 , "click CALLAZA_FDPDMO 1", "close CALLAZA_FDPDMO", "click CALLAZA_FDPDM CALLAZA_FS", "click CALLAZA_FDPDM CALLAZA_OP"
-                , "rclick CALLAZA_FDPDM CALLAZA_MPOH 1 PCol0 menu 1299", "show CALLAZA_FZPP", "close CALLAZA_FZPP", "close CALLAZA_FDPDM");
+                , "rclick CALLAZA_FDPDM CALLAZA_MPOH 1 PCol0 menu 1299", "show CALLAZA_FZPP", "close CALLAZA_FZPP"
+                , "click CALLAZA_FDPDM CALLAZA_MPOH 1 PCol16", "close CALLAZA_FDPDM");
             // an acquisition ("O") gets the transfer list (1299) but no transfer entry (CALLAZA_1294: Z, T, I, D, W only)
             Assert.DoesNotContain("context: CALLAZA_1294", callaza_loc_sOut);
             Assert.Contains("form opened: CALLAZA_FZPP", callaza_loc_sOut);
             Assert.Contains("Zoznam preradeni pohybu Obstaranie", callaza_loc_sOut);
+            // the link to the journal entry of an acquisition without posting ("A")
+            Assert.Contains("msgbox: The row is not posted; there is no journal entry to open.", callaza_loc_sOut);
         }
 
         [Fact]
