@@ -101,6 +101,8 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
             Assert.Contains("msgbox: Create a copy of this asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
             Assert.Equal("Tlaciaren", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP2'"));
+            // the source card keeps its own number: the copy was saved under the new card's key
+            Assert.NotEqual("", CALLAZA_m_KodKarty("I9-KOP"));
             Assert.NotEqual(CALLAZA_m_KodKarty("I9-KOP"), CALLAZA_m_KodKarty("I9-KOP2"));
         }
 
