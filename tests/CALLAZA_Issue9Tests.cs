@@ -50,6 +50,20 @@ namespace CALLAZA.MAJETOK.Tests
                 , "set CALLAZA_FDPDM CALLAZA_ENM " + callaza_a_sNazov, "click CALLAZA_FDPDM 1");
         }
 
+        /// <summary>The card the tests share (I9-A, no movements): added the first time, else found; the form stays open on it.</summary>
+        private void CALLAZA_m_Karta()
+        {
+            if (CALLAZA_m_KodKarty("I9-A") == "")
+            {
+                CALLAZA_m_NovaKarta("I9-A", "Stol");
+            }
+            else
+            {
+                CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM", "menu 1281", "select CALLAZA_FIND CALLAZA_CFIND 1", "set CALLAZA_FIND CALLAZA_EFIND I9-A"
+                    , "key CALLAZA_FIND CALLAZA_EFIND 13", "click CALLAZA_FIND CALLAZA_BFIND");
+            }
+        }
+
         private string CALLAZA_m_KodKarty(string callaza_a_sIC)
         {
             return CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = '" + callaza_a_sIC + "'");
@@ -74,44 +88,44 @@ namespace CALLAZA.MAJETOK.Tests
         [Fact]
         public void CALLAZA_m_FindLoadsTheChosenCard()
         {
-            CALLAZA_m_NovaKarta("I9-FIND", "Stol");
-            string callaza_loc_sOut = CALLAZA_m_Run("menu 1282", "close CALLAZA_FDPDM", "menu CALLAZA_MJ_KartaDM", "menu 1281"
-                , "select CALLAZA_FIND CALLAZA_CFIND 1", "set CALLAZA_FIND CALLAZA_EFIND i9-fi", "key CALLAZA_FIND CALLAZA_EFIND 13"
+            CALLAZA_m_Karta();
+            string callaza_loc_sOut = CALLAZA_m_Run("close CALLAZA_FDPDM", "menu CALLAZA_MJ_KartaDM", "menu 1281"
+                , "select CALLAZA_FIND CALLAZA_CFIND 1", "set CALLAZA_FIND CALLAZA_EFIND i9-a", "key CALLAZA_FIND CALLAZA_EFIND 13"
                 , "click CALLAZA_FIND CALLAZA_BFIND", "show CALLAZA_FDPDM", "close CALLAZA_FDPDM");
             Assert.Contains("form closed: CALLAZA_FIND", callaza_loc_sOut);
-            Assert.Contains("CALLAZA_ENM EDIT = Stol", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_EIC EDIT = I9-A", callaza_loc_sOut);
         }
 
         [Fact]
         public void CALLAZA_m_DeleteAsksThenEndsInTheMissingProcedure()
         {
-            CALLAZA_m_NovaKarta("I9-DEL", "Skrina");
+            CALLAZA_m_Karta();
             string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM 5", "answer 1", "click CALLAZA_FDPDM 5", "close CALLAZA_FDPDM");
             Assert.Contains("msgbox: Delete this asset card? [&Yes, &No] -> 2", callaza_loc_sOut);
             Assert.Contains("msgbox: Delete this asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
             // sp_CALLAZA_MJ_DeleteKartaMajetku does not exist: the card stays
-            Assert.NotEqual("", CALLAZA_m_KodKarty("I9-DEL"));
+            Assert.NotEqual("", CALLAZA_m_KodKarty("I9-A"));
         }
 
         [Fact]
         public void CALLAZA_m_CopyMakesANewCardWithTheCopiedValues()
         {
-            CALLAZA_m_NovaKarta("I9-KOP", "Tlaciaren");
+            CALLAZA_m_Karta();
             string callaza_loc_sOut = CALLAZA_m_Run("answer 1", "click CALLAZA_FDPDM CALLAZA_BKK", "set CALLAZA_FDPDM CALLAZA_EIC I9-KOP2"
                 , "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
             Assert.Contains("msgbox: Create a copy of this asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
-            Assert.Equal("Tlaciaren", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP2'"));
+            Assert.Equal("Stol", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP2'"));
             // the source card keeps its own number: the copy was saved under the new card's key
-            Assert.NotEqual("", CALLAZA_m_KodKarty("I9-KOP"));
-            Assert.NotEqual(CALLAZA_m_KodKarty("I9-KOP"), CALLAZA_m_KodKarty("I9-KOP2"));
+            Assert.NotEqual("", CALLAZA_m_KodKarty("I9-A"));
+            Assert.NotEqual(CALLAZA_m_KodKarty("I9-A"), CALLAZA_m_KodKarty("I9-KOP2"));
         }
 
         [Fact]
         public void CALLAZA_m_LookupOfResponsiblePersonFillsTheCard()
         {
-            CALLAZA_m_NovaKarta("I9-OZ", "Monitor");
+            CALLAZA_m_Karta();
             string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BOZ", "click CALLAZA_FZOZ CALLAZA_B6"
-                , "set CALLAZA_FDOZ CALLAZA_EKOZ I9OZ", "set CALLAZA_FDOZ CALLAZA_ENOZ Jan Novak", "click CALLAZA_FDOZ 1"
+                , "set CALLAZA_FDOZ CALLAZA_EKOZ 000I9", "set CALLAZA_FDOZ CALLAZA_ENOZ Jan Novak", "click CALLAZA_FDOZ 1"
                 , "click CALLAZA_FZOZ CALLAZA_MMOZ 1 Col1", "set CALLAZA_FZOZ CALLAZA_EIADZ 20260115", "click CALLAZA_FZOZ CALLAZA_B1"
                 , "click CALLAZA_FDPDM 1", "click CALLAZA_FDPDM CALLAZA_BKST", "click CALLAZA_FDPDM CALLAZA_BUM", "close CALLAZA_FZUMG"
                 , "close CALLAZA_FDPDM");
@@ -120,18 +134,18 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("error: item CALLAZA_BKST is disabled", callaza_loc_sOut);
             // the location list needs its column captions (CALLAZA_MNASP), which no typed line can enter here
             Assert.Contains("msgbox: Column captions for form CALLAZA_FZUMG are missing", callaza_loc_sOut);
-            Assert.Equal("I9OZ|Jan Novak|20260115", CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-OZ'"));
+            Assert.Equal("000I9|Jan Novak|20260115", CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
         }
 
         [Fact]
         public void CALLAZA_m_AttachmentsAndChangeHistoryOpenForTheCard()
         {
-            CALLAZA_m_NovaKarta("I9-PR", "Skener");
+            CALLAZA_m_Karta();
             string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BIAZZ", "show CALLAZA_FZIAZZ", "close CALLAZA_FZIAZZ"
                 , "click CALLAZA_FDPDM CALLAZA_FS", "click CALLAZA_FDPDM CALLAZA_OPR"
                 , "rclick CALLAZA_FDPDM CALLAZA_MPR 0 PRCol0 menu CALLAZA_1292", "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPDM");
             Assert.Contains("CALLAZA_MZZ MATRIX 0 rows", callaza_loc_sOut);
-            Assert.Contains("CALLAZA_ENAZ EDIT = Attachments of card I9-PR", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_ENAZ EDIT = Attachments of card I9-A", callaza_loc_sOut);
         }
 
         [Fact]
