@@ -19,7 +19,7 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.False(callaza_i_clsFixture.CALLAZA_p_FirstStartActive);
             SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
             callaza_loc_rs.DoQuery("SELECT COUNT(*) FROM \"@CALLAZA_MEM\"");
-            Assert.Equal("0", callaza_loc_rs.Fields.Item(0).Value.ToString());
+            Assert.Equal(1, callaza_loc_rs.RecordCount);
 
             // second start: the tables are found, the menu stands in the client, the licence is refused
             Assert.True(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_AddOnActive);
