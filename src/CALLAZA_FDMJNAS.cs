@@ -774,6 +774,7 @@ namespace CALLAZA.MAJETOK
                                         // The first 6 characters are cut off, so "CALLAZA_HDCK" is
                                         // stored as "O_HDCK:" plus the item value.
                                         CALLAZA_p_AdditiveValues.CALLAZA_m_Add("HOD", callaza_i_sUserTableNameMKONF, "U_CALLAZA_HOD", callaza_l_sNazov.Substring(6, callaza_l_sNazov.Length-6) + ":" + CALLAZA_p_Items[callaza_l_sNazov].CALLAZA_p_Value);
+                                        callaza_l_sRecordKeyId = "";
                                         callaza_l_clsRR = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordInsert(callaza_i_sUserTableNameMKONF, ref callaza_l_sRecordKeyId, null, CALLAZA_p_AdditiveValues);
                                     }
                                     

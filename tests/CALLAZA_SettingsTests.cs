@@ -18,7 +18,8 @@ namespace CALLAZA.MAJETOK.Tests
             callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS"
                 , "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
                 , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
-                , "click CALLAZA_FDMJNAS 1");
+                , "click CALLAZA_FDMJNAS 1"
+                , "close CALLAZA_FDMJNAS");
             SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
             callaza_loc_rs.DoQuery("SELECT CAST(\"U_CALLAZA_OD\" AS TEXT), CAST(\"U_CALLAZA_DO\" AS TEXT) FROM \"@CALLAZA_MNAS\"");
             Assert.Equal("20260101", callaza_loc_rs.Fields.Item(0).Value.ToString());
