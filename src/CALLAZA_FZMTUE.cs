@@ -90,12 +90,10 @@ namespace CALLAZA.MAJETOK
         {
             string callaza_loc_sPrefix;
 
-            // Takes the first six characters of the item id as the prefix, so an id shorter than
-            // six characters throws here before the base handler runs.
-            callaza_loc_sPrefix = pVal.ItemUID.Substring(0, 6);
+            // Takes the first ten characters of the item id as the prefix, so an id shorter than
+            // ten characters throws here before the base handler runs.
+            callaza_loc_sPrefix = pVal.ItemUID.Substring(0, 10);
 
-            // This compares a six-character prefix with a ten-character literal, so the branch
-            // body is reached only if the two lengths ever agree.
             if (callaza_loc_sPrefix == "CALLAZA_EC")
             {
                 // For an edit field, the chosen object's FormatCode is copied into the field that

@@ -15,6 +15,17 @@ namespace CALLAZA.MAJETOK.Tests
 
         #region | Helpers |
 
+        /// <summary>Saves the add-on settings (period of the other tests) with one more check box value.</summary>
+        private void CALLAZA_m_Settings(string callaza_a_sItem, string callaza_a_sValue)
+        {
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS"
+                , "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
+                , "set CALLAZA_FDMJNAS " + callaza_a_sItem + " " + callaza_a_sValue
+                , "click CALLAZA_FDMJNAS 1"
+                , "close CALLAZA_FDMJNAS");
+        }
+
         private string CALLAZA_m_Scalar(string callaza_a_sSql)
         {
             SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
@@ -44,6 +55,114 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal("1700", CALLAZA_m_Scalar("SELECT CAST(\"U_CALLAZA_HDM\" AS TEXT) FROM \"@CALLAZA_MNAS\""));
             Assert.Equal("19", CALLAZA_m_Scalar("SELECT COUNT(*) FROM \"@CALLAZA_MKONF\" WHERE \"U_CALLAZA_PAR\" = 'MANDATORY'"));
             Assert.Equal("A_HDKUM:Y", CALLAZA_m_Scalar("SELECT \"U_CALLAZA_HOD\" FROM \"@CALLAZA_MKONF\" WHERE \"U_CALLAZA_HOD\" LIKE 'A_HDKUM:%'"));
+        }
+
+        #endregion
+
+        #region | FDMNUC |
+
+        [Fact]
+        public void CALLAZA_m_PostingSettingsSaveThenLockTheDescription()
+        {
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastavenieUctovania"
+                , "set CALLAZA_FDMNUC CALLAZA_E8D Vyradenie"
+                , "click CALLAZA_FDMNUC CALLAZA_H8SM"
+                , "click CALLAZA_FDMNUC 1"
+                , "close CALLAZA_FDMNUC");
+            Assert.Equal("Vyradenie|Y", CALLAZA_m_Scalar("SELECT \"U_CALLAZA_8D\" || '|' || \"U_CALLAZA_8SM\" FROM \"@CALLAZA_MNUC\""));
+
+            // a saved description can no longer be changed
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastavenieUctovania"
+                , "set CALLAZA_FDMNUC CALLAZA_E8D Iny"
+                , "close CALLAZA_FDMNUC");
+            Assert.Contains("CALLAZA_E8D is disabled", callaza_loc_sOut);
+        }
+
+        #endregion
+
+        #region | Code lists |
+
+        [Fact]
+        public void CALLAZA_m_PostingClassesAddClearAndDeleteRow()
+        {
+            // another chart of accounts (settings) opens the editable posting classes
+            CALLAZA_m_Settings("CALLAZA_HIUO", "Y");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_SystCLTriedyUctovania"
+                , "set CALLAZA_FZMTUE CALLAZA_EC4 Budovy"
+                , "click CALLAZA_FZMTUE CALLAZA_BPR"
+                , "set CALLAZA_FZMTUE CALLAZA_EC3 T21"
+                , "set CALLAZA_FZMTUE CALLAZA_EC5 021000"
+                , "set CALLAZA_FZMTUE CALLAZA_EC6 081000"
+                , "click CALLAZA_FZMTUE CALLAZA_BPR"
+                , "click CALLAZA_FZMTUE CALLAZA_BVH"
+                , "set CALLAZA_FZMTUE CALLAZA_EC3 T22"
+                , "set CALLAZA_FZMTUE CALLAZA_EC4 Stroje"
+                , "click CALLAZA_FZMTUE CALLAZA_BPR"
+                , "click CALLAZA_FZMTUE CALLAZA_MMTU 1 Col3"
+                , "click CALLAZA_FZMTUE CALLAZA_BZM"
+                , "show CALLAZA_FZMTUE"
+                , "close CALLAZA_FZMTUE");
+            CALLAZA_m_Settings("CALLAZA_HIUO", "N");
+            Assert.Contains("Fill in the mandatory fields: Trieda", callaza_loc_sOut);
+            Assert.Contains("Col3=T22 | Col4=Stroje | Col5= | Col6=", callaza_loc_sOut);
+            Assert.Equal("T22", CALLAZA_m_Scalar("SELECT GROUP_CONCAT(\"U_CALLAZA_KTU\") FROM \"@CALLAZA_MTU\""));
+        }
+
+        [Fact]
+        public void CALLAZA_m_SystemCodeListsShowTheirTitleAndAskForARow()
+        {
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_SystCLSposobVyrMaj", "show CALLAZA_FZCIS", "close CALLAZA_FZCIS"
+                , "menu CALLAZA_MJ_SystCLMaticaVypOdp", "show CALLAZA_FZMVO", "close CALLAZA_FZMVO"
+                , "menu CALLAZA_MJ_SystCLOdpisoveSkupiny", "click CALLAZA_FZMOS 1");
+            Assert.Contains("CALLAZA_ENAZ EDIT = Asset disposal methods", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_ENAZ EDIT = Depreciation calculation matrix", callaza_loc_sOut);
+            Assert.Contains("msgbox: Select a row first.", callaza_loc_sOut);
+        }
+
+        [Fact]
+        public void CALLAZA_m_PersonsAddSortAndDelete()
+        {
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_UserCLZodpovedneOsoby"
+                , "click CALLAZA_FZOZ CALLAZA_B6", "set CALLAZA_FDOZ CALLAZA_EKOZ P01", "click CALLAZA_FDOZ 1"
+                , "set CALLAZA_FDOZ CALLAZA_ENOZ Novak", "click CALLAZA_FDOZ 1"
+                , "click CALLAZA_FZOZ CALLAZA_B6", "set CALLAZA_FDOZ CALLAZA_EKOZ P02", "set CALLAZA_FDOZ CALLAZA_ENOZ Kral", "click CALLAZA_FDOZ 1"
+                , "menu 4869", "cell CALLAZA_FD996 CALLAZA_M3 Col1 1 Col1", "cell CALLAZA_FD996 CALLAZA_M3 Col2 1 2", "click CALLAZA_FD996 5"
+                , "close CALLAZA_FD996", "show CALLAZA_FZOZ"
+                , "click CALLAZA_FZOZ CALLAZA_MMOZ 1 Col1", "click CALLAZA_FZOZ CALLAZA_B5", "close CALLAZA_FZOZ");
+            Assert.Contains("Fill in the mandatory fields: Meno", callaza_loc_sOut);
+            // sorted by the code, descending
+            Assert.Matches("1: Col1=P02 [^\\n]*\\n[^\\n]*2: Col1=P01", callaza_loc_sOut);
+            Assert.Equal("P01 Novak", CALLAZA_m_Scalar("SELECT GROUP_CONCAT(\"U_CALLAZA_KOZ\" || ' ' || \"U_CALLAZA_NOZ\") FROM \"@CALLAZA_MOZ\" WHERE \"U_CALLAZA_KOZ\" LIKE 'P0%'"));
+        }
+
+        [Fact]
+        public void CALLAZA_m_ValuablesAddAndDelete()
+        {
+            CALLAZA_m_Settings("CALLAZA_EOD", "20260101");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_UserCLCeniny"
+                , "click CALLAZA_FZCEN 6", "set CALLAZA_FDCEN CALLAZA_EPCEN Znamky", "click CALLAZA_FDCEN 1"
+                , "set CALLAZA_FDCEN CALLAZA_EKCEN ZN", "click CALLAZA_FDCEN 1"
+                , "click CALLAZA_FZCEN 6", "set CALLAZA_FDCEN CALLAZA_EKCEN ST", "set CALLAZA_FDCEN CALLAZA_EPCEN Stravenky", "click CALLAZA_FDCEN 1"
+                , "click CALLAZA_FZCEN CALLAZA_MCEN 1 Col2", "click CALLAZA_FZCEN 5", "close CALLAZA_FZCEN");
+            Assert.Contains("Fill in the mandatory fields: Druh ceniny", callaza_loc_sOut);
+            Assert.Equal("ZN Znamky", CALLAZA_m_Scalar("SELECT GROUP_CONCAT(\"U_CALLAZA_KCEN\" || ' ' || \"U_CALLAZA_PCEN\") FROM \"@CALLAZA_MCEN\""));
+        }
+
+        [Fact]
+        public void CALLAZA_m_LeasedAssetAccountsAskBeforeSavingGapsThenWriteItemProperties()
+        {
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaPreMaj"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_MJK 1 Y", "click CALLAZA_FZNVLA 1"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_OS 1 12", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_KST 1 S100"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UZA1 1 022000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UO1 1 082000"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOD1 1 551000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOP1 1 641000"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_MJK 2 Y", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_OS 2 24"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_KST 2 S200", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UZA1 2 021000"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UO1 2 081000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOD1 2 551000"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOP1 2 641000", "click CALLAZA_FZNVLA 1", "close CALLAZA_FZNVLA");
+            Assert.Contains("Save anyway? [Yes, No] -> 2", callaza_loc_sOut);
+            Assert.Equal("12 S100 022000 082000 551000 641000,24 S200 021000 081000 551000 641000", CALLAZA_m_Scalar(
+                "SELECT GROUP_CONCAT(\"U_CALLAZA_OS\" || ' ' || \"U_CALLAZA_KST\" || ' ' || \"U_CALLAZA_UZA\" || ' ' || \"U_CALLAZA_UO\" || ' ' || \"U_CALLAZA_UOD\" || ' ' || \"U_CALLAZA_UOP\") FROM \"OITG\" WHERE \"U_CALLAZA_MJK\" = 'Y'"));
         }
 
         #endregion
