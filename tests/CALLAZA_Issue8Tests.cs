@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace CALLAZA.MAJETOK.Tests
@@ -163,6 +164,48 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("Save anyway? [Yes, No] -> 2", callaza_loc_sOut);
             Assert.Equal("12 S100 022000 082000 551000 641000,24 S200 021000 081000 551000 641000", CALLAZA_m_Scalar(
                 "SELECT GROUP_CONCAT(\"U_CALLAZA_OS\" || ' ' || \"U_CALLAZA_KST\" || ' ' || \"U_CALLAZA_UZA\" || ' ' || \"U_CALLAZA_UO\" || ' ' || \"U_CALLAZA_UOD\" || ' ' || \"U_CALLAZA_UOP\") FROM \"OITG\" WHERE \"U_CALLAZA_MJK\" = 'Y'"));
+        }
+
+        #endregion
+
+        #region | Locations |
+
+        [Fact]
+        public void CALLAZA_m_LocationsWithCaptionsAddSortEditAndDelete()
+        {
+            // the column captions of FZUMG, entered in the client's user-defined table window of CALLAZA_MNASP
+            string callaza_loc_sMenu = null;
+            foreach (SAPbouiCOM.MenuItem callaza_loc_Menu in callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Item("51200").SubMenus)
+            {
+                if (callaza_loc_Menu.String.StartsWith("CALLAZA_MNASP ")) { callaza_loc_sMenu = callaza_loc_Menu.UID; }
+            }
+            System.Collections.Generic.List<string> callaza_loc_Lines = new System.Collections.Generic.List<string> { "menu " + callaza_loc_sMenu };
+            string[] callaza_loc_asCols = { "Col1", "Col2", "Col3", "Col4", "Col5", "Col6", "Col8" };
+            for (int i = 0; i < callaza_loc_asCols.Length; i++)
+            {
+                string callaza_loc_sRow = " " + (i + 1) + " ";
+                callaza_loc_Lines.AddRange(new[] { "Code", "Name" }.Select(c => "cell UDT_CALLAZA_MNASP 0_U_G " + c + callaza_loc_sRow + "FZUMG" + callaza_loc_asCols[i]));
+                callaza_loc_Lines.Add("cell UDT_CALLAZA_MNASP 0_U_G U_CALLAZA_FRM" + callaza_loc_sRow + "CALLAZA_FZUMG");
+                callaza_loc_Lines.Add("cell UDT_CALLAZA_MNASP 0_U_G U_CALLAZA_ITM" + callaza_loc_sRow + "CALLAZA_GMTU");
+                callaza_loc_Lines.Add("cell UDT_CALLAZA_MNASP 0_U_G U_CALLAZA_COL" + callaza_loc_sRow + callaza_loc_asCols[i]);
+                callaza_loc_Lines.Add("cell UDT_CALLAZA_MNASP 0_U_G U_CALLAZA_LNG" + callaza_loc_sRow + "EN");
+                callaza_loc_Lines.Add("cell UDT_CALLAZA_MNASP 0_U_G U_CALLAZA_OBS" + callaza_loc_sRow + "Title " + callaza_loc_asCols[i]);
+            }
+            callaza_loc_Lines.AddRange(new[] { "click UDT_CALLAZA_MNASP 1", "close UDT_CALLAZA_MNASP" });
+            callaza_i_clsFixture.CALLAZA_m_Run(callaza_loc_Lines.ToArray());
+
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_UserCLUmiestnenieMajetku"
+                , "click CALLAZA_FZUMG CALLAZA_B6", "set CALLAZA_FDUM CALLAZA_ENUM Sklad", "click CALLAZA_FDUM 1"
+                , "set CALLAZA_FDUM CALLAZA_EKUM L01", "click CALLAZA_FDUM 1"
+                , "click CALLAZA_FZUMG CALLAZA_B6", "set CALLAZA_FDUM CALLAZA_EKUM L02", "set CALLAZA_FDUM CALLAZA_ENUM Kancelaria", "click CALLAZA_FDUM 1"
+                , "menu 4869", "cell CALLAZA_FD996 CALLAZA_M3 Col1 1 Col2", "click CALLAZA_FD996 5", "close CALLAZA_FD996"
+                , "show CALLAZA_FZUMG"
+                , "dblclick CALLAZA_FZUMG CALLAZA_GMTU 0", "set CALLAZA_FDUM CALLAZA_EMIE 12", "click CALLAZA_FDUM 1"
+                , "click CALLAZA_FZUMG CALLAZA_GMTU 1", "click CALLAZA_FZUMG CALLAZA_B5", "close CALLAZA_FZUMG");
+            Assert.Contains("Fill in the mandatory fields: K", callaza_loc_sOut);
+            // sorted by the name, ascending: Kancelaria before Sklad
+            Assert.Matches("0: Col1=L02 [^\\n]*\\n[^\\n]*1: Col1=L01", callaza_loc_sOut);
+            Assert.Equal("L02 Kancelaria 12", CALLAZA_m_Scalar("SELECT GROUP_CONCAT(\"U_CALLAZA_KUM\" || ' ' || \"U_CALLAZA_NUM\" || ' ' || \"U_CALLAZA_MIE\") FROM \"@CALLAZA_MUM\""));
         }
 
         #endregion

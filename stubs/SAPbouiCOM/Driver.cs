@@ -33,6 +33,7 @@ namespace SAPbouiCOM
             Menus.callaza_m_Add(new MenuCreationParams { UniqueID = "51200", String = "User-Defined Windows", Type = BoMenuType.mt_POPUP });
             Menus.callaza_m_Add(new MenuCreationParams { UniqueID = "1596", String = "General Settings" });
             Menus.callaza_m_Add(new MenuCreationParams { UniqueID = "2561", String = "Business Partner Master Data" });
+            callaza_m_UserTableMenus();
         }
         #endregion
 
@@ -248,6 +249,7 @@ namespace SAPbouiCOM
             Form callaza_loc_Form = callaza_i_ActiveForm;
             if (callaza_loc_Form != null && callaza_a_sUID == "1281") { callaza_loc_Form.Mode = BoFormMode.fm_FIND_MODE; }
             if (callaza_loc_Form != null && callaza_a_sUID == "1282") { callaza_loc_Form.Mode = BoFormMode.fm_ADD_MODE; }
+            if (callaza_i_UserTableMenus.ContainsKey(callaza_a_sUID)) { callaza_m_OpenUserTable(callaza_a_sUID); }
             callaza_m_RaiseMenuEvent(new SAPbouiCOM.MenuEvent { MenuUID = callaza_a_sUID, BeforeAction = false });
             if (callaza_loc_Form != null && callaza_a_sUID == "1286") { callaza_m_CloseForm(callaza_loc_Form); }
         }
@@ -350,6 +352,7 @@ namespace SAPbouiCOM
                 case BoFormItemTypes.it_CHECK_BOX: if ((callaza_a_sValue == col.ValOn) != (get() == col.ValOn)) { callaza_m_Click(f, it, callaza_a_iRow, col.UniqueID, false); } break;
                 default: callaza_m_Type(f, it.UniqueID, col.UniqueID, callaza_a_iRow, get, set, callaza_a_sValue, col.AffectsFormMode); break;
             }
+            callaza_m_UserTableCellTyped(f, m, callaza_a_iRow);
         }
 
         /// <summary>A click (user or Item.Click/Cell.Click): et_CLICK before/after (matrix and grid rows get selected),
@@ -412,6 +415,7 @@ namespace SAPbouiCOM
                     break;
             }
             callaza_m_RaiseItemEvent(callaza_m_NewItemEvent(f, BoEventTypes.et_ITEM_PRESSED, false, it.UniqueID, callaza_a_sCol, callaza_a_iRow));
+            if (it.UniqueID == "1" && callaza_loc_Mode == BoFormMode.fm_UPDATE_MODE && f.TypeEx.StartsWith("UDT_")) { callaza_m_SaveUserTable(f); }
             if (it.Type == BoFormItemTypes.it_BUTTON && (it.UniqueID == "2" || (it.UniqueID == "1" && callaza_loc_Mode == BoFormMode.fm_OK_MODE)))
             {
                 callaza_m_CloseForm(f);
