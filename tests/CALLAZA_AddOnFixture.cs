@@ -5,7 +5,7 @@ using Xunit;
 namespace CALLAZA.MAJETOK.Tests
 {
     /// <summary>
-    /// Starts the add-on once, as Program does, on the stand-in client and a fresh stand-in company database;
+    /// Starts the add-on, as Program does, on the stand-in client and a fresh stand-in company database;
     /// the tests then drive it with typed lines.
     /// </summary>
     public class CALLAZA_AddOnFixture : IDisposable
@@ -47,6 +47,8 @@ namespace CALLAZA.MAJETOK.Tests
         }
     }
 
+    /// <summary>The test classes run one after another (the client's output is the process' console); each class
+    /// gets its own add-on on its own new company (IClassFixture).</summary>
     [CollectionDefinition("AddOn")]
-    public class CALLAZA_AddOnCollection : ICollectionFixture<CALLAZA_AddOnFixture> { }
+    public class CALLAZA_AddOnCollection { }
 }

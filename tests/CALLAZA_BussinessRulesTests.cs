@@ -4,7 +4,7 @@ namespace CALLAZA.MAJETOK.Tests
 {
     /// <summary>Rules of the business layer that the postings and the movement forms rest on.</summary>
     [Collection("AddOn")]
-    public class CALLAZA_BussinessRulesTests
+    public class CALLAZA_BussinessRulesTests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_Bussiness callaza_i_clsBussiness;
 

@@ -9,7 +9,7 @@ namespace CALLAZA.MAJETOK.Tests
 {
     /// <summary>Issue 13 (prints and reports) and issue 5 (Crystal stand-in): print jobs started from their forms.</summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue13Tests
+    public class CALLAZA_Issue13Tests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 

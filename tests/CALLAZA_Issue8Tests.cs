@@ -5,7 +5,7 @@ namespace CALLAZA.MAJETOK.Tests
 {
     /// <summary>Issue 8: settings and code lists, driven by typed lines from the program's start.</summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue8Tests
+    public class CALLAZA_Issue8Tests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 

@@ -7,7 +7,7 @@ namespace CALLAZA.MAJETOK.Tests
     /// driven by typed lines; the menu's guards (settings, posting rules) are met through the settings forms.
     /// </summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue9Tests
+    public class CALLAZA_Issue9Tests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 

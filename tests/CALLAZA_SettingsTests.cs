@@ -3,7 +3,7 @@ using Xunit;
 namespace CALLAZA.MAJETOK.Tests
 {
     [Collection("AddOn")]
-    public class CALLAZA_SettingsTests
+    public class CALLAZA_SettingsTests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 
