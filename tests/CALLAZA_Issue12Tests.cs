@@ -1,0 +1,72 @@
+using Xunit;
+
+namespace CALLAZA.MAJETOK.Tests
+{
+    /// <summary>
+    /// Issue 12: depreciation and batch runs (FVPOB, FZDKM2015SK, FDSO -> FZSO / FZDO, FDSTO, FVSKPDO20), driven by typed lines;
+    /// the cards they work on are added through the card form (FDPDM) after the settings forms.
+    /// </summary>
+    [Collection("AddOn")]
+    public class CALLAZA_Issue12Tests
+    {
+        private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
+
+        public CALLAZA_Issue12Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        {
+            callaza_i_clsFixture = callaza_a_clsFixture;
+        }
+
+        #region Helpers
+
+        private string CALLAZA_m_Run(params string[] callaza_a_asLines)
+        {
+            return callaza_i_clsFixture.CALLAZA_m_Run(callaza_a_asLines);
+        }
+
+        private string CALLAZA_m_Value(string callaza_a_sSql)
+        {
+            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
+            callaza_loc_rs.DoQuery(callaza_a_sSql);
+            return callaza_loc_rs.RecordCount == 0 ? "" : callaza_loc_rs.Fields.Item(0).Value.ToString();
+        }
+
+        /// <summary>Settings (period) and posting rules typed into their forms, then one card a name added through FDPDM.</summary>
+        private void CALLAZA_m_Karty(params string[] callaza_a_asIC)
+        {
+            if (CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MNUC\"") == "0")
+            {
+                CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101", "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
+                    , "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS"
+                    , "menu CALLAZA_MJ_NastavenieUctovania", "set CALLAZA_FDMNUC CALLAZA_E1D 321000", "set CALLAZA_FDMNUC CALLAZA_E2D 042000"
+                    , "click CALLAZA_FDMNUC 1", "close CALLAZA_FDMNUC");
+            }
+            CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM");
+            foreach (string callaza_loc_sIC in callaza_a_asIC)
+                CALLAZA_m_Run("menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC " + callaza_loc_sIC, "set CALLAZA_FDPDM CALLAZA_ENM Karta " + callaza_loc_sIC, "click CALLAZA_FDPDM 1");
+            CALLAZA_m_Run("close CALLAZA_FDPDM");
+        }
+
+        #endregion
+
+        [Fact]
+        public void CALLAZA_m_BranchIsAssignedToTheCardsWithout()
+        {
+            CALLAZA_m_Karty("I12-POB1", "I12-POB2");
+            // branches are switched on in the company (SAP's own setting), so the add-on adds its branch menu
+            CALLAZA_m_Value("UPDATE \"OADM\" SET \"MltpBrnchs\" = 'Y'");
+            try
+            {
+                callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_Menu.CALLAZA_m_LoadCallazaExtendedMenu();
+                string callaza_loc_sOut = CALLAZA_m_Run("menu CALLAZA_MJ_PriradenieNaPobocku", "show CALLAZA_FVPOB", "select CALLAZA_FVPOB CALLAZA_CBPL 2"
+                    , "click CALLAZA_FVPOB CALLAZA_BA", "close CALLAZA_FVPOB");
+                Assert.Contains("CALLAZA_CBPL COMBO_BOX = 1 (Centrála)", callaza_loc_sOut);
+                Assert.Contains("msgbox: The branch was assigned to the asset cards without a branch.", callaza_loc_sOut);
+                Assert.Equal("2", CALLAZA_m_Value("SELECT MIN(\"U_CALLAZA_BPL\") FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" LIKE 'I12-POB%'"));
+            }
+            finally
+            {
+                CALLAZA_m_Value("UPDATE \"OADM\" SET \"MltpBrnchs\" = 'N'");
+            }
+        }
+    }
+}
