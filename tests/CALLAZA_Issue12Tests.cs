@@ -68,5 +68,21 @@ namespace CALLAZA.MAJETOK.Tests
                 CALLAZA_m_Value("UPDATE \"OADM\" SET \"MltpBrnchs\" = 'N'");
             }
         }
+    
+        [Fact]
+        public void CALLAZA_m_AssetListRefreshesAndLinksToTheCard()
+        {
+            CALLAZA_m_Karty("I12-ZK1");
+            string callaza_loc_sOut = CALLAZA_m_Run("menu CALLAZA_MJ_FZDKM2015SK");
+            CALLAZA_m_Karty("I12-ZK2");
+            callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FZDKM2015SK CALLAZA_BOBN", "show CALLAZA_FZDKM2015SK");
+            Assert.Contains("Inventárne číslo=I12-ZK1", callaza_loc_sOut);
+            // the card added after the list was opened is there after the refresh
+            System.Text.RegularExpressions.Match callaza_loc_m = System.Text.RegularExpressions.Regex.Match(callaza_loc_sOut, @"show:\s+(\d+): Typ=D \| EEM=\d+ \| Inventárne číslo=I12-ZK2 ");
+            Assert.True(callaza_loc_m.Success);
+            callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FZDKM2015SK CALLAZA_G1 " + callaza_loc_m.Groups[1].Value + " EEM", "show CALLAZA_FDPDM"
+                , "close CALLAZA_FDPDM", "close CALLAZA_FZDKM2015SK");
+            Assert.Contains("CALLAZA_EIC EDIT = I12-ZK2", callaza_loc_sOut);
+        }
     }
 }

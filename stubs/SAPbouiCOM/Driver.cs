@@ -354,7 +354,7 @@ namespace SAPbouiCOM
 
         /// <summary>A click (user or Item.Click/Cell.Click): et_CLICK before/after (matrix and grid rows get selected),
         /// then for buttons, folders, check boxes, option buttons and check-box cells et_ITEM_PRESSED before/after with
-        /// the item's own action; link cells raise et_MATRIX_LINK_PRESSED. Button "2", and "1" in OK mode, close the form.
+        /// the item's own action; link cells (and grid cells of a column with a linked object) raise et_MATRIX_LINK_PRESSED. Button "2", and "1" in OK mode, close the form.
         /// A double click raises et_DOUBLE_CLICK before/after only.</summary>
         internal void callaza_m_Click(Form f, Item it, int callaza_a_iRow, string callaza_a_sCol, bool callaza_a_bDouble)
         {
@@ -376,7 +376,10 @@ namespace SAPbouiCOM
             callaza_m_RaiseItemEvent(callaza_m_NewItemEvent(f, callaza_loc_Type, false, it.UniqueID, callaza_a_sCol, callaza_a_iRow));
             if (callaza_a_bDouble) { return; }
 
-            if (col != null && callaza_a_iRow > 0 && col.Type == BoFormItemTypes.it_LINKED_BUTTON)
+            Grid callaza_loc_Grid = it.Specific as Grid;
+            bool callaza_loc_bGridLink = callaza_loc_Grid != null && callaza_a_sCol != "" && callaza_a_iRow >= 0
+                && callaza_loc_Grid.Columns.Item(callaza_a_sCol) is EditTextColumn callaza_loc_Link && callaza_loc_Link.LinkedObjectType != "";
+            if ((col != null && callaza_a_iRow > 0 && col.Type == BoFormItemTypes.it_LINKED_BUTTON) || callaza_loc_bGridLink)
             {
                 if (callaza_m_RaiseItemEvent(callaza_m_NewItemEvent(f, BoEventTypes.et_MATRIX_LINK_PRESSED, true, it.UniqueID, callaza_a_sCol, callaza_a_iRow)))
                 {
