@@ -75,7 +75,7 @@ namespace CALLAZA.MAJETOK
                 // "C:\rpt\ZaradovaciProtokolDM.rpt" gives start 7, length 19 and the name
                 // "ZaradovaciProtokolDM". A path with no "." gives a negative length, and
                 // Substring throws.
-                nStart = callaza_a_rdReport.FilePath.LastIndexOf("\\") + 1;
+                nStart = callaza_a_rdReport.FilePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1;
                 nLength = callaza_a_rdReport.FilePath.LastIndexOf(".") - nStart;
                 sName = callaza_a_rdReport.FilePath.Substring(nStart, nLength);
 

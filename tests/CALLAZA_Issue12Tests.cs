@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace CALLAZA.MAJETOK.Tests
@@ -83,6 +84,27 @@ namespace CALLAZA.MAJETOK.Tests
             callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FZDKM2015SK CALLAZA_G1 " + callaza_loc_m.Groups[1].Value + " EEM", "show CALLAZA_FDPDM"
                 , "close CALLAZA_FDPDM", "close CALLAZA_FZDKM2015SK");
             Assert.Contains("CALLAZA_EIC EDIT = I12-ZK2", callaza_loc_sOut);
+        }
+    
+        [Fact]
+        public void CALLAZA_m_DepreciationRunChecksThePeriodThenListsAndPrints()
+        {
+            CALLAZA_m_Karty("I12-SO1", "I12-SO2");
+            string callaza_loc_sOut = CALLAZA_m_Run("menu CALLAZA_MJ_SpravaOdpisov", "click CALLAZA_FDSO CALLAZA_BV");
+            // the period to run is not chosen yet
+            Assert.Contains("msgbox: Fill in the mandatory fields: Spracovať obdobie", callaza_loc_sOut);
+            Assert.DoesNotContain("form opened: CALLAZA_FZSO", callaza_loc_sOut);
+            callaza_loc_sOut = CALLAZA_m_Run("select CALLAZA_FDSO CALLAZA_CM 1", "select CALLAZA_FDSO CALLAZA_CAPA 1", "select CALLAZA_FDSO CALLAZA_CARA 2026"
+                , "click CALLAZA_FDSO CALLAZA_OV2", "set CALLAZA_FDSO CALLAZA_EIC I12-SO2", "click CALLAZA_FDSO CALLAZA_BIC", "show CALLAZA_FDSO"
+                , "click CALLAZA_FDSO CALLAZA_BV", "show CALLAZA_FZSO", "click CALLAZA_FZSO CALLAZA_BTP", "close CALLAZA_FZSO", "close CALLAZA_FDSO");
+            Assert.Matches(@"Col1=x \| Col2=\d+ \| Col3=I12-SO2", callaza_loc_sOut);
+            Assert.Contains("Spracovanie účtovných odpisov - monthly run", callaza_loc_sOut);
+            // the cards have no depreciation rows: only the placement into use computes them, in a stored procedure
+            Assert.Contains("CALLAZA_MDOK MATRIX 0 rows", callaza_loc_sOut);
+            System.IO.FileInfo callaza_loc_fiReport = new System.IO.DirectoryInfo(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath)
+                .GetFiles("SpracovanieUctOdpisov*.pdf").OrderByDescending(callaza_loc_fi => callaza_loc_fi.LastWriteTimeUtc).First();
+            Assert.True(callaza_loc_fiReport.LastWriteTimeUtc > System.DateTime.UtcNow.AddMinutes(-1));
+            Assert.Contains("1 - 2026\tEUR", System.IO.File.ReadAllText(callaza_loc_fiReport.FullName));
         }
     }
 }
