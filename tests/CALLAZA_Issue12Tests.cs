@@ -106,5 +106,21 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.True(callaza_loc_fiReport.LastWriteTimeUtc > System.DateTime.UtcNow.AddMinutes(-1));
             Assert.Contains("1 - 2026\tEUR", System.IO.File.ReadAllText(callaza_loc_fiReport.FullName));
         }
+    
+        [Fact]
+        public void CALLAZA_m_TaxDepreciationCloseOpensOnlyForAllCards()
+        {
+            CALLAZA_m_Karty("I12-DO1", "I12-DO2");
+            string callaza_loc_sOut = CALLAZA_m_Run("menu CALLAZA_MJ_SpravaOdpisov", "click CALLAZA_FDSO CALLAZA_OV2", "click CALLAZA_FDSO CALLAZA_BUDO");
+            Assert.Contains("msgbox: Tax depreciation is closed for all cards at once: choose All cards.", callaza_loc_sOut);
+            Assert.DoesNotContain("form opened: CALLAZA_FZDO", callaza_loc_sOut);
+            callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDSO CALLAZA_OV1", "click CALLAZA_FDSO CALLAZA_BUDO", "click CALLAZA_FZDO CALLAZA_HPZAU", "show CALLAZA_FZDO"
+                , "close CALLAZA_FZDO", "close CALLAZA_FDSO");
+            Assert.Contains("Uzavretie daňových odpisov - fiscal year of the settings", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_EOD EDIT = 20260101", callaza_loc_sOut);
+            // no tax depreciation rows on the stand-in (they come from the placement's stored procedure): nothing to close
+            Assert.Contains("CALLAZA_MCIS MATRIX 0 rows", callaza_loc_sOut);
+            Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MODP\""));
+        }
     }
 }
