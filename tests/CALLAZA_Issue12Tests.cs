@@ -122,5 +122,18 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("CALLAZA_MCIS MATRIX 0 rows", callaza_loc_sOut);
             Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MODP\""));
         }
+    
+        [Fact]
+        public void CALLAZA_m_ReversalIsOfferedOnlyOnADepreciationRow()
+        {
+            CALLAZA_m_Karty("I12-ST1");
+            string callaza_loc_sOut = CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM", "menu 1291", "click CALLAZA_FDPDM CALLAZA_FT", "click CALLAZA_FDPDM CALLAZA_OPUO"
+                , "show CALLAZA_FDPDM", "rclick CALLAZA_FDPDM CALLAZA_MPUUO 1 UOCol0 menu CALLAZA_1293", "forms", "close CALLAZA_FDPDM");
+            Assert.Contains("CALLAZA_EIC EDIT = I12-ST1", callaza_loc_sOut);
+            // the card has no accounting depreciation rows (the placement's stored procedure computes them), so no reversal entry and no FDSTO
+            Assert.Contains("CALLAZA_MPUUO MATRIX 0 rows", callaza_loc_sOut);
+            Assert.DoesNotContain("context: CALLAZA_1293", callaza_loc_sOut);
+            Assert.DoesNotContain("CALLAZA_FDSTO", callaza_loc_sOut);
+        }
     }
 }
