@@ -135,5 +135,41 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.DoesNotContain("context: CALLAZA_1293", callaza_loc_sOut);
             Assert.DoesNotContain("CALLAZA_FDSTO", callaza_loc_sOut);
         }
+    
+        [Fact]
+        public void CALLAZA_m_Recalculation2020NeedsThePeriodThenLogsTheMarkedCards()
+        {
+            CALLAZA_m_Karty("I12-SK1", "I12-SK2");
+            string callaza_loc_sOut = CALLAZA_m_Run("menu CALLAZA_MJ_SKPrepocetDO2020", "close CALLAZA_FDMJNAS");
+            // the settings period (2026) does not hold 1 Jan 2020: the menu opens the settings instead
+            Assert.Contains("msgbox: The date 20200101 is outside the open accounting period of the add-on.", callaza_loc_sOut);
+            Assert.DoesNotContain("form opened: CALLAZA_FVSKPDO20", callaza_loc_sOut);
+            CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20200101", "set CALLAZA_FDMJNAS CALLAZA_EDO 20201231", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
+            try
+            {
+                System.DateTime callaza_loc_dtStart = System.DateTime.UtcNow.AddSeconds(-1);
+                callaza_loc_sOut = CALLAZA_m_Run("menu CALLAZA_MJ_SKPrepocetDO2020", "click CALLAZA_FVSKPDO20 CALLAZA_BP", "click CALLAZA_FVSKPDO20 CALLAZA_BNK"
+                    , "set CALLAZA_FVSKPDO20 CALLAZA_EIC I12-SK2", "click CALLAZA_FVSKPDO20 CALLAZA_BIC", "show CALLAZA_FVSKPDO20", "answer 1 1 1 1", "click CALLAZA_FVSKPDO20 CALLAZA_BP");
+                Assert.Contains("msgbox: No card is marked.", callaza_loc_sOut);
+                Assert.Matches(@"Col1=x \| Col2=\d+ \| Col3=I12-SK2", callaza_loc_sOut);
+                Assert.Contains("msgbox: Cards marked: 1. Continue?", callaza_loc_sOut);
+                // the recalculation runs in its own thread; its log names the card and the missing procedure
+                System.IO.FileInfo callaza_loc_fiLog = null;
+                for (int i = 0; i < 100 && callaza_loc_fiLog == null; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    callaza_loc_fiLog = new System.IO.DirectoryInfo(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath).GetFiles("CALLAZA_FVSKPDO20_Prepocet_*.txt")
+                        .Where(callaza_loc_fi => callaza_loc_fi.LastWriteTimeUtc >= callaza_loc_dtStart && callaza_loc_fi.Length > 0).FirstOrDefault();
+                }
+                Assert.NotNull(callaza_loc_fiLog);
+                System.Threading.Thread.Sleep(200);
+                Assert.Matches(@"\d+\tErr\tI12-SK2\tKarta I12-SK2\t20200101\t.*sp_CALLAZA_MJ_VypocetOdpisyDanove", System.IO.File.ReadAllText(callaza_loc_fiLog.FullName));
+                CALLAZA_m_Run("close CALLAZA_FVSKPDO20");
+            }
+            finally
+            {
+                CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101", "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
+            }
+        }
     }
 }

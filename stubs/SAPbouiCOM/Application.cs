@@ -82,6 +82,8 @@ namespace SAPbouiCOM
 
         /// <summary>Stand-in only: the button the next message box returns (typed `answer N`); 0 = its default button.</summary>
         private int callaza_i_iAnswer;
+        /// <summary>Stand-in only: the buttons of the message boxes after the next one (typed `answer N M ...`), in order.</summary>
+        private readonly Queue<int> callaza_i_qAnswers = new Queue<int>();
 
         public int MessageBox(string Text, int DefaultBtn = 1, string Btn1Caption = "Ok", string Btn2Caption = "", string Btn3Caption = "")
         {
@@ -91,7 +93,7 @@ namespace SAPbouiCOM
                 if (!string.IsNullOrEmpty(callaza_loc_s)) { callaza_loc_Buttons.Add(callaza_loc_s); }
             }
             int callaza_loc_iButton = callaza_i_iAnswer > 0 ? callaza_i_iAnswer : DefaultBtn;
-            callaza_i_iAnswer = 0;
+            callaza_i_iAnswer = callaza_i_qAnswers.Count > 0 ? callaza_i_qAnswers.Dequeue() : 0;
             callaza_m_Print("msgbox: " + Text + " [" + string.Join(", ", callaza_loc_Buttons) + "] -> " + callaza_loc_iButton);
             return callaza_loc_iButton;
         }

@@ -4,7 +4,7 @@
 //   menu UID | set FORM ITEM value | cell FORM MATRIX COLUMN ROW value | click FORM ITEM [ROW] [COLUMN]
 //   dblclick FORM ITEM [ROW] [COLUMN] | rclick FORM ITEM [ROW] [COLUMN] [menu UID] | key FORM ITEM CHAR
 //   select FORM ITEM value | close FORM | show FORM | forms | language CODE | quit
-//   answer N (the next message box returns button N instead of its default) | activate FORM (a numeric type of a
+//   answer N [M ...] (the next message boxes return buttons N, M ... instead of their defaults) | activate FORM (a numeric type of a
 //   system form not open, e.g. 169, opens it empty first)
 // FORM = form UID, or form type (the newest open form of that type).
 using System;
@@ -117,6 +117,8 @@ namespace SAPbouiCOM
                 case "answer":
                     t = callaza_m_Split(callaza_loc_sLine, 1, out v);
                     callaza_i_iAnswer = int.Parse(t[0], CultureInfo.InvariantCulture);
+                    callaza_i_qAnswers.Clear();
+                    foreach (string callaza_loc_sAnswer in v.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) { callaza_i_qAnswers.Enqueue(int.Parse(callaza_loc_sAnswer, CultureInfo.InvariantCulture)); }
                     break;
                 case "forms":
                     if (callaza_i_Forms.Count == 0) { callaza_m_Print("forms: (none)"); }
