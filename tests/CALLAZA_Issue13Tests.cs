@@ -125,5 +125,35 @@ namespace CALLAZA.MAJETOK.Tests
             // the register's rows come from a stored procedure, which the stand-in database has not
             Assert.Contains("msgbox: sp_CALLAZA_MJ_EvidenciaKM: ", callaza_loc_sOut);
         }
+    
+        [Fact]
+        public void CALLAZA_m_FVTE_LabelsGoToReportsFolderAndSpooler()
+        {
+            string callaza_loc_sSpool = Path.Combine(Path.GetTempPath(), "majetok-spool-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(callaza_loc_sSpool);
+            // the stand-ins' printer: the label printer's name and the spooler's folder
+            Environment.SetEnvironmentVariable("MAJETOK_PRINTER", "Etikety");
+            Environment.SetEnvironmentVariable("MAJETOK_SPOOL_DIR", callaza_loc_sSpool);
+            // label template type 1 (print file .prn) in the settings, posting rules, two long-term cards
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231", "select CALLAZA_FDMJNAS CALLAZA_CTSCK 1", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS"
+                , "menu CALLAZA_MJ_NastavenieUctovania", "click CALLAZA_FDMNUC CALLAZA_H1SM", "click CALLAZA_FDMNUC 1", "close CALLAZA_FDMNUC"
+                , "menu CALLAZA_MJ_KartaDM", "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC LBL-001", "set CALLAZA_FDPDM CALLAZA_ENM Stôl pracovný", "click CALLAZA_FDPDM 1"
+                , "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC LBL-002", "set CALLAZA_FDPDM CALLAZA_ENM Skriňa", "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_TlacEtikiet"
+                , "click CALLAZA_FVTE CALLAZA_BT"
+                , "click CALLAZA_FVTE CALLAZA_BNK"
+                , "click CALLAZA_FVTE CALLAZA_MKM 1 Col1"
+                , "click CALLAZA_FVTE CALLAZA_MKM 2 Col1"
+                , "click CALLAZA_FVTE CALLAZA_BT"
+                , "close CALLAZA_FVTE");
+            Assert.Contains("msgbox: No card is marked.", callaza_loc_sOut);
+            Assert.Contains("msgbox: Print labels for the marked cards (2)?", callaza_loc_sOut);
+            // one label file a card from template INVCSV_S001.prn (diacritics removed), each sent to the printer
+            Assert.Contains("LBL-002;Skrina;", string.Concat(Directory.GetFiles(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath, "INVCSV_S001_*.prn").Select(File.ReadAllText)));
+            string callaza_loc_sPrinted = File.ReadAllText(Path.Combine(callaza_loc_sSpool, "Etikety.prn"));
+            Assert.Contains("LBL-001;Stol pracovny;", callaza_loc_sPrinted);
+            Assert.Contains("LBL-002;Skrina;", callaza_loc_sPrinted);
+        }
     }
 }
