@@ -122,7 +122,7 @@ namespace CALLAZA.MAJETOK
                 CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox.ValidValues.Add("-1", callaza_i_sErrMsg);
 
                 // The key is searched with psk_Index, yet the key passed is "-1".
-                CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox.Select("-1", BoSearchKey.psk_Index);
+                CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox.Select("-1", BoSearchKey.psk_ByValue);
 
                 
                 // Seeds the restore values. Without them, the first invalid date would fail on a

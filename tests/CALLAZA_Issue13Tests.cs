@@ -155,5 +155,19 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("LBL-001;Stol pracovny;", callaza_loc_sPrinted);
             Assert.Contains("LBL-002;Skrina;", callaza_loc_sPrinted);
         }
+    
+        [Fact]
+        public void CALLAZA_m_FDSZPU_SummaryEndsInReportViewPasswordError()
+        {
+            string callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FDSZPU.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_TlacSZDMPrirastkyUbytky"
+                , "set CALLAZA_FDSZPU CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDSZPU CALLAZA_EDO 10000101"
+                , "click CALLAZA_FDSZPU CALLAZA_OTVE"
+                , "select CALLAZA_FDSZPU CALLAZA_CORD 2"
+                , "click CALLAZA_FDSZPU CALLAZA_BTL"
+                , "close CALLAZA_FDSZPU");
+            Assert.Contains("msgbox: Invalid date.", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_FDSZPU.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
+        }
     }
 }
