@@ -103,7 +103,7 @@ namespace CALLAZA.MAJETOK
 
                 ((ComboBox)CALLAZA_p_Items["CALLAZA_CKUM"].CALLAZA_p_SboComboBox).ValidValues.Add("", callaza_i_sErrMsg);
                 ((ComboBox)CALLAZA_p_Items["CALLAZA_CKOZ"].CALLAZA_p_SboComboBox).ValidValues.Add("", callaza_i_sErrMsg);
-                ((ComboBox)CALLAZA_p_Items["CALLAZA_CORD21"].CALLAZA_p_SboComboBox).Select("-", BoSearchKey.psk_Index);
+                ((ComboBox)CALLAZA_p_Items["CALLAZA_CORD21"].CALLAZA_p_SboComboBox).Select("-", BoSearchKey.psk_ByValue);
 
                 CALLAZA_p_Items["CALLAZA_HPOL"].CALLAZA_p_Value = "Y";
 
@@ -127,7 +127,7 @@ namespace CALLAZA.MAJETOK
                 }
 
                 ((ComboBox)CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).ValidValues.Add("-1", callaza_i_sErrMsg);
-                ((ComboBox)CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_Index);
+                ((ComboBox)CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_ByValue);
 
                 CALLAZA_m_SetItemValidValuesDB(CALLAZA_p_Items["CALLAZA_CDST"].CALLAZA_p_SboComboBox, callaza_i_sSelectDruhStrediska, false);
                 ((ComboBox)CALLAZA_p_Items["CALLAZA_CDST"].CALLAZA_p_SboComboBox).ValidValues.Add("", callaza_i_sErrMsg);

@@ -169,5 +169,20 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("msgbox: Invalid date.", callaza_loc_sOut);
             Assert.Contains("CALLAZA_FDSZPU.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
         }
+    
+        [Fact]
+        public void CALLAZA_m_FVINVZ_InventoryListEndsInReportViewPasswordError()
+        {
+            string callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FVINVZ.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_InventarnyZoznam"
+                , "set CALLAZA_FVINVZ CALLAZA_EDAT "
+                , "click CALLAZA_FVINVZ CALLAZA_BT"
+                , "set CALLAZA_FVINVZ CALLAZA_EDAT 20261231"
+                , "click CALLAZA_FVINVZ CALLAZA_FDM"
+                , "select CALLAZA_FVINVZ CALLAZA_CORD11 2"
+                , "click CALLAZA_FVINVZ CALLAZA_BT"
+                , "close CALLAZA_FVINVZ");
+            Assert.Contains("msgbox: Fill in the mandatory fields: K dátumu", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_FVINVZ.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
+        }
     }
 }
