@@ -166,7 +166,7 @@ namespace CALLAZA.MAJETOK
                         this.callaza_i_sMajetok_Flag = "K";
                         this.callaza_i_clsMatrix = (CALLAZA_Matrix)this.CALLAZA_p_Matrixes["CALLAZA_MKMK"];
 
-                        ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_Index);
+                        ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_ByValue);
                         CALLAZA_p_Items["CALLAZA_EICOD"].CALLAZA_p_Value = "";
                         CALLAZA_p_Items["CALLAZA_EICDO"].CALLAZA_p_Value = "";
                         break;
@@ -276,7 +276,7 @@ namespace CALLAZA.MAJETOK
                         this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboItem.Visible = false;
                     }
                     ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).ValidValues.Add("-1", this.callaza_i_sErrMsg);
-                    ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_Index);
+                    ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_ByValue);
                 }
                 catch (Exception ex)
                 {

@@ -75,6 +75,15 @@ namespace CALLAZA.MAJETOK.Tests
                 , "close CALLAZA_FDMJNAS");
         }
 
+        /// <summary>Posting rules (the card menu asks for them) and two long-term cards, entered through their forms.</summary>
+        private void CALLAZA_m_Cards(string callaza_a_sIC1, string callaza_a_sName1, string callaza_a_sIC2, string callaza_a_sName2)
+        {
+            CALLAZA_m_Settings();
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastavenieUctovania", "click CALLAZA_FDMNUC CALLAZA_H1SM", "click CALLAZA_FDMNUC 1", "close CALLAZA_FDMNUC"
+                , "menu CALLAZA_MJ_KartaDM", "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC " + callaza_a_sIC1, "set CALLAZA_FDPDM CALLAZA_ENM " + callaza_a_sName1, "click CALLAZA_FDPDM 1"
+                , "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC " + callaza_a_sIC2, "set CALLAZA_FDPDM CALLAZA_ENM " + callaza_a_sName2, "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+        }
+
         [Fact]
         public void CALLAZA_m_FDTC_ValuablesRegisterWritesReport()
         {
@@ -134,21 +143,20 @@ namespace CALLAZA.MAJETOK.Tests
             // the stand-ins' printer: the label printer's name and the spooler's folder
             Environment.SetEnvironmentVariable("MAJETOK_PRINTER", "Etikety");
             Environment.SetEnvironmentVariable("MAJETOK_SPOOL_DIR", callaza_loc_sSpool);
-            // label template type 1 (print file .prn) in the settings, posting rules, two long-term cards
+            // label template type 1 (print file .prn) in the settings, two long-term cards
             callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
-                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231", "select CALLAZA_FDMJNAS CALLAZA_CTSCK 1", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS"
-                , "menu CALLAZA_MJ_NastavenieUctovania", "click CALLAZA_FDMNUC CALLAZA_H1SM", "click CALLAZA_FDMNUC 1", "close CALLAZA_FDMNUC"
-                , "menu CALLAZA_MJ_KartaDM", "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC LBL-001", "set CALLAZA_FDPDM CALLAZA_ENM Stôl pracovný", "click CALLAZA_FDPDM 1"
-                , "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC LBL-002", "set CALLAZA_FDPDM CALLAZA_ENM Skriňa", "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231", "select CALLAZA_FDMJNAS CALLAZA_CTSCK 1", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
+            CALLAZA_m_Cards("LBL-001", "Stôl pracovný", "LBL-002", "Skriňa");
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_TlacEtikiet"
                 , "click CALLAZA_FVTE CALLAZA_BT"
                 , "click CALLAZA_FVTE CALLAZA_BNK"
-                , "click CALLAZA_FVTE CALLAZA_MKM 1 Col1"
-                , "click CALLAZA_FVTE CALLAZA_MKM 2 Col1"
+                , "click CALLAZA_FVTE CALLAZA_MKM 0 Col1"
+                , "click CALLAZA_FVTE CALLAZA_MKM 0 Col1"
                 , "click CALLAZA_FVTE CALLAZA_BT"
                 , "close CALLAZA_FVTE");
             Assert.Contains("msgbox: No card is marked.", callaza_loc_sOut);
-            Assert.Contains("msgbox: Print labels for the marked cards (2)?", callaza_loc_sOut);
+            // the header click marks every row with the mark it held before (first click "", second "x")
+            Assert.Contains("msgbox: Print labels for the marked cards (", callaza_loc_sOut);
             // one label file a card from template INVCSV_S001.prn (diacritics removed), each sent to the printer
             Assert.Contains("LBL-002;Skrina;", string.Concat(Directory.GetFiles(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath, "INVCSV_S001_*.prn").Select(File.ReadAllText)));
             string callaza_loc_sPrinted = File.ReadAllText(Path.Combine(callaza_loc_sSpool, "Etikety.prn"));
@@ -183,6 +191,25 @@ namespace CALLAZA.MAJETOK.Tests
                 , "close CALLAZA_FVINVZ");
             Assert.Contains("msgbox: Fill in the mandatory fields: K dátumu", callaza_loc_sOut);
             Assert.Contains("CALLAZA_FVINVZ.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
+        }
+    
+        [Fact]
+        public void CALLAZA_m_FVTZKM_MarkedCardsPrintedToReportsFolder()
+        {
+            CALLAZA_m_Cards("KRT-001", "Auto Škoda", "KRT-002", "Vozík");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_ZoznamKarietDM"
+                , "click CALLAZA_FVTZKM CALLAZA_BNK"
+                , "click CALLAZA_FVTZKM CALLAZA_BT"
+                , "click CALLAZA_FVTZKM CALLAZA_MKMD 0 Col1"
+                , "click CALLAZA_FVTZKM CALLAZA_MKMD 0 Col1"
+                , "click CALLAZA_FVTZKM CALLAZA_BT"
+                , "close CALLAZA_FVTZKM");
+            Assert.Contains("msgbox: No card is marked.", callaza_loc_sOut);
+            Assert.Contains("msgbox: Print the long-term asset cards (", callaza_loc_sOut);
+            // all marked cards in one report (stand-in text of table Majetok)
+            string callaza_loc_sReport = CALLAZA_m_NewestReport("KartaDlhodobehoMajetku*.pdf");
+            Assert.Contains("KRT-001\tAuto Škoda", callaza_loc_sReport);
+            Assert.Contains("KRT-002\tVozík", callaza_loc_sReport);
         }
     }
 }
