@@ -22,7 +22,7 @@ namespace CALLAZA.MAJETOK.Tests
         private string CALLAZA_m_NewestReport(string callaza_a_sPattern)
         {
             FileInfo callaza_loc_fi = new DirectoryInfo(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath)
-                .GetFiles(callaza_a_sPattern).OrderByDescending(callaza_loc_f => callaza_loc_f.LastWriteTimeUtc).FirstOrDefault();
+                .GetFiles(callaza_a_sPattern).OrderByDescending(callaza_loc_f => callaza_loc_f.LastWriteTimeUtc).ThenByDescending(callaza_loc_f => callaza_loc_f.Name).FirstOrDefault();
             return callaza_loc_fi == null ? "" : File.ReadAllText(callaza_loc_fi.FullName);
         }
 
@@ -210,6 +210,25 @@ namespace CALLAZA.MAJETOK.Tests
             string callaza_loc_sReport = CALLAZA_m_NewestReport("KartaDlhodobehoMajetku*.pdf");
             Assert.Contains("KRT-001\tAuto Škoda", callaza_loc_sReport);
             Assert.Contains("KRT-002\tVozík", callaza_loc_sReport);
+        }
+    
+        [Fact]
+        public void CALLAZA_m_FDPDM_CardPrintsWriteReports()
+        {
+            CALLAZA_m_Cards("PRT-001", "Regál", "PRT-002", "Lis hydraulický");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM"
+                , "menu 1291"
+                , "click CALLAZA_FDPDM CALLAZA_BZP"
+                , "click CALLAZA_FDPDM CALLAZA_BVP"
+                , "click CALLAZA_FDPDM CALLAZA_BKDM"
+                , "click CALLAZA_FDPDM CALLAZA_BTOP"
+                , "close CALLAZA_FDPDM");
+            Assert.DoesNotContain("CALLAZA_FDPDM.CALLAZA_m_", callaza_loc_sOut);
+            // the last card (PRT-002): put-in-use and disposal protocols, the card, its depreciation plan
+            Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("ZaradovaciProtokolDM*.pdf"));
+            Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("VyradovaciProtokolDM*.pdf"));
+            Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("KartaDlhodobehoMajetku*.pdf"));
+            Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("KartaDM_OdpisovyPlan*.pdf"));
         }
     }
 }
