@@ -215,9 +215,17 @@ namespace CALLAZA.MAJETOK.Tests
         [Fact]
         public void CALLAZA_m_FDPDM_CardPrintsWriteReports()
         {
+            string callaza_loc_sSpool = Path.Combine(Path.GetTempPath(), "majetok-spool-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(callaza_loc_sSpool);
+            Environment.SetEnvironmentVariable("MAJETOK_PRINTER", "Etikety");
+            Environment.SetEnvironmentVariable("MAJETOK_SPOOL_DIR", callaza_loc_sSpool);
             CALLAZA_m_Cards("PRT-001", "Regál", "PRT-002", "Lis hydraulický");
+            // barcode support on (the card's label button) and label template type 1 (.prn)
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_HPCK Y", "select CALLAZA_FDMJNAS CALLAZA_CTSCK 1"
+                , "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM"
                 , "menu 1291"
+                , "click CALLAZA_FDPDM CALLAZA_BTET"
                 , "click CALLAZA_FDPDM CALLAZA_BZP"
                 , "click CALLAZA_FDPDM CALLAZA_BVP"
                 , "click CALLAZA_FDPDM CALLAZA_BKDM"
@@ -229,6 +237,8 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("VyradovaciProtokolDM*.pdf"));
             Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("KartaDlhodobehoMajetku*.pdf"));
             Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("KartaDM_OdpisovyPlan*.pdf"));
+            // its label through the raw printer path
+            Assert.Contains("PRT-002;Lis hydraulicky;", File.ReadAllText(Path.Combine(callaza_loc_sSpool, "Etikety.prn")));
         }
     }
 }
