@@ -100,6 +100,10 @@ namespace CALLAZA.MAJETOK.Tests
             string callaza_loc_sReport = CALLAZA_m_NewestReport("TlacEvidenciaCenin*.pdf");
             Assert.Contains("TlacEvidenciaCenin.rpt", callaza_loc_sReport);
             Assert.Contains("2025/03/01\t2025/03/31", callaza_loc_sReport);
+            // the year-end statement (export variant) goes through the report viewer, which decrypts the report password first
+            callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FDTC.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_TlacKoncorocnehoVykazu_nove"
+                , "click CALLAZA_FDTC CALLAZA_OTVE", "click CALLAZA_FDTC 5", "close CALLAZA_FDTC");
+            Assert.Contains("CALLAZA_FDTC.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
         }
     
         [Fact]
