@@ -228,7 +228,7 @@ namespace CALLAZA.MAJETOK
    				}
    				
    				((ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).ValidValues.Add("-1", callaza_i_sErrMsg);
-   				((ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1");   				
+   				((ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_ByValue);   				
 			}
 			catch(Exception ex)
 			{
