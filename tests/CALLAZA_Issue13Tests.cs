@@ -22,7 +22,7 @@ namespace CALLAZA.MAJETOK.Tests
         private string CALLAZA_m_NewestReport(string callaza_a_sPattern)
         {
             FileInfo callaza_loc_fi = new DirectoryInfo(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath)
-                .GetFiles(callaza_a_sPattern).OrderByDescending(callaza_loc_f => callaza_loc_f.LastWriteTimeUtc).FirstOrDefault();
+                .GetFiles(callaza_a_sPattern).OrderByDescending(callaza_loc_f => callaza_loc_f.LastWriteTimeUtc).ThenByDescending(callaza_loc_f => callaza_loc_f.Name).FirstOrDefault();
             return callaza_loc_fi == null ? "" : File.ReadAllText(callaza_loc_fi.FullName);
         }
 
@@ -75,6 +75,15 @@ namespace CALLAZA.MAJETOK.Tests
                 , "close CALLAZA_FDMJNAS");
         }
 
+        /// <summary>Posting rules (the card menu asks for them) and two long-term cards, entered through their forms.</summary>
+        private void CALLAZA_m_Cards(string callaza_a_sIC1, string callaza_a_sName1, string callaza_a_sIC2, string callaza_a_sName2)
+        {
+            CALLAZA_m_Settings();
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastavenieUctovania", "click CALLAZA_FDMNUC CALLAZA_H1SM", "click CALLAZA_FDMNUC 1", "close CALLAZA_FDMNUC"
+                , "menu CALLAZA_MJ_KartaDM", "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC " + callaza_a_sIC1, "set CALLAZA_FDPDM CALLAZA_ENM " + callaza_a_sName1, "click CALLAZA_FDPDM 1"
+                , "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC " + callaza_a_sIC2, "set CALLAZA_FDPDM CALLAZA_ENM " + callaza_a_sName2, "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+        }
+
         [Fact]
         public void CALLAZA_m_FDTC_ValuablesRegisterWritesReport()
         {
@@ -91,6 +100,10 @@ namespace CALLAZA.MAJETOK.Tests
             string callaza_loc_sReport = CALLAZA_m_NewestReport("TlacEvidenciaCenin*.pdf");
             Assert.Contains("TlacEvidenciaCenin.rpt", callaza_loc_sReport);
             Assert.Contains("2025/03/01\t2025/03/31", callaza_loc_sReport);
+            // the year-end statement (export variant) goes through the report viewer, which decrypts the report password first
+            callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FDTC.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_TlacKoncorocnehoVykazu_nove"
+                , "click CALLAZA_FDTC CALLAZA_OTVE", "click CALLAZA_FDTC 5", "close CALLAZA_FDTC");
+            Assert.Contains("CALLAZA_FDTC.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
         }
     
         [Fact]
@@ -124,6 +137,112 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("msgbox: Fill in the mandatory fields: Dátum od", callaza_loc_sOut);
             // the register's rows come from a stored procedure, which the stand-in database has not
             Assert.Contains("msgbox: sp_CALLAZA_MJ_EvidenciaKM: ", callaza_loc_sOut);
+        }
+    
+        [Fact]
+        public void CALLAZA_m_FVTE_LabelsGoToReportsFolderAndSpooler()
+        {
+            string callaza_loc_sSpool = Path.Combine(Path.GetTempPath(), "majetok-spool-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(callaza_loc_sSpool);
+            // the stand-ins' printer: the label printer's name and the spooler's folder
+            Environment.SetEnvironmentVariable("MAJETOK_PRINTER", "Etikety");
+            Environment.SetEnvironmentVariable("MAJETOK_SPOOL_DIR", callaza_loc_sSpool);
+            // label template type 1 (print file .prn) in the settings, two long-term cards
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231", "select CALLAZA_FDMJNAS CALLAZA_CTSCK 1", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
+            CALLAZA_m_Cards("LBL-001", "Stôl pracovný", "LBL-002", "Skriňa");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_TlacEtikiet"
+                , "click CALLAZA_FVTE CALLAZA_BT"
+                , "click CALLAZA_FVTE CALLAZA_BNK"
+                , "click CALLAZA_FVTE CALLAZA_MKM 0 Col1"
+                , "click CALLAZA_FVTE CALLAZA_MKM 0 Col1"
+                , "click CALLAZA_FVTE CALLAZA_BT"
+                , "close CALLAZA_FVTE");
+            Assert.Contains("msgbox: No card is marked.", callaza_loc_sOut);
+            // the header click marks every row with the mark it held before (first click "", second "x")
+            Assert.Contains("msgbox: Print labels for the marked cards (", callaza_loc_sOut);
+            // one label file a card from template INVCSV_S001.prn (diacritics removed), each sent to the printer
+            Assert.Contains("LBL-002;Skrina;", string.Concat(Directory.GetFiles(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath, "INVCSV_S001_*.prn").Select(File.ReadAllText)));
+            string callaza_loc_sPrinted = File.ReadAllText(Path.Combine(callaza_loc_sSpool, "Etikety.prn"));
+            Assert.Contains("LBL-001;Stol pracovny;", callaza_loc_sPrinted);
+            Assert.Contains("LBL-002;Skrina;", callaza_loc_sPrinted);
+        }
+    
+        [Fact]
+        public void CALLAZA_m_FDSZPU_SummaryEndsInReportViewPasswordError()
+        {
+            string callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FDSZPU.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_TlacSZDMPrirastkyUbytky"
+                , "set CALLAZA_FDSZPU CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDSZPU CALLAZA_EDO 10000101"
+                , "click CALLAZA_FDSZPU CALLAZA_OTVE"
+                , "select CALLAZA_FDSZPU CALLAZA_CORD 2"
+                , "click CALLAZA_FDSZPU CALLAZA_BTL"
+                , "close CALLAZA_FDSZPU");
+            Assert.Contains("msgbox: Invalid date.", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_FDSZPU.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
+        }
+    
+        [Fact]
+        public void CALLAZA_m_FVINVZ_InventoryListEndsInReportViewPasswordError()
+        {
+            string callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FVINVZ.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_InventarnyZoznam"
+                , "set CALLAZA_FVINVZ CALLAZA_EDAT "
+                , "click CALLAZA_FVINVZ CALLAZA_BT"
+                , "set CALLAZA_FVINVZ CALLAZA_EDAT 20261231"
+                , "click CALLAZA_FVINVZ CALLAZA_FDM"
+                , "select CALLAZA_FVINVZ CALLAZA_CORD11 2"
+                , "click CALLAZA_FVINVZ CALLAZA_BT"
+                , "close CALLAZA_FVINVZ");
+            Assert.Contains("msgbox: Fill in the mandatory fields: K dátumu", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_FVINVZ.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
+        }
+    
+        [Fact]
+        public void CALLAZA_m_FVTZKM_MarkedCardsPrintedToReportsFolder()
+        {
+            CALLAZA_m_Cards("KRT-001", "Auto Škoda", "KRT-002", "Vozík");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_ZoznamKarietDM"
+                , "click CALLAZA_FVTZKM CALLAZA_BNK"
+                , "click CALLAZA_FVTZKM CALLAZA_BT"
+                , "click CALLAZA_FVTZKM CALLAZA_MKMD 0 Col1"
+                , "click CALLAZA_FVTZKM CALLAZA_MKMD 0 Col1"
+                , "click CALLAZA_FVTZKM CALLAZA_BT"
+                , "close CALLAZA_FVTZKM");
+            Assert.Contains("msgbox: No card is marked.", callaza_loc_sOut);
+            Assert.Contains("msgbox: Print the long-term asset cards (", callaza_loc_sOut);
+            // all marked cards in one report (stand-in text of table Majetok)
+            string callaza_loc_sReport = CALLAZA_m_NewestReport("KartaDlhodobehoMajetku*.pdf");
+            Assert.Contains("KRT-001\tAuto Škoda", callaza_loc_sReport);
+            Assert.Contains("KRT-002\tVozík", callaza_loc_sReport);
+        }
+    
+        [Fact]
+        public void CALLAZA_m_FDPDM_CardPrintsWriteReports()
+        {
+            string callaza_loc_sSpool = Path.Combine(Path.GetTempPath(), "majetok-spool-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(callaza_loc_sSpool);
+            Environment.SetEnvironmentVariable("MAJETOK_PRINTER", "Etikety");
+            Environment.SetEnvironmentVariable("MAJETOK_SPOOL_DIR", callaza_loc_sSpool);
+            CALLAZA_m_Cards("PRT-001", "Regál", "PRT-002", "Lis hydraulický");
+            // barcode support on (the card's label button) and label template type 1 (.prn)
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_HPCK Y", "select CALLAZA_FDMJNAS CALLAZA_CTSCK 1"
+                , "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM"
+                , "menu 1291"
+                , "click CALLAZA_FDPDM CALLAZA_BTET"
+                , "click CALLAZA_FDPDM CALLAZA_BZP"
+                , "click CALLAZA_FDPDM CALLAZA_BVP"
+                , "click CALLAZA_FDPDM CALLAZA_BKDM"
+                , "click CALLAZA_FDPDM CALLAZA_BTOP"
+                , "close CALLAZA_FDPDM");
+            Assert.DoesNotContain("CALLAZA_FDPDM.CALLAZA_m_", callaza_loc_sOut);
+            // the last card (PRT-002): put-in-use and disposal protocols, the card, its depreciation plan
+            Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("ZaradovaciProtokolDM*.pdf"));
+            Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("VyradovaciProtokolDM*.pdf"));
+            Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("KartaDlhodobehoMajetku*.pdf"));
+            Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("KartaDM_OdpisovyPlan*.pdf"));
+            // its label through the raw printer path
+            Assert.Contains("PRT-002;Lis hydraulicky;", File.ReadAllText(Path.Combine(callaza_loc_sSpool, "Etikety.prn")));
         }
     }
 }
