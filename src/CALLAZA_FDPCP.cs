@@ -251,6 +251,8 @@ namespace CALLAZA.MAJETOK
             CALLAZA_m_SwitchToolBarIcons(false, true, false, false, false, false);
             
             CALLAZA_m_DisableItems();
+            // druhy cenín z číselníka @CALLAZA_MCEN do povinného comba
+            CALLAZA_m_SetItemValidValuesDB(CALLAZA_p_Items["CALLAZA_CKCEN"].CALLAZA_p_SboComboBox, CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 2), true);
 
             CALLAZA_m_RefreshMatrix();
         }

@@ -1,0 +1,59 @@
+using Xunit;
+
+namespace CALLAZA.MAJETOK.Tests
+{
+    /// <summary>
+    /// Issue 11: valuables, short-term asset card, leased assets - each job driven by typed lines from the menu.
+    /// </summary>
+    [Collection("AddOn")]
+    public class CALLAZA_Issue11Tests
+    {
+        private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
+
+        public CALLAZA_Issue11Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        {
+            callaza_i_clsFixture = callaza_a_clsFixture;
+        }
+
+        #region Helpers
+        private void CALLAZA_m_Nastavenia()
+        {
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS"
+                , "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
+                , "click CALLAZA_FDMJNAS 1"
+                , "close CALLAZA_FDMJNAS");
+        }
+
+        private string CALLAZA_m_Value(string callaza_a_sSql)
+        {
+            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
+            callaza_loc_rs.DoQuery(callaza_a_sSql);
+            return callaza_loc_rs.EoF ? "" : callaza_loc_rs.Fields.Item(0).Value.ToString();
+        }
+        #endregion
+
+        [Fact]
+        public void CALLAZA_m_CeninyPrijemVydajVymazanie()
+        {
+            CALLAZA_m_Nastavenia();
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_UserCLCeniny", "click CALLAZA_FZCEN 6"
+                , "set CALLAZA_FDCEN CALLAZA_EKCEN I11", "set CALLAZA_FDCEN CALLAZA_EPCEN Test cenina", "click CALLAZA_FDCEN 1", "close CALLAZA_FZCEN");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_EvidenciaCenin"
+                , "click CALLAZA_FZPC CALLAZA_BP", "menu 1282", "select CALLAZA_FDPCP CALLAZA_CKCEN I11", "set CALLAZA_FDPCP CALLAZA_EDOM 20260310"
+                , "set CALLAZA_FDPCP CALLAZA_EOCM 150", "click CALLAZA_FDPCP 1", "close CALLAZA_FDPCP"
+                , "click CALLAZA_FZPC CALLAZA_BV", "menu 1282", "select CALLAZA_FDPCV CALLAZA_CKCEN I11", "set CALLAZA_FDPCV CALLAZA_EDOM 20260315"
+                , "set CALLAZA_FDPCV CALLAZA_ECMDO 0", "click CALLAZA_FDPCV 1"
+                , "set CALLAZA_FDPCV CALLAZA_ECMDO 40", "click CALLAZA_FDPCV 1", "close CALLAZA_FDPCV", "show CALLAZA_FZPC");
+            // the issue of 0 is refused, 40 is taken: balance 150 - 40
+            Assert.Contains("Enter an issue amount greater than 0.", callaza_loc_sOut);
+            Assert.Contains("Col1=I11 | Col2=Test cenina | Col3=150 | Col4=40 | Col5=110", callaza_loc_sOut);
+            // FDPC (double click on the kind's row) deletes the selected issue (row 2: receipt 10.3., issue 15.3.)
+            string callaza_loc_sRiadok = System.Text.RegularExpressions.Regex.Match(callaza_loc_sOut, @"(\d+): Col1=I11 ").Groups[1].Value;
+            callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FZPC CALLAZA_MPC " + callaza_loc_sRiadok + " Col1", "dblclick CALLAZA_FZPC CALLAZA_MPC " + callaza_loc_sRiadok + " Col1"
+                , "click CALLAZA_FDPC CALLAZA_MPSC 2 Col1", "click CALLAZA_FDPC 5", "close CALLAZA_FDPC", "show CALLAZA_FZPC", "close CALLAZA_FZPC");
+            Assert.Contains("Col1=I11 | Col2=Test cenina | Col3=150 | Col4=0 | Col5=150", callaza_loc_sOut);
+            Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_KCEN\" = 'I11' AND \"U_CALLAZA_PVP\" = 'V'"));
+        }
+    }
+}
