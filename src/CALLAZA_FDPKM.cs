@@ -1946,6 +1946,7 @@ namespace CALLAZA.MAJETOK
                         callaza_loc_sSelect = callaza_loc_sSelect.Replace("callaza_parameter3", "--");
 
                         CALLAZA_p_FormDataSupply.CALLAZA_m_SetItemsValuesFromRecord(callaza_loc_sSelect);
+                        CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = callaza_loc_sCode; // the select also returns the copied card's key
                         // The loaded combined cost-centre field is rebuilt from the dimension
                         // fields.
                         CALLAZA_m_HandleStrediska(false);

@@ -55,5 +55,35 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("Col1=I11 | Col2=Test cenina | Col3=150 | Col4=0 | Col5=150", callaza_loc_sOut);
             Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_KCEN\" = 'I11' AND \"U_CALLAZA_PVP\" = 'V'"));
         }
+
+        [Fact]
+        public void CALLAZA_m_KartaKMPridanieKopiaZoznam()
+        {
+            CALLAZA_m_Nastavenia();
+            // a negative price is refused, the card is saved once it is fixed; a second card is copied from it
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_EvidenciaKM", "menu 1282"
+                , "set CALLAZA_FDPKM CALLAZA_ENM I11-KM Stolicka", "set CALLAZA_FDPKM CALLAZA_EDOM 20260305", "set CALLAZA_FDPKM CALLAZA_EOCM -5"
+                , "click CALLAZA_FDPKM 1", "set CALLAZA_FDPKM CALLAZA_EOCM 120", "click CALLAZA_FDPKM 1"
+                , "answer 1", "click CALLAZA_FDPKM CALLAZA_BKK", "set CALLAZA_FDPKM CALLAZA_ENM I11-KM Kopia", "set CALLAZA_FDPKM CALLAZA_EMNOZ 3", "click CALLAZA_FDPKM 1"
+                , "click CALLAZA_FDPKM CALLAZA_FZ", "click CALLAZA_FDPKM CALLAZA_OPMX", "show CALLAZA_FDPKM", "close CALLAZA_FDPKM");
+            Assert.Contains("The acquisition price must not be negative.", callaza_loc_sOut);
+            Assert.Contains("Col2=I11-KM Stolicka | Col3=20260305 | Col4=120 | Col5=1", callaza_loc_sOut);
+            Assert.Contains("Col2=I11-KM Kopia | Col3=20260305 | Col4=120 | Col5=3", callaza_loc_sOut);
+            Assert.Equal("2", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_PEM\" = 'K' AND \"U_CALLAZA_STAT\" = '1' AND \"U_CALLAZA_NM\" LIKE 'I11-KM%'"));
+        }
+
+        [Fact]
+        public void CALLAZA_m_DokladyKartyKM()
+        {
+            CALLAZA_m_Nastavenia();
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_EvidenciaKM", "menu 1282"
+                , "set CALLAZA_FDPKM CALLAZA_ENM I11-KMD Tlaciaren", "set CALLAZA_FDPKM CALLAZA_EDOM 20240115", "set CALLAZA_FDPKM CALLAZA_EOCM 1000", "click CALLAZA_FDPKM 1");
+            string callaza_loc_sID = CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_NM\" = 'I11-KMD Tlaciaren'");
+            // the card's documents: the purchase invoices of the acquisition date, the first one assigned
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDPKM CALLAZA_FD", "click CALLAZA_FDPKM CALLAZA_BCDO", "click CALLAZA_FDPKMD CALLAZA_BPD", "click CALLAZA_FZDOK CALLAZA_BAZ"
+                , "click CALLAZA_FZDOK CALLAZA_MDOK 1 Col3", "click CALLAZA_FZDOK 1", "show CALLAZA_FDPKMD", "close CALLAZA_FDPKMD", "close CALLAZA_FDPKM");
+            Assert.Contains("1: Col1=18 | Col2=1 | Col3=1 | Col4=20240115 | Col5=D001", callaza_loc_sOut);
+            Assert.Equal("1", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MHD\" WHERE \"U_CALLAZA_EM\" = '" + callaza_loc_sID + "'"));
+        }
     }
 }
