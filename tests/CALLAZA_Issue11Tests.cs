@@ -85,5 +85,19 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("1: Col1=18 | Col2=1 | Col3=1 | Col4=20240115 | Col5=D001", callaza_loc_sOut);
             Assert.Equal("1", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MHD\" WHERE \"U_CALLAZA_EM\" = '" + callaza_loc_sID + "'"));
         }
+
+        [Fact]
+        public void CALLAZA_m_KartaPrenajatehoMajetku()
+        {
+            CALLAZA_m_Nastavenia();
+            // without an inventory number (the numbering procedure is missing) the card is refused
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_PrenajomMajetku", "menu 1282"
+                , "set CALLAZA_FDPPM CALLAZA_ENM I11-PM Lesenie", "click CALLAZA_FDPPM 1", "set CALLAZA_FDPPM CALLAZA_EIC I11-PM1", "click CALLAZA_FDPPM 1"
+                , "menu 1282", "set CALLAZA_FDPPM CALLAZA_ENM I11-PM Bager", "set CALLAZA_FDPPM CALLAZA_EIC I11-PM2", "click CALLAZA_FDPPM 1"
+                , "menu 1281", "show CALLAZA_FIND", "close CALLAZA_FIND", "close CALLAZA_FDPPM");
+            Assert.Contains("Fill in the mandatory fields: Inventarne cislo", callaza_loc_sOut);
+            Assert.Contains("Col2=I11-PM2 | Col3=I11-PM Bager", callaza_loc_sOut);
+            Assert.Equal("2", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_PEM\" = 'P' AND \"U_CALLAZA_STAT\" = '1' AND \"U_CALLAZA_IC\" LIKE 'I11-PM%'"));
+        }
     }
 }
