@@ -99,5 +99,24 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("Col2=I11-PM2 | Col3=I11-PM Bager", callaza_loc_sOut);
             Assert.Equal("2", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_PEM\" = 'P' AND \"U_CALLAZA_STAT\" = '1' AND \"U_CALLAZA_IC\" LIKE 'I11-PM%'"));
         }
+
+        [Fact]
+        public void CALLAZA_m_ZaradeniePrenajatehoMajetkuVyhladanieVydajok()
+        {
+            CALLAZA_m_Nastavenia();
+            // property 1 of the items is a leased-asset property (FZNVLA), the goods issues of February are looked up
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaPreMaj", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_MJK 1 Y", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_OS 1 24"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_KST 1 S100", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UZA1 1 022000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UO1 1 082000"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOD1 1 551000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOP1 1 082000", "click CALLAZA_FZNVLA 1", "close CALLAZA_FZNVLA");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_ZaradeniePreMaj", "click CALLAZA_FVPM CALLAZA_BV"
+                , "set CALLAZA_FVPM CALLAZA_EOD 20260201", "set CALLAZA_FVPM CALLAZA_EDO 20260228", "click CALLAZA_FVPM CALLAZA_BV", "show CALLAZA_FVPM"
+                , "click CALLAZA_FVPM CALLAZA_BVP", "close CALLAZA_FVPM");
+            Assert.Contains("Fill in the mandatory fields: Dátum od Dátum do", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_VID=1 | CALLAZA_VLAS=Vlastnosť 1 | CALLAZA_LN=1 | CALLAZA_MAT=M002", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_CISV=2 | CALLAZA_DD=20260215 | CALLAZA_VID=1", callaza_loc_sOut);
+            // a line without the property (M003) makes the creation ask first; the default answer (No) creates nothing
+            Assert.Contains("Some goods issue lines have no leased-asset property and will be skipped. Continue?", callaza_loc_sOut);
+            Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MSUCA\""));
+        }
     }
 }
