@@ -118,5 +118,25 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("Some goods issue lines have no leased-asset property and will be skipped. Continue?", callaza_loc_sOut);
             Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MSUCA\""));
         }
+
+        [Fact]
+        public void CALLAZA_m_HromadneVyradeniePrenajatehoMajetku()
+        {
+            CALLAZA_m_Nastavenia();
+            // no stock card yet: nothing to propose; the picker needs its period first
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_HromadneVyradeniePreMaj", "click CALLAZA_FVPPMCV CALLAZA_BNKM"
+                , "click CALLAZA_FVPPMCV CALLAZA_BVSK", "click CALLAZA_FVPPMVSK CALLAZA_BN", "set CALLAZA_FVPPMVSK CALLAZA_EDOD 20260201", "set CALLAZA_FVPPMVSK CALLAZA_EDDO 20260228"
+                , "select CALLAZA_FVPPMVSK CALLAZA_CTZ A", "click CALLAZA_FVPPMVSK CALLAZA_BN", "cell CALLAZA_FVPPMVSK CALLAZA_MSK CALLAZA_V 1 Y", "cell CALLAZA_FVPPMVSK CALLAZA_MSK CALLAZA_V 2 Y"
+                , "click CALLAZA_FVPPMVSK 1", "click CALLAZA_FVPPMVSK 2", "click CALLAZA_FVPPMCV CALLAZA_BNKM", "click CALLAZA_FVPPMCV CALLAZA_BVCV", "show CALLAZA_FVPPMCV", "close CALLAZA_FVPPMCV");
+            Assert.Contains("Enter at least one stock card to dispose of.", callaza_loc_sOut);
+            Assert.Contains("Fill in the mandatory fields: Dátum od Dátum do", callaza_loc_sOut);
+            // the two issued items taken over with their issued quantities (10 + 4 frames, 5 floors)
+            Assert.Contains("1: CALLAZA_IC=M001 | CALLAZA_IN=Lešenie - rám | CALLAZA_MNV=14", callaza_loc_sOut);
+            Assert.Contains("2: CALLAZA_IC=M002 | CALLAZA_IN=Lešenie - podlaha | CALLAZA_MNV=5", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_EC1 EDIT = 19.00", callaza_loc_sOut);
+            // no leased card has these items as components: nothing proposed, no partial disposal
+            Assert.Contains("CALLAZA_MMJK MATRIX 0 rows", callaza_loc_sOut);
+            Assert.Contains("Cards: 0, partial disposals created: 0, not created: 0.", callaza_loc_sOut);
+        }
     }
 }
