@@ -69,7 +69,7 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("The acquisition price must not be negative.", callaza_loc_sOut);
             Assert.Contains("Col2=I11-KM Stolicka | Col3=20260305 | Col4=120 | Col5=1", callaza_loc_sOut);
             Assert.Contains("Col2=I11-KM Kopia | Col3=20260305 | Col4=120 | Col5=3", callaza_loc_sOut);
-            Assert.Equal("2", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_PEM\" = 'K' AND \"U_CALLAZA_STAT\" = '1' AND \"U_CALLAZA_NM\" LIKE 'I11-KM%'"));
+            Assert.Equal("2", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_PEM\" = 'K' AND \"U_CALLAZA_STAT\" = '1' AND \"U_CALLAZA_NM\" LIKE 'I11-KM %'"));
         }
 
         [Fact]
@@ -137,6 +137,21 @@ namespace CALLAZA.MAJETOK.Tests
             // no leased card has these items as components: nothing proposed, no partial disposal
             Assert.Contains("CALLAZA_MMJK MATRIX 0 rows", callaza_loc_sOut);
             Assert.Contains("Cards: 0, partial disposals created: 0, not created: 0.", callaza_loc_sOut);
+        }
+
+        [Fact]
+        public void CALLAZA_m_KartaKMZodpovednaOsobaPrilohy()
+        {
+            CALLAZA_m_Nastavenia();
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_EvidenciaKM", "menu 1282", "set CALLAZA_FDPKM CALLAZA_ENM I11-KMO Skrina"
+                , "set CALLAZA_FDPKM CALLAZA_EDOM 20260305", "set CALLAZA_FDPKM CALLAZA_EOCM 80", "click CALLAZA_FDPKM 1");
+            // the responsible person is entered in its code list and picked for the card, which is saved with it
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDPKM CALLAZA_BOZ", "click CALLAZA_FZOZ CALLAZA_B6"
+                , "set CALLAZA_FDOZ CALLAZA_EKOZ 00I11", "set CALLAZA_FDOZ CALLAZA_ENOZ Eva Mala", "click CALLAZA_FDOZ 1"
+                , "click CALLAZA_FZOZ CALLAZA_MMOZ 1 Col1", "set CALLAZA_FZOZ CALLAZA_EIADZ 20260310", "click CALLAZA_FZOZ CALLAZA_B1", "click CALLAZA_FDPKM 1"
+                , "click CALLAZA_FDPKM CALLAZA_FPR", "rclick CALLAZA_FDPKM CALLAZA_MPR 0 PRCol0 menu CALLAZA_1292", "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPKM");
+            Assert.Contains("form opened: CALLAZA_FZPR", callaza_loc_sOut);
+            Assert.Equal("00I11|Eva Mala|20260310", CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_NM\" = 'I11-KMO Skrina'"));
         }
     }
 }
