@@ -228,8 +228,8 @@ namespace CALLAZA.MAJETOK
                 this.CALLAZA_p_Items["CALLAZA_LDEXC"].CALLAZA_p_SboStaticText.Caption = this.CALLAZA_p_Items["CALLAZA_LDEXC"].CALLAZA_p_SboStaticText.Caption.Replace("xls", callaza_i_sXlsFileExtension);
 
                 //v Base vstupnom adresari existuje adresar s prefixom AddOnu, v nem je adresar Schema a Excel
-                callaza_i_sXsdPath = this.CALLAZA_p_AddOn.CALLAZA_p_AddOnStartUpPath + callaza_i_sPrefixMajetok + "\\Schema\\";
-                callaza_i_sXlsPath = this.CALLAZA_p_AddOn.CALLAZA_p_AddOnStartUpPath  + callaza_i_sPrefixMajetok + "\\Excel\\";
+                callaza_i_sXsdPath = System.IO.Path.Combine(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnStartUpPath + callaza_i_sPrefixMajetok, "Schema") + System.IO.Path.DirectorySeparatorChar;
+                callaza_i_sXlsPath = System.IO.Path.Combine(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnStartUpPath  + callaza_i_sPrefixMajetok, "Excel") + System.IO.Path.DirectorySeparatorChar;
                 callaza_i_sXmlPath = this.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath;
 
                 this.CALLAZA_p_Items["CALLAZA_EDEXC"].CALLAZA_p_Value = callaza_i_sXlsPath;
@@ -325,9 +325,9 @@ namespace CALLAZA.MAJETOK
             try
             {
                 // DefaultDir needs the folder without a trailing backslash. For "C:\In\a.xls" this
-                // gives "C:\In". A path with no backslash makes LastIndexOf return -1, and
+                // gives "C:\In". A path with no directory separator makes LastIndexOf return -1, and
                 // Substring then throws.
-                int callaza_loc_iLastBackSlash = callaza_a_sXlsFileNamePath.LastIndexOf("\\");
+                int callaza_loc_iLastBackSlash = callaza_a_sXlsFileNamePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 string callaza_loc_sXlsDirectory = callaza_a_sXlsFileNamePath.Substring(0, callaza_loc_iLastBackSlash);
 
                 string callaza_loc_sHeaderRow = "";

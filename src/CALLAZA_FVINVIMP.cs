@@ -291,6 +291,7 @@ namespace CALLAZA.MAJETOK
                 foreach (DataRow row in dt_Sablony.Rows){
                     this.callaza_i_htSablony.Add(row[0].ToString(), row[1].ToString());
                 }
+                this.CALLAZA_m_SetItemValidValuesDB(this.CALLAZA_p_Items["CALLAZA_CINVS"].CALLAZA_p_SboComboBox, this.callaza_i_sSelectSablony, true);
 
                 this.callaza_i_sInvCisD = this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(this.callaza_i_sSelectNastavenia);
 
@@ -510,7 +511,7 @@ namespace CALLAZA.MAJETOK
                                     // listing.
                                     foreach (FileInfo fi_Files in di_Import.GetFiles("*.CSV"))
                                     {
-                                        al_File.Add(this.callaza_i_sFolder + @"\" + fi_Files.Name);
+                                        al_File.Add(Path.Combine(this.callaza_i_sFolder, fi_Files.Name));
                                     }
                                 }
                                 
