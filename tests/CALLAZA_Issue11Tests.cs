@@ -6,7 +6,7 @@ namespace CALLAZA.MAJETOK.Tests
     /// Issue 11: valuables, short-term asset card, leased assets - each job driven by typed lines from the menu.
     /// </summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue11Tests
+    public class CALLAZA_Issue11Tests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 
