@@ -1691,7 +1691,7 @@ namespace CALLAZA.MAJETOK
 
 										if (callaza_attr_sPohyb == "A")
 										{
-											CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+											CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
 										}
 
 										// aktualizuje sa samotny form
@@ -2751,7 +2751,7 @@ namespace CALLAZA.MAJETOK
 				// because they depend on the method.
 				CALLAZA_p_Items["CALLAZA_EMD"].CALLAZA_p_Value = string.Empty;
 				CALLAZA_p_Items["CALLAZA_EDAL"].CALLAZA_p_Value = string.Empty;
-				CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = false.ToString();
+				CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "N";
 
 				CALLAZA_m_HandleSposobObstarania();
 			}
@@ -2933,7 +2933,7 @@ namespace CALLAZA.MAJETOK
 
 						callaza_attr_bRetVal = true;
 
-						CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+						CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
 
 						CALLAZA_m_SetItemsEnableZauctovane();
 

@@ -80,6 +80,9 @@ namespace SAPbouiCOM
             Console.Out.Flush();
         }
 
+        /// <summary>Stand-in only: the button the next message box returns (typed `answer N`); 0 = its default button.</summary>
+        private int callaza_i_iAnswer;
+
         public int MessageBox(string Text, int DefaultBtn = 1, string Btn1Caption = "Ok", string Btn2Caption = "", string Btn3Caption = "")
         {
             var callaza_loc_Buttons = new List<string>();
@@ -87,8 +90,10 @@ namespace SAPbouiCOM
             {
                 if (!string.IsNullOrEmpty(callaza_loc_s)) { callaza_loc_Buttons.Add(callaza_loc_s); }
             }
-            callaza_m_Print("msgbox: " + Text + " [" + string.Join(", ", callaza_loc_Buttons) + "] -> " + DefaultBtn);
-            return DefaultBtn;
+            int callaza_loc_iButton = callaza_i_iAnswer > 0 ? callaza_i_iAnswer : DefaultBtn;
+            callaza_i_iAnswer = 0;
+            callaza_m_Print("msgbox: " + Text + " [" + string.Join(", ", callaza_loc_Buttons) + "] -> " + callaza_loc_iButton);
+            return callaza_loc_iButton;
         }
 
         public void SetStatusBarMessage(string Text, BoMessageTime Seconds = BoMessageTime.bmt_Medium, bool IsError = true)

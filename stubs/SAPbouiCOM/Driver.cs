@@ -4,6 +4,8 @@
 //   menu UID | set FORM ITEM value | cell FORM MATRIX COLUMN ROW value | click FORM ITEM [ROW] [COLUMN]
 //   dblclick FORM ITEM [ROW] [COLUMN] | rclick FORM ITEM [ROW] [COLUMN] [menu UID] | key FORM ITEM CHAR
 //   select FORM ITEM value | close FORM | show FORM | forms | language CODE | quit
+//   answer N (the next message box returns button N instead of its default) | activate FORM (a numeric type of a
+//   system form not open, e.g. 169, opens it empty first)
 // FORM = form UID, or form type (the newest open form of that type).
 using System;
 using System.Collections.Generic;
@@ -99,6 +101,22 @@ namespace SAPbouiCOM
                 case "show":
                     t = callaza_m_Split(callaza_loc_sLine, 1, out v);
                     callaza_m_Show(callaza_m_FindForm(t[0]));
+                    break;
+                case "activate":
+                    t = callaza_m_Split(callaza_loc_sLine, 1, out v);
+                    if (!callaza_i_Forms.Any(callaza_loc_f => callaza_loc_f.UniqueID == t[0] || callaza_loc_f.TypeEx == t[0]) && t[0].All(char.IsDigit))
+                    {
+                        // a system form of the client (e.g. 169, the main menu) is built empty when first activated
+                        Form callaza_loc_Previous = callaza_i_ActiveForm;
+                        string callaza_loc_sXml = "<Application><forms><action type=\"add\"><form uid=\"" + t[0] + "\" FormType=\"" + t[0] + "\" title=\"" + t[0] + "\"/></action></forms></Application>";
+                        LoadBatchActions(ref callaza_loc_sXml);
+                        callaza_i_ActiveForm = callaza_loc_Previous;
+                    }
+                    callaza_m_Touch(t[0]);
+                    break;
+                case "answer":
+                    t = callaza_m_Split(callaza_loc_sLine, 1, out v);
+                    callaza_i_iAnswer = int.Parse(t[0], CultureInfo.InvariantCulture);
                     break;
                 case "forms":
                     if (callaza_i_Forms.Count == 0) { callaza_m_Print("forms: (none)"); }
@@ -406,6 +424,7 @@ namespace SAPbouiCOM
                     if (!o.Selected) { o.Selected = true; callaza_m_Changed(f, it.AffectsFormMode); }
                     break;
                 case BoFormItemTypes.it_FOLDER: ((Folder)it.Specific).Select(); break;
+                case BoFormItemTypes.it_BUTTON: if (it.UniqueID == "1" && f.Mode == BoFormMode.fm_UPDATE_MODE) { f.Mode = BoFormMode.fm_OK_MODE; } break; // SAP: "1" in update mode -> OK mode
                 case BoFormItemTypes.it_MATRIX:
                     m.callaza_m_SetCell(col.UniqueID, callaza_a_iRow, m.callaza_m_GetCell(col.UniqueID, callaza_a_iRow) == col.ValOn ? col.ValOff : col.ValOn);
                     callaza_m_Changed(f, col.AffectsFormMode);

@@ -1,0 +1,78 @@
+using Xunit;
+
+namespace CALLAZA.MAJETOK.Tests
+{
+    /// <summary>
+    /// Issue 10: movement forms opened from a long-term asset card and their posting.
+    /// </summary>
+    [Collection("AddOn")]
+    public class CALLAZA_Issue10Tests
+    {
+        private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
+
+        public CALLAZA_Issue10Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        {
+            callaza_i_clsFixture = callaza_a_clsFixture;
+        }
+
+        #region Helpers
+
+        /// <summary>Settings, posting settings and a new card with the given inventory number, as a person types them; the card stays open.</summary>
+        private void CALLAZA_m_NovaKarta(string callaza_a_sIC)
+        {
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS"
+                , "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
+                , "click CALLAZA_FDMJNAS 1"
+                , "close CALLAZA_FDMJNAS"
+                , "menu CALLAZA_MJ_NastavenieUctovania"
+                , "set CALLAZA_FDMNUC CALLAZA_H1SM Y"
+                , "click CALLAZA_FDMNUC 1"
+                , "close CALLAZA_FDMNUC"
+                , "menu CALLAZA_MJ_KartaDM"
+                , "menu 1282"
+                , "set CALLAZA_FDPDM CALLAZA_EIC " + callaza_a_sIC
+                , "set CALLAZA_FDPDM CALLAZA_ENM Notebook " + callaza_a_sIC
+                , "select CALLAZA_FDPDM CALLAZA_COS 2"
+                , "select CALLAZA_FDPDM CALLAZA_COM R"
+                , "click CALLAZA_FDPDM 1");
+        }
+
+        private string CALLAZA_m_Value(string callaza_a_sSql)
+        {
+            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
+            callaza_loc_rs.DoQuery(callaza_a_sSql);
+            return callaza_loc_rs.EoF ? "" : callaza_loc_rs.Fields.Item(0).Value.ToString();
+        }
+
+        #endregion
+
+        [Fact]
+        public void CALLAZA_m_AcquisitionSavedPostedIntoJournalEntry()
+        {
+            CALLAZA_m_NovaKarta("INV10O");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BAO"
+                , "set CALLAZA_FDPDMO CALLAZA_EDOM 20260315"
+                , "select CALLAZA_FDPDMO CALLAZA_CSOM K"
+                , "set CALLAZA_FDPDMO CALLAZA_EOCM 1500"
+                , "click CALLAZA_FDPDMO 1"                       // accounts missing
+                , "click CALLAZA_FDPDMO CALLAZA_BMD"             // picker FZUO: the acquisition account
+                , "click CALLAZA_FZUO CALLAZA_MCIS 1 Col0"
+                , "click CALLAZA_FZUO 1"
+                , "set CALLAZA_FDPDMO CALLAZA_EDAL 321000"
+                , "click CALLAZA_FDPDMO 1"
+                , "click CALLAZA_FDPDMO CALLAZA_BZP"
+                , "answer 1"
+                , "click CALLAZA_FDPUC CALLAZA_BZAU"
+                , "show CALLAZA_FDPDMO"
+                , "close CALLAZA_FDPDMO"
+                , "close CALLAZA_FDPDM");
+            Assert.Contains("Fill in the mandatory fields: Účet MD Účet DAL", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_HPZAU CHECK_BOX = Y", callaza_loc_sOut);
+            string callaza_loc_sTrans = CALLAZA_m_Value("SELECT \"TransId\" FROM \"OJDT\" WHERE \"Memo\" = 'Obstaranie majetku INV10O'");
+            Assert.Equal("1500", CALLAZA_m_Value("SELECT CAST(\"Debit\" AS INT) FROM \"JDT1\" WHERE \"TransId\" = " + callaza_loc_sTrans + " AND \"Account\" = '042000'"));
+            Assert.Equal("1500", CALLAZA_m_Value("SELECT CAST(\"Credit\" AS INT) FROM \"JDT1\" WHERE \"TransId\" = " + callaza_loc_sTrans + " AND \"Account\" = '321000'"));
+            Assert.Equal("Y", CALLAZA_m_Value("SELECT P.\"U_CALLAZA_PZAU\" FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10O' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
+        }
+    }
+}
