@@ -49,7 +49,7 @@ namespace CALLAZA.MAJETOK
                 if (!callaza_i_bDoodpisNevyrad)
                 {
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_HBPO", true);
-                    base.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = true.ToString();
+                    base.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = "Y";
                 }
             }
             else if (pVal.ItemChanged && !callaza_i_bVypocetNevyhnutny && base.CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value == "Y")
@@ -59,7 +59,7 @@ namespace CALLAZA.MAJETOK
                 if (pVal.ItemUID != "CALLAZA_COS" || (pVal.ItemUID == "CALLAZA_COS" && callaza_i_sKodStatu == "CZ"))
                 {
                     callaza_i_bVypocetNevyhnutny = true;
-                    base.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = false.ToString();
+                    base.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = "N";
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_HBPO", false);
                 }
             }

@@ -660,8 +660,8 @@ namespace CALLAZA.MAJETOK
 
                         callaza_l_bRes = true;
 
-                        // bool.ToString() stores "True".
-                        this.CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+                        // The check box takes "Y" (its val_on).
+                        this.CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
 
                         this.CALLAZA_m_SetItemsEnableZauctovane();
 

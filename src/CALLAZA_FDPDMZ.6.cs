@@ -744,7 +744,7 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EPV", String.Empty, true);
                     // Accelerated depreciation forces the HPMDO option off and locks it. Every
                     // other method re-enables it.
-                    base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_Value = false.ToString();
+                    base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_Value = "N";
                     ((IItem)base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem).Enabled = false;
                     callaza_i_bPrepocetCasovehoPlanuUct = true;
                     ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 0;

@@ -750,9 +750,9 @@ namespace CALLAZA.MAJETOK
                     bool flag2 = !callaza_a_bLoad;
                     if (flag2)
                     {
-                        // false.ToString() writes "False", not "N". HPUO is forced off only on
+                        // "N" unticks HPUO. HPUO is forced off only on
                         // user change, not on load.
-                        base.CALLAZA_p_Items["CALLAZA_HPUO"].CALLAZA_p_Value = false.ToString();
+                        base.CALLAZA_p_Items["CALLAZA_HPUO"].CALLAZA_p_Value = "N";
                         base.CALLAZA_p_Items["CALLAZA_HPUO"].CALLAZA_p_ValueChanged = true;
                     }
 

@@ -660,7 +660,7 @@ namespace CALLAZA.MAJETOK
 						if (!callaza_i_bDoodpisNevyrad)
 						{
 							base.CALLAZA_m_SwitchItemEnable("CALLAZA_HBPO", true);
-							base.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = true.ToString();
+							base.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = "Y";
 						}
 					}
 				}
@@ -673,7 +673,7 @@ namespace CALLAZA.MAJETOK
 			{
 				callaza_i_bVypocetNevyhnutny = true;
 
-				base.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = false.ToString();
+				base.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = "N";
 				base.CALLAZA_m_SwitchItemEnable("CALLAZA_HBPO", false);
 			}
 

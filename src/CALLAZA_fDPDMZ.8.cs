@@ -200,7 +200,7 @@ namespace CALLAZA.MAJETOK
                                     if (!callaza_i_bDoodpisNevyrad)
                                     {
                                         this.CALLAZA_m_SwitchItemEnable("CALLAZA_HBPO", true);
-                                        this.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = true.ToString();
+                                        this.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = "Y";
                                     }
                                 }
                                 else
@@ -208,7 +208,7 @@ namespace CALLAZA.MAJETOK
                                     if (!callaza_i_bVypocetNevyhnutny)
                                     {
                                         callaza_i_bVypocetNevyhnutny = true;
-                                        this.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = false.ToString();
+                                        this.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = "N";
                                         this.CALLAZA_m_SwitchItemEnable("CALLAZA_HBPO", false);
                                     }
                                 }
@@ -385,7 +385,7 @@ namespace CALLAZA.MAJETOK
                                     if (!callaza_i_bDoodpisNevyrad)
                                     {
                                         this.CALLAZA_m_SwitchItemEnable("CALLAZA_HBPO", true);
-                                        this.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = true.ToString();
+                                        this.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = "Y";
                                     }
                                 }
                                 else
@@ -393,7 +393,7 @@ namespace CALLAZA.MAJETOK
                                     if (!callaza_i_bVypocetNevyhnutny)
                                     {
                                         callaza_i_bVypocetNevyhnutny = true;
-                                        this.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = false.ToString();
+                                        this.CALLAZA_p_Items["CALLAZA_HBPO"].CALLAZA_p_Value = "N";
                                         this.CALLAZA_m_SwitchItemEnable("CALLAZA_HBPO", false);
                                     }
                                 }

@@ -74,5 +74,40 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal("1500", CALLAZA_m_Value("SELECT CAST(\"Credit\" AS INT) FROM \"JDT1\" WHERE \"TransId\" = " + callaza_loc_sTrans + " AND \"Account\" = '321000'"));
             Assert.Equal("Y", CALLAZA_m_Value("SELECT P.\"U_CALLAZA_PZAU\" FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10O' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
         }
+            [Fact]
+        public void CALLAZA_m_PlacementSaveEndsInTheMissingProcedure()
+        {
+            CALLAZA_m_NovaKarta("INV10Z");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BAO"
+                , "set CALLAZA_FDPDMO CALLAZA_EDOM 20260315"
+                , "select CALLAZA_FDPDMO CALLAZA_CSOM K"
+                , "set CALLAZA_FDPDMO CALLAZA_EOCM 900"
+                , "set CALLAZA_FDPDMO CALLAZA_EMD 022000"
+                , "set CALLAZA_FDPDMO CALLAZA_EDAL 321000"
+                , "click CALLAZA_FDPDMO 1"
+                , "close CALLAZA_FDPDMO"
+                , "click CALLAZA_FDPDM CALLAZA_BAZ"
+                , "set CALLAZA_FDPDMZ CALLAZA_EDZM 20260401"
+                , "select CALLAZA_FDPDMZ CALLAZA_COM R"
+                , "select CALLAZA_FDPDMZ CALLAZA_COS 2"
+                , "click CALLAZA_FDPDMZ 1"                       // accounting method missing
+                , "select CALLAZA_FDPDMZ CALLAZA_CUP 1"
+                , "set CALLAZA_FDPDMZ CALLAZA_EPDR 25"
+                , "set CALLAZA_FDPDMZ CALLAZA_EMD 022000"
+                , "set CALLAZA_FDPDMZ CALLAZA_EDAL 042000"
+                , "set CALLAZA_FDPDMZ CALLAZA_EMDO 551000"
+                , "set CALLAZA_FDPDMZ CALLAZA_EDO 082000"
+                , "click CALLAZA_FDPDMZ 1"
+                , "show CALLAZA_FDPDMZ"
+                , "close CALLAZA_FDPDMZ"
+                , "close CALLAZA_FDPDM");
+            Assert.Contains("Fill in the mandatory fields: Spôsob účtovného odpisovania", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_COS COMBO_BOX = 2", callaza_loc_sOut);
+            // the save runs sp_CALLAZA_MJ_VypocetNaKarte in its transaction: absent on the stand-in, so it is rolled back
+            Assert.Contains("msgbox: sp_CALLAZA_MJ_VypocetNaKarte:", callaza_loc_sOut);
+            Assert.Contains("[fm_UPDATE_MODE", callaza_loc_sOut);
+            Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10Z' AND P.\"U_CALLAZA_PPOH\" = 'Z'"));
+            Assert.Equal("1", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10Z' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
+        }
     }
 }
