@@ -319,6 +319,10 @@ namespace CALLAZA.MAJETOK
 				{
 					CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujMD  = false;
 				}
+				else if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujDAL)
+				{
+					CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujDAL = false;
+				}
 				else if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedOdpisyUctujMD)
 				{
 					CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedOdpisyUctujMD = false;
