@@ -65,9 +65,13 @@ namespace CALLAZA.MAJETOK.Tests
                 , "answer 1"
                 , "click CALLAZA_FDPUC CALLAZA_BZAU"
                 , "show CALLAZA_FDPDMO"
+                , "click CALLAZA_FDPDMO CALLAZA_BSP"             // reversal: its card procedure is absent on the stand-in
+                , "answer 1"
+                , "click CALLAZA_FDPUC CALLAZA_BZAU"
                 , "close CALLAZA_FDPDMO"
                 , "close CALLAZA_FDPDM");
             Assert.Contains("Fill in the mandatory fields: Účet MD Účet DAL", callaza_loc_sOut);
+            Assert.Contains("msgbox: sp_CALLAZA_MJ_StornoKartaMajetku:", callaza_loc_sOut);
             Assert.Contains("CALLAZA_HPZAU CHECK_BOX = Y", callaza_loc_sOut);
             string callaza_loc_sTrans = CALLAZA_m_Value("SELECT \"TransId\" FROM \"OJDT\" WHERE \"Memo\" = 'Obstaranie majetku INV10O'");
             Assert.Equal("1500", CALLAZA_m_Value("SELECT CAST(\"Debit\" AS INT) FROM \"JDT1\" WHERE \"TransId\" = " + callaza_loc_sTrans + " AND \"Account\" = '042000'"));
@@ -75,6 +79,31 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal("Y", CALLAZA_m_Value("SELECT P.\"U_CALLAZA_PZAU\" FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10O' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
         }
             [Fact]
+        public void CALLAZA_m_AcquisitionDocumentsGiveThePrice()
+        {
+            CALLAZA_m_NovaKarta("INV10D");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BAO"
+                , "set CALLAZA_FDPDMO CALLAZA_EDOM 20260315"
+                , "select CALLAZA_FDPDMO CALLAZA_CSOM A"
+                , "answer 2"
+                , "click CALLAZA_FDPDMO 1"                       // price 0: the user declines to save
+                , "answer 1"
+                , "click CALLAZA_FDPDMO 1"
+                , "click CALLAZA_FDPDMO CALLAZA_BPD"
+                , "set CALLAZA_FZDOK CALLAZA_EDUOD 20240101"
+                , "click CALLAZA_FZDOK CALLAZA_BAZ"
+                , "click CALLAZA_FZDOK CALLAZA_MDOK 1 Col1"
+                , "click CALLAZA_FZDOK 1"
+                , "show CALLAZA_FDPDMO"
+                , "close CALLAZA_FDPDMO"
+                , "close CALLAZA_FDPDM");
+            Assert.Contains("The acquisition price is 0. Save the acquisition anyway? [&Yes, &No] -> 2", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_EOCM EDIT = 1200", callaza_loc_sOut);
+            Assert.Equal("1200", CALLAZA_m_Value("SELECT CAST(E.\"U_CALLAZA_OCM\" AS INT) FROM \"@CALLAZA_MEM\" E WHERE E.\"U_CALLAZA_IC\" = 'INV10D'"));
+            Assert.Equal("1", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MHD\" H JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = H.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10D'"));
+        }
+
+        [Fact]
         public void CALLAZA_m_PlacementSaveEndsInTheMissingProcedure()
         {
             CALLAZA_m_NovaKarta("INV10Z");
