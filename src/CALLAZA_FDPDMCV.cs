@@ -1621,7 +1621,7 @@ namespace CALLAZA.MAJETOK
 
                         callaza_lcl_bZauctovane = true;
 
-                        this.CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+                        this.CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
                         this.CALLAZA_m_SetItemsEnableZauctovane();
                         this.CALLAZA_p_SboForm.Mode = BoFormMode.fm_OK_MODE;
 

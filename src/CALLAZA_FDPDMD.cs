@@ -1795,7 +1795,7 @@ namespace CALLAZA.MAJETOK
                         // Sets the posted marker shown on the form.
                         // CALLAZA_m_SetItemsEnableZauctovane locks the fields only when it reads
                         // "Y".
-                        this.CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+                        this.CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
                         this.CALLAZA_m_SetItemsEnableZauctovane();
                         this.CALLAZA_p_SboForm.Mode = SAPbouiCOM.BoFormMode.fm_OK_MODE;
                         CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();

@@ -1675,7 +1675,7 @@ namespace CALLAZA.MAJETOK
 
                         blVyslednyStav = true;
 
-                        CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+                        CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
                         CALLAZA_m_SetItemsEnableZauctovane();
                         CALLAZA_p_SboForm.Mode = BoFormMode.fm_OK_MODE;
 

@@ -3207,7 +3207,7 @@ namespace CALLAZA.MAJETOK
 
                         callaza_l_bReturn = true;
 
-                        CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+                        CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
                         CALLAZA_m_SetItemsEnableZauctovane();
 
                         this.CALLAZA_p_SboForm.Mode = SAPbouiCOM.BoFormMode.fm_OK_MODE;
