@@ -396,7 +396,7 @@ namespace CALLAZA.MAJETOK {
             }
 
             if (this.CALLAZA_p_AddOn.CALLAZA_p_CLCReq != "CZ") {
-               ((SAPbouiCOM.ComboBox)(this.CALLAZA_p_Items["CALLAZA_CPSP"].CALLAZA_p_SboComboBox)).ValidValues.Remove("T", SAPbouiCOM.BoSearchKey.psk_Index);
+               ((SAPbouiCOM.ComboBox)(this.CALLAZA_p_Items["CALLAZA_CPSP"].CALLAZA_p_SboComboBox)).ValidValues.Remove("T", SAPbouiCOM.BoSearchKey.psk_ByValue);
             }
          } catch (Exception ex) {
             throw (new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_LoadForm :: " + ex.Message));
