@@ -432,6 +432,7 @@ namespace SAPbouiCOM
                     if (!o.Selected) { o.Selected = true; callaza_m_Changed(f, it.AffectsFormMode); }
                     break;
                 case BoFormItemTypes.it_FOLDER: ((Folder)it.Specific).Select(); break;
+                case BoFormItemTypes.it_BUTTON: if (it.UniqueID == "1" && f.Mode == BoFormMode.fm_UPDATE_MODE) { f.Mode = BoFormMode.fm_OK_MODE; } break; // SAP: "1" in update mode -> OK mode
                 case BoFormItemTypes.it_MATRIX:
                     m.callaza_m_SetCell(col.UniqueID, callaza_a_iRow, m.callaza_m_GetCell(col.UniqueID, callaza_a_iRow) == col.ValOn ? col.ValOff : col.ValOn);
                     callaza_m_Changed(f, col.AffectsFormMode);
