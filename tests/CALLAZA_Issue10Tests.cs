@@ -6,7 +6,7 @@ namespace CALLAZA.MAJETOK.Tests
     /// Issue 10: movement forms opened from a long-term asset card and their posting.
     /// </summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue10Tests
+    public class CALLAZA_Issue10Tests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 

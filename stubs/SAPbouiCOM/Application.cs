@@ -235,6 +235,8 @@ namespace SAPbouiCOM
                 RunLine(callaza_loc_sLine);
             }
             if (!callaza_loc_bQuit) { callaza_i_Timer.Start(); }
+            // the client ends the add-on's session at shutdown, also for an add-on that handles no app event
+            else { System.Windows.Forms.Application.Exit(); }
         }
         #endregion
     }
