@@ -58,6 +58,25 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal("A_HDKUM:Y", CALLAZA_m_Scalar("SELECT \"U_CALLAZA_HOD\" FROM \"@CALLAZA_MKONF\" WHERE \"U_CALLAZA_HOD\" LIKE 'A_HDKUM:%'"));
         }
 
+        [Fact]
+        public void CALLAZA_m_SettingsSaveTheFoldersPickedInTheDialogs()
+        {
+            string callaza_loc_sDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "majetok_i8_out");
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231", "select CALLAZA_FDMJNAS CALLAZA_CTSCK 1");
+            // the dialogs run on their own thread: wait for the picked path as a person would
+            foreach (string callaza_loc_sButton in new[] { "CALLAZA_BOUT", "CALLAZA_BTCKE" })
+            {
+                System.Environment.SetEnvironmentVariable("MAJETOK_DIALOG_PATH", callaza_loc_sDir + (callaza_loc_sButton == "CALLAZA_BOUT" ? "" : "/etiketa.prn"));
+                callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDMJNAS " + callaza_loc_sButton);
+                for (int i = 0; i < 50 && !callaza_i_clsFixture.CALLAZA_m_Run("show CALLAZA_FDMJNAS").Contains("E" + callaza_loc_sButton.Substring(9) + " EDIT = " + callaza_loc_sDir); i++)
+                    System.Threading.Thread.Sleep(100);
+            }
+            System.Environment.SetEnvironmentVariable("MAJETOK_DIALOG_PATH", null);
+            callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
+            Assert.Equal(callaza_loc_sDir + "|1|" + callaza_loc_sDir + "/etiketa.prn", CALLAZA_m_Scalar("SELECT \"U_CALLAZA_OUT\" || '|' || \"U_CALLAZA_TSCK\" || '|' || \"U_CALLAZA_TCKE\" FROM \"@CALLAZA_MNAS\""));
+        }
+
         #endregion
 
         #region | FDMNUC |

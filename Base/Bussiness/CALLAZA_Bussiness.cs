@@ -655,6 +655,11 @@ namespace CALLAZA.Base.Bussiness
                 if (callaza_a_oValue is bool ? (bool)callaza_a_oValue : callaza_loc_sValue == callaza_loc_sboOption.ValOn) callaza_loc_sboOption.Selected = true;
             }
             else if (callaza_loc_oSpecific is StaticText) ((StaticText)callaza_loc_oSpecific).Caption = callaza_loc_sValue;
+
+            // ako zapis pouzivatela: polozka nasho formulara je zmenena (ulozi sa), forma prejde z OK do UPDATE
+            CALLAZA.Base.Form.CALLAZA_Form callaza_loc_clsForm = callaza_i_clsAddOn.CALLAZA_m_GetForm(callaza_a_sboForm.UniqueID);
+            if (callaza_loc_clsForm != null && callaza_loc_clsForm.CALLAZA_p_Items.CALLAZA_m_Contains(callaza_a_sItemUID)) callaza_loc_clsForm.CALLAZA_p_Items[callaza_a_sItemUID].CALLAZA_p_ValueChanged = true;
+            if (callaza_a_sboForm.Items.Item(callaza_a_sItemUID).AffectsFormMode && callaza_a_sboForm.Mode == BoFormMode.fm_OK_MODE) callaza_a_sboForm.Mode = BoFormMode.fm_UPDATE_MODE;
         }
 
         public void CALLAZA_m_SetItemValue(int callaza_a_iFormType, int callaza_a_iFormTypeCount, string callaza_a_sItemUID, object callaza_a_oValue)
