@@ -129,12 +129,29 @@ namespace CALLAZA.MAJETOK.Tests
         }
 
         [Fact]
-        public void CALLAZA_m_SystemCodeListsShowTheirTitleAndAskForARow()
+        public void CALLAZA_m_SystemCodeListsShowTheirRowsAndAskForARow()
         {
+            // a new company has no rows in the system code lists: two disposal methods entered in the client's user table window
+            string callaza_loc_sMenu = null;
+            foreach (SAPbouiCOM.MenuItem callaza_loc_Menu in callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Item("51200").SubMenus)
+            {
+                if (callaza_loc_Menu.String.StartsWith("CALLAZA_MSVM ")) { callaza_loc_sMenu = callaza_loc_Menu.UID; }
+            }
+            System.Collections.Generic.List<string> callaza_loc_Lines = new System.Collections.Generic.List<string> { "menu " + callaza_loc_sMenu };
+            foreach (string callaza_loc_sRow in new[] { "1 V1 Predaj", "2 V2 Likvidacia" })
+            {
+                string[] callaza_loc_as = callaza_loc_sRow.Split(' ');
+                foreach (string callaza_loc_sCol in new[] { "Code", "Name", "U_CALLAZA_KSVM" }) { callaza_loc_Lines.Add("cell UDT_CALLAZA_MSVM 0_U_G " + callaza_loc_sCol + " " + callaza_loc_as[0] + " " + callaza_loc_as[1]); }
+                callaza_loc_Lines.Add("cell UDT_CALLAZA_MSVM 0_U_G U_CALLAZA_PSVM " + callaza_loc_as[0] + " " + callaza_loc_as[2]);
+            }
+            callaza_loc_Lines.AddRange(new[] { "click UDT_CALLAZA_MSVM 1", "close UDT_CALLAZA_MSVM" });
+            callaza_i_clsFixture.CALLAZA_m_Run(callaza_loc_Lines.ToArray());
+
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_SystCLSposobVyrMaj", "show CALLAZA_FZCIS", "close CALLAZA_FZCIS"
                 , "menu CALLAZA_MJ_SystCLMaticaVypOdp", "show CALLAZA_FZMVO", "close CALLAZA_FZMVO"
                 , "menu CALLAZA_MJ_SystCLOdpisoveSkupiny", "click CALLAZA_FZMOS 1");
             Assert.Contains("CALLAZA_ENAZ EDIT = Asset disposal methods", callaza_loc_sOut);
+            Assert.Matches("1: Col1=V1 \\| Col2=Predaj\\s+show:\\s+2: Col1=V2 \\| Col2=Likvidacia", callaza_loc_sOut);
             Assert.Contains("CALLAZA_ENAZ EDIT = Depreciation calculation matrix", callaza_loc_sOut);
             Assert.Contains("msgbox: Select a row first.", callaza_loc_sOut);
         }
