@@ -64,6 +64,28 @@ namespace CALLAZA.MAJETOK.Tests
             }
         }
 
+        /// <summary>
+        /// Runs the lines and waits (up to 20 s) until the condition holds on what the client printed: the
+        /// attachment dialog (FZPR BA) runs on a thread of its own, which goes on after the lines are done.
+        /// </summary>
+        private string CALLAZA_m_RunAndWait(System.Func<string, bool> callaza_a_Done, params string[] callaza_a_asLines)
+        {
+            System.IO.StringWriter callaza_loc_sw = new System.IO.StringWriter();
+            System.IO.TextWriter callaza_loc_twSync = System.IO.TextWriter.Synchronized(callaza_loc_sw);
+            System.IO.TextWriter callaza_loc_twOld = System.Console.Out;
+            System.Console.SetOut(callaza_loc_twSync);
+            try
+            {
+                CALLAZA_m_Run(callaza_a_asLines);
+                System.Threading.SpinWait.SpinUntil(() => { lock (callaza_loc_twSync) return callaza_a_Done(callaza_loc_sw.ToString()); }, 20000);
+                lock (callaza_loc_twSync) return callaza_loc_sw.ToString();
+            }
+            finally
+            {
+                System.Console.SetOut(callaza_loc_twOld);
+            }
+        }
+
         private string CALLAZA_m_KodKarty(string callaza_a_sIC)
         {
             return CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = '" + callaza_a_sIC + "'");
@@ -127,14 +149,48 @@ namespace CALLAZA.MAJETOK.Tests
             string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BOZ", "click CALLAZA_FZOZ CALLAZA_B6"
                 , "set CALLAZA_FDOZ CALLAZA_EKOZ 000I9", "set CALLAZA_FDOZ CALLAZA_ENOZ Jan Novak", "click CALLAZA_FDOZ 1"
                 , "click CALLAZA_FZOZ CALLAZA_MMOZ 1 Col1", "set CALLAZA_FZOZ CALLAZA_EIADZ 20260115", "click CALLAZA_FZOZ CALLAZA_B1"
-                , "click CALLAZA_FDPDM 1", "click CALLAZA_FDPDM CALLAZA_BKST", "click CALLAZA_FDPDM CALLAZA_BUM", "close CALLAZA_FZUMG"
-                , "close CALLAZA_FDPDM");
+                , "click CALLAZA_FDPDM 1", "click CALLAZA_FDPDM CALLAZA_BKST", "close CALLAZA_FDPDM");
             Assert.Contains("form closed: CALLAZA_FZOZ", callaza_loc_sOut);
             // one cost-centre dimension in the company: the cost-centre picker stays disabled
             Assert.Contains("error: item CALLAZA_BKST is disabled", callaza_loc_sOut);
-            // the location list needs its column captions (CALLAZA_MNASP), which no typed line can enter here
-            Assert.Contains("msgbox: Column captions for form CALLAZA_FZUMG are missing", callaza_loc_sOut);
             Assert.Equal("000I9|Jan Novak|20260115", CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
+        }
+
+        [Fact]
+        public void CALLAZA_m_LocationLookupFillsTheCardAndTheLinkSelectsIt()
+        {
+            // the column captions of FZUMG, typed into the client's user-defined table window of CALLAZA_MNASP
+            string callaza_loc_sMenu = null;
+            foreach (SAPbouiCOM.MenuItem callaza_loc_Menu in callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Item("51200").SubMenus)
+            {
+                if (callaza_loc_Menu.String.StartsWith("CALLAZA_MNASP ")) { callaza_loc_sMenu = callaza_loc_Menu.UID; }
+            }
+            System.Collections.Generic.List<string> callaza_loc_Lines = new System.Collections.Generic.List<string> { "menu " + callaza_loc_sMenu };
+            string[] callaza_loc_asCols = { "Col1", "Col2", "Col3", "Col4", "Col5", "Col6", "Col8" };
+            for (int i = 0; i < callaza_loc_asCols.Length; i++)
+            {
+                string callaza_loc_sCell = "cell UDT_CALLAZA_MNASP 0_U_G {0} " + (i + 1) + " {1}";
+                foreach (string[] callaza_loc_Pair in new[] { new[] { "Code", "I9" + callaza_loc_asCols[i] }, new[] { "Name", "I9" + callaza_loc_asCols[i] }
+                    , new[] { "U_CALLAZA_FRM", "CALLAZA_FZUMG" }, new[] { "U_CALLAZA_ITM", "CALLAZA_GMTU" }, new[] { "U_CALLAZA_COL", callaza_loc_asCols[i] }
+                    , new[] { "U_CALLAZA_LNG", "EN" }, new[] { "U_CALLAZA_OBS", "Title " + callaza_loc_asCols[i] } })
+                {
+                    callaza_loc_Lines.Add(string.Format(callaza_loc_sCell, callaza_loc_Pair[0], callaza_loc_Pair[1]));
+                }
+            }
+            callaza_loc_Lines.AddRange(new[] { "click UDT_CALLAZA_MNASP 1", "close UDT_CALLAZA_MNASP" });
+            CALLAZA_m_Run(callaza_loc_Lines.ToArray());
+
+            CALLAZA_m_Karta();
+            string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BUM"
+                , "click CALLAZA_FZUMG CALLAZA_B6", "set CALLAZA_FDUM CALLAZA_EKUM L01", "set CALLAZA_FDUM CALLAZA_ENUM Sklad", "click CALLAZA_FDUM 1"
+                , "click CALLAZA_FZUMG CALLAZA_B6", "set CALLAZA_FDUM CALLAZA_EKUM L02", "set CALLAZA_FDUM CALLAZA_ENUM Kancelaria", "click CALLAZA_FDUM 1"
+                , "click CALLAZA_FZUMG CALLAZA_B1", "click CALLAZA_FZUMG CALLAZA_GMTU 1", "set CALLAZA_FZUMG CALLAZA_EIADZ 20260120"
+                , "click CALLAZA_FZUMG CALLAZA_B1", "click CALLAZA_FDPDM 1");
+            Assert.Contains("msgbox: Select a location first.", callaza_loc_sOut);
+            Assert.Equal("L02|20260120", CALLAZA_m_Value("SELECT \"U_CALLAZA_KUM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
+            // the link beside the location opens the list on the card's location
+            callaza_loc_sOut = CALLAZA_m_Run("show CALLAZA_FDPDM", "click CALLAZA_FDPDM CALLAZA_NKUM", "show CALLAZA_FZUMG", "close CALLAZA_FZUMG", "show CALLAZA_FDPDM", "close CALLAZA_FDPDM");
+            Assert.Contains("1*: Col1=L02 ", callaza_loc_sOut);
         }
 
         [Fact]
@@ -146,6 +202,43 @@ namespace CALLAZA.MAJETOK.Tests
                 , "rclick CALLAZA_FDPDM CALLAZA_MPR 0 PRCol0 menu CALLAZA_1292", "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPDM");
             Assert.Contains("CALLAZA_MZZ MATRIX 0 rows", callaza_loc_sOut);
             Assert.Contains("CALLAZA_ENAZ EDIT = Attachments of card I9-A", callaza_loc_sOut);
+        }
+
+        [Fact]
+        public void CALLAZA_m_AttachmentsAreAddedFromTheCompanyFolderAndDeleted()
+        {
+            string callaza_loc_sDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "majetok-i9-" + System.Guid.NewGuid().ToString("N")) + "/";
+            CALLAZA_m_Karta();
+            string callaza_loc_sEM = CALLAZA_m_KodKarty("I9-A");
+            // the company's attachments folder (SAP's own general settings) is not there yet
+            CALLAZA_m_Value("UPDATE \"OADP\" SET \"AttachPath\" = '" + callaza_loc_sDir + "'");
+            try
+            {
+                string callaza_loc_sOut = CALLAZA_m_RunAndWait(callaza_loc_s => callaza_loc_s.Contains("does not exist")
+                    , "click CALLAZA_FDPDM CALLAZA_FS", "click CALLAZA_FDPDM CALLAZA_OPR", "rclick CALLAZA_FDPDM CALLAZA_MPR 0 PRCol0 menu CALLAZA_1292"
+                    , "click CALLAZA_FZPR CALLAZA_BA");
+                Assert.Contains("msgbox: The directory " + callaza_loc_sDir + " does not exist.", callaza_loc_sOut);
+
+                // two files chosen in the dialog: each is written to the card's attachments, then the lists are read again
+                System.IO.Directory.CreateDirectory(callaza_loc_sDir);
+                foreach (string callaza_loc_sFile in new[] { "zmluva.pdf", "foto.jpg" })
+                {
+                    System.IO.File.WriteAllText(callaza_loc_sDir + callaza_loc_sFile, callaza_loc_sFile);
+                    System.Environment.SetEnvironmentVariable("MAJETOK_DIALOG_PATH", callaza_loc_sFile);
+                    // the thread's last step (after the row is written and the list read again) clears the card's tab choice
+                    CALLAZA_m_RunAndWait(callaza_loc_s => !((SAPbouiCOM.OptionBtn)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetForm("CALLAZA_FDPDM", 0).Items.Item("CALLAZA_OPR").Specific).Selected
+                        , "click CALLAZA_FDPDM CALLAZA_OPR", "click CALLAZA_FZPR CALLAZA_BA");
+                }
+                callaza_loc_sOut = CALLAZA_m_Run("show CALLAZA_FZPR", "click CALLAZA_FZPR CALLAZA_MPR 1 PRCol0", "click CALLAZA_FZPR CALLAZA_BD"
+                    , "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPDM");
+                Assert.Contains("CALLAZA_MPR MATRIX 2 rows", callaza_loc_sOut);
+                Assert.Equal(callaza_loc_sDir + "foto.jpg", CALLAZA_m_Value("SELECT GROUP_CONCAT(\"U_CALLAZA_SUBOR\") FROM \"@CALLAZA_MPR\" WHERE \"U_CALLAZA_EM\" = '" + callaza_loc_sEM + "'"));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("MAJETOK_DIALOG_PATH", null);
+                CALLAZA_m_Value("UPDATE \"OADP\" SET \"AttachPath\" = ''");
+            }
         }
 
         [Fact]
