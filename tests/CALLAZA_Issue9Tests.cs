@@ -108,23 +108,32 @@ namespace CALLAZA.MAJETOK.Tests
         }
 
         [Fact]
-        public void CALLAZA_m_FindLoadsTheChosenCard()
+        public void CALLAZA_m_FindStepsThroughTheMatchesAndLoadsTheChosenCard()
         {
-            CALLAZA_m_Karta();
+            CALLAZA_m_NovaKarta("I9-F1", "Lavica");
+            CALLAZA_m_Run("close CALLAZA_FDPDM");
+            CALLAZA_m_NovaKarta("I9-F2", "Lampa");
             string callaza_loc_sOut = CALLAZA_m_Run("close CALLAZA_FDPDM", "menu CALLAZA_MJ_KartaDM", "menu 1281"
-                , "select CALLAZA_FIND CALLAZA_CFIND 1", "set CALLAZA_FIND CALLAZA_EFIND i9-a", "key CALLAZA_FIND CALLAZA_EFIND 13"
+                , "select CALLAZA_FIND CALLAZA_CFIND 1", "set CALLAZA_FIND CALLAZA_EFIND i9-f", "key CALLAZA_FIND CALLAZA_EFIND 13"
+                , "click CALLAZA_FIND CALLAZA_BNX", "show CALLAZA_FIND", "click CALLAZA_FIND CALLAZA_BPR", "show CALLAZA_FIND"
                 , "click CALLAZA_FIND CALLAZA_BFIND", "show CALLAZA_FDPDM", "close CALLAZA_FDPDM");
+            // Enter selects the first match, BNX the next, BPR the one before it
+            Assert.Matches(@"\d+\*: Col1=\d+ \| Col2=I9-F2 [\s\S]*\d+\*: Col1=\d+ \| Col2=I9-F1 ", callaza_loc_sOut);
             Assert.Contains("form closed: CALLAZA_FIND", callaza_loc_sOut);
-            Assert.Contains("CALLAZA_EIC EDIT = I9-A", callaza_loc_sOut);
+            Assert.Contains("CALLAZA_EIC EDIT = I9-F1", callaza_loc_sOut);
         }
 
         [Fact]
-        public void CALLAZA_m_DeleteAsksThenEndsInTheMissingProcedure()
+        public void CALLAZA_m_DeleteAndImportActivationAskThenEndInTheMissingProcedures()
         {
             CALLAZA_m_Karta();
-            string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM 5", "answer 1", "click CALLAZA_FDPDM 5", "close CALLAZA_FDPDM");
+            string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM 5", "answer 1", "click CALLAZA_FDPDM 5"
+                , "answer 1", "click CALLAZA_FDPDM CALLAZA_BAIM", "close CALLAZA_FDPDM");
             Assert.Contains("msgbox: Delete this asset card? [&Yes, &No] -> 2", callaza_loc_sOut);
             Assert.Contains("msgbox: Delete this asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
+            // activating an imported card is the procedure's work alone
+            Assert.Contains("msgbox: Activate the imported asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
+            Assert.Contains("msgbox: sp_CALLAZA_MJ_AktivaciaImportMajetku", callaza_loc_sOut);
             // sp_CALLAZA_MJ_DeleteKartaMajetku does not exist: the card stays
             Assert.NotEqual("", CALLAZA_m_KodKarty("I9-A"));
         }
@@ -134,9 +143,11 @@ namespace CALLAZA.MAJETOK.Tests
         {
             CALLAZA_m_Karta();
             string callaza_loc_sOut = CALLAZA_m_Run("answer 1", "click CALLAZA_FDPDM CALLAZA_BKK", "set CALLAZA_FDPDM CALLAZA_EIC I9-KOP2"
-                , "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+                , "click CALLAZA_FDPDM 1", "menu 1287", "set CALLAZA_FDPDM CALLAZA_EIC I9-KOP3", "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
             Assert.Contains("msgbox: Create a copy of this asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
             Assert.Equal("Stol", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP2'"));
+            // Ctrl+D (1287) on the copy: one more card with the same values
+            Assert.Equal("Stol", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP3'"));
             // the source card keeps its own number: the copy was saved under the new card's key
             Assert.NotEqual("", CALLAZA_m_KodKarty("I9-A"));
             Assert.NotEqual(CALLAZA_m_KodKarty("I9-A"), CALLAZA_m_KodKarty("I9-KOP2"));
@@ -202,6 +213,30 @@ namespace CALLAZA.MAJETOK.Tests
                 , "rclick CALLAZA_FDPDM CALLAZA_MPR 0 PRCol0 menu CALLAZA_1292", "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPDM");
             Assert.Contains("CALLAZA_MZZ MATRIX 0 rows", callaza_loc_sOut);
             Assert.Contains("CALLAZA_ENAZ EDIT = Attachments of card I9-A", callaza_loc_sOut);
+        }
+
+        [Fact]
+        public void CALLAZA_m_CostCentresOfTheDimensionsFillTheCard()
+        {
+            // several dimensions in the company (SAP's own settings): the card's cost-centre picker is enabled
+            CALLAZA_m_Value("UPDATE \"OADM\" SET \"UseMltDims\" = 'Y'");
+            CALLAZA_m_Value("UPDATE \"ODIM\" SET \"DimActive\" = 'Y' WHERE \"DimCode\" = 2");
+            try
+            {
+                CALLAZA_m_Karta();
+                string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BKST", "cell CALLAZA_FZSODIM CALLAZA_MODIM Col3 1 S200"
+                    , "cell CALLAZA_FZSODIM CALLAZA_MODIM Col3 2 S100", "click CALLAZA_FZSODIM 1", "close CALLAZA_FZSODIM"
+                    , "show CALLAZA_FDPDM", "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+                // one row a dimension (the active ones of ODIM); the codes go back to the card split by dimension
+                Assert.Contains("form opened: CALLAZA_FZSODIM", callaza_loc_sOut);
+                Assert.Contains("CALLAZA_EKST EDIT = S200;S100", callaza_loc_sOut);
+                Assert.Equal("S200|S100", CALLAZA_m_Value("SELECT \"U_CALLAZA_KST\" || '|' || \"U_CALLAZA_KST2\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
+            }
+            finally
+            {
+                CALLAZA_m_Value("UPDATE \"ODIM\" SET \"DimActive\" = 'N' WHERE \"DimCode\" = 2");
+                CALLAZA_m_Value("UPDATE \"OADM\" SET \"UseMltDims\" = 'N'");
+            }
         }
 
         [Fact]
