@@ -295,6 +295,23 @@ namespace CALLAZA.MAJETOK.Tests
         }
 
         [Fact]
+        public void CALLAZA_m_DocumentsTabListsTheInvoicesOfTheAcquisition()
+        {
+            CALLAZA_m_NovaKarta("I9-D", "Notebook");
+            CALLAZA_m_Run("select CALLAZA_FDPDM CALLAZA_COS 1", "select CALLAZA_FDPDM CALLAZA_COM R", "click CALLAZA_FDPDM 1"
+                , "click CALLAZA_FDPDM CALLAZA_BAO", "set CALLAZA_FDPDMO CALLAZA_EDOM 20260110", "select CALLAZA_FDPDMO CALLAZA_CSOM A"
+                , "set CALLAZA_FDPDMO CALLAZA_EOCM 1200", "set CALLAZA_FDPDMO CALLAZA_EMD 042000", "set CALLAZA_FDPDMO CALLAZA_EDAL 321000"
+                , "click CALLAZA_FDPDMO 1", "close CALLAZA_FDPDMO");
+            // the acquisition's A/P invoice (stand-in company: OPCH 1 of 20240115), picked in FZDOK
+            string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_FS", "click CALLAZA_FDPDM CALLAZA_OP", "click CALLAZA_FDPDM CALLAZA_MPOH 1 PCol0"
+                , "dblclick CALLAZA_FDPDM CALLAZA_MPOH 1 PCol0", "click CALLAZA_FDPDMO CALLAZA_BPD", "set CALLAZA_FZDOK CALLAZA_EDUOD 20240101"
+                , "set CALLAZA_FZDOK CALLAZA_EDUDO 20241231", "click CALLAZA_FZDOK CALLAZA_BAZ", "click CALLAZA_FZDOK CALLAZA_MDOK 1 Col0", "click CALLAZA_FZDOK 1"
+                , "close CALLAZA_FDPDMO", "click CALLAZA_FDPDM CALLAZA_OD", "show CALLAZA_FDPDM", "close CALLAZA_FDPDM");
+            Assert.Contains("CALLAZA_MDOK MATRIX 1 rows", callaza_loc_sOut);
+            Assert.Contains("1: DCol0= | DCol1=18 | DCol2=1 | DCol3=20240115 | DCol7=1200 ", callaza_loc_sOut);
+        }
+
+        [Fact]
         public void CALLAZA_m_MainMenuFormRefreshesTheUserName()
         {
             callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_UserName = "";
