@@ -160,10 +160,13 @@ namespace CALLAZA.MAJETOK.Tests
             string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BOZ", "click CALLAZA_FZOZ CALLAZA_B6"
                 , "set CALLAZA_FDOZ CALLAZA_EKOZ 000I9", "set CALLAZA_FDOZ CALLAZA_ENOZ Jan Novak", "click CALLAZA_FDOZ 1"
                 , "click CALLAZA_FZOZ CALLAZA_MMOZ 1 Col1", "set CALLAZA_FZOZ CALLAZA_EIADZ 20260115", "click CALLAZA_FZOZ CALLAZA_B1"
-                , "click CALLAZA_FDPDM 1", "click CALLAZA_FDPDM CALLAZA_BKST", "close CALLAZA_FDPDM");
+                , "click CALLAZA_FDPDM 1", "click CALLAZA_FDPDM CALLAZA_BKST", "click CALLAZA_FDPDM CALLAZA_NKOZ", "show CALLAZA_FZOZ", "close CALLAZA_FZOZ"
+                , "close CALLAZA_FDPDM");
             Assert.Contains("form closed: CALLAZA_FZOZ", callaza_loc_sOut);
             // one cost-centre dimension in the company: the cost-centre picker stays disabled
             Assert.Contains("error: item CALLAZA_BKST is disabled", callaza_loc_sOut);
+            // the link beside the person opens the list on the card's person
+            Assert.Contains("1*: Col1=000I9 | Col2=Jan Novak", callaza_loc_sOut);
             Assert.Equal("000I9|Jan Novak|20260115", CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
         }
 
@@ -205,14 +208,11 @@ namespace CALLAZA.MAJETOK.Tests
         }
 
         [Fact]
-        public void CALLAZA_m_AttachmentsAndChangeHistoryOpenForTheCard()
+        public void CALLAZA_m_ChangeHistoryOpensForTheCard()
         {
             CALLAZA_m_Karta();
-            string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BIAZZ", "show CALLAZA_FZIAZZ", "close CALLAZA_FZIAZZ"
-                , "click CALLAZA_FDPDM CALLAZA_FS", "click CALLAZA_FDPDM CALLAZA_OPR"
-                , "rclick CALLAZA_FDPDM CALLAZA_MPR 0 PRCol0 menu CALLAZA_1292", "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPDM");
+            string callaza_loc_sOut = CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BIAZZ", "show CALLAZA_FZIAZZ", "close CALLAZA_FZIAZZ", "close CALLAZA_FDPDM");
             Assert.Contains("CALLAZA_MZZ MATRIX 0 rows", callaza_loc_sOut);
-            Assert.Contains("CALLAZA_ENAZ EDIT = Attachments of card I9-A", callaza_loc_sOut);
         }
 
         [Fact]
@@ -266,6 +266,7 @@ namespace CALLAZA.MAJETOK.Tests
                 }
                 callaza_loc_sOut = CALLAZA_m_Run("show CALLAZA_FZPR", "click CALLAZA_FZPR CALLAZA_MPR 1 PRCol0", "click CALLAZA_FZPR CALLAZA_BD"
                     , "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPDM");
+                Assert.Contains("CALLAZA_ENAZ EDIT = Attachments of card I9-A", callaza_loc_sOut);
                 Assert.Contains("CALLAZA_MPR MATRIX 2 rows", callaza_loc_sOut);
                 Assert.Equal(callaza_loc_sDir + "foto.jpg", CALLAZA_m_Value("SELECT GROUP_CONCAT(\"U_CALLAZA_SUBOR\") FROM \"@CALLAZA_MPR\" WHERE \"U_CALLAZA_EM\" = '" + callaza_loc_sEM + "'"));
             }
