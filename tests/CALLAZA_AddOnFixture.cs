@@ -40,6 +40,14 @@ namespace CALLAZA.MAJETOK.Tests
 
         public bool CALLAZA_p_FirstStartActive { get; private set; }
 
+        /// <summary>The first column of the first row a query gives on the company database ("" when it gives no row).</summary>
+        public string CALLAZA_m_Value(string callaza_a_sSql)
+        {
+            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
+            callaza_loc_rs.DoQuery(callaza_a_sSql);
+            return callaza_loc_rs.EoF ? "" : Convert.ToString(callaza_loc_rs.Fields.Item(0).Value);
+        }
+
 
         public void Dispose()
         {

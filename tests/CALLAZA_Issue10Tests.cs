@@ -38,13 +38,6 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FDPDM 1");
         }
 
-        private string CALLAZA_m_Value(string callaza_a_sSql)
-        {
-            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
-            callaza_loc_rs.DoQuery(callaza_a_sSql);
-            return callaza_loc_rs.EoF ? "" : callaza_loc_rs.Fields.Item(0).Value.ToString();
-        }
-
         #endregion
 
         [Fact]
@@ -73,10 +66,10 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("Fill in the mandatory fields: Účet MD Účet DAL", callaza_loc_sOut);
             Assert.Contains("msgbox: sp_CALLAZA_MJ_StornoKartaMajetku:", callaza_loc_sOut);
             Assert.Contains("CALLAZA_HPZAU CHECK_BOX = Y", callaza_loc_sOut);
-            string callaza_loc_sTrans = CALLAZA_m_Value("SELECT \"TransId\" FROM \"OJDT\" WHERE \"Memo\" = 'Obstaranie majetku INV10O'");
-            Assert.Equal("1500", CALLAZA_m_Value("SELECT CAST(\"Debit\" AS INT) FROM \"JDT1\" WHERE \"TransId\" = " + callaza_loc_sTrans + " AND \"Account\" = '042000'"));
-            Assert.Equal("1500", CALLAZA_m_Value("SELECT CAST(\"Credit\" AS INT) FROM \"JDT1\" WHERE \"TransId\" = " + callaza_loc_sTrans + " AND \"Account\" = '321000'"));
-            Assert.Equal("Y", CALLAZA_m_Value("SELECT P.\"U_CALLAZA_PZAU\" FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10O' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
+            string callaza_loc_sTrans = callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"TransId\" FROM \"OJDT\" WHERE \"Memo\" = 'Obstaranie majetku INV10O'");
+            Assert.Equal("1500", callaza_i_clsFixture.CALLAZA_m_Value("SELECT CAST(\"Debit\" AS INT) FROM \"JDT1\" WHERE \"TransId\" = " + callaza_loc_sTrans + " AND \"Account\" = '042000'"));
+            Assert.Equal("1500", callaza_i_clsFixture.CALLAZA_m_Value("SELECT CAST(\"Credit\" AS INT) FROM \"JDT1\" WHERE \"TransId\" = " + callaza_loc_sTrans + " AND \"Account\" = '321000'"));
+            Assert.Equal("Y", callaza_i_clsFixture.CALLAZA_m_Value("SELECT P.\"U_CALLAZA_PZAU\" FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10O' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
         }
             [Fact]
         public void CALLAZA_m_AcquisitionDocumentsGiveThePrice()
@@ -99,8 +92,8 @@ namespace CALLAZA.MAJETOK.Tests
                 , "close CALLAZA_FDPDM");
             Assert.Contains("The acquisition price is 0. Save the acquisition anyway? [&Yes, &No] -> 2", callaza_loc_sOut);
             Assert.Contains("CALLAZA_EOCM EDIT = 1200", callaza_loc_sOut);
-            Assert.Equal("1200", CALLAZA_m_Value("SELECT CAST(E.\"U_CALLAZA_OCM\" AS INT) FROM \"@CALLAZA_MEM\" E WHERE E.\"U_CALLAZA_IC\" = 'INV10D'"));
-            Assert.Equal("1", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MHD\" H JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = H.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10D'"));
+            Assert.Equal("1200", callaza_i_clsFixture.CALLAZA_m_Value("SELECT CAST(E.\"U_CALLAZA_OCM\" AS INT) FROM \"@CALLAZA_MEM\" E WHERE E.\"U_CALLAZA_IC\" = 'INV10D'"));
+            Assert.Equal("1", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MHD\" H JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = H.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10D'"));
         }
 
         [Fact]
@@ -135,8 +128,8 @@ namespace CALLAZA.MAJETOK.Tests
             // the save runs sp_CALLAZA_MJ_VypocetNaKarte in its transaction: absent on the stand-in, so it is rolled back
             Assert.Contains("msgbox: sp_CALLAZA_MJ_VypocetNaKarte:", callaza_loc_sOut);
             Assert.Contains("[fm_UPDATE_MODE", callaza_loc_sOut);
-            Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10Z' AND P.\"U_CALLAZA_PPOH\" = 'Z'"));
-            Assert.Equal("1", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10Z' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
+            Assert.Equal("0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10Z' AND P.\"U_CALLAZA_PPOH\" = 'Z'"));
+            Assert.Equal("1", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10Z' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
         }
     }
 }

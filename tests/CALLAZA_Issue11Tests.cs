@@ -25,12 +25,6 @@ namespace CALLAZA.MAJETOK.Tests
                 , "close CALLAZA_FDMJNAS");
         }
 
-        private string CALLAZA_m_Value(string callaza_a_sSql)
-        {
-            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
-            callaza_loc_rs.DoQuery(callaza_a_sSql);
-            return callaza_loc_rs.EoF ? "" : callaza_loc_rs.Fields.Item(0).Value.ToString();
-        }
         #endregion
 
         [Fact]
@@ -53,7 +47,7 @@ namespace CALLAZA.MAJETOK.Tests
             callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FZPC CALLAZA_MPC " + callaza_loc_sRiadok + " Col1", "dblclick CALLAZA_FZPC CALLAZA_MPC " + callaza_loc_sRiadok + " Col1"
                 , "click CALLAZA_FDPC CALLAZA_MPSC 2 Col1", "click CALLAZA_FDPC 5", "close CALLAZA_FDPC", "show CALLAZA_FZPC", "close CALLAZA_FZPC");
             Assert.Contains("Col1=I11 | Col2=Test cenina | Col3=150 | Col4=0 | Col5=150", callaza_loc_sOut);
-            Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_KCEN\" = 'I11' AND \"U_CALLAZA_PVP\" = 'V'"));
+            Assert.Equal("0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_KCEN\" = 'I11' AND \"U_CALLAZA_PVP\" = 'V'"));
         }
 
         [Fact]
@@ -69,7 +63,7 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("The acquisition price must not be negative.", callaza_loc_sOut);
             Assert.Contains("Col2=I11-KM Stolicka | Col3=20260305 | Col4=120 | Col5=1", callaza_loc_sOut);
             Assert.Contains("Col2=I11-KM Kopia | Col3=20260305 | Col4=120 | Col5=3", callaza_loc_sOut);
-            Assert.Equal("2", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_PEM\" = 'K' AND \"U_CALLAZA_STAT\" = '1' AND \"U_CALLAZA_NM\" LIKE 'I11-KM %'"));
+            Assert.Equal("2", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_PEM\" = 'K' AND \"U_CALLAZA_STAT\" = '1' AND \"U_CALLAZA_NM\" LIKE 'I11-KM %'"));
         }
 
         [Fact]
@@ -78,12 +72,12 @@ namespace CALLAZA.MAJETOK.Tests
             CALLAZA_m_Nastavenia();
             callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_EvidenciaKM", "menu 1282"
                 , "set CALLAZA_FDPKM CALLAZA_ENM I11-KMD Tlaciaren", "set CALLAZA_FDPKM CALLAZA_EDOM 20240115", "set CALLAZA_FDPKM CALLAZA_EOCM 1000", "click CALLAZA_FDPKM 1");
-            string callaza_loc_sID = CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_NM\" = 'I11-KMD Tlaciaren'");
+            string callaza_loc_sID = callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_NM\" = 'I11-KMD Tlaciaren'");
             // the card's documents: the purchase invoices of the acquisition date, the first one assigned
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDPKM CALLAZA_FD", "click CALLAZA_FDPKM CALLAZA_BCDO", "click CALLAZA_FDPKMD CALLAZA_BPD", "click CALLAZA_FZDOK CALLAZA_BAZ"
                 , "click CALLAZA_FZDOK CALLAZA_MDOK 1 Col3", "click CALLAZA_FZDOK 1", "show CALLAZA_FDPKMD", "close CALLAZA_FDPKMD", "close CALLAZA_FDPKM");
             Assert.Contains("1: Col1=18 | Col2=1 | Col3=1 | Col4=20240115 | Col5=D001", callaza_loc_sOut);
-            Assert.Equal("1", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MHD\" WHERE \"U_CALLAZA_EM\" = '" + callaza_loc_sID + "'"));
+            Assert.Equal("1", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MHD\" WHERE \"U_CALLAZA_EM\" = '" + callaza_loc_sID + "'"));
         }
 
         [Fact]
@@ -97,7 +91,7 @@ namespace CALLAZA.MAJETOK.Tests
                 , "menu 1281", "show CALLAZA_FIND", "close CALLAZA_FIND", "close CALLAZA_FDPPM");
             Assert.Contains("Fill in the mandatory fields: Inventarne cislo", callaza_loc_sOut);
             Assert.Contains("Col2=I11-PM2 | Col3=I11-PM Bager", callaza_loc_sOut);
-            Assert.Equal("2", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_PEM\" = 'P' AND \"U_CALLAZA_STAT\" = '1' AND \"U_CALLAZA_IC\" LIKE 'I11-PM%'"));
+            Assert.Equal("2", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_PEM\" = 'P' AND \"U_CALLAZA_STAT\" = '1' AND \"U_CALLAZA_IC\" LIKE 'I11-PM%'"));
         }
 
         [Fact]
@@ -116,7 +110,7 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("CALLAZA_CISV=2 | CALLAZA_DD=20260215 | CALLAZA_VID=1", callaza_loc_sOut);
             // a line without the property (M003) makes the creation ask first; the default answer (No) creates nothing
             Assert.Contains("Some goods issue lines have no leased-asset property and will be skipped. Continue?", callaza_loc_sOut);
-            Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MSUCA\""));
+            Assert.Equal("0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MSUCA\""));
         }
 
         [Fact]
@@ -151,7 +145,7 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FZOZ CALLAZA_MMOZ 1 Col1", "set CALLAZA_FZOZ CALLAZA_EIADZ 20260310", "click CALLAZA_FZOZ CALLAZA_B1", "click CALLAZA_FDPKM 1"
                 , "click CALLAZA_FDPKM CALLAZA_FPR", "rclick CALLAZA_FDPKM CALLAZA_MPR 0 PRCol0 menu CALLAZA_1292", "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPKM");
             Assert.Contains("form opened: CALLAZA_FZPR", callaza_loc_sOut);
-            Assert.Equal("00I11|Eva Mala|20260310", CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_NM\" = 'I11-KMO Skrina'"));
+            Assert.Equal("00I11|Eva Mala|20260310", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_NM\" = 'I11-KMO Skrina'"));
         }
     }
 }

@@ -24,17 +24,10 @@ namespace CALLAZA.MAJETOK.Tests
             return callaza_i_clsFixture.CALLAZA_m_Run(callaza_a_asLines);
         }
 
-        private string CALLAZA_m_Value(string callaza_a_sSql)
-        {
-            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
-            callaza_loc_rs.DoQuery(callaza_a_sSql);
-            return callaza_loc_rs.RecordCount == 0 ? "" : callaza_loc_rs.Fields.Item(0).Value.ToString();
-        }
-
         /// <summary>Settings (period) and posting rules typed into their forms, then one card a name added through FDPDM.</summary>
         private void CALLAZA_m_Karty(params string[] callaza_a_asIC)
         {
-            if (CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MNUC\"") == "0")
+            if (callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MNUC\"") == "0")
             {
                 CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101", "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
                     , "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS"
@@ -54,7 +47,7 @@ namespace CALLAZA.MAJETOK.Tests
         {
             CALLAZA_m_Karty("I12-POB1", "I12-POB2");
             // branches are switched on in the company (SAP's own setting), so the add-on adds its branch menu
-            CALLAZA_m_Value("UPDATE \"OADM\" SET \"MltpBrnchs\" = 'Y'");
+            callaza_i_clsFixture.CALLAZA_m_Value("UPDATE \"OADM\" SET \"MltpBrnchs\" = 'Y'");
             try
             {
                 callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_Menu.CALLAZA_m_LoadCallazaExtendedMenu();
@@ -62,11 +55,11 @@ namespace CALLAZA.MAJETOK.Tests
                     , "click CALLAZA_FVPOB CALLAZA_BA", "close CALLAZA_FVPOB");
                 Assert.Contains("CALLAZA_CBPL COMBO_BOX = 1 (Centrála)", callaza_loc_sOut);
                 Assert.Contains("msgbox: The branch was assigned to the asset cards without a branch.", callaza_loc_sOut);
-                Assert.Equal("2", CALLAZA_m_Value("SELECT MIN(\"U_CALLAZA_BPL\") FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" LIKE 'I12-POB%'"));
+                Assert.Equal("2", callaza_i_clsFixture.CALLAZA_m_Value("SELECT MIN(\"U_CALLAZA_BPL\") FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" LIKE 'I12-POB%'"));
             }
             finally
             {
-                CALLAZA_m_Value("UPDATE \"OADM\" SET \"MltpBrnchs\" = 'N'");
+                callaza_i_clsFixture.CALLAZA_m_Value("UPDATE \"OADM\" SET \"MltpBrnchs\" = 'N'");
             }
         }
     
@@ -120,7 +113,7 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("CALLAZA_EOD EDIT = 20260101", callaza_loc_sOut);
             // no tax depreciation rows on the stand-in (they come from the placement's stored procedure): nothing to close
             Assert.Contains("CALLAZA_MCIS MATRIX 0 rows", callaza_loc_sOut);
-            Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MODP\""));
+            Assert.Equal("0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MODP\""));
         }
     
         [Fact]

@@ -20,13 +20,6 @@ namespace CALLAZA.MAJETOK.Tests
             callaza_i_clsFixture = callaza_a_clsFixture;
         }
 
-        private string CALLAZA_m_Value(string callaza_a_sSql)
-        {
-            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
-            callaza_loc_rs.DoQuery(callaza_a_sSql);
-            return callaza_loc_rs.EoF ? "" : Convert.ToString(callaza_loc_rs.Fields.Item(0).Value);
-        }
-
         /// <summary>The import runs on its own thread: waits until the condition holds (at most 20 s).</summary>
         private void CALLAZA_m_Wait(Func<bool> callaza_a_fDone)
         {
@@ -36,15 +29,15 @@ namespace CALLAZA.MAJETOK.Tests
         /// <summary>Asset cards INV-001..003 through the add-on's asset import (XML of tests/Data); returns the cards' count.</summary>
         private int CALLAZA_m_ImportCards()
         {
-            int callaza_loc_iBefore = int.Parse(CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\""));
+            int callaza_loc_iBefore = int.Parse(callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\""));
             callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_ImportMajetku"
                 , "set CALLAZA_FVIMPMJ CALLAZA_EDXML " + callaza_i_sData + Path.DirectorySeparatorChar
                 , "set CALLAZA_FVIMPMJ CALLAZA_EFXML ImportMajetku.xml"
                 , "click CALLAZA_FVIMPMJ CALLAZA_FS"
                 , "click CALLAZA_FVIMPMJ CALLAZA_BIMP");
-            CALLAZA_m_Wait(() => int.Parse(CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\"")) >= callaza_loc_iBefore + 3);
+            CALLAZA_m_Wait(() => int.Parse(callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\"")) >= callaza_loc_iBefore + 3);
             CALLAZA_m_Wait(() => callaza_i_clsFixture.CALLAZA_m_Run("show CALLAZA_FVIMPMJ").Contains("CALLAZA_BIMP BUTTON \"Import do kariet\"\n"));
-            return int.Parse(CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\"")) - callaza_loc_iBefore;
+            return int.Parse(callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\"")) - callaza_loc_iBefore;
         }
 
         /// <summary>Count callaza_a_sKod of tests/Data/Inventura.csv (template CK of the settings); returns what the client printed.</summary>
@@ -66,7 +59,7 @@ namespace CALLAZA.MAJETOK.Tests
         public void CALLAZA_m_AssetImportWritesCardsAndExcelStepEndsInOdbcError()
         {
             Assert.Equal(3, CALLAZA_m_ImportCards());
-            Assert.NotEqual("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" M ON M.\"Code\" = P.\"U_CALLAZA_EM\" WHERE M.\"U_CALLAZA_IC\" = 'INV-003' AND P.\"U_CALLAZA_SUMA\" = 500"));
+            Assert.NotEqual("0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" M ON M.\"Code\" = P.\"U_CALLAZA_EM\" WHERE M.\"U_CALLAZA_IC\" = 'INV-003' AND P.\"U_CALLAZA_SUMA\" = 500"));
             callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FVIMPMJ CALLAZA_FE"
                 , "set CALLAZA_FVIMPMJ CALLAZA_EDEXC " + callaza_i_sData + Path.DirectorySeparatorChar
                 , "set CALLAZA_FVIMPMJ CALLAZA_EFXLS ImportMajetku.xlsm"
@@ -101,7 +94,7 @@ namespace CALLAZA.MAJETOK.Tests
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("cell CALLAZA_FDINV CALLAZA_MINVR Col5 1 2", "click CALLAZA_FDINV CALLAZA_BAKT"
                 , "click CALLAZA_FDINV CALLAZA_MINVR 2 Col8", "click CALLAZA_FDINV CALLAZA_BAKC");
             Assert.Contains("Changed lines: 1, saved: 1, failed: 0.", callaza_loc_sOut);
-            Assert.Equal("2", CALLAZA_m_Value("SELECT R.\"U_CALLAZA_AKC\" FROM \"@CALLAZA_MINVR\" R JOIN \"@CALLAZA_MINVH\" H ON H.\"Code\" = R.\"U_CALLAZA_INVH\" WHERE H.\"U_CALLAZA_KOD\" = 'T14AKC' AND R.\"U_CALLAZA_IC\" = 'INV-001'"));
+            Assert.Equal("2", callaza_i_clsFixture.CALLAZA_m_Value("SELECT R.\"U_CALLAZA_AKC\" FROM \"@CALLAZA_MINVR\" R JOIN \"@CALLAZA_MINVH\" H ON H.\"Code\" = R.\"U_CALLAZA_INVH\" WHERE H.\"U_CALLAZA_KOD\" = 'T14AKC' AND R.\"U_CALLAZA_IC\" = 'INV-001'"));
             // line 2: location K2 is no code of the location list; the lines of cards the count missed: provisional disposal ends in the archive procedure
             Assert.Contains(", done: 0, failed: ", callaza_loc_sOut);
             string callaza_loc_sLog = callaza_loc_sOut.Substring(callaza_loc_sOut.IndexOf("in the file ") + 12);
@@ -118,13 +111,13 @@ namespace CALLAZA.MAJETOK.Tests
             callaza_i_clsFixture.CALLAZA_m_Run("close CALLAZA_FVIMPMJ");
             CALLAZA_m_ImportCount("T14DEL");
             callaza_i_clsFixture.CALLAZA_m_Run("close CALLAZA_FDINV", "close CALLAZA_FVINVIMP");
-            string callaza_loc_sCode = CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MINVH\" WHERE \"U_CALLAZA_KOD\" = 'T14DEL'");
-            string callaza_loc_sRow = CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MINVH\" WHERE \"Code\" <= '" + callaza_loc_sCode + "'");
+            string callaza_loc_sCode = callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MINVH\" WHERE \"U_CALLAZA_KOD\" = 'T14DEL'");
+            string callaza_loc_sRow = callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MINVH\" WHERE \"Code\" <= '" + callaza_loc_sCode + "'");
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_InventuraZoznam", "dblclick CALLAZA_FZINV CALLAZA_MINVH " + callaza_loc_sRow + " Col1"
                 , "show CALLAZA_FDINV", "close CALLAZA_FDINV", "rclick CALLAZA_FZINV CALLAZA_MINVH " + callaza_loc_sRow + " Col0 menu CALLAZA_1293", "close CALLAZA_FZINV");
             Assert.Contains("CALLAZA_EKOD EDIT = T14DEL", callaza_loc_sOut);
-            Assert.Equal("0", CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MINVR\" WHERE \"U_CALLAZA_INVH\" = '" + callaza_loc_sCode + "'"));
-            Assert.Equal("", CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MINVH\" WHERE \"U_CALLAZA_KOD\" = 'T14DEL'"));
+            Assert.Equal("0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MINVR\" WHERE \"U_CALLAZA_INVH\" = '" + callaza_loc_sCode + "'"));
+            Assert.Equal("", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MINVH\" WHERE \"U_CALLAZA_KOD\" = 'T14DEL'"));
         }
     }
 }

@@ -27,13 +27,6 @@ namespace CALLAZA.MAJETOK.Tests
                 , "close CALLAZA_FDMJNAS");
         }
 
-        private string CALLAZA_m_Scalar(string callaza_a_sSql)
-        {
-            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
-            callaza_loc_rs.DoQuery(callaza_a_sSql);
-            return callaza_loc_rs.RecordCount == 0 ? null : callaza_loc_rs.Fields.Item(0).Value.ToString();
-        }
-
         #endregion
 
         #region | FDMJNAS |
@@ -53,9 +46,9 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FDMJNAS 1"
                 , "close CALLAZA_FDMJNAS");
             Assert.DoesNotContain("msgbox", callaza_loc_sOut);
-            Assert.Equal("1700", CALLAZA_m_Scalar("SELECT CAST(\"U_CALLAZA_HDM\" AS TEXT) FROM \"@CALLAZA_MNAS\""));
-            Assert.Equal("19", CALLAZA_m_Scalar("SELECT COUNT(*) FROM \"@CALLAZA_MKONF\" WHERE \"U_CALLAZA_PAR\" = 'MANDATORY'"));
-            Assert.Equal("A_HDKUM:Y", CALLAZA_m_Scalar("SELECT \"U_CALLAZA_HOD\" FROM \"@CALLAZA_MKONF\" WHERE \"U_CALLAZA_HOD\" LIKE 'A_HDKUM:%'"));
+            Assert.Equal("1700", callaza_i_clsFixture.CALLAZA_m_Value("SELECT CAST(\"U_CALLAZA_HDM\" AS TEXT) FROM \"@CALLAZA_MNAS\""));
+            Assert.Equal("19", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MKONF\" WHERE \"U_CALLAZA_PAR\" = 'MANDATORY'"));
+            Assert.Equal("A_HDKUM:Y", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_HOD\" FROM \"@CALLAZA_MKONF\" WHERE \"U_CALLAZA_HOD\" LIKE 'A_HDKUM:%'"));
         }
 
         [Fact]
@@ -74,7 +67,7 @@ namespace CALLAZA.MAJETOK.Tests
             }
             System.Environment.SetEnvironmentVariable("MAJETOK_DIALOG_PATH", null);
             callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
-            Assert.Equal(callaza_loc_sDir + "|1|" + callaza_loc_sDir + "/etiketa.prn", CALLAZA_m_Scalar("SELECT \"U_CALLAZA_OUT\" || '|' || \"U_CALLAZA_TSCK\" || '|' || \"U_CALLAZA_TCKE\" FROM \"@CALLAZA_MNAS\""));
+            Assert.Equal(callaza_loc_sDir + "|1|" + callaza_loc_sDir + "/etiketa.prn", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_OUT\" || '|' || \"U_CALLAZA_TSCK\" || '|' || \"U_CALLAZA_TCKE\" FROM \"@CALLAZA_MNAS\""));
         }
 
         #endregion
@@ -89,7 +82,7 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FDMNUC CALLAZA_H8SM"
                 , "click CALLAZA_FDMNUC 1"
                 , "close CALLAZA_FDMNUC");
-            Assert.Equal("Vyradenie|Y", CALLAZA_m_Scalar("SELECT \"U_CALLAZA_8D\" || '|' || \"U_CALLAZA_8SM\" FROM \"@CALLAZA_MNUC\""));
+            Assert.Equal("Vyradenie|Y", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_8D\" || '|' || \"U_CALLAZA_8SM\" FROM \"@CALLAZA_MNUC\""));
 
             // a saved description can no longer be changed
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastavenieUctovania"
@@ -125,7 +118,7 @@ namespace CALLAZA.MAJETOK.Tests
             CALLAZA_m_Settings("CALLAZA_HIUO", "N");
             Assert.Contains("Fill in the mandatory fields: Trieda", callaza_loc_sOut);
             Assert.Contains("Col3=T22 | Col4=Stroje | Col5= | Col6=", callaza_loc_sOut);
-            Assert.Equal("T22", CALLAZA_m_Scalar("SELECT GROUP_CONCAT(\"U_CALLAZA_KTU\") FROM \"@CALLAZA_MTU\""));
+            Assert.Equal("T22", callaza_i_clsFixture.CALLAZA_m_Value("SELECT GROUP_CONCAT(\"U_CALLAZA_KTU\") FROM \"@CALLAZA_MTU\""));
         }
 
         [Fact]
@@ -169,7 +162,7 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("Fill in the mandatory fields: Meno", callaza_loc_sOut);
             // sorted by the code, descending
             Assert.Matches("1: Col1=P02 [^\\n]*\\n[^\\n]*2: Col1=P01", callaza_loc_sOut);
-            Assert.Equal("P01 Novak", CALLAZA_m_Scalar("SELECT GROUP_CONCAT(\"U_CALLAZA_KOZ\" || ' ' || \"U_CALLAZA_NOZ\") FROM \"@CALLAZA_MOZ\" WHERE \"U_CALLAZA_KOZ\" LIKE 'P0%'"));
+            Assert.Equal("P01 Novak", callaza_i_clsFixture.CALLAZA_m_Value("SELECT GROUP_CONCAT(\"U_CALLAZA_KOZ\" || ' ' || \"U_CALLAZA_NOZ\") FROM \"@CALLAZA_MOZ\" WHERE \"U_CALLAZA_KOZ\" LIKE 'P0%'"));
         }
 
         [Fact]
@@ -182,7 +175,7 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FZCEN 6", "set CALLAZA_FDCEN CALLAZA_EKCEN ST", "set CALLAZA_FDCEN CALLAZA_EPCEN Stravenky", "click CALLAZA_FDCEN 1"
                 , "click CALLAZA_FZCEN CALLAZA_MCEN 1 Col2", "click CALLAZA_FZCEN 5", "close CALLAZA_FZCEN");
             Assert.Contains("Fill in the mandatory fields: Druh ceniny", callaza_loc_sOut);
-            Assert.Equal("ZN Znamky", CALLAZA_m_Scalar("SELECT GROUP_CONCAT(\"U_CALLAZA_KCEN\" || ' ' || \"U_CALLAZA_PCEN\") FROM \"@CALLAZA_MCEN\""));
+            Assert.Equal("ZN Znamky", callaza_i_clsFixture.CALLAZA_m_Value("SELECT GROUP_CONCAT(\"U_CALLAZA_KCEN\" || ' ' || \"U_CALLAZA_PCEN\") FROM \"@CALLAZA_MCEN\""));
         }
 
         [Fact]
@@ -198,7 +191,7 @@ namespace CALLAZA.MAJETOK.Tests
                 , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UO1 2 081000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOD1 2 551000"
                 , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOP1 2 641000", "click CALLAZA_FZNVLA 1", "close CALLAZA_FZNVLA");
             Assert.Contains("Save anyway? [Yes, No] -> 2", callaza_loc_sOut);
-            Assert.Equal("12 S100 022000 082000 551000 641000,24 S200 021000 081000 551000 641000", CALLAZA_m_Scalar(
+            Assert.Equal("12 S100 022000 082000 551000 641000,24 S200 021000 081000 551000 641000", callaza_i_clsFixture.CALLAZA_m_Value(
                 "SELECT GROUP_CONCAT(\"U_CALLAZA_OS\" || ' ' || \"U_CALLAZA_KST\" || ' ' || \"U_CALLAZA_UZA\" || ' ' || \"U_CALLAZA_UO\" || ' ' || \"U_CALLAZA_UOD\" || ' ' || \"U_CALLAZA_UOP\") FROM \"OITG\" WHERE \"U_CALLAZA_MJK\" = 'Y'"));
         }
 
@@ -241,7 +234,7 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("Fill in the mandatory fields: K", callaza_loc_sOut);
             // sorted by the name, ascending: Kancelaria before Sklad
             Assert.Matches("0: Col1=L02 [^\\n]*\\n[^\\n]*1: Col1=L01", callaza_loc_sOut);
-            Assert.Equal("L02 Kancelaria 12", CALLAZA_m_Scalar("SELECT GROUP_CONCAT(\"U_CALLAZA_KUM\" || ' ' || \"U_CALLAZA_NUM\" || ' ' || \"U_CALLAZA_MIE\") FROM \"@CALLAZA_MUM\""));
+            Assert.Equal("L02 Kancelaria 12", callaza_i_clsFixture.CALLAZA_m_Value("SELECT GROUP_CONCAT(\"U_CALLAZA_KUM\" || ' ' || \"U_CALLAZA_NUM\" || ' ' || \"U_CALLAZA_MIE\") FROM \"@CALLAZA_MUM\""));
         }
 
         #endregion

@@ -23,17 +23,10 @@ namespace CALLAZA.MAJETOK.Tests
             return callaza_i_clsFixture.CALLAZA_m_Run(callaza_a_asLines);
         }
 
-        private string CALLAZA_m_Value(string callaza_a_sSql)
-        {
-            SAPbobsCOM.Recordset callaza_loc_rs = (SAPbobsCOM.Recordset)callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
-            callaza_loc_rs.DoQuery(callaza_a_sSql);
-            return callaza_loc_rs.RecordCount == 0 ? "" : callaza_loc_rs.Fields.Item(0).Value.ToString();
-        }
-
         /// <summary>The menu's guards: add-on settings (period) and posting rules, typed into their forms.</summary>
         private void CALLAZA_m_Nastavenia()
         {
-            if (CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MNUC\"") == "0")
+            if (callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MNUC\"") == "0")
             {
                 CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101", "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
                     , "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS"
@@ -88,7 +81,7 @@ namespace CALLAZA.MAJETOK.Tests
 
         private string CALLAZA_m_KodKarty(string callaza_a_sIC)
         {
-            return CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = '" + callaza_a_sIC + "'");
+            return callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = '" + callaza_a_sIC + "'");
         }
 
         #endregion
@@ -104,7 +97,7 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal("", CALLAZA_m_KodKarty("I9-SAVE"));
 
             CALLAZA_m_Run("set CALLAZA_FDPDM CALLAZA_ENM Notebook", "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
-            Assert.Equal("Notebook|D|1", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" || '|' || \"U_CALLAZA_PEM\" || '|' || \"U_CALLAZA_STAT\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-SAVE'"));
+            Assert.Equal("Notebook|D|1", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" || '|' || \"U_CALLAZA_PEM\" || '|' || \"U_CALLAZA_STAT\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-SAVE'"));
         }
 
         [Fact]
@@ -145,9 +138,9 @@ namespace CALLAZA.MAJETOK.Tests
             string callaza_loc_sOut = CALLAZA_m_Run("answer 1", "click CALLAZA_FDPDM CALLAZA_BKK", "set CALLAZA_FDPDM CALLAZA_EIC I9-KOP2"
                 , "click CALLAZA_FDPDM 1", "menu 1287", "set CALLAZA_FDPDM CALLAZA_EIC I9-KOP3", "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
             Assert.Contains("msgbox: Create a copy of this asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
-            Assert.Equal("Stol", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP2'"));
+            Assert.Equal("Stol", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP2'"));
             // Ctrl+D (1287) on the copy: one more card with the same values
-            Assert.Equal("Stol", CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP3'"));
+            Assert.Equal("Stol", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_NM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-KOP3'"));
             // the source card keeps its own number: the copy was saved under the new card's key
             Assert.NotEqual("", CALLAZA_m_KodKarty("I9-A"));
             Assert.NotEqual(CALLAZA_m_KodKarty("I9-A"), CALLAZA_m_KodKarty("I9-KOP2"));
@@ -167,7 +160,7 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("error: item CALLAZA_BKST is disabled", callaza_loc_sOut);
             // the link beside the person opens the list on the card's person
             Assert.Contains("1*: Col1=000I9 | Col2=Jan Novak", callaza_loc_sOut);
-            Assert.Equal("000I9|Jan Novak|20260115", CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
+            Assert.Equal("000I9|Jan Novak|20260115", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
         }
 
         [Fact]
@@ -201,7 +194,7 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FZUMG CALLAZA_B1", "click CALLAZA_FZUMG CALLAZA_GMTU 1", "set CALLAZA_FZUMG CALLAZA_EIADZ 20260120"
                 , "click CALLAZA_FZUMG CALLAZA_B1", "click CALLAZA_FDPDM 1");
             Assert.Contains("msgbox: Select a location first.", callaza_loc_sOut);
-            Assert.Equal("L02|20260120", CALLAZA_m_Value("SELECT \"U_CALLAZA_KUM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
+            Assert.Equal("L02|20260120", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_KUM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
             // the link beside the location opens the list on the card's location
             callaza_loc_sOut = CALLAZA_m_Run("show CALLAZA_FDPDM", "click CALLAZA_FDPDM CALLAZA_NKUM", "show CALLAZA_FZUMG", "close CALLAZA_FZUMG", "show CALLAZA_FDPDM", "close CALLAZA_FDPDM");
             Assert.Contains("1*: Col1=L02 ", callaza_loc_sOut);
@@ -219,8 +212,8 @@ namespace CALLAZA.MAJETOK.Tests
         public void CALLAZA_m_CostCentresOfTheDimensionsFillTheCard()
         {
             // several dimensions in the company (SAP's own settings): the card's cost-centre picker is enabled
-            CALLAZA_m_Value("UPDATE \"OADM\" SET \"UseMltDims\" = 'Y'");
-            CALLAZA_m_Value("UPDATE \"ODIM\" SET \"DimActive\" = 'Y' WHERE \"DimCode\" = 2");
+            callaza_i_clsFixture.CALLAZA_m_Value("UPDATE \"OADM\" SET \"UseMltDims\" = 'Y'");
+            callaza_i_clsFixture.CALLAZA_m_Value("UPDATE \"ODIM\" SET \"DimActive\" = 'Y' WHERE \"DimCode\" = 2");
             try
             {
                 CALLAZA_m_Karta();
@@ -230,12 +223,12 @@ namespace CALLAZA.MAJETOK.Tests
                 // one row a dimension (the active ones of ODIM); the codes go back to the card split by dimension
                 Assert.Contains("form opened: CALLAZA_FZSODIM", callaza_loc_sOut);
                 Assert.Contains("CALLAZA_EKST EDIT = S200;S100", callaza_loc_sOut);
-                Assert.Equal("S200|S100", CALLAZA_m_Value("SELECT \"U_CALLAZA_KST\" || '|' || \"U_CALLAZA_KST2\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
+                Assert.Equal("S200|S100", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_KST\" || '|' || \"U_CALLAZA_KST2\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
             }
             finally
             {
-                CALLAZA_m_Value("UPDATE \"ODIM\" SET \"DimActive\" = 'N' WHERE \"DimCode\" = 2");
-                CALLAZA_m_Value("UPDATE \"OADM\" SET \"UseMltDims\" = 'N'");
+                callaza_i_clsFixture.CALLAZA_m_Value("UPDATE \"ODIM\" SET \"DimActive\" = 'N' WHERE \"DimCode\" = 2");
+                callaza_i_clsFixture.CALLAZA_m_Value("UPDATE \"OADM\" SET \"UseMltDims\" = 'N'");
             }
         }
 
@@ -246,7 +239,7 @@ namespace CALLAZA.MAJETOK.Tests
             CALLAZA_m_Karta();
             string callaza_loc_sEM = CALLAZA_m_KodKarty("I9-A");
             // the company's attachments folder (SAP's own general settings) is not there yet
-            CALLAZA_m_Value("UPDATE \"OADP\" SET \"AttachPath\" = '" + callaza_loc_sDir + "'");
+            callaza_i_clsFixture.CALLAZA_m_Value("UPDATE \"OADP\" SET \"AttachPath\" = '" + callaza_loc_sDir + "'");
             try
             {
                 string callaza_loc_sOut = CALLAZA_m_RunAndWait(callaza_loc_s => callaza_loc_s.Contains("does not exist")
@@ -268,12 +261,12 @@ namespace CALLAZA.MAJETOK.Tests
                     , "show CALLAZA_FZPR", "close CALLAZA_FZPR", "close CALLAZA_FDPDM");
                 Assert.Contains("CALLAZA_ENAZ EDIT = Attachments of card I9-A", callaza_loc_sOut);
                 Assert.Contains("CALLAZA_MPR MATRIX 2 rows", callaza_loc_sOut);
-                Assert.Equal(callaza_loc_sDir + "foto.jpg", CALLAZA_m_Value("SELECT GROUP_CONCAT(\"U_CALLAZA_SUBOR\") FROM \"@CALLAZA_MPR\" WHERE \"U_CALLAZA_EM\" = '" + callaza_loc_sEM + "'"));
+                Assert.Equal(callaza_loc_sDir + "foto.jpg", callaza_i_clsFixture.CALLAZA_m_Value("SELECT GROUP_CONCAT(\"U_CALLAZA_SUBOR\") FROM \"@CALLAZA_MPR\" WHERE \"U_CALLAZA_EM\" = '" + callaza_loc_sEM + "'"));
             }
             finally
             {
                 System.Environment.SetEnvironmentVariable("MAJETOK_DIALOG_PATH", null);
-                CALLAZA_m_Value("UPDATE \"OADP\" SET \"AttachPath\" = ''");
+                callaza_i_clsFixture.CALLAZA_m_Value("UPDATE \"OADP\" SET \"AttachPath\" = ''");
             }
         }
 
