@@ -3,14 +3,15 @@ using Xunit;
 namespace CALLAZA.MAJETOK.Tests
 {
     /// <summary>
-    /// Issue 10: movement forms opened from a long-term asset card and their posting.
+    /// Movement forms opened from a long-term asset card and their posting. Disposal (FDPDMV) and partial disposal
+    /// (FDPDMCV) open only for a card with a posted placement into use (BAV, BCV) or from a saved disposal row.
     /// </summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue10Tests : IClassFixture<CALLAZA_AddOnFixture>
+    public class CALLAZA_MovementsTests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 
-        public CALLAZA_Issue10Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        public CALLAZA_MovementsTests(CALLAZA_AddOnFixture callaza_a_clsFixture)
         {
             callaza_i_clsFixture = callaza_a_clsFixture;
         }
@@ -130,6 +131,38 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("[fm_UPDATE_MODE", callaza_loc_sOut);
             Assert.Equal("0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10Z' AND P.\"U_CALLAZA_PPOH\" = 'Z'"));
             Assert.Equal("1", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10Z' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
+        }
+
+        [Fact]
+        public void CALLAZA_m_DisposalRefusedWithoutPostedPlacement()
+        {
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS"
+                , "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101"
+                , "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
+                , "click CALLAZA_FDMJNAS 1"
+                , "close CALLAZA_FDMJNAS"
+                , "menu CALLAZA_MJ_NastavenieUctovania"
+                , "set CALLAZA_FDMNUC CALLAZA_E5D 022"
+                , "set CALLAZA_FDMNUC CALLAZA_E6D 541"
+                , "click CALLAZA_FDMNUC 1"
+                , "close CALLAZA_FDMNUC");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM"
+                , "menu 1282"
+                , "set CALLAZA_FDPDM CALLAZA_EIC INV10V"
+                , "set CALLAZA_FDPDM CALLAZA_ENM Lis INV10V"
+                , "select CALLAZA_FDPDM CALLAZA_COS 2"
+                , "select CALLAZA_FDPDM CALLAZA_COM R"
+                , "click CALLAZA_FDPDM 1"
+                , "click CALLAZA_FDPDM CALLAZA_BAV"             // disposal: no acquisition yet
+                , "click CALLAZA_FDPDM CALLAZA_BCV"             // partial disposal: the same check, its own text
+                , "forms"
+                , "close CALLAZA_FDPDM");
+
+            Assert.Contains("msgbox: The card has no acquisition movement yet.", callaza_loc_sOut);
+            Assert.Contains("msgbox: Partial disposal cannot be added:the card has no acquisition movement.", callaza_loc_sOut);
+            Assert.DoesNotContain("(CALLAZA_FDPDMV)", callaza_loc_sOut);
+            Assert.DoesNotContain("(CALLAZA_FDPDMCV)", callaza_loc_sOut);
+            Assert.DoesNotContain("error:", callaza_loc_sOut);
         }
     }
 }

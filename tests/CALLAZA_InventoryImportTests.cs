@@ -6,16 +6,16 @@ using Xunit;
 namespace CALLAZA.MAJETOK.Tests
 {
     /// <summary>
-    /// Issue 14: asset import (FVIMPMJ), count import (FVINVIMP), count list (FZINV) and count (FDINV),
+    /// Asset import (FVIMPMJ), count import (FVINVIMP), count list (FZINV) and count (FDINV),
     /// driven by typed lines on input files of tests/Data.
     /// </summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue14Tests : IClassFixture<CALLAZA_AddOnFixture>
+    public class CALLAZA_InventoryImportTests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
         private static readonly string callaza_i_sData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data");
 
-        public CALLAZA_Issue14Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        public CALLAZA_InventoryImportTests(CALLAZA_AddOnFixture callaza_a_clsFixture)
         {
             callaza_i_clsFixture = callaza_a_clsFixture;
         }

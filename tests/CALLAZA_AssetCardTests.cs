@@ -3,15 +3,15 @@ using Xunit;
 namespace CALLAZA.MAJETOK.Tests
 {
     /// <summary>
-    /// Issue 9: the long-term asset card (menu CALLAZA_MJ_KartaDM, form FDPDM) and the forms it opens,
+    /// The long-term asset card (menu CALLAZA_MJ_KartaDM, form FDPDM) and the forms it opens,
     /// driven by typed lines; the menu's guards (settings, posting rules) are met through the settings forms.
     /// </summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue9Tests : IClassFixture<CALLAZA_AddOnFixture>
+    public class CALLAZA_AssetCardTests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 
-        public CALLAZA_Issue9Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        public CALLAZA_AssetCardTests(CALLAZA_AddOnFixture callaza_a_clsFixture)
         {
             callaza_i_clsFixture = callaza_a_clsFixture;
         }

@@ -3,13 +3,13 @@ using Xunit;
 
 namespace CALLAZA.MAJETOK.Tests
 {
-    /// <summary>Issue 8: settings and code lists, driven by typed lines from the program's start.</summary>
+    /// <summary>Settings and code lists, driven by typed lines from the program's start.</summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue8Tests : IClassFixture<CALLAZA_AddOnFixture>
+    public class CALLAZA_SettingsCodeListsTests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 
-        public CALLAZA_Issue8Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        public CALLAZA_SettingsCodeListsTests(CALLAZA_AddOnFixture callaza_a_clsFixture)
         {
             callaza_i_clsFixture = callaza_a_clsFixture;
         }

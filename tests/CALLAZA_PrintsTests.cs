@@ -7,13 +7,13 @@ using Xunit;
 
 namespace CALLAZA.MAJETOK.Tests
 {
-    /// <summary>Issue 13 (prints and reports) and issue 5 (Crystal stand-in): print jobs started from their forms.</summary>
+    /// <summary>Prints and reports (through the Crystal stand-in): print jobs started from their forms.</summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue13Tests : IClassFixture<CALLAZA_AddOnFixture>
+    public class CALLAZA_PrintsTests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 
-        public CALLAZA_Issue13Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        public CALLAZA_PrintsTests(CALLAZA_AddOnFixture callaza_a_clsFixture)
         {
             callaza_i_clsFixture = callaza_a_clsFixture;
         }

@@ -3,14 +3,14 @@ using Xunit;
 namespace CALLAZA.MAJETOK.Tests
 {
     /// <summary>
-    /// Issue 11: valuables, short-term asset card, leased assets - each job driven by typed lines from the menu.
+    /// Valuables, short-term asset card, leased assets - each job driven by typed lines from the menu.
     /// </summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue11Tests : IClassFixture<CALLAZA_AddOnFixture>
+    public class CALLAZA_ShortTermLeasedValuablesTests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 
-        public CALLAZA_Issue11Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        public CALLAZA_ShortTermLeasedValuablesTests(CALLAZA_AddOnFixture callaza_a_clsFixture)
         {
             callaza_i_clsFixture = callaza_a_clsFixture;
         }

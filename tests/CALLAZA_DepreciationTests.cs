@@ -4,15 +4,15 @@ using Xunit;
 namespace CALLAZA.MAJETOK.Tests
 {
     /// <summary>
-    /// Issue 12: depreciation and batch runs (FVPOB, FZDKM2015SK, FDSO -> FZSO / FZDO, FDSTO, FVSKPDO20), driven by typed lines;
+    /// Depreciation and batch runs (FVPOB, FZDKM2015SK, FDSO -> FZSO / FZDO, FDSTO, FVSKPDO20), driven by typed lines;
     /// the cards they work on are added through the card form (FDPDM) after the settings forms.
     /// </summary>
     [Collection("AddOn")]
-    public class CALLAZA_Issue12Tests : IClassFixture<CALLAZA_AddOnFixture>
+    public class CALLAZA_DepreciationTests : IClassFixture<CALLAZA_AddOnFixture>
     {
         private readonly CALLAZA_AddOnFixture callaza_i_clsFixture;
 
-        public CALLAZA_Issue12Tests(CALLAZA_AddOnFixture callaza_a_clsFixture)
+        public CALLAZA_DepreciationTests(CALLAZA_AddOnFixture callaza_a_clsFixture)
         {
             callaza_i_clsFixture = callaza_a_clsFixture;
         }
