@@ -95,6 +95,13 @@ INSERT INTO IGE1 VALUES (1, 2, 'M003', 'Kancelársky papier', 2, 3, 6, 3, '01', 
 INSERT INTO OIGE VALUES (2, 2, '60', 20260215, 'Výdaj lešenia - doplnenie', 'N');
 INSERT INTO IGE1 VALUES (2, 0, 'M001', 'Lešenie - rám', 4, 50, 200, 50, '02', 'ks', '022000', 'S100', '');
 
+-- Business partners (CardType S = supplier, C = customer): the asset cards' suppliers and manufacturers, the invoices' partners
+CREATE TABLE OCRD (CardCode NVARCHAR(15) PRIMARY KEY, CardName NVARCHAR(100), CardType NVARCHAR(1));
+INSERT INTO OCRD VALUES ('D001', 'Dodávateľ s.r.o.', 'S');
+INSERT INTO OCRD VALUES ('D002', 'Stroje Slovakia a.s.', 'S');
+INSERT INTO OCRD VALUES ('O001', 'Odberateľ a.s.', 'C');
+INSERT INTO OCRD VALUES ('O002', 'Mesto Trnava', 'C');
+
 -- A/P invoices (OPCH, PCH1) and A/R invoices (OINV, INV1): two purchases of assets, one sale
 CREATE TABLE OPCH (DocEntry INTEGER PRIMARY KEY, DocNum INTEGER, ObjType NVARCHAR(20), DocDate DATETIME, CardCode NVARCHAR(15), CardName NVARCHAR(100),
     DocCur NVARCHAR(3), DocTotal NUMERIC(19,6), DocTotalSy NUMERIC(19,6), VatSum NUMERIC(19,6), VatSumSy NUMERIC(19,6), CANCELED NVARCHAR(1));

@@ -4,6 +4,7 @@
 //   menu UID | set FORM ITEM value | cell FORM MATRIX COLUMN ROW value | click FORM ITEM [ROW] [COLUMN]
 //   dblclick FORM ITEM [ROW] [COLUMN] | rclick FORM ITEM [ROW] [COLUMN] [menu UID] | key FORM ITEM CHAR
 //   select FORM ITEM value | close FORM | show FORM | forms | language CODE | quit
+//   choose FORM ITEM KEY [KEY ...] | choose FORM MATRIX COLUMN ROW KEY [KEY ...] (a choose-from-list pick, ChooseFromListPick.cs)
 //   answer N [M ...] (the next message boxes return buttons N, M ... instead of their defaults) | activate FORM (a numeric type of a
 //   system form not open, e.g. 169, opens it empty first)
 // FORM = form UID, or form type (the newest open form of that type).
@@ -67,6 +68,10 @@ namespace SAPbouiCOM
                 case "cell":
                     t = callaza_m_Split(callaza_loc_sLine, 4, out v);
                     callaza_m_SetCell(callaza_m_Touch(t[0]), t[1], t[2], callaza_m_Row(t[3]), v);
+                    break;
+                case "choose":
+                    t = callaza_m_Split(callaza_loc_sLine, 2, out v);
+                    callaza_m_Choose(callaza_m_Touch(t[0]), t[1], v);
                     break;
                 case "select":
                     t = callaza_m_Split(callaza_loc_sLine, 2, out v);
