@@ -313,5 +313,16 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Company.UserName, callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_UserName);
             Assert.NotEqual("", callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_UserName);
         }
+
+        [Fact]
+        public void CALLAZA_m_SupplierAndManufacturerArePickedFromTheBusinessPartners()
+        {
+            CALLAZA_m_Karta();
+            string callaza_loc_sOut = CALLAZA_m_Run("choose CALLAZA_FDPDM CALLAZA_EDM D002", "choose CALLAZA_FDPDM CALLAZA_EVM O001"
+                , "choose CALLAZA_FDPDM CALLAZA_EVM X999", "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+            // a code that is no business partner picks nothing: the manufacturer picked before stays
+            Assert.Contains("choose: CALLAZA_EVM CALLAZA_EVM (OCRD) nothing picked", callaza_loc_sOut);
+            Assert.Equal("D002|O001", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_DM\" || '|' || \"U_CALLAZA_VM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I9-A'"));
+        }
     }
 }

@@ -238,5 +238,25 @@ namespace CALLAZA.MAJETOK.Tests
         }
 
         #endregion
+
+        [Fact]
+        public void CALLAZA_m_PostingClassAccountsArePickedFromTheChartOfAccounts()
+        {
+            CALLAZA_m_Settings("CALLAZA_HIUO", "Y");
+            try
+            {
+                string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_SystCLTriedyUctovania"
+                    , "choose CALLAZA_FZMTUE CALLAZA_EC3 013000", "set CALLAZA_FZMTUE CALLAZA_EC4 Softver", "choose CALLAZA_FZMTUE CALLAZA_EC5 073000"
+                    , "choose CALLAZA_FZMTUE CALLAZA_EC6 999999", "choose CALLAZA_FZMTUE CALLAZA_EC6 551000", "click CALLAZA_FZMTUE CALLAZA_BPR", "close CALLAZA_FZMTUE");
+                // an account the chart has not picks nothing
+                Assert.Contains("choose: CALLAZA_EC6 CFL6 (OACT) nothing picked", callaza_loc_sOut);
+                Assert.Equal("073000|551000", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_UOP\" || '|' || \"U_CALLAZA_UOD\" FROM \"@CALLAZA_MTU\" WHERE \"U_CALLAZA_KTU\" = '013000'"));
+            }
+            finally
+            {
+                callaza_i_clsFixture.CALLAZA_m_Value("DELETE FROM \"@CALLAZA_MTU\" WHERE \"U_CALLAZA_KTU\" = '013000'");
+                CALLAZA_m_Settings("CALLAZA_HIUO", "N");
+            }
+        }
     }
 }
