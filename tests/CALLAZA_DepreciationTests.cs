@@ -164,5 +164,50 @@ namespace CALLAZA.MAJETOK.Tests
                 CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101", "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
             }
         }
+    
+
+        [Fact]
+        public void CALLAZA_m_ProportionalPostingSplitsTheCardsOverTheCostCentresOnce()
+        {
+            CALLAZA_m_Karty();
+            string[] callaza_loc_asPrepni = { "menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_HSMD Y", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS"
+                , "menu CALLAZA_MJ_NastavenieUctovania", "set CALLAZA_FDMNUC CALLAZA_HPUS Y", "set CALLAZA_FDMNUC CALLAZA_H3SM Y", "set CALLAZA_FDMNUC CALLAZA_H3SD Y"
+                , "click CALLAZA_FDMNUC 1", "close CALLAZA_FDMNUC" };
+            CALLAZA_m_Run(callaza_loc_asPrepni);
+            CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM", "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC I12-PO1", "set CALLAZA_FDPDM CALLAZA_ENM Karta I12-PO1", "set CALLAZA_FDPDM CALLAZA_EKST S12"
+                , "click CALLAZA_FDPDM 1", "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC I12-PO2", "set CALLAZA_FDPDM CALLAZA_ENM Karta I12-PO2", "set CALLAZA_FDPDM CALLAZA_EKST S12"
+                , "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
+            const string callaza_loc_sKarty = "(SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" LIKE 'I12-PO%')";
+            try
+            {
+                // January's accounting depreciation as the card calculation procedure (absent on the stand-in) leaves it: unposted, with its accounts;
+                // both cards are on the stand-in company's distribution rule S12 (S100 60, S200 40)
+                callaza_i_clsFixture.CALLAZA_m_Value("INSERT INTO \"@CALLAZA_MODP\" (\"Code\", \"Name\", \"U_CALLAZA_EM\", \"U_CALLAZA_OD\", \"U_CALLAZA_TYPD\", \"U_CALLAZA_DO\", \"U_CALLAZA_SUMA\", \"U_CALLAZA_SUMSM\", \"U_CALLAZA_PZAU\", \"U_CALLAZA_MD\", \"U_CALLAZA_DAL\")"
+                    + " SELECT 'PO' || \"Code\", 'PO' || \"Code\", \"Code\", '1', 'U', 20260131, CASE \"U_CALLAZA_IC\" WHEN 'I12-PO1' THEN 100 ELSE 33.33 END, 0, 'N', '551000', '082000' FROM \"@CALLAZA_MEM\" WHERE \"Code\" IN " + callaza_loc_sKarty);
+                string callaza_loc_sPrvy = callaza_i_clsFixture.CALLAZA_m_Value("SELECT IFNULL(MAX(\"TransId\"), 0) FROM \"OJDT\"");
+                string[] callaza_loc_asSpracuj = { "menu CALLAZA_MJ_SpravaOdpisov", "select CALLAZA_FDSO CALLAZA_CM 1", "select CALLAZA_FDSO CALLAZA_CAPA 1", "select CALLAZA_FDSO CALLAZA_CARA 2026"
+                    , "click CALLAZA_FDSO CALLAZA_OV2", "click CALLAZA_FDSO CALLAZA_BV", "set CALLAZA_FDSO CALLAZA_EIC I12-PO1", "click CALLAZA_FDSO CALLAZA_BIC"
+                    , "set CALLAZA_FDSO CALLAZA_EIC I12-PO2", "click CALLAZA_FDSO CALLAZA_BIC", "click CALLAZA_FDSO CALLAZA_BV", "show CALLAZA_FZSO", "answer 1", "click CALLAZA_FZSO CALLAZA_BZO"
+                    , "close CALLAZA_FZSO", "close CALLAZA_FDSO" };
+                string callaza_loc_sOut = CALLAZA_m_Run(callaza_loc_asSpracuj);
+                Assert.Contains("msgbox: No asset card is marked.", callaza_loc_sOut);
+                Assert.Contains("msgbox: The depreciation was posted.", callaza_loc_sOut);
+                // one balanced entry a card: the card's total credited on its rule, the debit split over the rule's cost centres (cents)
+                Assert.Equal("S12:0/10000 S100:6000/0 S200:4000/0 S12:0/3333 S100:2000/0 S200:1333/0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT GROUP_CONCAT(L, ' ') FROM (SELECT \"ProfitCode\" || ':'"
+                    + " || CAST(ROUND(\"Debit\" * 100) AS INT) || '/' || CAST(ROUND(\"Credit\" * 100) AS INT) AS L FROM \"JDT1\" WHERE \"TransId\" > " + callaza_loc_sPrvy + " ORDER BY \"TransId\", \"Line_ID\")"));
+                Assert.Equal("Y Y", callaza_i_clsFixture.CALLAZA_m_Value("SELECT GROUP_CONCAT(\"U_CALLAZA_PZAU\", ' ') FROM \"@CALLAZA_MODP\" WHERE \"U_CALLAZA_EM\" IN " + callaza_loc_sKarty));
+                Assert.Equal("S100:6000 S200:4000 S100:2000 S200:1333", callaza_i_clsFixture.CALLAZA_m_Value("SELECT GROUP_CONCAT(L, ' ') FROM (SELECT \"U_CALLAZA_STR\" || ':' || CAST(ROUND(\"U_CALLAZA_SUMA\" * 100) AS INT) AS L"
+                    + " FROM \"@CALLAZA_MRSO\" WHERE \"U_CALLAZA_OD\" = '1' AND \"U_CALLAZA_EM\" IN " + callaza_loc_sKarty + " ORDER BY \"U_CALLAZA_EM\", \"U_CALLAZA_STR\")"));
+                // the same period again: nothing left to post
+                callaza_loc_sOut = CALLAZA_m_Run(callaza_loc_asSpracuj);
+                Assert.Contains("CALLAZA_MDOK MATRIX 0 rows", callaza_loc_sOut);
+                Assert.Equal("6", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"JDT1\" WHERE \"TransId\" > " + callaza_loc_sPrvy));
+            }
+            finally
+            {
+                callaza_i_clsFixture.CALLAZA_m_Value("DELETE FROM \"@CALLAZA_MODP\" WHERE \"U_CALLAZA_EM\" IN " + callaza_loc_sKarty);
+                CALLAZA_m_Run(callaza_loc_asPrepni.Select(callaza_loc_s => callaza_loc_s.EndsWith(" Y") ? callaza_loc_s.Replace(" Y", " N") : callaza_loc_s).ToArray());
+            }
+        }
     }
 }
