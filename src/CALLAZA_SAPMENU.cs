@@ -2547,18 +2547,17 @@ namespace CALLAZA.MAJETOK
 
                         if (this.CALLAZA_m_EnabledMenuItem())
                         {
-                            // CALLAZA_m_KontrolyOstatne shows its own message and returns false,
-                            // so sMsg is still "" when the else branch shows it.
+                            // CALLAZA_m_KontrolyOstatne shows its own message; the demo refusal is shown here.
                             if (this.CALLAZA_m_KontrolyOstatne(1))
                             {
                                 if (CALLAZA_DEMO.CALLAZA_m_CheckDemo(this, this.CALLAZA_p_Bussiness, out sMsg))
                                 {
                                     this.CALLAZA_p_AddOn.CALLAZA_m_CreateForm("CALLAZA_FZNVLA", this);
                                 }
-                            }
-                            else
-                            {
-                                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                else
+                                {
+                                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                }
                             }
                         }
 
@@ -2574,10 +2573,10 @@ namespace CALLAZA.MAJETOK
                                 {
                                     this.CALLAZA_p_AddOn.CALLAZA_m_CreateForm("CALLAZA_FDPPM", this);
                                 }
-                            }
-                            else
-                            {
-                                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                else if (sMsg != "")
+                                {
+                                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                }
                             }
                         }
 
@@ -2593,10 +2592,10 @@ namespace CALLAZA.MAJETOK
                                 {
                                     this.CALLAZA_p_AddOn.CALLAZA_m_CreateForm("CALLAZA_FVPM", this);
                                 }
-                            }
-                            else
-                            {
-                                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                else if (sMsg != "")
+                                {
+                                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                }
                             }
                         }
 
@@ -2612,10 +2611,10 @@ namespace CALLAZA.MAJETOK
                                 {
                                     this.CALLAZA_p_AddOn.CALLAZA_m_CreateForm("CALLAZA_FVPPMCV", this);
                                 }
-                            }
-                            else
-                            {
-                                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                else if (sMsg != "")
+                                {
+                                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                }
                             }
                         }
 
@@ -2657,10 +2656,10 @@ namespace CALLAZA.MAJETOK
                                     fDTC.CALLAZA_p_TlacZostavy = CALLAZA_FDTC.CALLAZA_e_TlacZostavy.callaza_e_VykazSucastiMajetku;
                                     ((CALLAZA_FDTC)this.CALLAZA_p_AddOn.CALLAZA_p_Form).CALLAZA_m_Upravy(); 
                                 }
-                            }
-                            else
-                            {
-                                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                else if (sMsg != "")
+                                {
+                                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sMsg, 1, "", "", "");
+                                }
                             }
                         }
 

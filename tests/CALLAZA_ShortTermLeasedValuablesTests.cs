@@ -147,5 +147,27 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("form opened: CALLAZA_FZPR", callaza_loc_sOut);
             Assert.Equal("00I11|Eva Mala|20260310", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" || '|' || CAST(\"U_CALLAZA_IADZ\" AS TEXT) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_NM\" = 'I11-KMO Skrina'"));
         }
+
+        [Fact]
+        public void CALLAZA_m_PrenajatyMajetokNaHraniciDemaUkazeSpravuDema()
+        {
+            CALLAZA_m_Nastavenia();
+            // leased cards are added up to the demo limit; the leased-asset menus then show the demo refusal
+            int callaza_loc_iPocet = int.Parse(callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\""));
+            try
+            {
+                callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_PrenajomMajetku");
+                for (int i = callaza_loc_iPocet; i < CALLAZA.CALLAZA_DEMO.CALLAZA_c_iMaxKarty; i++)
+                    callaza_i_clsFixture.CALLAZA_m_Run("menu 1282", "set CALLAZA_FDPPM CALLAZA_ENM DEMO-PM " + i, "set CALLAZA_FDPPM CALLAZA_EIC DEMO-PM" + i, "click CALLAZA_FDPPM 1");
+                callaza_i_clsFixture.CALLAZA_m_Run("close CALLAZA_FDPPM");
+                string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaPreMaj", "menu CALLAZA_MJ_PrenajomMajetku");
+                Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(callaza_loc_sOut, "msgbox: MAJETOK in demo mode: the register can hold at most 20 asset cards.").Count);
+                Assert.DoesNotContain("form opened", callaza_loc_sOut);
+            }
+            finally
+            {
+                callaza_i_clsFixture.CALLAZA_m_Value("DELETE FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" LIKE 'DEMO-PM%'");
+            }
+        }
     }
 }
