@@ -20,6 +20,7 @@ namespace CALLAZA.MAJETOK
         private SAPbouiCOM.Matrix callaza_i_sboMatrix;
         private CALLAZA_FDPKM callaza_i_clsFDPKM;
         private CALLAZA_FDPDM callaza_i_clsFDPDM;
+        private CALLAZA_FDPPM callaza_i_clsFDPPM;
         private CALLAZA_SAPMENU callaza_i_clsSAPMENU;
         private CALLAZA_FVINVIMP callaza_i_clsFVINVIMP;
         private CALLAZA_FVTE callaza_i_clsFVTE;
@@ -67,6 +68,9 @@ namespace CALLAZA.MAJETOK
                         break;
                     case "CALLAZA.MAJETOK.CALLAZA_FDPKM":
                         callaza_i_clsFDPKM = (CALLAZA_FDPKM)CALLAZA_p_ParentObject;
+                        break;
+                    case "CALLAZA.MAJETOK.CALLAZA_FDPPM":
+                        callaza_i_clsFDPPM = (CALLAZA_FDPPM)CALLAZA_p_ParentObject;
                         break;
                     case "CALLAZA.MAJETOK.CALLAZA_SAPMENU":
                         callaza_i_clsSAPMENU = (CALLAZA_SAPMENU)CALLAZA_p_ParentObject;
@@ -220,7 +224,7 @@ namespace CALLAZA.MAJETOK
                             CALLAZA_p_AddOn.CALLAZA_m_CreateForm("CALLAZA_FDOZ", this, true);
                         }
                     }
-                    else if (callaza_i_clsFDPDM != null || callaza_i_clsFDPKM != null || callaza_i_clsFVINVIMP != null || callaza_i_clsFVTE != null)
+                    else if (callaza_i_clsFDPDM != null || callaza_i_clsFDPKM != null || callaza_i_clsFVINVIMP != null || callaza_i_clsFVTE != null || callaza_i_clsFDPPM != null)
                     {
                         CALLAZA_m_HandleButton1(pVal.Row);
                     }
@@ -364,6 +368,14 @@ namespace CALLAZA.MAJETOK
                 {
                     callaza_li_Matrix.CALLAZA_m_SelectRowsEqualValue("Col1", CALLAZA_p_ParentFormFDPKM.CALLAZA_p_ValueOfLinkedTo);
                     CALLAZA_p_ParentFormFDPKM.CALLAZA_p_ValueOfLinkedTo = "";
+                }
+            }
+            else if (callaza_i_clsFDPPM != null)
+            {
+                if (callaza_i_clsFDPPM.CALLAZA_p_ValueOfLinkedTo != "")
+                {
+                    callaza_li_Matrix.CALLAZA_m_SelectRowsEqualValue("Col1", callaza_i_clsFDPPM.CALLAZA_p_ValueOfLinkedTo);
+                    callaza_i_clsFDPPM.CALLAZA_p_ValueOfLinkedTo = "";
                 }
             }
 
@@ -579,6 +591,30 @@ namespace CALLAZA.MAJETOK
                             }
                         }
 
+                    }
+                    else if (callaza_i_clsFDPPM != null)
+                    {
+                        callaza_li_Matrix = CALLAZA_p_Matrixes["CALLAZA_MMOZ"];
+                        callaza_li_arlSelectedRows = callaza_li_Matrix.CALLAZA_m_GetSelectedRows();
+                        if (callaza_li_arlSelectedRows.Count > 0)
+                        {
+                            callaza_li_i = (int)callaza_li_arlSelectedRows[0];
+                            callaza_i_clsFDPPM.CALLAZA_p_Items["CALLAZA_EKOZ"].CALLAZA_p_Value = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_i);
+                            callaza_i_clsFDPPM.CALLAZA_p_Items["CALLAZA_EOZM"].CALLAZA_p_Value = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col2", callaza_li_i);
+                            if (callaza_i_clsFDPPM.CALLAZA_p_SboForm.Mode != SAPbouiCOM.BoFormMode.fm_ADD_MODE)
+                            {
+                                callaza_i_clsFDPPM.CALLAZA_m_ModeUpdate();
+                            }
+                        }
+                        else if (callaza_i_clsFDPPM.CALLAZA_p_Items["CALLAZA_EKOZ"].CALLAZA_p_Value != "")
+                        {
+                            callaza_i_clsFDPPM.CALLAZA_p_Items["CALLAZA_EKOZ"].CALLAZA_p_Value = "";
+                            callaza_i_clsFDPPM.CALLAZA_p_Items["CALLAZA_EOZM"].CALLAZA_p_Value = "";
+                            if (callaza_i_clsFDPPM.CALLAZA_p_SboForm.Mode != SAPbouiCOM.BoFormMode.fm_ADD_MODE)
+                            {
+                                callaza_i_clsFDPPM.CALLAZA_m_ModeUpdate();
+                            }
+                        }
                     }
                     else if (callaza_i_clsFVINVIMP != null)
                     {

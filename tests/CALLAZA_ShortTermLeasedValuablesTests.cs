@@ -169,5 +169,18 @@ namespace CALLAZA.MAJETOK.Tests
                 callaza_i_clsFixture.CALLAZA_m_Value("DELETE FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" LIKE 'DEMO-PM%'");
             }
         }
+
+        [Fact]
+        public void CALLAZA_m_KartaPrenajatehoMajetkuZodpovednaOsoba()
+        {
+            CALLAZA_m_Nastavenia();
+            // the person entered in FZOZ and picked there is written into the leased-asset card, which saves it
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_PrenajomMajetku", "menu 1282", "set CALLAZA_FDPPM CALLAZA_ENM PMO Lesenie"
+                , "set CALLAZA_FDPPM CALLAZA_EIC PMO1", "click CALLAZA_FDPPM CALLAZA_BOZ", "click CALLAZA_FZOZ CALLAZA_B6"
+                , "set CALLAZA_FDOZ CALLAZA_EKOZ 00PMO", "set CALLAZA_FDOZ CALLAZA_ENOZ Jan Novy", "click CALLAZA_FDOZ 1", "show CALLAZA_FZOZ");
+            string callaza_loc_sRiadok = System.Text.RegularExpressions.Regex.Match(callaza_loc_sOut, @"(\d+): Col1=00PMO ").Groups[1].Value;
+            callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FZOZ CALLAZA_MMOZ " + callaza_loc_sRiadok + " Col1", "click CALLAZA_FZOZ CALLAZA_B1", "click CALLAZA_FDPPM 1", "close CALLAZA_FDPPM");
+            Assert.Equal("00PMO|Jan Novy", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"U_CALLAZA_KOZ\" || '|' || \"U_CALLAZA_OZM\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'PMO1'"));
+        }
     }
 }
