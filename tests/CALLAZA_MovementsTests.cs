@@ -164,5 +164,33 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.DoesNotContain("(CALLAZA_FDPDMCV)", callaza_loc_sOut);
             Assert.DoesNotContain("error:", callaza_loc_sOut);
         }
+
+        [Fact]
+        public void CALLAZA_m_SavedDisposalPostedIntoJournalEntries()
+        {
+            // posting settings (disposal and residual value accounts), a posting class typed in its code list (opened for another
+            // chart of accounts), a card in that class
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101", "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231"
+                , "set CALLAZA_FDMJNAS CALLAZA_HIUO Y", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS"
+                , "menu CALLAZA_MJ_SystCLTriedyUctovania", "set CALLAZA_FZMTUE CALLAZA_EC3 T10", "set CALLAZA_FZMTUE CALLAZA_EC4 Stroje", "set CALLAZA_FZMTUE CALLAZA_EC5 082000"
+                , "set CALLAZA_FZMTUE CALLAZA_EC6 551000", "click CALLAZA_FZMTUE CALLAZA_BPR", "close CALLAZA_FZMTUE"
+                , "menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_HIUO N", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS"
+                , "menu CALLAZA_MJ_NastavenieUctovania", "set CALLAZA_FDMNUC CALLAZA_E5D 022", "set CALLAZA_FDMNUC CALLAZA_E6D 541", "click CALLAZA_FDMNUC 1", "close CALLAZA_FDMNUC");
+            CALLAZA_m_NovaKarta("INV10VZ");
+            callaza_i_clsFixture.CALLAZA_m_Run("select CALLAZA_FDPDM CALLAZA_CTU T10", "click CALLAZA_FDPDM 1");
+            // the posted placement and the saved disposal (20.5.2026, liquidation) as their saves leave them: both saves end in the card
+            // procedure sp_CALLAZA_MJ_VypocetNaKarte, absent on the stand-in
+            string callaza_loc_sPoh = "INSERT INTO \"@CALLAZA_MPOH\" (\"Code\", \"Name\", \"U_CALLAZA_POH\", \"U_CALLAZA_EM\", \"U_CALLAZA_DPOH\", \"U_CALLAZA_PPOH\", \"U_CALLAZA_SUMA\", \"U_CALLAZA_SVCM\""
+                + ", \"U_CALLAZA_MENA\", \"U_CALLAZA_PZAU\", \"U_CALLAZA_MD\", \"U_CALLAZA_DAL\", \"U_CALLAZA_MDO\", \"U_CALLAZA_DO\") SELECT K.C, K.C, K.C, E.\"Code\", {0}, 1500, 1500, 'EUR', {1}"
+                + " FROM \"@CALLAZA_MEM\" E, (SELECT printf('%08d', MAX(CAST(\"Code\" AS INT)) + 1) AS C FROM \"@CALLAZA_MPOH\") K WHERE E.\"U_CALLAZA_IC\" = 'INV10VZ'";
+            callaza_i_clsFixture.CALLAZA_m_Value(string.Format(callaza_loc_sPoh, "'20260401', 'Z'", "'Y', '022000', '042000', '551000', '082000'"));
+            callaza_i_clsFixture.CALLAZA_m_Value(string.Format(callaza_loc_sPoh, "'20260520', 'V'", "'N', '082000', '022000', '541000', '082000'"));
+            callaza_i_clsFixture.CALLAZA_m_Value("UPDATE \"@CALLAZA_MEM\" SET \"U_CALLAZA_CM\" = 1500, \"U_CALLAZA_ZCM\" = 1500, \"U_CALLAZA_SVM\" = 'F' WHERE \"U_CALLAZA_IC\" = 'INV10VZ'");
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_OP", "click CALLAZA_FDPDM CALLAZA_MPOH 2 PCol1", "dblclick CALLAZA_FDPDM CALLAZA_MPOH 2 PCol1"
+                , "click CALLAZA_FDPDMV CALLAZA_BZP", "answer 1", "click CALLAZA_FDPUCV CALLAZA_BZAU", "close CALLAZA_FDPDMV", "close CALLAZA_FDPDM");
+            Assert.Contains("msgbox: The disposal was posted.", callaza_loc_sOut);
+            Assert.Equal("082000 1500|022000 -1500|541000 1500|082000 -1500", callaza_i_clsFixture.CALLAZA_m_Value("SELECT GROUP_CONCAT(L.\"Account\" || ' ' || CAST(L.\"Debit\" - L.\"Credit\" AS INT), '|')"
+                + " FROM \"JDT1\" L JOIN \"OJDT\" J ON J.\"TransId\" = L.\"TransId\" WHERE J.\"Memo\" LIKE 'Vyradenie majetku%INV10VZ'"));
+        }
     }
 }
