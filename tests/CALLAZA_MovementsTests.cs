@@ -47,7 +47,7 @@ namespace CALLAZA.MAJETOK.Tests
             CALLAZA_m_NovaKarta("INV10O");
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BAO"
                 , "set CALLAZA_FDPDMO CALLAZA_EDOM 20260315"
-                , "select CALLAZA_FDPDMO CALLAZA_CSOM K"
+                , "select CALLAZA_FDPDMO CALLAZA_CSOM B"
                 , "set CALLAZA_FDPDMO CALLAZA_EOCM 1500"
                 , "click CALLAZA_FDPDMO 1"                       // accounts missing
                 , "click CALLAZA_FDPDMO CALLAZA_BMD"             // picker FZUO: the acquisition account
@@ -103,7 +103,7 @@ namespace CALLAZA.MAJETOK.Tests
             CALLAZA_m_NovaKarta("INV10Z");
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("click CALLAZA_FDPDM CALLAZA_BAO"
                 , "set CALLAZA_FDPDMO CALLAZA_EDOM 20260315"
-                , "select CALLAZA_FDPDMO CALLAZA_CSOM K"
+                , "select CALLAZA_FDPDMO CALLAZA_CSOM B"
                 , "set CALLAZA_FDPDMO CALLAZA_EOCM 900"
                 , "set CALLAZA_FDPDMO CALLAZA_EMD 022000"
                 , "set CALLAZA_FDPDMO CALLAZA_EDAL 321000"
