@@ -119,5 +119,21 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal("0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MINVR\" WHERE \"U_CALLAZA_INVH\" = '" + callaza_loc_sCode + "'"));
             Assert.Equal("", callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MINVH\" WHERE \"U_CALLAZA_KOD\" = 'T14DEL'"));
         }
+
+        [Fact]
+        public void CALLAZA_m_AssetImportEndsInTheDiErrorOnAnInvalidDate()
+        {
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_ImportMajetku"
+                , "set CALLAZA_FVIMPMJ CALLAZA_EDXML " + callaza_i_sData + Path.DirectorySeparatorChar
+                , "set CALLAZA_FVIMPMJ CALLAZA_EFXML ImportMajetkuChyba.xml"
+                , "click CALLAZA_FVIMPMJ CALLAZA_FS"
+                , "click CALLAZA_FVIMPMJ CALLAZA_BIMP");
+            string callaza_loc_sShow = "";
+            CALLAZA_m_Wait(() => (callaza_loc_sShow = callaza_i_clsFixture.CALLAZA_m_Run("show CALLAZA_FVIMPMJ")).Contains("InsertXmlToSQL ::"));
+            callaza_i_clsFixture.CALLAZA_m_Run("close CALLAZA_FVIMPMJ");
+            // the DI API refuses the card with the date 31.02.2026; the import stops there, the next card is not written either
+            Assert.Contains("Invalid date value '31.02.2026' [@CALLAZA_MEM.U_CALLAZA_DOM]", callaza_loc_sShow);
+            Assert.Equal("0", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" LIKE 'INV-BAD%'"));
+        }
     }
 }

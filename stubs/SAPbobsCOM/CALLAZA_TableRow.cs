@@ -2,6 +2,7 @@
 // row of one table with user fields (UserTable, ItemProperties, Documents): read by key, update, add, remove.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using Mono.Data.Sqlite;
 
@@ -48,7 +49,8 @@ namespace SAPbobsCOM
             return "";
         }
 
-        /// <summary>A value as stored: dates as yyyyMMdd; an empty text in a date or number field is NULL.</summary>
+        /// <summary>A value as stored: dates as yyyyMMdd; an empty text in a date or number field is NULL. A date that
+        /// does not parse, or text that is no number in a number field, is refused (the Add/Update fails with it).</summary>
         internal object CALLAZA_m_ToDb(string callaza_a_sColumn, object callaza_a_oValue)
         {
             string callaza_loc_sType;
@@ -58,9 +60,13 @@ namespace SAPbobsCOM
             if (callaza_loc_sType.StartsWith("DATE"))
             {
                 object callaza_loc_oDate = CALLAZA_TSql.CALLAZA_m_ToDate(callaza_a_oValue);
-                if (callaza_loc_oDate != null)
-                    return ((DateTime)callaza_loc_oDate).Year < 1900 ? null : (object)CALLAZA_TSql.CALLAZA_m_DateValue((DateTime)callaza_loc_oDate);
+                if (callaza_loc_oDate == null)
+                    throw new FormatException("Invalid date value '" + callaza_a_oValue + "' [" + callaza_i_sTable + "." + callaza_a_sColumn + "]");
+                return ((DateTime)callaza_loc_oDate).Year < 1900 ? null : (object)CALLAZA_TSql.CALLAZA_m_DateValue((DateTime)callaza_loc_oDate);
             }
+            double callaza_loc_dNumber;
+            if (callaza_a_oValue is string && !double.TryParse((string)callaza_a_oValue, NumberStyles.Float, CultureInfo.InvariantCulture, out callaza_loc_dNumber))
+                throw new FormatException("Invalid numeric value '" + callaza_a_oValue + "' [" + callaza_i_sTable + "." + callaza_a_sColumn + "]");
             return callaza_a_oValue;
         }
 
