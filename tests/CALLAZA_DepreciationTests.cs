@@ -164,5 +164,19 @@ namespace CALLAZA.MAJETOK.Tests
                 CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaS", "set CALLAZA_FDMJNAS CALLAZA_EOD 20260101", "set CALLAZA_FDMJNAS CALLAZA_EDO 20261231", "click CALLAZA_FDMJNAS 1", "close CALLAZA_FDMJNAS");
             }
         }
+
+        [Fact]
+        public void CALLAZA_m_DepreciationRunTakesThePreselectedInterval()
+        {
+            CALLAZA_m_Karty("I12-PI1", "I12-PI2");
+            string callaza_loc_sEM = callaza_i_clsFixture.CALLAZA_m_Value("SELECT \"Code\" FROM \"@CALLAZA_MEM\" WHERE \"U_CALLAZA_IC\" = 'I12-PI2'");
+            callaza_i_clsFixture.CALLAZA_m_Value("INSERT INTO \"@CALLAZA_MODP\" (\"Code\", \"Name\", \"U_CALLAZA_EM\", \"U_CALLAZA_TYPD\", \"U_CALLAZA_DO\", \"U_CALLAZA_SUMA\") VALUES ('PI2', 'PI2', '" + callaza_loc_sEM + "', 'U', 20260531, 42)");
+            // the interval combo is preselected by the form (monthly); only the period is chosen
+            string callaza_loc_sOut = CALLAZA_m_Run("menu CALLAZA_MJ_SpravaOdpisov", "select CALLAZA_FDSO CALLAZA_CAPA 5", "select CALLAZA_FDSO CALLAZA_CARA 2026"
+                , "click CALLAZA_FDSO CALLAZA_BV", "show CALLAZA_FZSO", "close CALLAZA_FZSO", "close CALLAZA_FDSO");
+            callaza_i_clsFixture.CALLAZA_m_Value("DELETE FROM \"@CALLAZA_MODP\" WHERE \"Code\" = 'PI2'");
+            Assert.Contains("Spracovanie účtovných odpisov - monthly run", callaza_loc_sOut);
+            Assert.Matches(@"Col1=" + callaza_loc_sEM + @" \| Col2=I12-PI2 \| Col3=Karta I12-PI2 \| Col4=20260531 .*\| Col18=42 ", callaza_loc_sOut);
+        }
     }
 }

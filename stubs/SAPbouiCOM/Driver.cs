@@ -36,6 +36,7 @@ namespace SAPbouiCOM
             Menus.callaza_m_Add(new MenuCreationParams { UniqueID = "1596", String = "General Settings" });
             Menus.callaza_m_Add(new MenuCreationParams { UniqueID = "2561", String = "Business Partner Master Data" });
             callaza_m_UserTableMenus();
+            callaza_m_DocumentMenus();
         }
         #endregion
 
@@ -88,7 +89,7 @@ namespace SAPbouiCOM
                     Form f = callaza_m_Touch(t[0]);
                     int callaza_loc_iRow = callaza_loc_Rest.Length > 0 ? callaza_m_Row(callaza_loc_Rest[0]) : -1;
                     string callaza_loc_sCol = callaza_loc_Rest.Length > 1 ? callaza_loc_Rest[1] : "";
-                    if (callaza_loc_sCmd == "rclick") { callaza_m_RightClick(f, f.Items.Item(t[1]), callaza_loc_iRow, callaza_loc_sCol, callaza_loc_sPick); }
+                    if (callaza_loc_sCmd == "rclick") { callaza_m_RightClick(f, t[1] == "-" ? null : f.Items.Item(t[1]), callaza_loc_iRow, callaza_loc_sCol, callaza_loc_sPick); }
                     else { callaza_m_Click(f, f.Items.Item(t[1]), callaza_loc_iRow, callaza_loc_sCol, callaza_loc_sCmd == "dblclick"); }
                     break;
                 case "key":
@@ -132,7 +133,10 @@ namespace SAPbouiCOM
                     t = callaza_m_Split(callaza_loc_sLine, 1, out v);
                     Language = callaza_m_Language(t[0]);
                     callaza_m_Print("language: " + Language);
+                    // the client rebuilds its menus in the new language: the add-ons' entries in the modules menu are gone
+                    foreach (MenuItem callaza_loc_Item in Menus.Item("43520").SubMenus) { if (callaza_loc_Item.callaza_i_bAddOn) { Menus.Remove(callaza_loc_Item); } }
                     callaza_m_RaiseAppEvent(BoAppEventTypes.aet_LanguageChanged);
+                    callaza_m_PrintMenus(Menus.Item("43520").SubMenus, "");
                     break;
                 case "quit":
                     if (callaza_i_Timer != null) { callaza_i_Timer.Stop(); }
@@ -260,7 +264,8 @@ namespace SAPbouiCOM
         #endregion
 
         #region | Menu |
-        /// <summary>MenuEvent before (may stop it), the client's own action (1281 find mode, 1282 add mode), MenuEvent after.
+        /// <summary>MenuEvent before (may stop it), the client's own action (1281 find mode, 1282 add mode, user-table windows,
+        /// document forms 1540/3079), MenuEvent after.
         /// 1286 (Close) closes the active form after the after event, if it is still open.</summary>
         internal void callaza_m_MenuAction(string callaza_a_sUID)
         {
@@ -270,6 +275,7 @@ namespace SAPbouiCOM
             if (callaza_loc_Form != null && callaza_a_sUID == "1281") { callaza_loc_Form.Mode = BoFormMode.fm_FIND_MODE; }
             if (callaza_loc_Form != null && callaza_a_sUID == "1282") { callaza_loc_Form.Mode = BoFormMode.fm_ADD_MODE; }
             if (callaza_i_UserTableMenus.ContainsKey(callaza_a_sUID)) { callaza_m_OpenUserTable(callaza_a_sUID); }
+            callaza_m_OpenDocument(callaza_a_sUID);
             callaza_m_RaiseMenuEvent(new SAPbouiCOM.MenuEvent { MenuUID = callaza_a_sUID, BeforeAction = false });
             if (callaza_loc_Form != null && callaza_a_sUID == "1286") { callaza_m_CloseForm(callaza_loc_Form); }
         }
@@ -305,7 +311,7 @@ namespace SAPbouiCOM
         }
 
         /// <summary>Choosing a value in a combo box (or combo cell): et_COMBO_SELECT before, value, after.</summary>
-        private void callaza_m_Combo(Form f, string callaza_a_sItem, string callaza_a_sCol, int callaza_a_iRow, ValidValues callaza_a_vv, Func<string> callaza_a_Get, Action<string> callaza_a_Set, string callaza_a_sValue, bool callaza_a_bAffects)
+        internal void callaza_m_Combo(Form f, string callaza_a_sItem, string callaza_a_sCol, int callaza_a_iRow, ValidValues callaza_a_vv, Func<string> callaza_a_Get, Action<string> callaza_a_Set, string callaza_a_sValue, bool callaza_a_bAffects)
         {
             ValidValue callaza_loc_vv = callaza_a_vv.callaza_i_List.FirstOrDefault(x => x.Value == callaza_a_sValue) ?? callaza_a_vv.callaza_i_List.FirstOrDefault(x => x.Description == callaza_a_sValue);
             if (callaza_loc_vv == null) { throw new InvalidOperationException("value not in the list of " + callaza_a_sItem + (callaza_a_sCol != "" ? "." + callaza_a_sCol : "") + ": " + callaza_a_sValue); }
@@ -378,24 +384,26 @@ namespace SAPbouiCOM
         /// <summary>A click (user or Item.Click/Cell.Click): et_CLICK before/after (matrix and grid rows get selected),
         /// then for buttons, folders, check boxes, option buttons and check-box cells et_ITEM_PRESSED before/after with
         /// the item's own action; link cells (and grid cells of a column with a linked object) raise et_MATRIX_LINK_PRESSED. Button "2", and "1" in OK mode, close the form.
-        /// A double click raises et_DOUBLE_CLICK before/after only.</summary>
+        /// A double click raises et_DOUBLE_CLICK before/after only (its first click has selected the matrix or grid row).</summary>
         internal void callaza_m_Click(Form f, Item it, int callaza_a_iRow, string callaza_a_sCol, bool callaza_a_bDouble)
         {
             callaza_m_CheckEnabled(it);
             BoEventTypes callaza_loc_Type = callaza_a_bDouble ? BoEventTypes.et_DOUBLE_CLICK : BoEventTypes.et_CLICK;
-            if (!callaza_m_RaiseItemEvent(callaza_m_NewItemEvent(f, callaza_loc_Type, true, it.UniqueID, callaza_a_sCol, callaza_a_iRow))) { return; }
             Matrix m = it.Specific as Matrix;
-            Column col = m != null && callaza_a_sCol != "" ? m.Columns.Item(callaza_a_sCol) : null;
-            if (!callaza_a_bDouble)
+            Grid g = it.Specific as Grid;
+            Action callaza_loc_SelectRow = () =>
             {
                 if (m != null && callaza_a_iRow > 0 && m.SelectionMode != BoMatrixSelect.ms_None) { m.SelectRow(callaza_a_iRow, true, false); }
-                Grid g = it.Specific as Grid;
                 if (g != null && callaza_a_iRow >= 0 && callaza_a_iRow < g.Rows.Count && g.SelectionMode != BoMatrixSelect.ms_None)
                 {
                     g.Rows.SelectedRows.Clear();
                     g.Rows.SelectedRows.Add(callaza_a_iRow);
                 }
-            }
+            };
+            if (callaza_a_bDouble) { callaza_loc_SelectRow(); }
+            if (!callaza_m_RaiseItemEvent(callaza_m_NewItemEvent(f, callaza_loc_Type, true, it.UniqueID, callaza_a_sCol, callaza_a_iRow))) { return; }
+            if (!callaza_a_bDouble) { callaza_loc_SelectRow(); }
+            Column col = m != null && callaza_a_sCol != "" ? m.Columns.Item(callaza_a_sCol) : null;
             callaza_m_RaiseItemEvent(callaza_m_NewItemEvent(f, callaza_loc_Type, false, it.UniqueID, callaza_a_sCol, callaza_a_iRow));
             if (callaza_a_bDouble) { return; }
 
@@ -440,6 +448,7 @@ namespace SAPbouiCOM
             }
             callaza_m_RaiseItemEvent(callaza_m_NewItemEvent(f, BoEventTypes.et_ITEM_PRESSED, false, it.UniqueID, callaza_a_sCol, callaza_a_iRow));
             if (it.UniqueID == "1" && callaza_loc_Mode == BoFormMode.fm_UPDATE_MODE && f.TypeEx.StartsWith("UDT_")) { callaza_m_SaveUserTable(f); }
+            if (it.UniqueID == "1" && callaza_loc_Mode == BoFormMode.fm_FIND_MODE) { callaza_m_FindDocument(f); }
             if (it.Type == BoFormItemTypes.it_BUTTON && (it.UniqueID == "2" || (it.UniqueID == "1" && callaza_loc_Mode == BoFormMode.fm_OK_MODE)))
             {
                 callaza_m_CloseForm(f);
@@ -447,13 +456,15 @@ namespace SAPbouiCOM
         }
 
         /// <summary>RightClickEvent before (the add-on may add context menu entries under "1280"; new ones are printed as
-        /// `context: UID text`), then the entry the user picks (`menu UID` at the end of the line, optional: the menu action), then RightClickEvent after.</summary>
+        /// `context: UID text`), then the entry the user picks (`menu UID` at the end of the line, optional: the menu action), then RightClickEvent after.
+        /// No item (typed `-`): a right click on the form's body, outside any item (ItemUID "").</summary>
         private void callaza_m_RightClick(Form f, Item it, int callaza_a_iRow, string callaza_a_sCol, string callaza_a_sMenuUID)
         {
-            callaza_m_CheckEnabled(it);
+            if (it != null) { callaza_m_CheckEnabled(it); }
+            string callaza_loc_sItem = it == null ? "" : it.UniqueID;
             Menus callaza_loc_Popup = Menus.Item("1280").SubMenus;
             List<MenuItem> callaza_loc_Before = callaza_loc_Popup.callaza_i_List.ToList();
-            var callaza_loc_Info = new ContextMenuInfo { FormUID = f.UniqueID, ItemUID = it.UniqueID, ColUID = callaza_a_sCol, Row = callaza_a_iRow, BeforeAction = true };
+            var callaza_loc_Info = new ContextMenuInfo { FormUID = f.UniqueID, ItemUID = callaza_loc_sItem, ColUID = callaza_a_sCol, Row = callaza_a_iRow, BeforeAction = true };
             if (!callaza_m_RaiseRightClickEvent(callaza_loc_Info)) { return; }
             foreach (MenuItem callaza_loc_New in callaza_loc_Popup.callaza_i_List.Except(callaza_loc_Before)) { callaza_m_Print("context: " + callaza_loc_New.UID + " " + callaza_loc_New.String); }
             if (callaza_a_sMenuUID != "")
@@ -461,7 +472,7 @@ namespace SAPbouiCOM
                 if (callaza_i_MenuIndex.ContainsKey(callaza_a_sMenuUID)) { callaza_m_MenuAction(callaza_a_sMenuUID); }
                 else { callaza_m_Print("error: menu not found: " + callaza_a_sMenuUID); }
             }
-            callaza_m_RaiseRightClickEvent(new ContextMenuInfo { FormUID = f.UniqueID, ItemUID = it.UniqueID, ColUID = callaza_a_sCol, Row = callaza_a_iRow, BeforeAction = false, ActionSuccess = true });
+            callaza_m_RaiseRightClickEvent(new ContextMenuInfo { FormUID = f.UniqueID, ItemUID = callaza_loc_sItem, ColUID = callaza_a_sCol, Row = callaza_a_iRow, BeforeAction = false, ActionSuccess = true });
         }
 
         /// <summary>A key pressed in an item: et_KEY_DOWN before/after, CharPressed = the character code

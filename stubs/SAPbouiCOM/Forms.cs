@@ -358,7 +358,10 @@ namespace SAPbouiCOM
                 default: callaza_loc_vv = ValidValues.callaza_i_List.ElementAtOrDefault(Convert.ToInt32(Index)); break;
             }
             if (callaza_loc_vv == null) { throw new InvalidOperationException("ComboBox - Value not found: " + Index); }
-            callaza_i_Set(callaza_loc_vv.Value);
+            // as in the client, a combo box item selected by code raises et_COMBO_SELECT before and after (the form mode
+            // stays); a combo cell of a matrix set by code raises none (the add-on's framework fills matrices cell by cell)
+            if (Item.Type != BoFormItemTypes.it_COMBO_BOX) { callaza_i_Set(callaza_loc_vv.Value); return; }
+            Item.callaza_i_Form.callaza_i_App.callaza_m_Combo(Item.callaza_i_Form, Item.UniqueID, "", -1, ValidValues, callaza_i_Get, callaza_i_Set, callaza_loc_vv.Value, false);
         }
 
         internal void callaza_m_SetValue(string callaza_a_sValue) { callaza_i_Set(callaza_a_sValue); }

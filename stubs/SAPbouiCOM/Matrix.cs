@@ -75,7 +75,17 @@ namespace SAPbouiCOM
         public void AddRow(int RowCount = 1, int Position = -1)
         {
             int callaza_loc_iAt = Position < 0 || Position > callaza_i_Rows.Count ? callaza_i_Rows.Count : Position;
-            for (int i = 0; i < RowCount; i++) { callaza_i_Rows.Insert(callaza_loc_iAt + i, new Dictionary<string, string>()); }
+            for (int i = 0; i < RowCount; i++)
+            {
+                // as in the client, a new row takes the values of the user data sources its columns are bound to
+                var callaza_loc_Row = new Dictionary<string, string>();
+                foreach (Column callaza_loc_Col in Columns.callaza_i_List)
+                {
+                    UserDataSource callaza_loc_uds = callaza_m_Uds(callaza_loc_Col);
+                    if (callaza_loc_uds != null) { callaza_loc_Row[callaza_loc_Col.UniqueID] = callaza_loc_uds.ValueEx; }
+                }
+                callaza_i_Rows.Insert(callaza_loc_iAt + i, callaza_loc_Row);
+            }
             for (int i = 0; i < callaza_i_Selected.Count; i++) { if (callaza_i_Selected[i] > callaza_loc_iAt) { callaza_i_Selected[i] += RowCount; } }
         }
 
@@ -359,6 +369,7 @@ namespace SAPbouiCOM
                 if (!callaza_i_Columns.TryGetValue(callaza_loc_dc.ColumnName, out callaza_loc_Col))
                 {
                     callaza_loc_Col = new EditTextColumn(callaza_loc_dc.ColumnName);
+                    callaza_loc_Col.TitleObject.callaza_i_Grid = this;
                     callaza_i_Columns[callaza_loc_dc.ColumnName] = callaza_loc_Col;
                 }
                 callaza_loc_List.Add(callaza_loc_Col);
@@ -390,7 +401,7 @@ namespace SAPbouiCOM
 
     public class GridColumn
     {
-        internal GridColumn(string callaza_a_sUID) { UniqueID = callaza_a_sUID; TitleObject = new GridColumnTitle { Caption = callaza_a_sUID }; }
+        internal GridColumn(string callaza_a_sUID) { UniqueID = callaza_a_sUID; TitleObject = new GridColumnTitle { Caption = callaza_a_sUID, callaza_i_sColumn = callaza_a_sUID }; }
 
         public string UniqueID { get; }
         public GridColumnTitle TitleObject { get; }
@@ -411,9 +422,26 @@ namespace SAPbouiCOM
 
     public class GridColumnTitle
     {
+        internal Grid callaza_i_Grid;
+        internal string callaza_i_sColumn = "";
+
         public string Caption { get; set; } = "";
         public bool Sortable { get; set; }
-        public void Sort(BoGridSortType SortType) { }
+
+        /// <summary>Sorts the rows of the grid's data table by this column (numbers as numbers), as ColumnTitle.Sort does
+        /// for a matrix: grid row i stays data table row i (GetDataTableRowIndex), the selection is cleared.</summary>
+        public void Sort(BoGridSortType SortType)
+        {
+            System.Data.DataTable d = callaza_i_Grid.DataTable.callaza_i_Data;
+            Func<System.Data.DataRow, string> v = r => callaza_Database.CALLAZA_m_ToString(r[callaza_i_sColumn]);
+            List<System.Data.DataRow> callaza_loc_Sorted = SortType == BoGridSortType.gst_Descending
+                ? d.Rows.Cast<System.Data.DataRow>().OrderByDescending(v, callaza_SortComparer.Instance).ToList()
+                : d.Rows.Cast<System.Data.DataRow>().OrderBy(v, callaza_SortComparer.Instance).ToList();
+            System.Data.DataTable callaza_loc_New = d.Clone();
+            foreach (System.Data.DataRow r in callaza_loc_Sorted) { callaza_loc_New.ImportRow(r); }
+            callaza_i_Grid.DataTable.callaza_i_Data = callaza_loc_New;
+            callaza_i_Grid.Rows.SelectedRows.Clear();
+        }
     }
 
     public class GridRows

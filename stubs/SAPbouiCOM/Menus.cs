@@ -24,7 +24,9 @@ namespace SAPbouiCOM
 
         public MenuItem AddEx(MenuCreationParams oParams)
         {
-            return callaza_m_Add(oParams);
+            MenuItem callaza_loc_Item = callaza_m_Add(oParams);
+            callaza_loc_Item.callaza_i_bAddOn = true;
+            return callaza_loc_Item;
         }
 
         internal MenuItem callaza_m_Add(MenuCreationParams callaza_a_Params)
@@ -72,6 +74,8 @@ namespace SAPbouiCOM
     {
         internal readonly Menus callaza_i_Parent;
         internal readonly Menus callaza_i_SubMenus;
+        /// <summary>Added by an add-on (Menus.Add/AddEx), not one of the client's own entries.</summary>
+        internal bool callaza_i_bAddOn;
 
         internal MenuItem(Application callaza_a_App, Menus callaza_a_Parent, MenuCreationParams callaza_a_Params)
         {

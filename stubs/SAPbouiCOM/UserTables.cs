@@ -2,7 +2,7 @@
 // (menu 51200 User-Defined Windows). One entry per user table of the company (uid 51201.., text "TABLE - description");
 // the window (form type "UDT_TABLE") lists the table's rows in matrix "0_U_G" (columns Code, Name, U_<field>) with an
 // empty row at the end (typing into the last row adds the next one); "1" in update mode writes every row with a Code
-// (insert or replace) and goes back to OK mode, as the real window does.
+// (insert or replace; an empty date or number cell as NULL) and goes back to OK mode, as the real window does.
 using System;
 using System.Collections.Generic;
 using System.Security;
@@ -70,10 +70,21 @@ namespace SAPbouiCOM
             foreach (Column callaza_loc_Col in callaza_loc_Matrix.Columns) { callaza_loc_Cols.Add(callaza_loc_Col.UniqueID); }
             string callaza_loc_sSql = "INSERT OR REPLACE INTO \"@" + callaza_a_Form.TypeEx.Substring(4) + "\" (\"" + string.Join("\", \"", callaza_loc_Cols) + "\") VALUES (@p"
                 + string.Join(", @p", callaza_loc_Cols.ConvertAll(c => callaza_loc_Cols.IndexOf(c).ToString())) + ")";
+            // an empty cell of a date or number field is stored as the DI API stores it: NULL, not ''
+            var callaza_loc_Typed = new HashSet<string>();
+            foreach (System.Data.DataRow callaza_loc_Row in callaza_Database.CALLAZA_m_Query("PRAGMA table_info(\"@" + callaza_a_Form.TypeEx.Substring(4) + "\")", null).Rows)
+            {
+                string callaza_loc_sType = Convert.ToString(callaza_loc_Row["type"]).ToUpperInvariant();
+                if (!callaza_loc_sType.Contains("CHAR") && !callaza_loc_sType.Contains("TEXT")) { callaza_loc_Typed.Add(Convert.ToString(callaza_loc_Row["name"])); }
+            }
             for (int callaza_loc_iRow = 1; callaza_loc_iRow <= callaza_loc_Matrix.RowCount; callaza_loc_iRow++)
             {
                 if (callaza_loc_Matrix.callaza_m_GetCell("Code", callaza_loc_iRow) == "") { continue; }
-                callaza_Database.CALLAZA_m_Query(callaza_loc_sSql, callaza_loc_Cols.ConvertAll(c => (object)callaza_loc_Matrix.callaza_m_GetCell(c, callaza_loc_iRow)));
+                callaza_Database.CALLAZA_m_Query(callaza_loc_sSql, callaza_loc_Cols.ConvertAll(c =>
+                {
+                    string callaza_loc_sValue = callaza_loc_Matrix.callaza_m_GetCell(c, callaza_loc_iRow);
+                    return callaza_loc_sValue == "" && callaza_loc_Typed.Contains(c) ? DBNull.Value : (object)callaza_loc_sValue;
+                }));
             }
             callaza_a_Form.Mode = BoFormMode.fm_OK_MODE;
         }
