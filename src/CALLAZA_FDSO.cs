@@ -303,9 +303,8 @@ namespace CALLAZA.MAJETOK
             {
                 CALLAZA_m_SwitchToolBarIcons(false, false, false, false, false, false);
                 CALLAZA_m_RefreshForm();
-                // Selects the first interval entry by index. Whether that fires the combo-select
-                // handler is not shown, so callaza_i_sIntervalSpracovania may stay empty until the
-                // user changes the combo.
+                // Selects the first interval entry by index; the combo-select handler then sets
+                // callaza_i_sIntervalSpracovania.
                 CALLAZA_p_Items["CALLAZA_CM"].CALLAZA_p_SboComboBox.Select(0, BoSearchKey.psk_Index);
                 callaza_i_clsMatrix = CALLAZA_p_Matrixes["CALLAZA_MKM"];
                 //Skry radio button Nab. odpisov MAJ a Odovzdat. majetok 
