@@ -313,5 +313,18 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Company.UserName, callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_UserName);
             Assert.NotEqual("", callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_UserName);
         }
+
+        [Fact]
+        public void CALLAZA_m_FoundCardShowsItsEmptyCombosEmpty()
+        {
+            // a card without group and method, then one with them: finding the first shows its combos empty
+            CALLAZA_m_NovaKarta("I9-CB2", "Skrina");
+            string callaza_loc_sOut = CALLAZA_m_Run("menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC I9-CB1", "set CALLAZA_FDPDM CALLAZA_ENM Polica"
+                , "select CALLAZA_FDPDM CALLAZA_COS 1", "select CALLAZA_FDPDM CALLAZA_COM R", "click CALLAZA_FDPDM 1"
+                , "menu 1281", "select CALLAZA_FIND CALLAZA_CFIND 1", "set CALLAZA_FIND CALLAZA_EFIND I9-CB2", "key CALLAZA_FIND CALLAZA_EFIND 13"
+                , "click CALLAZA_FIND CALLAZA_BFIND", "show CALLAZA_FDPDM", "close CALLAZA_FDPDM");
+            Assert.Contains("CALLAZA_EIC EDIT = I9-CB2", callaza_loc_sOut);
+            Assert.Matches(@"CALLAZA_COS COMBO_BOX = \r?\n[\s\S]*CALLAZA_COM COMBO_BOX = \r?\n", callaza_loc_sOut);
+        }
     }
 }

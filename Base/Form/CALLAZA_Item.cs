@@ -33,6 +33,13 @@ namespace CALLAZA.Base.Form
             this.callaza_i_sItemUID = callaza_a_sboItem.UniqueID;
             this.callaza_i_eType = callaza_a_sboItem.Type;
             this.callaza_i_sboUserDataSource = this.CALLAZA_m_FindUserDataSource();
+            // Combo bez data source dostane vlastny user data source: hodnota, ktora nie je v zozname (aj prazdna),
+            // potom nenecha na obrazovke vyber predosleho zaznamu, klient ukaze prazdnu viazanu hodnotu bez vyberu.
+            if (this.callaza_i_sboUserDataSource == null && this.callaza_i_eType == BoFormItemTypes.it_COMBO_BOX)
+            {
+                this.callaza_i_sboUserDataSource = callaza_a_clsForm.CALLAZA_p_SboForm.DataSources.UserDataSources.Add(this.callaza_i_sItemUID, BoDataType.dt_SHORT_TEXT, 254);
+                ((ComboBox)callaza_a_sboItem.Specific).DataBind.SetBound(true, "", this.callaza_i_sItemUID);
+            }
         }
 
         #endregion
@@ -204,9 +211,6 @@ namespace CALLAZA.Base.Form
                 case BoFormItemTypes.it_EDIT:
                 case BoFormItemTypes.it_EXTEDIT:
                     return ((EditText)this.callaza_i_sboItem.Specific).Value ?? "";
-                case BoFormItemTypes.it_COMBO_BOX:
-                    ValidValue callaza_loc_sboSelected = ((ComboBox)this.callaza_i_sboItem.Specific).Selected;
-                    return callaza_loc_sboSelected == null ? "" : callaza_loc_sboSelected.Value;
                 case BoFormItemTypes.it_CHECK_BOX:
                     CheckBox callaza_loc_sboCheck = (CheckBox)this.callaza_i_sboItem.Specific;
                     return callaza_loc_sboCheck.Checked ? callaza_loc_sboCheck.ValOn : callaza_loc_sboCheck.ValOff;
@@ -233,17 +237,6 @@ namespace CALLAZA.Base.Form
                     case BoFormItemTypes.it_EDIT:
                     case BoFormItemTypes.it_EXTEDIT:
                         ((EditText)this.callaza_i_sboItem.Specific).Value = callaza_loc_sValue;
-                        break;
-                    case BoFormItemTypes.it_COMBO_BOX:
-                        ComboBox callaza_loc_sboCombo = (ComboBox)this.callaza_i_sboItem.Specific;
-                        for (int i = 0; i < callaza_loc_sboCombo.ValidValues.Count; i++)
-                        {
-                            if (callaza_loc_sboCombo.ValidValues.Item(i).Value == callaza_loc_sValue)
-                            {
-                                callaza_loc_sboCombo.Select(callaza_loc_sValue, BoSearchKey.psk_ByValue);
-                                break;
-                            }
-                        }
                         break;
                     case BoFormItemTypes.it_CHECK_BOX:
                         CheckBox callaza_loc_sboCheck = (CheckBox)this.callaza_i_sboItem.Specific;
