@@ -17,6 +17,8 @@ namespace CALLAZA.Base.Form
         private bool callaza_i_bRecordOnlyEstablished;
         private string callaza_i_sEstablishedTable = "";
         private string callaza_i_sEstablishedKey = "";
+        private string callaza_i_sEstablishedRow = "";
+        private bool callaza_i_bUpdateInTransaction;
 
         #endregion
 
@@ -33,10 +35,20 @@ namespace CALLAZA.Base.Form
 
         /// <summary>
         /// True, ked bol zaznam zalozeny (m_RecordEstablish), ale este nebol aktualizovany ani vymazany.
+        /// Aktualizacia v transakcii plati az po jej potvrdeni: po skonceni transakcie je zaznam len zalozeny,
+        /// kym je rovnaky ako pri zalozeni (transakcia bola vratena).
         /// </summary>
         public bool CALLAZA_p_RecordOnlyEstablished
         {
-            get { return this.callaza_i_bRecordOnlyEstablished; }
+            get
+            {
+                if (this.callaza_i_bRecordOnlyEstablished && this.callaza_i_bUpdateInTransaction && !this.callaza_i_clsForm.CALLAZA_p_SboCompany.InTransaction)
+                {
+                    this.callaza_i_bUpdateInTransaction = false;
+                    this.callaza_i_bRecordOnlyEstablished = this.CALLAZA_m_RowImage(this.callaza_i_sEstablishedTable, this.callaza_i_sEstablishedKey) == this.callaza_i_sEstablishedRow;
+                }
+                return this.callaza_i_bRecordOnlyEstablished;
+            }
         }
 
         #endregion
@@ -91,6 +103,8 @@ namespace CALLAZA.Base.Form
                 this.callaza_i_bRecordOnlyEstablished = true;
                 this.callaza_i_sEstablishedTable = callaza_a_sTableName;
                 this.callaza_i_sEstablishedKey = callaza_a_sKey;
+                this.callaza_i_sEstablishedRow = this.CALLAZA_m_RowImage(callaza_a_sTableName, callaza_a_sKey);
+                this.callaza_i_bUpdateInTransaction = false;
             }
             return callaza_loc_clsResult;
         }
@@ -114,6 +128,8 @@ namespace CALLAZA.Base.Form
 
                 if (callaza_loc_sboTable.Update() != 0)
                     this.CALLAZA_m_SetError(callaza_loc_clsResult);
+                else if (this.callaza_i_clsForm.CALLAZA_p_SboCompany.InTransaction)
+                    this.callaza_i_bUpdateInTransaction = true;
                 else
                     this.CALLAZA_m_ReleaseEstablished(callaza_a_sTableName, callaza_a_sKey);
             }
@@ -220,6 +236,20 @@ namespace CALLAZA.Base.Form
                 callaza_loc_sboRS.MoveNext();
             }
             return (callaza_loc_lMax + 1).ToString("D8", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Obsah riadku tabulky (Name a pouzivatelske polia; "" ak riadok nie je).
+        /// </summary>
+        private string CALLAZA_m_RowImage(string callaza_a_sTableName, string callaza_a_sKey)
+        {
+            UserTable callaza_loc_sboTable = this.callaza_i_clsForm.CALLAZA_p_SboCompany.UserTables.Item(callaza_a_sTableName);
+            if (!callaza_loc_sboTable.GetByKey(callaza_a_sKey))
+                return "";
+            string callaza_loc_sRow = callaza_loc_sboTable.Name;
+            for (int i = 0; i < callaza_loc_sboTable.UserFields.Fields.Count; i++)
+                callaza_loc_sRow += "|" + Convert.ToString(callaza_loc_sboTable.UserFields.Fields.Item(i).Value, CultureInfo.InvariantCulture);
+            return callaza_loc_sRow;
         }
 
         private void CALLAZA_m_ReleaseEstablished(string callaza_a_sTableName, string callaza_a_sKey)
