@@ -92,10 +92,16 @@ namespace CALLAZA.Base.Form
 
         /// <summary>
         /// Zalozi zaznam s novym klucom hned pri pridavani (ako m_RecordInsert); do jeho aktualizacie alebo
-        /// vymazania plati p_RecordOnlyEstablished.
+        /// vymazania plati p_RecordOnlyEstablished. Hodnoty, ktore data supply formy dal polozkam namapovanym
+        /// na tabulku pred zalozenim, patria novemu zaznamu: pocitaju sa ako zmenene (ulozi ich aktualizacia).
         /// </summary>
         public CALLAZA_RecordResult CALLAZA_m_RecordEstablish(string callaza_a_sTableName, out string callaza_a_sKey, CALLAZA_Items callaza_a_clsItems = null, CALLAZA_AdditiveValues callaza_a_clsValues = null)
         {
+            foreach (CALLAZA_Item callaza_loc_Item in this.callaza_i_clsForm.CALLAZA_p_Items)
+            {
+                if (callaza_loc_Item.CALLAZA_p_ValueSupplied && callaza_loc_Item.CALLAZA_p_Mapping.CALLAZA_m_Contains(callaza_a_sTableName))
+                    callaza_loc_Item.CALLAZA_p_ValueChanged = true;
+            }
             callaza_a_sKey = "";
             CALLAZA_RecordResult callaza_loc_clsResult = this.CALLAZA_m_RecordInsert(callaza_a_sTableName, ref callaza_a_sKey, callaza_a_clsItems, callaza_a_clsValues);
             if (!callaza_loc_clsResult.CALLAZA_p_IsError)

@@ -143,7 +143,7 @@ namespace CALLAZA.Base.Form
         }
 
         /// <summary>
-        /// Stlpce riadku pomenovane ako polozky formy nastavia hodnotu polozky; potom ziadna polozka nie je zmenena.
+        /// Stlpce riadku pomenovane ako polozky formy nastavia hodnotu polozky (p_ValueSupplied); potom ziadna polozka nie je zmenena.
         /// </summary>
         private void CALLAZA_m_SetItems(CALLAZA_Row callaza_a_Row)
         {
@@ -151,7 +151,10 @@ namespace CALLAZA.Base.Form
             foreach (CALLAZA_Column callaza_loc_Column in callaza_a_Row.CALLAZA_p_Columns)
             {
                 if (callaza_loc_clsItems.CALLAZA_m_Contains(callaza_loc_Column.CALLAZA_p_Name))
+                {
                     callaza_loc_clsItems[callaza_loc_Column.CALLAZA_p_Name].CALLAZA_p_ValueConverted = callaza_loc_Column.CALLAZA_p_Value;
+                    callaza_loc_clsItems[callaza_loc_Column.CALLAZA_p_Name].CALLAZA_p_ValueSupplied = true;
+                }
             }
             callaza_loc_clsItems.CALLAZA_m_ResetItemsChangedProperty();
         }

@@ -21,6 +21,7 @@ namespace CALLAZA.Base.Form
         private bool callaza_i_bMandatory;
         private string callaza_i_sMandatoryErrMsg = "";
         private bool callaza_i_bValueChanged;
+        private bool callaza_i_bValueSupplied;
 
         #endregion
 
@@ -136,6 +137,15 @@ namespace CALLAZA.Base.Form
         }
 
         /// <summary>
+        /// Hodnotu dal polozke data supply formy (CALLAZA_FormDataSupply) a kod ju odvtedy neprepisal.
+        /// </summary>
+        internal bool CALLAZA_p_ValueSupplied
+        {
+            get { return this.callaza_i_bValueSupplied; }
+            set { this.callaza_i_bValueSupplied = value; }
+        }
+
+        /// <summary>
         /// Hodnota polozky (datumy "yyyyMMdd", cisla s bodkou). Zapis oznaci polozku ako zmenenu.
         /// Staticky text, tlacidlo a zalozka hodnotu nemaju.
         /// </summary>
@@ -248,6 +258,7 @@ namespace CALLAZA.Base.Form
                 }
             }
             this.callaza_i_bValueChanged = true;
+            this.callaza_i_bValueSupplied = false;
         }
 
         /// <summary>
