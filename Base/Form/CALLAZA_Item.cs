@@ -21,6 +21,7 @@ namespace CALLAZA.Base.Form
         private bool callaza_i_bMandatory;
         private string callaza_i_sMandatoryErrMsg = "";
         private bool callaza_i_bValueChanged;
+        private bool callaza_i_bValueSupplied;
 
         #endregion
 
@@ -33,6 +34,13 @@ namespace CALLAZA.Base.Form
             this.callaza_i_sItemUID = callaza_a_sboItem.UniqueID;
             this.callaza_i_eType = callaza_a_sboItem.Type;
             this.callaza_i_sboUserDataSource = this.CALLAZA_m_FindUserDataSource();
+            // Combo bez data source dostane vlastny user data source: hodnota, ktora nie je v zozname (aj prazdna),
+            // potom nenecha na obrazovke vyber predosleho zaznamu, klient ukaze prazdnu viazanu hodnotu bez vyberu.
+            if (this.callaza_i_sboUserDataSource == null && this.callaza_i_eType == BoFormItemTypes.it_COMBO_BOX)
+            {
+                this.callaza_i_sboUserDataSource = callaza_a_clsForm.CALLAZA_p_SboForm.DataSources.UserDataSources.Add(this.callaza_i_sItemUID, BoDataType.dt_SHORT_TEXT, 254);
+                ((ComboBox)callaza_a_sboItem.Specific).DataBind.SetBound(true, "", this.callaza_i_sItemUID);
+            }
         }
 
         #endregion
@@ -129,6 +137,15 @@ namespace CALLAZA.Base.Form
         }
 
         /// <summary>
+        /// Hodnotu dal polozke data supply formy (CALLAZA_FormDataSupply) a kod ju odvtedy neprepisal.
+        /// </summary>
+        internal bool CALLAZA_p_ValueSupplied
+        {
+            get { return this.callaza_i_bValueSupplied; }
+            set { this.callaza_i_bValueSupplied = value; }
+        }
+
+        /// <summary>
         /// Hodnota polozky (datumy "yyyyMMdd", cisla s bodkou). Zapis oznaci polozku ako zmenenu.
         /// Staticky text, tlacidlo a zalozka hodnotu nemaju.
         /// </summary>
@@ -204,9 +221,6 @@ namespace CALLAZA.Base.Form
                 case BoFormItemTypes.it_EDIT:
                 case BoFormItemTypes.it_EXTEDIT:
                     return ((EditText)this.callaza_i_sboItem.Specific).Value ?? "";
-                case BoFormItemTypes.it_COMBO_BOX:
-                    ValidValue callaza_loc_sboSelected = ((ComboBox)this.callaza_i_sboItem.Specific).Selected;
-                    return callaza_loc_sboSelected == null ? "" : callaza_loc_sboSelected.Value;
                 case BoFormItemTypes.it_CHECK_BOX:
                     CheckBox callaza_loc_sboCheck = (CheckBox)this.callaza_i_sboItem.Specific;
                     return callaza_loc_sboCheck.Checked ? callaza_loc_sboCheck.ValOn : callaza_loc_sboCheck.ValOff;
@@ -234,17 +248,6 @@ namespace CALLAZA.Base.Form
                     case BoFormItemTypes.it_EXTEDIT:
                         ((EditText)this.callaza_i_sboItem.Specific).Value = callaza_loc_sValue;
                         break;
-                    case BoFormItemTypes.it_COMBO_BOX:
-                        ComboBox callaza_loc_sboCombo = (ComboBox)this.callaza_i_sboItem.Specific;
-                        for (int i = 0; i < callaza_loc_sboCombo.ValidValues.Count; i++)
-                        {
-                            if (callaza_loc_sboCombo.ValidValues.Item(i).Value == callaza_loc_sValue)
-                            {
-                                callaza_loc_sboCombo.Select(callaza_loc_sValue, BoSearchKey.psk_ByValue);
-                                break;
-                            }
-                        }
-                        break;
                     case BoFormItemTypes.it_CHECK_BOX:
                         CheckBox callaza_loc_sboCheck = (CheckBox)this.callaza_i_sboItem.Specific;
                         callaza_loc_sboCheck.Checked = callaza_loc_sValue == callaza_loc_sboCheck.ValOn;
@@ -255,6 +258,7 @@ namespace CALLAZA.Base.Form
                 }
             }
             this.callaza_i_bValueChanged = true;
+            this.callaza_i_bValueSupplied = false;
         }
 
         /// <summary>
