@@ -94,7 +94,7 @@ namespace CALLAZA.Base.Bussiness
         }
 
         /// <summary>
-        /// Udaje firmy, ktore zaklad pozna z hlavneho objektu (oddelovace, krajina, priamy kurz);
+        /// Udaje firmy, ktore zaklad pozna z hlavneho objektu (oddelovace, krajina, priamy kurz) a hlavicka tlaci z OADM;
         /// false = kod nepozna, odvodena trieda ho cita z AdminInfo.
         /// </summary>
         public virtual bool CALLAZA_m_GetAdminInfo(string callaza_a_sCode, ref string callaza_a_sValue)
@@ -106,6 +106,8 @@ namespace CALLAZA.Base.Bussiness
                 case "ThousandsSeparator": callaza_a_sValue = callaza_loc_clsMain.CALLAZA_p_ThousandSeparator; return true;
                 case "Country": callaza_a_sValue = callaza_loc_clsMain.CALLAZA_p_HomeCountry; return true;
                 case "DirectRate": callaza_a_sValue = callaza_loc_clsMain.CALLAZA_p_DirectRate ? "Y" : "N"; return true;
+                // hlavicka tlaci firmy (nazov firmy na zostavach)
+                case "PrintingHeader": callaza_a_sValue = CALLAZA_m_GetFirstValueFromRecord("SELECT \"PrintHeadr\" FROM \"OADM\""); return true;
             }
             return false;
         }
