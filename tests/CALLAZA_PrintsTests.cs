@@ -75,6 +75,20 @@ namespace CALLAZA.MAJETOK.Tests
                 , "close CALLAZA_FDMJNAS");
         }
 
+        /// <summary>The settings row and its integrated security for reports (U_CALLAZA_RPTIS), typed into the client's
+        /// user-defined table window of CALLAZA_MNAS (no form of the add-on holds it); no report user is set.</summary>
+        private void CALLAZA_m_ReportLogon(string callaza_a_sIntegratedSecurity)
+        {
+            CALLAZA_m_Settings();
+            string callaza_loc_sMenu = null;
+            foreach (SAPbouiCOM.MenuItem callaza_loc_Menu in callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Item("51200").SubMenus)
+            {
+                if (callaza_loc_Menu.String.StartsWith("CALLAZA_MNAS ")) { callaza_loc_sMenu = callaza_loc_Menu.UID; }
+            }
+            callaza_i_clsFixture.CALLAZA_m_Run("menu " + callaza_loc_sMenu, "cell UDT_CALLAZA_MNAS 0_U_G U_CALLAZA_RPTIS 1 " + callaza_a_sIntegratedSecurity
+                , "click UDT_CALLAZA_MNAS 1", "close UDT_CALLAZA_MNAS");
+        }
+
         /// <summary>Posting rules (the card menu asks for them) and two long-term cards, entered through their forms.</summary>
         private void CALLAZA_m_Cards(string callaza_a_sIC1, string callaza_a_sName1, string callaza_a_sIC2, string callaza_a_sName2)
         {
@@ -84,45 +98,6 @@ namespace CALLAZA.MAJETOK.Tests
                 , "menu 1282", "set CALLAZA_FDPDM CALLAZA_EIC " + callaza_a_sIC2, "set CALLAZA_FDPDM CALLAZA_ENM " + callaza_a_sName2, "click CALLAZA_FDPDM 1", "close CALLAZA_FDPDM");
         }
 
-        [Fact]
-        public void CALLAZA_m_FDTC_ValuablesRegisterWritesReport()
-        {
-            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_TlacEvidencieCenin"
-                , "set CALLAZA_FDTC CALLAZA_EOD 17000101"
-                , "set CALLAZA_FDTC CALLAZA_EOD 20250301"
-                , "set CALLAZA_FDTC CALLAZA_EDO 20250331"
-                , "click CALLAZA_FDTC 5"
-                , "close CALLAZA_FDTC");
-            // a date before 1753 is refused and the field goes back
-            Assert.Contains("msgbox: Invalid date.", callaza_loc_sOut);
-            // the summary procedure does not exist on the stand-in: its DI error, then the report is still written
-            Assert.Contains("EXEC", callaza_loc_sOut);
-            string callaza_loc_sReport = CALLAZA_m_NewestReport("TlacEvidenciaCenin*.pdf");
-            Assert.Contains("TlacEvidenciaCenin.rpt", callaza_loc_sReport);
-            Assert.Contains("2025/03/01\t2025/03/31", callaza_loc_sReport);
-            // the year-end statement (export variant) goes through the report viewer, which decrypts the report password first
-            callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FDTC.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_TlacKoncorocnehoVykazu_nove"
-                , "click CALLAZA_FDTC CALLAZA_OTVE", "click CALLAZA_FDTC 5", "close CALLAZA_FDTC");
-            Assert.Contains("CALLAZA_FDTC.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
-        }
-    
-        [Fact]
-        public void CALLAZA_m_FDVDM_StatementEndsInReportViewPasswordError()
-        {
-            CALLAZA_m_Settings();
-            string callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FDVDM.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_TlacVykazDM_nove"
-                , "click CALLAZA_FDVDM 5"
-                , "select CALLAZA_FDVDM CALLAZA_CAPA 1"
-                , "select CALLAZA_FDVDM CALLAZA_CAPD 3"
-                , "select CALLAZA_FDVDM CALLAZA_CARA 2026"
-                , "click CALLAZA_FDVDM 5"
-                , "close CALLAZA_FDVDM");
-            // without period and year the mandatory check stops the print
-            Assert.Contains("msgbox: Fill in the mandatory fields: Obdobie od Obdobie do Rok", callaza_loc_sOut);
-            // the report viewer decrypts the report password first: encrypted data are refused (owner's rule)
-            Assert.Contains("CALLAZA_FDVDM.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
-        }
-    
         [Fact]
         public void CALLAZA_m_FDVKM_ShortTermRegisterEndsInProcedureError()
         {
@@ -169,9 +144,10 @@ namespace CALLAZA.MAJETOK.Tests
         }
     
         [Fact]
-        public void CALLAZA_m_FDSZPU_SummaryEndsInReportViewPasswordError()
+        public void CALLAZA_m_FDSZPU_SummaryWithoutReportLogonStops()
         {
-            string callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FDSZPU.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_TlacSZDMPrirastkyUbytky"
+            CALLAZA_m_ReportLogon("");
+            string callaza_loc_sOut = CALLAZA_m_RunAndWait("The report cannot be opened", "menu CALLAZA_MJ_TlacSZDMPrirastkyUbytky"
                 , "set CALLAZA_FDSZPU CALLAZA_EOD 20260101"
                 , "set CALLAZA_FDSZPU CALLAZA_EDO 10000101"
                 , "click CALLAZA_FDSZPU CALLAZA_OTVE"
@@ -179,22 +155,27 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FDSZPU CALLAZA_BTL"
                 , "close CALLAZA_FDSZPU");
             Assert.Contains("msgbox: Invalid date.", callaza_loc_sOut);
-            Assert.Contains("CALLAZA_FDSZPU.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
+            // neither a report user nor integrated security: the report view says so instead of opening the report
+            Assert.Contains("msgbox: The report cannot be opened: the settings hold neither a report user nor integrated security.", callaza_loc_sOut);
         }
     
         [Fact]
-        public void CALLAZA_m_FVINVZ_InventoryListEndsInReportViewPasswordError()
+        public void CALLAZA_m_FVINVZ_InventoryListReachesViewer()
         {
-            string callaza_loc_sOut = CALLAZA_m_RunAndWait("CALLAZA_FVINVZ.CALLAZA_m_ThreadTlac", "menu CALLAZA_MJ_InventarnyZoznam"
+            CALLAZA_m_ReportLogon("Y");
+            string callaza_loc_sOut = CALLAZA_m_RunAndWait("viewer: parameter: @p_Triedenie", "menu CALLAZA_MJ_InventarnyZoznam"
                 , "set CALLAZA_FVINVZ CALLAZA_EDAT "
                 , "click CALLAZA_FVINVZ CALLAZA_BT"
                 , "set CALLAZA_FVINVZ CALLAZA_EDAT 20261231"
                 , "click CALLAZA_FVINVZ CALLAZA_FDM"
                 , "select CALLAZA_FVINVZ CALLAZA_CORD11 2"
-                , "click CALLAZA_FVINVZ CALLAZA_BT"
-                , "close CALLAZA_FVINVZ");
+                , "click CALLAZA_FVINVZ CALLAZA_BT");
+            callaza_i_clsFixture.CALLAZA_m_Run("close CALLAZA_FVINVZ");
             Assert.Contains("msgbox: Fill in the mandatory fields: K dátumu", callaza_loc_sOut);
-            Assert.Contains("CALLAZA_FVINVZ.CALLAZA_m_ThreadTlac: CALLAZA_m_DecryptDataG", callaza_loc_sOut);
+            // the long-term tab's list without barcode support, the date as year, the order combos as "2-"
+            Assert.Contains("viewer: InventurnyZoznamDM_bezCK\n", callaza_loc_sOut);
+            Assert.Contains("viewer: parameter: @p_AktRok = 20261231\n", callaza_loc_sOut);
+            Assert.Contains("viewer: parameter: @p_Triedenie = 2-\n", callaza_loc_sOut);
         }
     
         [Fact]
@@ -243,6 +224,42 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("PRT-002\tLis hydraulický", CALLAZA_m_NewestReport("KartaDM_OdpisovyPlan*.pdf"));
             // its label through the raw printer path
             Assert.Contains("PRT-002;Lis hydraulicky;", File.ReadAllText(Path.Combine(callaza_loc_sSpool, "Etikety.prn")));
+        }
+
+        [Fact]
+        public void CALLAZA_m_FDVDM_StatementReachesViewerWithItsParameters()
+        {
+            CALLAZA_m_ReportLogon("Y");
+            string callaza_loc_sOut = CALLAZA_m_RunAndWait("viewer: parameter: @p_AktMes", "menu CALLAZA_MJ_TlacVykazDM_nove"
+                , "click CALLAZA_FDVDM 5"
+                , "select CALLAZA_FDVDM CALLAZA_CAPA 1"
+                , "select CALLAZA_FDVDM CALLAZA_CAPD 3"
+                , "select CALLAZA_FDVDM CALLAZA_CARA 2026"
+                , "click CALLAZA_FDVDM 5"
+                , "close CALLAZA_FDVDM");
+            // without period and year the mandatory check stops the print
+            Assert.Contains("msgbox: Fill in the mandatory fields: Obdobie od Obdobie do Rok", callaza_loc_sOut);
+            // with integrated security the report view opens the statement in the viewer: months 1 to 3 of 2026
+            Assert.Contains("viewer: VykazDM_Nove\n", callaza_loc_sOut);
+            Assert.Contains("viewer: parameter: @p_AktMes = 1-3\n", callaza_loc_sOut);
+            Assert.Contains("viewer: parameter: @p_AktRok = 2026\n", callaza_loc_sOut);
+        }
+
+        [Fact]
+        public void CALLAZA_m_FDTC_ValuablesRegisterCarriesCompanyName()
+        {
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_TlacEvidencieCenin"
+                , "set CALLAZA_FDTC CALLAZA_EOD 17000101"
+                , "set CALLAZA_FDTC CALLAZA_EOD 20250301"
+                , "set CALLAZA_FDTC CALLAZA_EDO 20250331"
+                , "click CALLAZA_FDTC 5"
+                , "close CALLAZA_FDTC");
+            // a date before 1753 is refused and the field goes back
+            Assert.Contains("msgbox: Invalid date.", callaza_loc_sOut);
+            // the summary procedure does not exist on the stand-in: its DI error, then the report is still written
+            Assert.Contains("EXEC", callaza_loc_sOut);
+            // header row: the company's printing header, its address, the period
+            Assert.Contains("Vzorová firma s.r.o.\tHlavná 1, 811 01 Bratislava\t2025/03/01\t2025/03/31", CALLAZA_m_NewestReport("TlacEvidenciaCenin*.pdf"));
         }
     }
 }
