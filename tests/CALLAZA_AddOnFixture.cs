@@ -48,6 +48,15 @@ namespace CALLAZA.MAJETOK.Tests
             return callaza_loc_rs.EoF ? "" : Convert.ToString(callaza_loc_rs.Fields.Item(0).Value);
         }
 
+        /// <summary>The client's menu entry (under 51200) that opens the user-defined table window of the table.</summary>
+        public string CALLAZA_m_UserTableMenu(string callaza_a_sTable)
+        {
+            foreach (SAPbouiCOM.MenuItem callaza_loc_Menu in CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Item("51200").SubMenus)
+            {
+                if (callaza_loc_Menu.String.StartsWith(callaza_a_sTable + " ")) { return callaza_loc_Menu.UID; }
+            }
+            return null;
+        }
 
         public void Dispose()
         {

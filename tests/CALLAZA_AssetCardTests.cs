@@ -167,11 +167,7 @@ namespace CALLAZA.MAJETOK.Tests
         public void CALLAZA_m_LocationLookupFillsTheCardAndTheLinkSelectsIt()
         {
             // the column captions of FZUMG, typed into the client's user-defined table window of CALLAZA_MNASP
-            string callaza_loc_sMenu = null;
-            foreach (SAPbouiCOM.MenuItem callaza_loc_Menu in callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Item("51200").SubMenus)
-            {
-                if (callaza_loc_Menu.String.StartsWith("CALLAZA_MNASP ")) { callaza_loc_sMenu = callaza_loc_Menu.UID; }
-            }
+            string callaza_loc_sMenu = callaza_i_clsFixture.CALLAZA_m_UserTableMenu("CALLAZA_MNASP");
             System.Collections.Generic.List<string> callaza_loc_Lines = new System.Collections.Generic.List<string> { "menu " + callaza_loc_sMenu };
             string[] callaza_loc_asCols = { "Col1", "Col2", "Col3", "Col4", "Col5", "Col6", "Col8" };
             for (int i = 0; i < callaza_loc_asCols.Length; i++)

@@ -80,11 +80,7 @@ namespace CALLAZA.MAJETOK.Tests
         private void CALLAZA_m_ReportLogon(string callaza_a_sIntegratedSecurity)
         {
             CALLAZA_m_Settings();
-            string callaza_loc_sMenu = null;
-            foreach (SAPbouiCOM.MenuItem callaza_loc_Menu in callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Item("51200").SubMenus)
-            {
-                if (callaza_loc_Menu.String.StartsWith("CALLAZA_MNAS ")) { callaza_loc_sMenu = callaza_loc_Menu.UID; }
-            }
+            string callaza_loc_sMenu = callaza_i_clsFixture.CALLAZA_m_UserTableMenu("CALLAZA_MNAS");
             callaza_i_clsFixture.CALLAZA_m_Run("menu " + callaza_loc_sMenu, "cell UDT_CALLAZA_MNAS 0_U_G U_CALLAZA_RPTIS 1 " + callaza_a_sIntegratedSecurity
                 , "click UDT_CALLAZA_MNAS 1", "close UDT_CALLAZA_MNAS");
         }

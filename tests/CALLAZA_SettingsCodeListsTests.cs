@@ -125,11 +125,7 @@ namespace CALLAZA.MAJETOK.Tests
         public void CALLAZA_m_SystemCodeListsShowTheirRowsAndAskForARow()
         {
             // a new company has no rows in the system code lists: two disposal methods entered in the client's user table window
-            string callaza_loc_sMenu = null;
-            foreach (SAPbouiCOM.MenuItem callaza_loc_Menu in callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Item("51200").SubMenus)
-            {
-                if (callaza_loc_Menu.String.StartsWith("CALLAZA_MSVM ")) { callaza_loc_sMenu = callaza_loc_Menu.UID; }
-            }
+            string callaza_loc_sMenu = callaza_i_clsFixture.CALLAZA_m_UserTableMenu("CALLAZA_MSVM");
             System.Collections.Generic.List<string> callaza_loc_Lines = new System.Collections.Generic.List<string> { "menu " + callaza_loc_sMenu };
             foreach (string callaza_loc_sRow in new[] { "1 V1 Predaj", "2 V2 Likvidacia" })
             {
@@ -203,11 +199,7 @@ namespace CALLAZA.MAJETOK.Tests
         public void CALLAZA_m_LocationsWithCaptionsAddSortEditAndDelete()
         {
             // the column captions of FZUMG, entered in the client's user-defined table window of CALLAZA_MNASP
-            string callaza_loc_sMenu = null;
-            foreach (SAPbouiCOM.MenuItem callaza_loc_Menu in callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Menus.Item("51200").SubMenus)
-            {
-                if (callaza_loc_Menu.String.StartsWith("CALLAZA_MNASP ")) { callaza_loc_sMenu = callaza_loc_Menu.UID; }
-            }
+            string callaza_loc_sMenu = callaza_i_clsFixture.CALLAZA_m_UserTableMenu("CALLAZA_MNASP");
             System.Collections.Generic.List<string> callaza_loc_Lines = new System.Collections.Generic.List<string> { "menu " + callaza_loc_sMenu };
             string[] callaza_loc_asCols = { "Col1", "Col2", "Col3", "Col4", "Col5", "Col6", "Col8" };
             for (int i = 0; i < callaza_loc_asCols.Length; i++)
