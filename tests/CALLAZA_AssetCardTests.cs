@@ -333,5 +333,18 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Contains("CALLAZA_EIC EDIT = I9-CB2", callaza_loc_sOut);
             Assert.Matches(@"CALLAZA_COS COMBO_BOX = \r?\n[\s\S]*CALLAZA_COM COMBO_BOX = \r?\n", callaza_loc_sOut);
         }
+
+        [Fact]
+        public void CALLAZA_m_CloseAfterAddAndMoveKeepsTheSavedCards()
+        {
+            CALLAZA_m_Karta();
+            CALLAZA_m_Run("close CALLAZA_FDPDM");
+            string callaza_loc_sSelect = "SELECT COUNT(*) FROM \"@CALLAZA_MEM\" WHERE COALESCE(\"U_CALLAZA_NM\", '') <> ''";
+            string callaza_loc_sPocet = callaza_i_clsFixture.CALLAZA_m_Value(callaza_loc_sSelect);
+            // Add establishes an empty card; after a move to the first card the close deletes no card
+            CALLAZA_m_Run("menu CALLAZA_MJ_KartaDM", "menu 1282", "answer 1", "menu 1290", "close CALLAZA_FDPDM"
+                , "menu CALLAZA_MJ_EvidenciaKM", "menu 1282", "answer 1", "menu 1290", "close CALLAZA_FDPKM");
+            Assert.Equal(callaza_loc_sPocet, callaza_i_clsFixture.CALLAZA_m_Value(callaza_loc_sSelect));
+        }
     }
 }

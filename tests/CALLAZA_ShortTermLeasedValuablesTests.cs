@@ -25,6 +25,14 @@ namespace CALLAZA.MAJETOK.Tests
                 , "close CALLAZA_FDMJNAS");
         }
 
+        /// <summary>Property 1 of the items is a leased-asset property (FZNVLA).</summary>
+        private void CALLAZA_m_VlastnostPrenajatehoMajetku()
+        {
+            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaPreMaj", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_MJK 1 Y", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_OS 1 24"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_KST 1 S100", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UZA1 1 022000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UO1 1 082000"
+                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOD1 1 551000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOP1 1 082000", "click CALLAZA_FZNVLA 1", "close CALLAZA_FZNVLA");
+        }
+
         #endregion
 
         [Fact]
@@ -98,10 +106,8 @@ namespace CALLAZA.MAJETOK.Tests
         public void CALLAZA_m_ZaradeniePrenajatehoMajetkuVyhladanieVydajok()
         {
             CALLAZA_m_Nastavenia();
-            // property 1 of the items is a leased-asset property (FZNVLA), the goods issues of February are looked up
-            callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_NastaveniaPreMaj", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_MJK 1 Y", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_OS 1 24"
-                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_KST 1 S100", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UZA1 1 022000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UO1 1 082000"
-                , "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOD1 1 551000", "cell CALLAZA_FZNVLA CALLAZA_MVLA CALLAZA_UOP1 1 082000", "click CALLAZA_FZNVLA 1", "close CALLAZA_FZNVLA");
+            // the goods issues of February are looked up
+            CALLAZA_m_VlastnostPrenajatehoMajetku();
             string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_ZaradeniePreMaj", "click CALLAZA_FVPM CALLAZA_BV"
                 , "set CALLAZA_FVPM CALLAZA_EOD 20260201", "set CALLAZA_FVPM CALLAZA_EDO 20260228", "click CALLAZA_FVPM CALLAZA_BV", "show CALLAZA_FVPM"
                 , "click CALLAZA_FVPM CALLAZA_BVP", "close CALLAZA_FVPM");
@@ -131,6 +137,21 @@ namespace CALLAZA.MAJETOK.Tests
             // no leased card has these items as components: nothing proposed, no partial disposal
             Assert.Contains("CALLAZA_MMJK MATRIX 0 rows", callaza_loc_sOut);
             Assert.Contains("Cards: 0, partial disposals created: 0, not created: 0.", callaza_loc_sOut);
+
+            // a leased card with 14 frames is proposed; a marked row with quantity 0 or amount 0 is refused, a good row goes on
+            CALLAZA_m_VlastnostPrenajatehoMajetku();
+            callaza_i_clsFixture.CALLAZA_m_Value("INSERT INTO \"@CALLAZA_MEM\" (\"Code\", \"Name\", \"U_CALLAZA_PEM\", \"U_CALLAZA_IC\", \"U_CALLAZA_DOM\", \"U_CALLAZA_OCM\") VALUES ('90000001', '90000001', 'P', 'P-1', 20260201, 700)");
+            callaza_i_clsFixture.CALLAZA_m_Value("INSERT INTO \"@CALLAZA_MSUCA\" (\"Code\", \"Name\", \"U_CALLAZA_EM\", \"U_CALLAZA_KOD\", \"U_CALLAZA_MNZA\", \"U_CALLAZA_SUMA\") VALUES ('90000001', '90000001', '90000001', 'M001', 14, 700)");
+            callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_HromadneVyradeniePreMaj", "click CALLAZA_FVPPMCV CALLAZA_BVSK", "set CALLAZA_FVPPMVSK CALLAZA_EDOD 20260201"
+                , "set CALLAZA_FVPPMVSK CALLAZA_EDDO 20260228", "select CALLAZA_FVPPMVSK CALLAZA_CTZ A", "click CALLAZA_FVPPMVSK CALLAZA_BN", "cell CALLAZA_FVPPMVSK CALLAZA_MSK CALLAZA_V 1 Y"
+                , "click CALLAZA_FVPPMVSK 1", "click CALLAZA_FVPPMCV CALLAZA_BNKM", "cell CALLAZA_FVPPMCV CALLAZA_MMJK CALLAZA_V 1 Y", "cell CALLAZA_FVPPMCV CALLAZA_MMJK CALLAZA_MNV2 1 0"
+                , "click CALLAZA_FVPPMCV CALLAZA_BVCV", "cell CALLAZA_FVPPMCV CALLAZA_MMJK CALLAZA_MNV2 1 5", "cell CALLAZA_FVPPMCV CALLAZA_MMJK CALLAZA_SUMV 1 0", "click CALLAZA_FVPPMCV CALLAZA_BVCV"
+                , "cell CALLAZA_FVPPMCV CALLAZA_MMJK CALLAZA_SUMV 1 250", "click CALLAZA_FVPPMCV CALLAZA_BVCV", "close CALLAZA_FVPPMCV");
+            callaza_i_clsFixture.CALLAZA_m_Value("DELETE FROM \"@CALLAZA_MSUCA\" WHERE \"Code\" = '90000001'");
+            callaza_i_clsFixture.CALLAZA_m_Value("DELETE FROM \"@CALLAZA_MEM\" WHERE \"Code\" = '90000001'");
+            Assert.Contains("Stock card M001: enter the quantity to dispose of on the selected cards.", callaza_loc_sOut);
+            Assert.Contains("Stock card M001: enter the amount to dispose of on the selected cards.", callaza_loc_sOut);
+            Assert.Contains("Stock card M001: enter the disposal date on the selected cards.", callaza_loc_sOut);
         }
 
         [Fact]

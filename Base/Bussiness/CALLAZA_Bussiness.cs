@@ -505,13 +505,13 @@ namespace CALLAZA.Base.Bussiness
             return callaza_loc_sValue;
         }
 
-        /// <summary>cislo SQL (bodka) -> SAP (desatinny oddelovac firmy)</summary>
+        /// <summary>cislo SQL (bodka) -> SAP (desatinny oddelovac firmy), bez koncovych nul, ako ho drzi bunka ("0.0" -> "0")</summary>
         public string CALLAZA_m_ConvertNumberSqlToSap(string callaza_a_sValue)
         {
             string callaza_loc_sValue = (callaza_a_sValue ?? "").Trim();
             decimal callaza_loc_dValue;
             if (decimal.TryParse(callaza_loc_sValue, NumberStyles.Float, CultureInfo.InvariantCulture, out callaza_loc_dValue))
-                callaza_loc_sValue = callaza_loc_dValue.ToString(CultureInfo.InvariantCulture);
+                callaza_loc_sValue = callaza_loc_dValue.ToString("0.############################", CultureInfo.InvariantCulture);
             return callaza_loc_sValue.Replace(".", callaza_i_clsAddOn.CALLAZA_p_DecimalSeparator);
         }
 

@@ -34,7 +34,8 @@ namespace CALLAZA.Base.Form
         #region | Properties |
 
         /// <summary>
-        /// True, ked bol zaznam zalozeny (m_RecordEstablish), ale este nebol aktualizovany ani vymazany.
+        /// True, ked bol zaznam zalozeny (m_RecordEstablish), ale este nebol aktualizovany ani vymazany, a forma
+        /// ho prave zobrazuje (jej primarny kluc je kluc zalozeneho zaznamu; po presune na iny zaznam plati false).
         /// Aktualizacia v transakcii plati az po jej potvrdeni: po skonceni transakcie je zaznam len zalozeny,
         /// kym je rovnaky ako pri zalozeni (transakcia bola vratena).
         /// </summary>
@@ -47,7 +48,8 @@ namespace CALLAZA.Base.Form
                     this.callaza_i_bUpdateInTransaction = false;
                     this.callaza_i_bRecordOnlyEstablished = this.CALLAZA_m_RowImage(this.callaza_i_sEstablishedTable, this.callaza_i_sEstablishedKey) == this.callaza_i_sEstablishedRow;
                 }
-                return this.callaza_i_bRecordOnlyEstablished;
+                CALLAZA_Item callaza_loc_PrimaryKey = this.callaza_i_clsForm.CALLAZA_p_PrimaryKeyItem;
+                return this.callaza_i_bRecordOnlyEstablished && (callaza_loc_PrimaryKey == null || callaza_loc_PrimaryKey.CALLAZA_p_Value == this.callaza_i_sEstablishedKey);
             }
         }
 
