@@ -39,6 +39,7 @@ INSERT INTO OACT VALUES ('073000', 'Oprávky k softvéru', '073000', 'Y', 'EUR')
 INSERT INTO OACT VALUES ('081000', 'Oprávky k stavbám', '081000', 'Y', 'EUR');
 INSERT INTO OACT VALUES ('082000', 'Oprávky k samostatným hnuteľným veciam', '082000', 'Y', 'EUR');
 INSERT INTO OACT VALUES ('321000', 'Dodávatelia', '321000', 'Y', 'EUR');
+INSERT INTO OACT VALUES ('411000', 'Základné imanie', '411000', 'Y', 'EUR');
 INSERT INTO OACT VALUES ('541000', 'Zostatková cena predaného DNM a DHM', '541000', 'Y', 'EUR');
 INSERT INTO OACT VALUES ('551000', 'Odpisy DNM a DHM', '551000', 'Y', 'EUR');
 INSERT INTO OACT VALUES ('641000', 'Tržby z predaja DNM a DHM', '641000', 'Y', 'EUR');

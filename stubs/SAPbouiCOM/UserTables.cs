@@ -2,9 +2,11 @@
 // (menu 51200 User-Defined Windows). One entry per user table of the company (uid 51201.., text "TABLE - description");
 // the window (form type "UDT_TABLE") lists the table's rows in matrix "0_U_G" (columns Code, Name, U_<field>) with an
 // empty row at the end (typing into the last row adds the next one); "1" in update mode writes every row with a Code
-// (insert or replace; an empty date or number cell as NULL) and goes back to OK mode, as the real window does.
+// (insert or replace; an empty date or number cell as NULL) and goes back to OK mode, as the real window does; a date cell
+// not as yyyyMMdd or a number cell that is no number is refused (error on the status bar, nothing written).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security;
 
 namespace SAPbouiCOM
@@ -62,30 +64,47 @@ namespace SAPbouiCOM
             if (callaza_a_Form.TypeEx.StartsWith("UDT_") && callaza_a_iRow == callaza_a_Matrix.RowCount) { callaza_a_Matrix.AddRow(); }
         }
 
-        /// <summary>"1" of a user-table window in update mode: writes the rows with a Code, then OK mode.</summary>
-        private static void callaza_m_SaveUserTable(Form callaza_a_Form)
+        /// <summary>"1" of a user-table window in update mode: writes the rows with a Code, then OK mode. A date cell not in
+        /// the form the window shows dates (yyyyMMdd) or a number cell that is no number is refused, as the client refuses it:
+        /// an error on the status bar, no row written, the window stays in update mode.</summary>
+        private void callaza_m_SaveUserTable(Form callaza_a_Form)
         {
             Matrix callaza_loc_Matrix = (Matrix)callaza_a_Form.Items.Item("0_U_G").Specific;
             List<string> callaza_loc_Cols = new List<string>();
             foreach (Column callaza_loc_Col in callaza_loc_Matrix.Columns) { callaza_loc_Cols.Add(callaza_loc_Col.UniqueID); }
             string callaza_loc_sSql = "INSERT OR REPLACE INTO \"@" + callaza_a_Form.TypeEx.Substring(4) + "\" (\"" + string.Join("\", \"", callaza_loc_Cols) + "\") VALUES (@p"
                 + string.Join(", @p", callaza_loc_Cols.ConvertAll(c => callaza_loc_Cols.IndexOf(c).ToString())) + ")";
-            // an empty cell of a date or number field is stored as the DI API stores it: NULL, not ''
-            var callaza_loc_Typed = new HashSet<string>();
+            // the date and number fields (the type of each column)
+            var callaza_loc_Typed = new Dictionary<string, string>();
             foreach (System.Data.DataRow callaza_loc_Row in callaza_Database.CALLAZA_m_Query("PRAGMA table_info(\"@" + callaza_a_Form.TypeEx.Substring(4) + "\")", null).Rows)
             {
                 string callaza_loc_sType = Convert.ToString(callaza_loc_Row["type"]).ToUpperInvariant();
-                if (!callaza_loc_sType.Contains("CHAR") && !callaza_loc_sType.Contains("TEXT")) { callaza_loc_Typed.Add(Convert.ToString(callaza_loc_Row["name"])); }
+                if (!callaza_loc_sType.Contains("CHAR") && !callaza_loc_sType.Contains("TEXT")) { callaza_loc_Typed[Convert.ToString(callaza_loc_Row["name"])] = callaza_loc_sType; }
             }
+            var callaza_loc_Rows = new List<List<object>>();
             for (int callaza_loc_iRow = 1; callaza_loc_iRow <= callaza_loc_Matrix.RowCount; callaza_loc_iRow++)
             {
                 if (callaza_loc_Matrix.callaza_m_GetCell("Code", callaza_loc_iRow) == "") { continue; }
-                callaza_Database.CALLAZA_m_Query(callaza_loc_sSql, callaza_loc_Cols.ConvertAll(c =>
+                var callaza_loc_Values = new List<object>();
+                foreach (string callaza_loc_sCol in callaza_loc_Cols)
                 {
-                    string callaza_loc_sValue = callaza_loc_Matrix.callaza_m_GetCell(c, callaza_loc_iRow);
-                    return callaza_loc_sValue == "" && callaza_loc_Typed.Contains(c) ? DBNull.Value : (object)callaza_loc_sValue;
-                }));
+                    string callaza_loc_sValue = callaza_loc_Matrix.callaza_m_GetCell(callaza_loc_sCol, callaza_loc_iRow), callaza_loc_sType;
+                    bool callaza_loc_bTyped = callaza_loc_Typed.TryGetValue(callaza_loc_sCol, out callaza_loc_sType);
+                    // an empty cell of a date or number field is stored as the DI API stores it: NULL, not ''
+                    callaza_loc_Values.Add(callaza_loc_sValue == "" && callaza_loc_bTyped ? DBNull.Value : (object)callaza_loc_sValue);
+                    DateTime callaza_loc_Date;
+                    decimal callaza_loc_dNumber;
+                    if (!callaza_loc_bTyped || callaza_loc_sValue == "" || (callaza_loc_sType.StartsWith("DATE")
+                        ? DateTime.TryParseExact(callaza_loc_sValue, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out callaza_loc_Date)
+                        : decimal.TryParse(callaza_loc_sValue, NumberStyles.Float, CultureInfo.InvariantCulture, out callaza_loc_dNumber))) { continue; }
+                    StatusBar.SetText("Invalid " + (callaza_loc_sType.StartsWith("DATE") ? "date" : "numeric") + " value '" + callaza_loc_sValue + "' ["
+                        + callaza_a_Form.TypeEx.Substring(4) + "." + callaza_loc_sCol + ", row " + callaza_loc_iRow + "]", BoMessageTime.bmt_Short, BoStatusBarMessageType.smt_Error);
+                    callaza_a_Form.Mode = BoFormMode.fm_UPDATE_MODE;
+                    return;
+                }
+                callaza_loc_Rows.Add(callaza_loc_Values);
             }
+            foreach (List<object> callaza_loc_Values in callaza_loc_Rows) { callaza_Database.CALLAZA_m_Query(callaza_loc_sSql, callaza_loc_Values); }
             callaza_a_Form.Mode = BoFormMode.fm_OK_MODE;
         }
         #endregion
