@@ -48,6 +48,14 @@ namespace CALLAZA.MAJETOK
         /// SQL dotaz pre atribút callaza_i_sSelectZoznamPobociek - 2
         /// </summary>
         private string callaza_i_sSelectZoznamPobociek = "";
+        /// <summary>
+        /// SQL dotaz pre atribút callaza_i_sSelectZoznamUmiestneni - 3
+        /// </summary>
+        private string callaza_i_sSelectZoznamUmiestneni = "";
+        /// <summary>
+        /// SQL dotaz pre atribút callaza_i_sSelectZoznamZodpOsob - 4
+        /// </summary>
+        private string callaza_i_sSelectZoznamZodpOsob = "";
         #endregion
 
         #region Public attributes
@@ -108,6 +116,9 @@ namespace CALLAZA.MAJETOK
             // branch combo box.
             this.callaza_i_sSelectNastaveniaAddOnu = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 1);
             this.callaza_i_sSelectZoznamPobociek = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 2);
+            // Statements 3 and 4 list the locations and the responsible persons for their combo boxes.
+            this.callaza_i_sSelectZoznamUmiestneni = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 3);
+            this.callaza_i_sSelectZoznamZodpOsob = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 4);
             #endregion
         }
 
@@ -153,10 +164,12 @@ namespace CALLAZA.MAJETOK
                 #endregion
 
                 #region Dlznikova umiestnenie, pridaj prazdny riadok
+                this.CALLAZA_m_SetItemValidValuesDB(CALLAZA_p_Items["CALLAZA_CKUM"].CALLAZA_p_SboComboBox, this.callaza_i_sSelectZoznamUmiestneni, false);
                 ((ValidValues)((ComboBox)CALLAZA_p_Items["CALLAZA_CKUM"].CALLAZA_p_SboComboBox).ValidValues).Add("", this.callaza_i_sErrMsg);
                 #endregion
 
                 #region Dlznikova zodpovedna osoba, pridaj prazdny riadok
+                this.CALLAZA_m_SetItemValidValuesDB(CALLAZA_p_Items["CALLAZA_CKOZ"].CALLAZA_p_SboComboBox, this.callaza_i_sSelectZoznamZodpOsob, false);
                 ((ValidValues)((ComboBox)CALLAZA_p_Items["CALLAZA_CKOZ"].CALLAZA_p_SboComboBox).ValidValues).Add("", this.callaza_i_sErrMsg);
                 #endregion
 

@@ -30,6 +30,8 @@ namespace CALLAZA.MAJETOK
 
         private string callaza_i_sSelectNastaveniaAddOnu = "";
         private string callaza_i_sSelectZoznamPobociek = "";
+        private string callaza_i_sSelectZoznamUmiestneni = "";
+        private string callaza_i_sSelectZoznamZodpOsob = "";
 
         /// <summary>
         /// konstruktor
@@ -43,6 +45,8 @@ namespace CALLAZA.MAJETOK
             callaza_i_clsAddOn = callaza_a_clsAddOn;
             this.callaza_i_sSelectNastaveniaAddOnu = this.CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(this.CALLAZA_p_SqlSourceFileName, 1);
             this.callaza_i_sSelectZoznamPobociek = this.CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(this.CALLAZA_p_SqlSourceFileName, 2);
+            this.callaza_i_sSelectZoznamUmiestneni = this.CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(this.CALLAZA_p_SqlSourceFileName, 3);
+            this.callaza_i_sSelectZoznamZodpOsob = this.CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(this.CALLAZA_p_SqlSourceFileName, 4);
         }
 
         /// <summary>
@@ -116,6 +120,9 @@ namespace CALLAZA.MAJETOK
                         break;
                 }
 
+                // Locations and responsible persons of the company, then the empty entry (all of them).
+                this.CALLAZA_m_SetItemValidValuesDB(this.CALLAZA_p_Items["CALLAZA_CKUM"].CALLAZA_p_SboComboBox, this.callaza_i_sSelectZoznamUmiestneni, false);
+                this.CALLAZA_m_SetItemValidValuesDB(this.CALLAZA_p_Items["CALLAZA_CKOZ"].CALLAZA_p_SboComboBox, this.callaza_i_sSelectZoznamZodpOsob, false);
                 ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CKUM"].CALLAZA_p_SboComboBox).ValidValues.Add("", this.callaza_i_sErrMsg);
                 ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CKOZ"].CALLAZA_p_SboComboBox).ValidValues.Add("", this.callaza_i_sErrMsg);
 

@@ -31,6 +31,8 @@ namespace CALLAZA.MAJETOK
         private string callaza_i_sDM_SelectAcctCodePreSegmentovane = "";
         private string callaza_i_sSelectZoznamPobociek = "";
         private string callaza_i_sSelectDruhStrediska = "";
+        private string callaza_i_sSelectZoznamUmiestneni = "";
+        private string callaza_i_sSelectZoznamZodpOsob = "";
         #endregion
 
         /// <summary>
@@ -46,6 +48,8 @@ namespace CALLAZA.MAJETOK
             callaza_i_sDM_SelectAcctCodePreSegmentovane = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 2);
             callaza_i_sSelectZoznamPobociek = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 3);
             callaza_i_sSelectDruhStrediska = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 4);
+            callaza_i_sSelectZoznamUmiestneni = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 5);
+            callaza_i_sSelectZoznamZodpOsob = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, 6);
         }
 
         #region properties
@@ -101,6 +105,8 @@ namespace CALLAZA.MAJETOK
                         break;
                 }
 
+                CALLAZA_m_SetItemValidValuesDB(CALLAZA_p_Items["CALLAZA_CKUM"].CALLAZA_p_SboComboBox, callaza_i_sSelectZoznamUmiestneni, false);
+                CALLAZA_m_SetItemValidValuesDB(CALLAZA_p_Items["CALLAZA_CKOZ"].CALLAZA_p_SboComboBox, callaza_i_sSelectZoznamZodpOsob, false);
                 ((ComboBox)CALLAZA_p_Items["CALLAZA_CKUM"].CALLAZA_p_SboComboBox).ValidValues.Add("", callaza_i_sErrMsg);
                 ((ComboBox)CALLAZA_p_Items["CALLAZA_CKOZ"].CALLAZA_p_SboComboBox).ValidValues.Add("", callaza_i_sErrMsg);
                 ((ComboBox)CALLAZA_p_Items["CALLAZA_CORD21"].CALLAZA_p_SboComboBox).Select("-", BoSearchKey.psk_ByValue);
