@@ -72,7 +72,8 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal("1500", callaza_i_clsFixture.CALLAZA_m_Value("SELECT CAST(\"Credit\" AS INT) FROM \"JDT1\" WHERE \"TransId\" = " + callaza_loc_sTrans + " AND \"Account\" = '321000'"));
             Assert.Equal("Y", callaza_i_clsFixture.CALLAZA_m_Value("SELECT P.\"U_CALLAZA_PZAU\" FROM \"@CALLAZA_MPOH\" P JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = P.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10O' AND P.\"U_CALLAZA_PPOH\" = 'O'"));
         }
-            [Fact]
+
+        [Fact]
         public void CALLAZA_m_AcquisitionDocumentsGiveThePrice()
         {
             CALLAZA_m_NovaKarta("INV10D");
