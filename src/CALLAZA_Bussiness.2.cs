@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Data;
 using System.Collections;
+using System.Globalization;
 using CALLAZA.Base;
 using CALLAZA.Base.Bussiness;
 using CALLAZA.Base.AddOn;
@@ -391,10 +392,9 @@ namespace CALLAZA.MAJETOK
             {
                 decimal dValue = CALLAZA_m_ParseDecimal(callaza_a_sValue);
                 dValue = CALLAZA_m_ZaokruhliMatematicky(dValue, callaza_a_iDecimals);
-                sValue = dValue.ToString();
-                // The dot search depends on decimal.ToString() writing a dot under the current
-                // culture. With a comma culture the dot branch is never taken and another
-                // separator is appended.
+                sValue = dValue.ToString(CultureInfo.InvariantCulture);
+                // The dot search relies on decimal.ToString() writing a dot, which the invariant
+                // culture guarantees whatever the current culture is.
                 int iCharIndex = sValue.IndexOf(".");
                 if (iCharIndex > -1)
                 {
@@ -690,11 +690,12 @@ namespace CALLAZA.MAJETOK
             }
             retval += datInBP.Month.ToString();
             //Datum % DEN
+            retval += DateSep;
             if (datInBP.Day.ToString().Length == 1)
             {
                 retval += "0";
             }
-            retval = retval + DateSep + datInBP.Day.ToString();
+            retval += datInBP.Day.ToString();
 
             return retval;
         }
@@ -1559,10 +1560,10 @@ namespace CALLAZA.MAJETOK
             for (int i = 0; i < iStrLen; i++)
             {
                 string sXPSD = callaza_a_sString.Substring(i, 1).ToUpper();
-                int iXPSDcompARangeMin = sXPSD.CompareTo("A");
-                int iXPSDcompARangeMax = sXPSD.CompareTo("Z");
-                int iXPSDcompCifRangeMin = sXPSD.CompareTo("0");
-                int iXPSDcompCifRangeMax = sXPSD.CompareTo("9");
+                int iXPSDcompARangeMin = string.CompareOrdinal(sXPSD, "A");
+                int iXPSDcompARangeMax = string.CompareOrdinal(sXPSD, "Z");
+                int iXPSDcompCifRangeMin = string.CompareOrdinal(sXPSD, "0");
+                int iXPSDcompCifRangeMax = string.CompareOrdinal(sXPSD, "9");
                 if (iXPSDcompARangeMin >= 0 && iXPSDcompARangeMax <= 0 || iXPSDcompCifRangeMin >= 0 && iXPSDcompCifRangeMax <= 0)
                 {
                     callaza_a_sStringOut = callaza_a_sStringOut + sXPSD;
