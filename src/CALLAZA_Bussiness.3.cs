@@ -505,10 +505,9 @@ namespace CALLAZA.MAJETOK
 				decimal callaza_loc_yValue = CALLAZA_m_ParseDecimal(callaza_a_sValue);
 				callaza_loc_yValue = CALLAZA_m_ZaokruhliMatematicky(callaza_loc_yValue, callaza_a_iDecimals);
 				
-				// decimal.ToString follows the current culture. The "." search below assumes an
-				// invariant-style separator, and with any other separator it falls into the no-dot
-				// branch.
-				callaza_loc_sValue = callaza_loc_yValue.ToString();
+				// decimal.ToString uses the invariant culture, so the "." search below finds the
+				// separator whenever the value has decimals.
+				callaza_loc_sValue = callaza_loc_yValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				int callaza_loc_iIndexOfDecimalSeparator = callaza_loc_sValue.IndexOf(".");
 				if(callaza_loc_iIndexOfDecimalSeparator>-1)// oddelovac dosiahnuty
 				{
