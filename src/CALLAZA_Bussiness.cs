@@ -637,7 +637,7 @@ namespace CALLAZA.MAJETOK
                 callaza_loc_dValue = base.CALLAZA_m_ZaokruhliMatematicky(callaza_loc_dValue, callaza_a_iDecimals);
 
                 //prevod desatinneho cisla na string - vystup bude bez medzier medzi cislami: "-123456789.123...n"
-                callaza_loc_sReturn = callaza_loc_dValue.ToString();
+                callaza_loc_sReturn = callaza_loc_dValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 //pozicia desatinneho oddelovaca (-1 ak oddelovac nie je)
                 int callaza_loc_iPositionDecimalSeparator = callaza_loc_sReturn.IndexOf(".");
 
