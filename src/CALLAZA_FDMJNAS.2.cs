@@ -475,7 +475,7 @@ namespace CALLAZA.MAJETOK
                                         // flag.
                                         CALLAZA_p_AdditiveValues.CALLAZA_m_Add("HOD", callaza_i_sUserTableNameMKONF, "U_CALLAZA_HOD", dtRows[0]["Value"].ToString() + ":" + CALLAZA_p_Items[vsHodnota].CALLAZA_p_Value);
 
-                                        CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableNameMKONF, dtRows[0]["PK"].ToString(), null, CALLAZA_p_AdditiveValues);
+                                        vclsRecordResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableNameMKONF, dtRows[0]["PK"].ToString(), null, CALLAZA_p_AdditiveValues);
                                     }
                                     else
                                     {
@@ -847,7 +847,11 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception loEx)
             {
-                throw new Exception(CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFolder :: " + loEx.Message);
+                try
+                {
+                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFolder :: " + loEx.Message, 1, "", "", "");
+                }
+                catch { }
             }
             finally
             {
