@@ -763,7 +763,7 @@ namespace CALLAZA.MAJETOK
                                         // Stored value is the row's existing prefix followed by
                                         // ":" and the item value, e.g. "HDCK:Y".
                                         CALLAZA_p_AdditiveValues.CALLAZA_m_Add("HOD", callaza_i_sUserTableNameMKONF, "U_CALLAZA_HOD", callaza_l_dRow[0]["Value"].ToString() + ":" + CALLAZA_p_Items[callaza_l_sNazov].CALLAZA_p_Value);
-                                        CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableNameMKONF, callaza_l_dRow[0]["PK"].ToString(), null, CALLAZA_p_AdditiveValues);
+                                        callaza_l_clsRR = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableNameMKONF, callaza_l_dRow[0]["PK"].ToString(), null, CALLAZA_p_AdditiveValues);
                                     }
                                     else
                                     {
@@ -778,8 +778,7 @@ namespace CALLAZA.MAJETOK
                                         callaza_l_clsRR = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordInsert(callaza_i_sUserTableNameMKONF, ref callaza_l_sRecordKeyId, null, CALLAZA_p_AdditiveValues);
                                     }
                                     
-                                    // For an updated row this tests the result of the earlier
-                                    // record update, as the update call's own result is not kept.
+                                    // Tests the result of this row's update or insert.
                                     if (callaza_l_clsRR.CALLAZA_p_IsError)
                                     {
                                         CALLAZA_p_SboApplication.MessageBox(callaza_l_clsRR.CALLAZA_p_ErrorDescription);
@@ -1013,6 +1012,7 @@ namespace CALLAZA.MAJETOK
                 if (callaza_l_clsRR.CALLAZA_p_IsError)
                 {
                     CALLAZA_p_SboApplication.MessageBox(callaza_l_clsRR.CALLAZA_p_ErrorCode + callaza_l_clsRR.CALLAZA_p_ErrorMsg);
+                    callaza_l_bResult = false;
                 }
 
                 return callaza_l_bResult;
@@ -1334,6 +1334,7 @@ namespace CALLAZA.MAJETOK
                     break;
                 case "2":
                     CALLAZA_p_Items["CALLAZA_HTCKA"].CALLAZA_p_Value = "N";
+                    CALLAZA_p_Items["CALLAZA_HTCKA"].CALLAZA_p_ValueChanged = true;
                     CALLAZA_m_SwitchItemEnable("CALLAZA_HTCKA", false);
                     break;
             }
