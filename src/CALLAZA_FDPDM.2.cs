@@ -492,9 +492,9 @@ namespace CALLAZA.MAJETOK
                 CALLAZA_p_SboForm.Freeze(false);
             }
 
-            // This runs even when the copy failed, and it overwrites BubbleEvent with the result
-            // from the base class.
-            base.CALLAZA_m_Duplicate_BeforeActionTRUE(ref callaza_a_sboForm, ref pVal, out BubbleEvent);
+            // This runs only when the copy succeeded, so a failed copy keeps the cancel result.
+            if (BubbleEvent)
+                base.CALLAZA_m_Duplicate_BeforeActionTRUE(ref callaza_a_sboForm, ref pVal, out BubbleEvent);
         }
         #endregion
 
