@@ -309,10 +309,11 @@ namespace CALLAZA.MAJETOK
             else
             {
                 BubbleEvent = false;
+                return;
             }
 
-            // The base handler is always called. It assigns BubbleEvent itself, so the false value
-            // set when the check fails is replaced by whatever the base handler sets.
+            // The base handler is called only when the check passes. It assigns BubbleEvent
+            // itself.
             base.CALLAZA_m_RefreshRecord_BeforeActionTRUE(ref pVal, out BubbleEvent);
         }
 
