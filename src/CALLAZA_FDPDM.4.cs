@@ -302,6 +302,10 @@ namespace CALLAZA.MAJETOK
 				{
 					callaza_loc_sOpravaText = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_VymazKartuMajetku_01");
 				}
+				else
+				{
+					CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_ret.CALLAZA_p_ErrorDescription, 1, "", "", "");
+				}
 			}
 			catch (Exception e)
 			{
@@ -365,6 +369,10 @@ namespace CALLAZA.MAJETOK
 						// Deletes at level 1 with a parent key of 0 and shows the returned text;
 						// if the procedure reports an error that text is empty.
 						string callaza_loc_sOpravaText = CALLAZA_m_VymazKartuMajetku(CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value), "1", 0);
+						if (callaza_loc_sOpravaText == "")
+						{
+							return;
+						}
 
 						CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_sOpravaText, 1, "", "", "");
 
@@ -801,8 +809,14 @@ namespace CALLAZA.MAJETOK
                     // false, so an edit is never saved without its archive record.
                     if (!hasError)
                     {
-                        CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
-                        callaza_i_bUpdateOK = true;
+                        CALLAZA_RecordResult callaza_loc_rr = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+                        if (callaza_loc_rr.CALLAZA_p_IsError)
+                        {
+                            hasError = true;
+                            CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_rr.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                        }
+                        else
+                            callaza_i_bUpdateOK = true;
                     }
 
                     // The commit happens only after the update call returns without throwing; if
