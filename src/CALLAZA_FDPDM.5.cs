@@ -591,10 +591,10 @@ namespace CALLAZA.MAJETOK
 
             // The menu item opens system form type 134. The linked value is written into its item
             // 5 and item 1 is clicked, so the form must be the first instance of that type, with
-            // count 0.
+            // count 1.
             CALLAZA_p_AddOn.CALLAZA_p_SboApplication.ActivateMenuItem("2561");
-            this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(134, 0, "5", callaza_i_sValueOfLinkedTo);
-            CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(134, 0).Items.Item("1").Click(BoCellClickType.ct_Regular);
+            this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(134, 1, "5", callaza_i_sValueOfLinkedTo);
+            CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(134, 1).Items.Item("1").Click(BoCellClickType.ct_Regular);
         }
 
 
