@@ -204,7 +204,7 @@ namespace CALLAZA.MAJETOK {
 														{
 															string callaza_l_sSelectPomerny = callaza_i_sSelectOdpisPomerny.Replace("callaza_IdOdpisu", callaza_i_sIDOdpis);
 															callaza_l_sSelectPomerny = callaza_l_sSelectPomerny.Replace("callaza_parameter", callaza_i_sIDMajetok);
-															callaza_l_sSelectPomerny = callaza_l_sSelectPomerny.Replace("callaza_DatumUctovania", callaza_a_sDatumUctovania);
+															callaza_l_sSelectPomerny = callaza_l_sSelectPomerny.Replace("callaza_DatumUctovania", callaza_l_sDatumUctovania);
 															callaza_i_dtOdpisPomerny = CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(callaza_l_sSelectPomerny);
 														}
 													}
