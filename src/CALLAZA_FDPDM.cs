@@ -1682,13 +1682,12 @@ namespace CALLAZA.MAJETOK
                 #region Kopia karty majetku
                 this.CALLAZA_m_SwitchItemEnable("CALLAZA_BKK", true);
                 #endregion
+                base.CALLAZA_m_RefreshRecord_BeforeActionTRUE(ref pVal, out BubbleEvent);
             }
             else
             {
                 BubbleEvent = false;
             }
-
-            base.CALLAZA_m_RefreshRecord_BeforeActionTRUE(ref pVal, out BubbleEvent);
         }
         // RECORD ACTIONS S}
 
@@ -2636,8 +2635,16 @@ namespace CALLAZA.MAJETOK
                         CALLAZA_RecordResult recordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(this.callaza_i_sUserTableName, base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, base.CALLAZA_p_ItemsChanged, base.CALLAZA_p_AdditiveValues);
 
                         // callaza_i_bUpdateOK gates the close and save paths. It stays false when
-                        // mandatory items are missing or archiving fails.
-                        this.callaza_i_bUpdateOK = true;
+                        // mandatory items are missing, archiving fails or the update fails.
+                        if (recordResult.CALLAZA_p_IsError)
+                        {
+                            chybaArchivacie = true;
+                            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(recordResult.CALLAZA_p_ErrorDescription);
+                        }
+                        else
+                        {
+                            this.callaza_i_bUpdateOK = true;
+                        }
                     }
 
                     if (CALLAZA_p_SboCompany.InTransaction && !chybaArchivacie)
