@@ -39,6 +39,7 @@ namespace CALLAZA.MAJETOK
         private bool callaza_i_bFormClose;
         private bool callaza_i_bZauctujCelkovuCenu;
         private bool callaza_i_bZauctujZostatkovuCenu;
+        private bool callaza_i_bVyradenieVymazane;
 
         private string callaza_i_sCenaMajetku;
         private string callaza_i_sCenaMajetkuSM;
@@ -1020,6 +1021,7 @@ namespace CALLAZA.MAJETOK
         {
             try
             {
+                callaza_i_bVyradenieVymazane = false;
                 CALLAZA_StoredProc callaza_l_oSP = new CALLAZA_StoredProc(CALLAZA_p_AddOn, CALLAZA_p_AddOn.CALLAZA_p_SboCompany);
                 System.Collections.ArrayList callaza_l_alParameters = new System.Collections.ArrayList();
                 callaza_l_alParameters.Add(callaza_a_iPohybID);
@@ -1049,6 +1051,7 @@ namespace CALLAZA.MAJETOK
                     else
                     {
                         CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
+                        callaza_i_bVyradenieVymazane = true;
                     }
                 }
             }
@@ -1120,6 +1123,10 @@ namespace CALLAZA.MAJETOK
                 CALLAZA_ResultSP callaza_l_rsp = CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DeleteKartaMajetku", callaza_l_alParameters);
                 if (callaza_l_rsp.CALLAZA_p_IsError)
                 {
+                    if (CALLAZA_p_SboCompany.InTransaction)
+                    {
+                        CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                    }
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_rsp.CALLAZA_p_ErrorDescription, 1, "", "", "");
                 }
             }
@@ -1519,13 +1526,17 @@ namespace CALLAZA.MAJETOK
                 // Nothing is deleted until a document row has been clicked in the matrix.
                 if (callaza_i_sIdentifikatorMDOK != "")
                 {
-                    // This transaction is ended in CALLAZA_m_RefreshSumaPohybu, whose finally
+                    // This transaction is rolled back in CALLAZA_m_DeleteDoklad if the delete
+                    // fails. Otherwise it is ended in CALLAZA_m_RefreshSumaPohybu, whose finally
                     // block commits it if it is still open.
                     CALLAZA_p_SboCompany.StartTransaction();
 
                     CALLAZA_m_DeleteDoklad(CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems.Item(0).CALLAZA_p_Value),
                                        CALLAZA_m_ParseInt(callaza_i_sIdentifikatorMDOK));
-                    CALLAZA_m_RefreshSumaPohybu("V");
+                    if (CALLAZA_p_SboCompany.InTransaction)
+                    {
+                        CALLAZA_m_RefreshSumaPohybu("V");
+                    }
                     CALLAZA_m_RefreshDoklady();
                     if (CALLAZA_p_ParentFormFDPDM != null)
                     {
@@ -1589,7 +1600,7 @@ namespace CALLAZA.MAJETOK
                             CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
                         }
                         callaza_l_bReturnValue = true;
-                        CALLAZA_p_Items.Item("CALLAZA_HPZAU").CALLAZA_p_Value = true.ToString();
+                        CALLAZA_p_Items.Item("CALLAZA_HPZAU").CALLAZA_p_Value = "Y";
                         CALLAZA_m_SetItemsEnableZauctovane();
                         CALLAZA_p_SboForm.Mode = BoFormMode.fm_OK_MODE;
                         if (CALLAZA_p_ParentFormFDPDM != null)
@@ -1627,7 +1638,7 @@ namespace CALLAZA.MAJETOK
                             {
                                 CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
                             }
-                            callaza_l_bReturnValue = true;
+                            callaza_l_bReturnValue = callaza_i_bVyradenieVymazane;
                             if (CALLAZA_p_ParentFormFDPDM != null)
                             {
                                 CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
