@@ -1117,15 +1117,14 @@ namespace CALLAZA.MAJETOK
                 CALLAZA_ResultSP resultSP = callaza_lcl_clsStoredProc.CALLAZA_m_RunSP("sp_" + this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DeleteVyradenieDM", alParams);
                 if (resultSP.CALLAZA_p_IsError)
                 {
-                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(resultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                    throw new Exception(resultSP.CALLAZA_p_ErrorDescription);
                 }
                 else
                 {
                     resultSP = this.CALLAZA_m_VypocetNaKarte(this.CALLAZA_m_ParseInt(this.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "Y");
                     if (resultSP.CALLAZA_p_IsError)
                     {
-                        this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
-                        this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(resultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                        throw new Exception(resultSP.CALLAZA_p_ErrorDescription);
                     }
                     else this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
                 }
@@ -1195,7 +1194,7 @@ namespace CALLAZA.MAJETOK
                 CALLAZA_ResultSP resultRunSP = this.CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DeleteKartaMajetku", alParams);
                 if (resultRunSP.CALLAZA_p_IsError)
                 {
-                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(resultRunSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                    throw new Exception(resultRunSP.CALLAZA_p_ErrorDescription);
                 }
             }
             catch (Exception ex)
@@ -1563,6 +1562,9 @@ namespace CALLAZA.MAJETOK
 			}
 			catch (Exception ex)
 			{
+				if (this.CALLAZA_p_SboCompany.InTransaction)
+					this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+
 				throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_VymazDoklad :: " + ex.Message);
 			}
 		}
@@ -1760,7 +1762,7 @@ namespace CALLAZA.MAJETOK
 
             if (resultRecordUpdate.CALLAZA_p_IsError == true)
             {
-                this.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " + resultRecordUpdate.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " + resultRecordUpdate.CALLAZA_p_ErrorDescription);
             }
         }
 
