@@ -642,6 +642,7 @@ namespace CALLAZA.MAJETOK
         #region Znizenie ceny
         private void CALLAZA_m_DeleteZnizenieCeny(int callaza_a_iPohybID, int callaza_a_iMajetokID, string callaza_a_sPriznak)
         {
+            bool callaza_l_bVlastnaTransakcia = !CALLAZA_p_SboCompany.InTransaction;
             try
             {
                 ArrayList callaza_l_clsArrayList = new ArrayList();
@@ -651,7 +652,7 @@ namespace CALLAZA.MAJETOK
 
                 // An open transaction is reused, so a caller that already opened one, such as a
                 // reversal, gets the deletion and the recalculation in its own unit.
-                if (!CALLAZA_p_SboCompany.InTransaction)
+                if (callaza_l_bVlastnaTransakcia)
                     CALLAZA_p_SboCompany.StartTransaction();
 
                 CALLAZA_ResultSP callaza_l_clsResultSP = CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DeleteZhodnotenieDM", callaza_l_clsArrayList);
@@ -666,13 +667,14 @@ namespace CALLAZA.MAJETOK
                         CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
                         CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
                     }
-                    else
+                    else if (callaza_l_bVlastnaTransakcia)
                     {
                         CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
                     }
                 }
                 else
                 {
+                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
                 }
             }
@@ -682,9 +684,9 @@ namespace CALLAZA.MAJETOK
             }
             finally
             {
-                // If the procedure returned an error, nothing was committed. The transaction is
-                // rolled back here instead.
-                if (CALLAZA_p_SboCompany.InTransaction)
+                // A transaction this method opened and did not finish, for example after an
+                // exception, is rolled back here.
+                if (CALLAZA_p_SboCompany.InTransaction && callaza_l_bVlastnaTransakcia)
                 {
                     CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
                 }
@@ -1476,6 +1478,10 @@ namespace CALLAZA.MAJETOK
                     if (!callaza_a_bStorno)
                     {
                         CALLAZA_m_NastavPriznakZauctovania();
+                        if (!CALLAZA_p_SboCompany.InTransaction)
+                        {
+                            return callaza_l_bSuccess;
+                        }
 
                         if (CALLAZA_p_SboCompany.InTransaction)
                         {
@@ -1483,7 +1489,7 @@ namespace CALLAZA.MAJETOK
                         }
                         callaza_l_bSuccess = true;
 
-                        CALLAZA_p_Items.Item("CALLAZA_HPZAU").CALLAZA_p_Value = true.ToString();
+                        CALLAZA_p_Items.Item("CALLAZA_HPZAU").CALLAZA_p_Value = "Y";
                         CALLAZA_m_SetItemsEnableZauctovane();
                         CALLAZA_p_SboForm.Mode = BoFormMode.fm_OK_MODE;
 
@@ -1496,9 +1502,13 @@ namespace CALLAZA.MAJETOK
                         if (CALLAZA_m_KopirujDoStornovanych(CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems.Item(0).CALLAZA_p_Value), CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value)))
                         {
                             // CALLAZA_m_DeleteZnizenieCeny finds the transaction already open, so
-                            // it commits or rolls back this whole reversal itself. Whether the
-                            // commit below runs depends on what that call left open.
+                            // on failure it rolls back this whole reversal itself, and on success
+                            // it leaves the transaction open for the commit below.
                             CALLAZA_m_DeleteZnizenieCeny(CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value), CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems.Item(0).CALLAZA_p_Value), "S");
+                            if (!CALLAZA_p_SboCompany.InTransaction)
+                            {
+                                return callaza_l_bSuccess;
+                            }
 
                             if (CALLAZA_p_SboCompany.InTransaction)
                             {
@@ -1594,6 +1604,10 @@ namespace CALLAZA.MAJETOK
             callaza_i_sInternyDoklad = "";
             if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
             {
+                if (CALLAZA_p_SboCompany.InTransaction)
+                {
+                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                }
                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
             }
         }
@@ -1714,7 +1728,7 @@ namespace CALLAZA.MAJETOK
             }
             else
             {
-                callaza_l_clsJournalEntriesLineMD.CALLAZA_p_ProjectCode = "";
+                if (!callaza_a_bProjectCodeMD) callaza_l_clsJournalEntriesLineMD.CALLAZA_p_ProjectCode = "";
             }
             #endregion
             #region Zauctovanie JE
@@ -2569,6 +2583,10 @@ namespace CALLAZA.MAJETOK
 
                         if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
                         {
+                            if (CALLAZA_p_SboCompany.InTransaction)
+                            {
+                                CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                            }
                             CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                         }
                         else
