@@ -572,8 +572,11 @@ namespace CALLAZA.MAJETOK
             return sInvCislo;
         }
 
+        private bool callaza_i_bZvysenieCenyVymazane;
+
         private void CALLAZA_m_DeleteZvysenieCeny(int callaza_a_iPohybID, int callaza_a_iMajetokID, string callaza_a_sPriznak)
         {
+            callaza_i_bZvysenieCenyVymazane = false;
             try
             {
                 ArrayList arFunctionParam = new ArrayList();
@@ -603,6 +606,7 @@ namespace CALLAZA.MAJETOK
                     else
                     {
                         CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
+                        callaza_i_bZvysenieCenyVymazane = true;
                     }
                 }
             }
@@ -644,6 +648,10 @@ namespace CALLAZA.MAJETOK
                 if (oResultSP.CALLAZA_p_IsError)
                 {
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(oResultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                    if (CALLAZA_p_SboCompany.InTransaction)
+                    {
+                        CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                    }
                 }
             }
             catch (Exception ex)
@@ -1012,6 +1020,10 @@ namespace CALLAZA.MAJETOK
                 {
                     CALLAZA_p_SboCompany.StartTransaction();
                     CALLAZA_m_DeleteDoklad(CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), CALLAZA_m_ParseInt(callaza_i_sIdentifikatorMDOK));
+                    if (!CALLAZA_p_SboCompany.InTransaction)
+                    {
+                        return;
+                    }
                     CALLAZA_m_RefreshSumaPohybu("V");
 
                     callaza_i_sIdentifikatorMDOK = "";
@@ -1239,8 +1251,8 @@ namespace CALLAZA.MAJETOK
                 {
                     if (CALLAZA_p_Items["CALLAZA_HZPO"].CALLAZA_p_Value == "Y")
                     {
-                        callaza_i_sSelectPocetObdobiZostavajucich = callaza_i_sSelectPocetObdobiZostavajucich.Replace("callaza_parameter1", CALLAZA_p_Items["CALLAZA_ECOOD"].CALLAZA_p_ValueConverted);
-                        string callaza_a_sSelect = callaza_i_sSelectPocetObdobiZostavajucich.Replace("callaza_parameter2", CALLAZA_p_DatumPohybu);
+                        string callaza_a_sSelect = callaza_i_sSelectPocetObdobiZostavajucich.Replace("callaza_parameter1", CALLAZA_p_Items["CALLAZA_ECOOD"].CALLAZA_p_ValueConverted);
+                        callaza_a_sSelect = callaza_a_sSelect.Replace("callaza_parameter2", CALLAZA_p_DatumPohybu);
                         callaza_o_Data = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_a_sSelect);
                         if (callaza_o_Data.CALLAZA_p_Rows.Count > 0)
                         {
@@ -1321,12 +1333,16 @@ namespace CALLAZA.MAJETOK
                     if (callaza_a_bStorno == false)
                     {
                         CALLAZA_m_NastavPriznakZauctovania();
+                        if (!CALLAZA_p_SboCompany.InTransaction)
+                        {
+                            return bIsOK;
+                        }
                         if (CALLAZA_p_SboCompany.InTransaction)
                         {
                             CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
                         }
                         bIsOK = true;
-                        CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = bool.TrueString;
+                        CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
                         CALLAZA_m_SetItemsEnableZauctovane();
                         CALLAZA_p_SboForm.Mode = BoFormMode.fm_OK_MODE;
                         CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
@@ -1341,9 +1357,12 @@ namespace CALLAZA.MAJETOK
                                 CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
                             }
 
-                            bIsOK = true;
-                            CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
-                            CALLAZA_p_SboForm.Close();
+                            bIsOK = callaza_i_bZvysenieCenyVymazane;
+                            if (bIsOK)
+                            {
+                                CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
+                                CALLAZA_p_SboForm.Close();
+                            }
                         }
                     }
                 }
@@ -1429,6 +1448,10 @@ namespace CALLAZA.MAJETOK
             if (callaza_o_RecordResult.CALLAZA_p_IsError)
             {
                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_o_RecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                if (CALLAZA_p_SboCompany.InTransaction)
+                {
+                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                }
             }
         }
 
