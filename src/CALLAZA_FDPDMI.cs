@@ -437,7 +437,7 @@ namespace CALLAZA.MAJETOK {
             }
             CALLAZA_ResultSP l_clsRS = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DeleteZhodnotenieDM", param);
             if (l_clsRS.CALLAZA_p_IsError) {
-               this.CALLAZA_p_SboApplication.MessageBox(l_clsRS.CALLAZA_p_ErrorDescription, 1, "", "", "");
+               throw (new Exception(l_clsRS.CALLAZA_p_ErrorDescription));
             } else {
                l_clsRS = CALLAZA_m_VypocetNaKarte(CALLAZA_m_ParseInt(this.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "Y");
                if (l_clsRS.CALLAZA_p_IsError) {
@@ -473,7 +473,7 @@ namespace CALLAZA.MAJETOK {
 
             CALLAZA_ResultSP l_clsRS = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DeleteKartaMajetku", param);
             if (l_clsRS.CALLAZA_p_IsError) {
-               this.CALLAZA_p_SboApplication.MessageBox(l_clsRS.CALLAZA_p_ErrorDescription, 1, "", "", "");
+               throw (new Exception(l_clsRS.CALLAZA_p_ErrorDescription));
             }
          } catch (Exception ex) {
             throw (new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_DeleteDoklad :: " + ex.Message));
@@ -744,6 +744,9 @@ namespace CALLAZA.MAJETOK {
                this.CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
             }
          } catch (Exception ex) {
+            if (this.CALLAZA_p_SboCompany.InTransaction) {
+               this.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
+            }
             throw (new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_VymazDoklad :: " + ex.Message));
          }
       }
@@ -1016,7 +1019,7 @@ namespace CALLAZA.MAJETOK {
          this.CALLAZA_p_AdditiveValues.Clear();
          callaza_i_sInternyDoklad = "";
          if (l_clsRecordResult.CALLAZA_p_IsError) {
-            this.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " + l_clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+            throw (new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " + l_clsRecordResult.CALLAZA_p_ErrorDescription));
          }
       }
 
@@ -1567,6 +1570,9 @@ namespace CALLAZA.MAJETOK {
                   }
                   this.CALLAZA_p_AdditiveValues.Clear();
                   if (l_clsRecordResult.CALLAZA_p_IsError) {
+                     if (this.CALLAZA_p_SboCompany.InTransaction) {
+                        this.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
+                     }
                      this.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_RefreshSumaPohybu MPOH:: " + l_clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                   } else {
                      CALLAZA_ResultSP l_clsRS = CALLAZA_m_VypocetNaKarte(CALLAZA_m_ParseInt(this.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "Y");
