@@ -1010,6 +1010,7 @@ namespace CALLAZA.MAJETOK
 
 								if (clsRecordResult.CALLAZA_p_IsError)
 								{
+									bReturn = false;
 									CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_AktualizujPohyb MPOH:: " + clsRecordResult.CALLAZA_p_ErrorDescription,1,"","","");
 								}
 								else
@@ -1019,6 +1020,7 @@ namespace CALLAZA.MAJETOK
 
 									if (clsRecordResult.CALLAZA_p_IsError)
 									{
+										bReturn = false;
 										CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_AktualizujPohyb MEM:: " + clsRecordResult.CALLAZA_p_ErrorDescription,1,"","","");
 									}
 									else
@@ -1056,6 +1058,7 @@ namespace CALLAZA.MAJETOK
 							}
 							else
 							{
+								bReturn = false;
 								CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(sErr,1,"","","");
 							}
 						}
@@ -1423,6 +1426,9 @@ namespace CALLAZA.MAJETOK
 					//--Pridanie dokladu
 					if (callaza_a_sZmena == "P")
 					{
+						dNovaCenaObstarania 	= CALLAZA_m_ParseDecimal(CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted);
+						dNovaCenaObstaraniaSM 	= CALLAZA_m_ParseDecimal(CALLAZA_p_Items["CALLAZA_EOCSM"].CALLAZA_p_ValueConverted);
+
 						if (CALLAZA_p_ParentFormFDPDM != null || CALLAZA_p_ParentFormFDPPM != null)
 						{
 							if (CALLAZA_p_IDPohyb != "" && callaza_i_sIDDokladu != "")
@@ -2100,7 +2106,10 @@ namespace CALLAZA.MAJETOK
 			callaza_i_sInternyDoklad = "";
 
 			if (clsRecordResult.CALLAZA_p_IsError)
+			{
 				CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(clsRecordResult.CALLAZA_p_ErrorDescription,1,"","","");
+				throw new Exception(clsRecordResult.CALLAZA_p_ErrorDescription);
+			}
 		}
 		#endregion Zauctovanie
 
