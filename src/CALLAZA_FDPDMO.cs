@@ -181,6 +181,11 @@ namespace CALLAZA.MAJETOK
 		private string callaza_i_sObstaravaciaCena;
 
 		/// <summary>
+		/// Chyba posledneho zapisu
+		/// </summary>
+		private bool callaza_i_bChybaZapisu = false;
+
+		/// <summary>
 		/// Memo for Journal Entries
 		/// </summary>
 		private string callaza_i_sMemoJE;
@@ -1255,6 +1260,8 @@ namespace CALLAZA.MAJETOK
 					"sp_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DeleteObstaranieDM",
 					callaza_attr_clsParameters);
 
+				callaza_i_bChybaZapisu = callaza_attr_clsResultSP.CALLAZA_p_IsError;
+
 				if (callaza_attr_clsResultSP.CALLAZA_p_IsError)
 				{
 					CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_attr_clsResultSP.CALLAZA_p_ErrorDescription);
@@ -1645,6 +1652,8 @@ namespace CALLAZA.MAJETOK
 
 								if (callaza_attr_clsRecordResult.CALLAZA_p_IsError)
 								{
+									callaza_attr_bRetVal = false;
+
 									CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
 										base.CALLAZA_p_FormName + ".CALLAZA_m_AktualizujPohyb MPOH:: " +
 										callaza_attr_clsRecordResult.CALLAZA_p_ErrorDescription);
@@ -1661,6 +1670,8 @@ namespace CALLAZA.MAJETOK
 
 									if (callaza_attr_clsRecordResult.CALLAZA_p_IsError)
 									{
+										callaza_attr_bRetVal = false;
+
 										CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
 											base.CALLAZA_p_FormName + ".CALLAZA_m_AktualizujPohyb MEM:: " +
 											callaza_attr_clsRecordResult.CALLAZA_p_ErrorDescription);
@@ -1710,6 +1721,8 @@ namespace CALLAZA.MAJETOK
 							}
 							else
 							{
+								callaza_attr_bRetVal = false;
+
 								CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_attr_sErrJOrgMsg);
 							}
 						}
@@ -1780,6 +1793,11 @@ namespace CALLAZA.MAJETOK
 					callaza_i_sErrMsg, 2, callaza_attr_sMessageOK, callaza_attr_sMessageFailed, "") == 1)
 				{
 					CALLAZA_m_DeleteObstaranieDM(CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value), CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value));
+
+					if (callaza_i_bChybaZapisu)
+					{
+						return;
+					}
 
 					if (CALLAZA_p_ParentFormFDPDM != null)
 					{
@@ -1864,6 +1882,11 @@ namespace CALLAZA.MAJETOK
 									{
 										CALLAZA_m_DeleteObstaranieDM(CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value),
 											CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value));
+
+										if (callaza_i_bChybaZapisu)
+										{
+											return;
+										}
 
 										if (CALLAZA_p_ParentFormFDPDM != null)
 										{
@@ -2188,6 +2211,10 @@ namespace CALLAZA.MAJETOK
 					// removing 1200 from 1000 is capped at 0.
 					if (callaza_a_sZmena == "P")
 					{
+						callaza_attr_dObstaravaciaCena = CALLAZA_m_ParseDecimal(CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted);
+
+						callaza_attr_dObstaravaciaCenaSM = CALLAZA_m_ParseDecimal(CALLAZA_p_Items["CALLAZA_EOCSM"].CALLAZA_p_ValueConverted);
+
 						if (CALLAZA_p_ParentFormFDPDM != null || CALLAZA_p_ParentFormFDPPM != null)
 						{
 							if ((CALLAZA_p_IDPohyb != "") && (callaza_i_sIDDokladu != ""))
@@ -2354,6 +2381,11 @@ namespace CALLAZA.MAJETOK
 						CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
 							base.CALLAZA_p_FormName + ".CALLAZA_m_RefreshCenaObstarania MEM:: " +
 							callaza_attr_clsRecordResult.CALLAZA_p_ErrorDescription);
+
+						if (CALLAZA_p_SboCompany.InTransaction)
+						{
+							CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
+						}
 					}
 					else
 					{
@@ -2374,6 +2406,11 @@ namespace CALLAZA.MAJETOK
 							CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
 								base.CALLAZA_p_FormName + ".CALLAZA_m_RefreshCenaObstarania MPOH:: " +
 								callaza_attr_clsRecordResult.CALLAZA_p_ErrorDescription);
+
+							if (CALLAZA_p_SboCompany.InTransaction)
+							{
+								CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
+							}
 						}
 						else
 						{
@@ -2404,9 +2441,8 @@ namespace CALLAZA.MAJETOK
 			}
 			finally
 			{
-				// The finally block commits any transaction still open, even after the MEM or MPOH
-				// update error messages above. The rollback in the catch block is the only
-				// rollback here.
+				// The finally block commits any transaction still open. The MEM or MPOH update
+				// errors above and the catch block roll back before this point.
 				if (CALLAZA_p_SboCompany.InTransaction)
 				{
 					CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_Commit);
@@ -2892,6 +2928,8 @@ namespace CALLAZA.MAJETOK
 				{
 					CALLAZA_p_SboCompany.StartTransaction();
 
+					callaza_i_bChybaZapisu = false;
+
 					callaza_i_sObstaravaciaCena = CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted;
 
 					// u CIN je mozne aj nulove obstaranie
@@ -2922,6 +2960,11 @@ namespace CALLAZA.MAJETOK
 						else
 						{
 							CALLAZA_m_NastavPriznakZauctovania();
+						}
+
+						if (callaza_i_bChybaZapisu)
+						{
+							return callaza_attr_bRetVal;
 						}
 
 						CALLAZA_m_UpdateLockObstaranie();
@@ -2963,6 +3006,11 @@ namespace CALLAZA.MAJETOK
 						{
 							CALLAZA_m_DeleteObstaranieDM(CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value),
 								CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value));
+
+							if (callaza_i_bChybaZapisu)
+							{
+								return callaza_attr_bRetVal;
+							}
 
 							if (CALLAZA_p_SboCompany.InTransaction)
 							{
@@ -3111,6 +3159,8 @@ namespace CALLAZA.MAJETOK
 			CALLAZA_p_AdditiveValues.Clear();
 
 			callaza_i_sInternyDoklad = "";
+
+			callaza_i_bChybaZapisu = callaza_attr_clsRecordResult.CALLAZA_p_IsError;
 
 			if (callaza_attr_clsRecordResult.CALLAZA_p_IsError)
 			{
