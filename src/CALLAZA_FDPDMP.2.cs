@@ -865,6 +865,13 @@ namespace CALLAZA.MAJETOK
                                                 }
                                             }
 
+                                            if (rslt.CALLAZA_p_IsError)
+                                            {
+                                                CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                                                base.CALLAZA_m_LoadingEnd();
+                                                return;
+                                            }
+
                                             if (base.CALLAZA_p_ItemsChanged.CALLAZA_m_Contains("CALLAZA_EMD") |
                                                 base.CALLAZA_p_ItemsChanged.CALLAZA_m_Contains("CALLAZA_EDO") |
                                                 base.CALLAZA_p_ItemsChanged.CALLAZA_m_Contains("CALLAZA_EDAL") |
@@ -957,6 +964,9 @@ namespace CALLAZA.MAJETOK
                                             if (rslt.CALLAZA_p_IsError)
                                             {
                                                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(rslt.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                                                CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                                                base.CALLAZA_m_LoadingEnd();
+                                                return;
                                             }
 
                                             CALLAZA_p_AddOn.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_Commit);
