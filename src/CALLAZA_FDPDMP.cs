@@ -938,6 +938,15 @@ namespace CALLAZA.MAJETOK
                                                 }
                                             }
                                             //END ================OPAKUJ||S POKUSOV ANTI-DEADLOCK END=================
+                                            if (resultM.CALLAZA_p_IsError == true)
+                                            {
+                                                if (CALLAZA_p_SboCompany.InTransaction)
+                                                {
+                                                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                                                }
+                                                CALLAZA_m_LoadingEnd();
+                                                return;
+                                            }
 
                                             // ak sa zmenilo niečo na pohybe, treba účtovať
                                             if ((CALLAZA_p_ItemsChanged.CALLAZA_m_Contains("CALLAZA_EMD") || CALLAZA_p_ItemsChanged.CALLAZA_m_Contains("CALLAZA_EDO") || CALLAZA_p_ItemsChanged.CALLAZA_m_Contains("CALLAZA_EDAL") || CALLAZA_p_ItemsChanged.CALLAZA_m_Contains("CALLAZA_EMDO")))
@@ -1012,6 +1021,12 @@ namespace CALLAZA.MAJETOK
                                             if (resultH.CALLAZA_p_IsError == true)
                                             {
                                                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_AktualizujPohyb[2] MPOH:: " + resultH.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                                                if (CALLAZA_p_SboCompany.InTransaction)
+                                                {
+                                                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                                                }
+                                                CALLAZA_m_LoadingEnd();
+                                                return;
                                             }
 									
 											CALLAZA_p_AddOn.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
