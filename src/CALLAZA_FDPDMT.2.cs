@@ -589,10 +589,13 @@ namespace CALLAZA.MAJETOK
             return callaza_l_sRetVal;
         }
 
+        private bool callaza_i_bZhodnotenieVymazane;
+
         private void CALLAZA_m_DeleteTechnickeZhodnotenie(int callaza_a_iPohybID, int callaza_a_iMajetokID, string callaza_a_sPriznak)
         {
             try
             {
+                callaza_i_bZhodnotenieVymazane = false;
                 ArrayList callaza_l_aParam = new ArrayList();
                 callaza_l_aParam.Add(callaza_a_iPohybID);
                 callaza_l_aParam.Add(callaza_a_iMajetokID);
@@ -622,6 +625,7 @@ namespace CALLAZA.MAJETOK
                     else
                     {
                         CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
+                        callaza_i_bZhodnotenieVymazane = true;
                     }
                 }
             }
@@ -668,6 +672,10 @@ namespace CALLAZA.MAJETOK
 
                 if (callaza_a_clsSPResult.CALLAZA_p_IsError)
                 {
+                    if (CALLAZA_p_SboCompany.InTransaction)
+                    {
+                        CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                    }
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_a_clsSPResult.CALLAZA_p_ErrorDescription);
                 }
             }
@@ -1078,7 +1086,10 @@ namespace CALLAZA.MAJETOK
                             CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems.Item(0).CALLAZA_p_Value),
                             CALLAZA_m_ParseInt(callaza_i_sIdentifikatorMDOK));
 
-                        CALLAZA_m_RefreshSumaPohybu("V");
+                        if (CALLAZA_p_SboCompany.InTransaction)
+                        {
+                            CALLAZA_m_RefreshSumaPohybu("V");
+                        }
                         callaza_i_sIdentifikatorMDOK = "";
                         CALLAZA_m_RefreshDoklady();
                         CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
@@ -1315,11 +1326,11 @@ namespace CALLAZA.MAJETOK
                 {
                     if (CALLAZA_p_Items.Item("CALLAZA_HZPO").CALLAZA_p_Value == "Y")
                     {
-                        callaza_i_sSelectPocetObdobiZostavajucich = callaza_i_sSelectPocetObdobiZostavajucich.Replace(
+                        string callaza_l_sSelect = callaza_i_sSelectPocetObdobiZostavajucich.Replace(
                             "callaza_parameter1",
                             CALLAZA_p_Items.Item("CALLAZA_ECOOD").CALLAZA_p_ValueConverted);
                         callaza_l_clsDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(
-                            callaza_i_sSelectPocetObdobiZostavajucich.Replace("callaza_parameter2", CALLAZA_p_DatumUplatneniaUOdpisy));
+                            callaza_l_sSelect.Replace("callaza_parameter2", CALLAZA_p_DatumUplatneniaUOdpisy));
 
                         if (callaza_l_clsDataSupply.CALLAZA_p_Rows.Count > 0)
                         {
@@ -1665,6 +1676,11 @@ namespace CALLAZA.MAJETOK
                     {
                         CALLAZA_m_NastavPriznakZauctovania();
 
+                        if (!CALLAZA_p_SboCompany.InTransaction)
+                        {
+                            return callaza_l_bRetVal;
+                        }
+
                         if (CALLAZA_p_SboCompany.InTransaction)
                         {
                             CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
@@ -1684,6 +1700,11 @@ namespace CALLAZA.MAJETOK
                     {
                         CALLAZA_m_DeleteTechnickeZhodnotenie(CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value),
                             CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems.Item(0).CALLAZA_p_Value), "S");
+
+                        if (!callaza_i_bZhodnotenieVymazane)
+                        {
+                            return callaza_l_bRetVal;
+                        }
 
                         if (CALLAZA_p_SboCompany.InTransaction)
                         {
@@ -1775,6 +1796,10 @@ namespace CALLAZA.MAJETOK
 
             if (callaza_l_clsForm_RecordResult.CALLAZA_p_IsError)
             {
+                if (CALLAZA_p_SboCompany.InTransaction)
+                {
+                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                }
                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsForm_RecordResult.CALLAZA_p_ErrorDescription);
             }
         } //koniec funkcie CALLAZA_m_NastavPriznakZauctovania
@@ -2631,6 +2656,10 @@ namespace CALLAZA.MAJETOK
 
                         if (callaza_l_clsForm_RecordResult.CALLAZA_p_IsError)
                         {
+                            if (CALLAZA_p_SboCompany.InTransaction)
+                            {
+                                CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                            }
                             CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsForm_RecordResult.CALLAZA_p_ErrorDescription);
                         }
                         else
