@@ -776,8 +776,7 @@ namespace CALLAZA.MAJETOK
 
                     if (callaza_l_resultSp.CALLAZA_p_IsError)
                     {
-                        CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
-                        CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_resultSp.CALLAZA_p_ErrorDescription);
+                        throw new Exception(callaza_l_resultSp.CALLAZA_p_ErrorDescription);
                     }
                     else
                     {
@@ -786,7 +785,7 @@ namespace CALLAZA.MAJETOK
                 }
                 else
                 {
-                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_resultSp.CALLAZA_p_ErrorDescription);
+                    throw new Exception(callaza_l_resultSp.CALLAZA_p_ErrorDescription);
                 }
             }
             catch (Exception e)
@@ -1279,7 +1278,7 @@ namespace CALLAZA.MAJETOK
             CALLAZA_p_AdditiveValues.CALLAZA_m_Add("PZAU", callaza_i_sUserTableName, "U_CALLAZA_PZAU", "Y");
             CALLAZA_p_AdditiveValues.CALLAZA_m_Add("LOCK", callaza_i_sUserTableName, "U_CALLAZA_LOCK", "Y");
             CALLAZA_p_AdditiveValues.CALLAZA_m_Add("IDOK", callaza_i_sUserTableName, "U_CALLAZA_IDOK", callaza_i_sInternyDoklad);
-            if (callaza_i_bZauctujZostatkovuCenu && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR && callaza_a_bCostingCodeMD2)
+            if (callaza_i_bZauctujZostatkovuCenu && callaza_i_clsFDPUCV != null && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR && callaza_a_bCostingCodeMD2)
             {
                 CALLAZA_p_AdditiveValues.CALLAZA_m_Add("PPR", callaza_i_sUserTableName, "U_CALLAZA_OCR", CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items.Item("CALLAZA_EKST1").CALLAZA_p_Value);
             }
@@ -1291,7 +1290,7 @@ namespace CALLAZA.MAJETOK
 
             if (callaza_l_clsRecordResult.CALLAZA_p_IsError)
             {
-                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
+                throw new Exception(callaza_l_clsRecordResult.CALLAZA_p_ErrorDescription);
             }
         }
 
@@ -2625,7 +2624,7 @@ namespace CALLAZA.MAJETOK
                     if (!callaza_a_bStorno)
                     {
                         CALLAZA_m_NastavPriznakZauctovania(ref callaza_a_bCostingCodeMD2);
-                        if (callaza_i_bZauctujZostatkovuCenu && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR && callaza_a_bCostingCodeMD2)
+                        if (callaza_i_bZauctujZostatkovuCenu && callaza_i_clsFDPUCV != null && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR && callaza_a_bCostingCodeMD2)
                         {
                             CALLAZA_m_InsertRozpisUctovaniaNaStrediska();
                         }
@@ -2814,9 +2813,9 @@ namespace CALLAZA.MAJETOK
                     callaza_l_sql = callaza_l_sql + "\r\n" + callaza_i_sInsertRozpisUctovaniaNaStrediska02.Replace("callaza_IdKarty", callaza_i_sIDMajetok);
                     callaza_l_sql = callaza_l_sql.Replace("callaza_IdPohybu", callaza_i_sIDPohyb);
                     callaza_l_sql = callaza_l_sql.Replace("callaza_stredisko", dr["STR"].ToString());
-                    callaza_l_sql = callaza_l_sql.Replace("callaza_koeficient", dr["Koef"].ToString());
-                    callaza_l_sql = callaza_l_sql.Replace("callaza_CiastkaZC_STR", dr["CiastkaZC_STR"].ToString());
-                    callaza_l_sql = callaza_l_sql.Replace("callaza_CiastkaZCSM_STR", dr["CiastkaZCSM_STR"].ToString());
+                    callaza_l_sql = callaza_l_sql.Replace("callaza_koeficient", System.Convert.ToString(dr["Koef"], System.Globalization.CultureInfo.InvariantCulture));
+                    callaza_l_sql = callaza_l_sql.Replace("callaza_CiastkaZC_STR", System.Convert.ToString(dr["CiastkaZC_STR"], System.Globalization.CultureInfo.InvariantCulture));
+                    callaza_l_sql = callaza_l_sql.Replace("callaza_CiastkaZCSM_STR", System.Convert.ToString(dr["CiastkaZCSM_STR"], System.Globalization.CultureInfo.InvariantCulture));
                 }
                 CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_i_sInsertRozpisUctovaniaNaStrediska01 + callaza_l_sql);
 
