@@ -619,9 +619,9 @@ namespace CALLAZA.MAJETOK
                                         callaza_a_bUpdate = true;
                                         string callaza_a_sParameName;
                                         // After a successful save the original values are
-                                        // refreshed so the next save only detects new edits. Only
-                                        // the accounting-plan and category groups are refreshed;
-                                        // the tax group is left as it was.
+                                        // refreshed so the next save only detects new edits. The
+                                        // accounting-plan, category and tax groups are all
+                                        // refreshed.
                                         for (int callaza_a_iNumber = 0; callaza_a_iNumber < callaza_i_alPovolitUctPlanItemsChange.Count; callaza_a_iNumber++)
                                         {
                                             callaza_a_sParameName = callaza_i_alPovolitUctPlanItemsChange[callaza_a_iNumber].ToString();
@@ -631,6 +631,11 @@ namespace CALLAZA.MAJETOK
                                         {
                                             callaza_a_sParameName = callaza_i_alPovolitPolKPaOSItemsChange[callaza_a_iNumber].ToString();
                                             callaza_i_htPovolitPolKPaOSItemsPovodneHodnoty[callaza_a_sParameName] = CALLAZA_p_Items[callaza_a_sParameName].CALLAZA_p_Value;
+                                        }
+                                        for (int callaza_a_iNumber = 0; callaza_a_iNumber < callaza_i_alPovolitDanOdpisItemsChange.Count; callaza_a_iNumber++)
+                                        {
+                                            callaza_a_sParameName = callaza_i_alPovolitDanOdpisItemsChange[callaza_a_iNumber].ToString();
+                                            callaza_i_htPovolitDanOdpisItemsPovodneHodnoty[callaza_a_sParameName] = CALLAZA_p_Items[callaza_a_sParameName].CALLAZA_p_Value;
                                         }
                                         if ((CALLAZA_p_Items["CALLAZA_EPAR1"].CALLAZA_p_ValueChanged ||
                                             callaza_a_bUctovaPredKategorizaciouZmena ||
@@ -646,7 +651,7 @@ namespace CALLAZA.MAJETOK
                                                 // empty value is passed, which leaves the starting
                                                 // point to the procedure. For example, values 3, 5
                                                 // and 0 start from 5.
-                                                int callaza_a_iFrom = Math.Max((callaza_a_bUctovaNaktaZaradena ? Int32.Parse(CALLAZA_p_Items["CALLAZA_EUPOD"].CALLAZA_p_ValueConverted) : 0), (callaza_a_bPredKategorizaciouZmena ? Int32.Parse(CALLAZA_p_Items["CALLAZA_EOSOD"].CALLAZA_p_ValueConverted) : 0));
+                                                int callaza_a_iFrom = Math.Max((callaza_a_bUctovaPredKategorizaciouZmena ? Int32.Parse(CALLAZA_p_Items["CALLAZA_EUPOD"].CALLAZA_p_ValueConverted) : 0), (callaza_a_bPredKategorizaciouZmena ? Int32.Parse(CALLAZA_p_Items["CALLAZA_EOSOD"].CALLAZA_p_ValueConverted) : 0));
                                                 callaza_a_iFrom = Math.Max(callaza_a_iFrom, (callaza_a_bPredKategorizaciouZmenaDan ? Int32.Parse(CALLAZA_p_Items["CALLAZA_EOMOD"].CALLAZA_p_ValueConverted) : 0));
 
                                                 //Prepocet dokladov
