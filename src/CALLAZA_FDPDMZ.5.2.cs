@@ -191,10 +191,13 @@ namespace CALLAZA.MAJETOK
             this.CALLAZA_p_AdditiveValues.Clear();
             callaza_i_sInternyDoklad = "";
 
-            // A failed update is only shown to the user. It does not stop the caller from
-            // committing.
+            // A failed update is shown to the user and then thrown, so the caller rolls back
+            // instead of committing.
             if (callaza_l_TableInsertUpdate.CALLAZA_p_IsError == true)
+            {
                 this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_TableInsertUpdate.CALLAZA_p_ErrorDescription);
+                throw new Exception(callaza_l_TableInsertUpdate.CALLAZA_p_ErrorDescription);
+            }
         }
 
         /// <summary>
