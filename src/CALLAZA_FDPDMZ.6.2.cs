@@ -196,8 +196,9 @@ namespace CALLAZA.MAJETOK
            }
                 // The integer compare assumes ValueConverted is yyyymmdd, for example 20200101. On
                 // load the warning appears only for placement dates from that day on. On a user
-                // change it always appears. int.Parse throws if the value is empty or not numeric.
-                if (!callaza_a_bLoad || int.Parse(CALLAZA_p_Items.Item("CALLAZA_EDZM").CALLAZA_p_ValueConverted) >= 20200101) // v roku 2020
+                // change it always appears. An empty or non-numeric value shows no warning on load.
+                int callaza_l_iDatumZaradenia;
+                if (!callaza_a_bLoad || (int.TryParse(CALLAZA_p_Items.Item("CALLAZA_EDZM").CALLAZA_p_ValueConverted, out callaza_l_iDatumZaradenia) && callaza_l_iDatumZaradenia >= 20200101)) // v roku 2020
                 {
                     // The warning needs all three: country CZ, asset kind "2", and a method other
                     // than "N".
