@@ -416,8 +416,16 @@ namespace CALLAZA.MAJETOK
                                 }
                                 if (!bTP_Fail)
                                 {
-                                    CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_Items.CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
-                                    callaza_i_bUpdateOK = true;
+                                    CALLAZA_RecordResult clsUpdateResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_Items.CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+                                    if (clsUpdateResult.CALLAZA_p_IsError)
+                                    {
+                                        bTP_Fail = true;
+                                        CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(clsUpdateResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                                    }
+                                    else
+                                    {
+                                        callaza_i_bUpdateOK = true;
+                                    }
                                 }
                                 // Without archiving no transaction was started, so InTransaction
                                 // is false here and nothing is committed.
