@@ -867,6 +867,7 @@ namespace CALLAZA.MAJETOK
         {
             if (CALLAZA_m_TestDataBeforeMoveRecord())
             {
+                BubbleEvent = true;
                 // Reloads from the database, then forces OK mode and enables delete and copy,
                 // since a loaded record exists.
                 CALLAZA_m_RefreshForm();
@@ -879,8 +880,11 @@ namespace CALLAZA.MAJETOK
                 BubbleEvent = false;
             }
 
-            // The base handler is called even when BubbleEvent was set to false above.
-            base.CALLAZA_m_RefreshRecord_BeforeActionTRUE(ref pVal, out BubbleEvent);
+            // The base handler is called only when BubbleEvent is still true.
+            if (BubbleEvent)
+            {
+                base.CALLAZA_m_RefreshRecord_BeforeActionTRUE(ref pVal, out BubbleEvent);
+            }
         }
         #endregion
 
@@ -1250,7 +1254,15 @@ namespace CALLAZA.MAJETOK
                                                                                                                         CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value,
                                                                                                                         CALLAZA_p_Items.CALLAZA_p_ItemsChanged,
                                                                                                                         CALLAZA_p_AdditiveValues);
-                                    this.callaza_i_bUpdateOK = true;
+                                    if (callaza_loc_clsRecordResult.CALLAZA_p_IsError)
+                                    {
+                                        callaza_loc_bRollBackTrans = true;
+                                        CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "");
+                                    }
+                                    else
+                                    {
+                                        this.callaza_i_bUpdateOK = true;
+                                    }
                                 }
 
                                 // Commits only when a transaction is open and the archive step
@@ -1784,6 +1796,10 @@ namespace CALLAZA.MAJETOK
                 if (!callaza_loc_RecordResult.CALLAZA_p_IsError)
                 {
                     callaza_loc_sErrorMessage = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_VymazKartuMajetku_01");
+                }
+                else
+                {
+                    callaza_loc_sErrorMessage = callaza_loc_RecordResult.CALLAZA_p_ErrorDescription;
                 }
             }
             catch (Exception ex)
