@@ -104,9 +104,10 @@ namespace CALLAZA.MAJETOK
                     CALLAZA.Base.Form.CALLAZA_Matrix oMatrixDOKP = CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
                     oMatrixDOKP.CALLAZA_m_Clear();
 
-                    // Freeze is turned off only at the end of this block, so an exception in the
-                    // query or update would leave the form frozen.
+                    // Freeze is turned off in the finally block, so an exception in the
+                    // query or update does not leave the form frozen.
                     CALLAZA_p_SboForm.Freeze(true);
+                    try {
                     callaza_i_sIdentifikatorMDOK = CALLAZA_p_Matrixes["CALLAZA_MDOK"].CALLAZA_m_GetCellValue("Col3",pVal.Row);
 
                     // The selected document id is parsed to an int before being spliced in, so
@@ -115,7 +116,10 @@ namespace CALLAZA.MAJETOK
                     oMatrixDOKP.CALLAZA_m_SetMatrixFromDataSupply(queryMDOKP);
                     oMatrixDOKP.CALLAZA_m_SelectionModeAuto();
                     oMatrixDOKP.CALLAZA_m_Update();
-                    CALLAZA_p_SboForm.Freeze(false);
+                    }
+                    finally {
+                        CALLAZA_p_SboForm.Freeze(false);
+                    }
 
                 break;
             }
