@@ -875,13 +875,12 @@ namespace CALLAZA.MAJETOK
             {
                 CALLAZA_m_RefreshForm();
                 CALLAZA_m_ModeOk();
+                base.CALLAZA_m_RefreshRecord_BeforeActionTRUE(ref pVal, out BubbleEvent);
             }
             else
             {
                 BubbleEvent = false;
             }
-
-            base.CALLAZA_m_RefreshRecord_BeforeActionTRUE(ref pVal, out BubbleEvent);
         }
 
         #endregion
@@ -1443,7 +1442,12 @@ namespace CALLAZA.MAJETOK
             String callaza_loc_sMessage = "";
             if (CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(out callaza_loc_sMessage))
             {
-                CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+                CALLAZA.Base.Record.CALLAZA_RecordResult callaza_loc_clsRecordResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
+                if (callaza_loc_clsRecordResult.CALLAZA_p_IsError)
+                {
+                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                    return;
+                }
                 callaza_loc_bUpdateOK = true;
                 CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshDataSupply();
                 CALLAZA_m_SwitchToolBarIcons(true, true, true, true, true, true, true);
