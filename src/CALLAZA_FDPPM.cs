@@ -471,7 +471,10 @@ namespace CALLAZA.MAJETOK
                 case "CALLAZA_FSU":
                     if (pVal.FormMode != (int)SAPbouiCOM.BoFormMode.fm_ADD_MODE)
                     {
-                        CALLAZA_m_ModeOk();
+                        if (callaza_i_iFormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
+                        {
+                            CALLAZA_m_ModeOk();
+                        }
                         CALLAZA_m_HandleSucasti();
                     }
                     break;
@@ -887,13 +890,13 @@ namespace CALLAZA.MAJETOK
             {
                 CALLAZA_m_RefreshForm();
                 base.CALLAZA_m_ModeOk();
+
+                base.CALLAZA_m_RefreshRecord_BeforeActionTRUE(ref pVal, out BubbleEvent);
             }
             else
             {
                 BubbleEvent = false;
             }
-
-            base.CALLAZA_m_RefreshRecord_BeforeActionTRUE(ref pVal, out BubbleEvent);
         }
 
         //********************************************************************
@@ -1193,8 +1196,8 @@ namespace CALLAZA.MAJETOK
         }
 
         /// <summary>
-        /// Runs the price procedure for the card. A procedure error is shown but not thrown, so a
-        /// surrounding transaction would still be committed.
+        /// Runs the price procedure for the card. A procedure error is shown and then thrown, so a
+        /// surrounding transaction is not committed.
         /// </summary>
         private void CALLAZA_m_PrepocetCien(string callaza_a_sMajetokID)
         {
@@ -1208,6 +1211,7 @@ namespace CALLAZA.MAJETOK
                 if (lv_clsResultSP.CALLAZA_p_IsError)
                 {
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(lv_clsResultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                    throw new Exception(lv_clsResultSP.CALLAZA_p_ErrorDescription);
                 }
             }
             catch (Exception e)
@@ -1482,14 +1486,21 @@ namespace CALLAZA.MAJETOK
             {
                 string lv_Obstaravacia_cena = base.CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted;
 
-                // The update result is not checked. callaza_loc_bUpdateOK is set to true whenever
-                // the mandatory-item test passed.
-                base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value
+                // The update result is checked. callaza_loc_bUpdateOK is set to true only when
+                // the update succeeded.
+                CALLAZA.Base.Record.CALLAZA_RecordResult result = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value
                        , CALLAZA_p_Items.CALLAZA_p_ItemsChanged, CALLAZA_p_AdditiveValues);
 
-                callaza_loc_bUpdateOK = true;
-                base.CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshDataSupply();
-                CALLAZA_m_SwitchToolBarIcons(true, true, true, true, true, true, true);
+                if (result.CALLAZA_p_IsError)
+                {
+                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(result.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                }
+                else
+                {
+                    callaza_loc_bUpdateOK = true;
+                    base.CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshDataSupply();
+                    CALLAZA_m_SwitchToolBarIcons(true, true, true, true, true, true, true);
+                }
 
             }
             else
