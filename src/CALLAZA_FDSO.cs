@@ -385,9 +385,11 @@ namespace CALLAZA.MAJETOK
             // every time the asset-kind radio changes.
             string callaza_l_sSQLQuery = callaza_i_sSelectAktualneObdobiePreSpracovanieOdpisov.Replace("callaza_majetok", CALLAZA_p_DruhMajetku.ToString());
             CALLAZA_p_FormDataSupply.CALLAZA_m_SetItemsValuesFromRecord(callaza_l_sSQLQuery);
-            // After the record fill, the booked month and year are re-read from the items. The
-            // combo-select handler does not run for values set by code, so the cached fields would
-            // otherwise be stale.
+            // After the record fill, the current and booked month and year are re-read from the
+            // items. The combo-select handler does not run for values set by code, so the cached
+            // fields would otherwise be stale.
+            callaza_i_sAktualnyMesiac = CALLAZA_p_Items["CALLAZA_CAPA"].CALLAZA_p_Value;
+            callaza_i_sAktualnyRok = CALLAZA_p_Items["CALLAZA_CARA"].CALLAZA_p_Value;
             callaza_i_sPredpisanyMesiac = CALLAZA_p_Items["CALLAZA_CAOM"].CALLAZA_p_Value;
             callaza_i_sPredpisanyRok = CALLAZA_p_Items["CALLAZA_CAOR"].CALLAZA_p_Value;
         }
