@@ -410,15 +410,19 @@ namespace CALLAZA.MAJETOK
                 // shows no values.
                 this.CALLAZA_m_SetMatrixDBDatasources(l_clsMatrixFind);
 
-                // If the query throws, the form stays frozen, because the unfreeze is not reached.
+                // The unfreeze runs in finally, so the form is unfrozen even when the query throws.
                 base.CALLAZA_p_SboForm.Freeze(true);
+                try
+                {
+                    l_clsDataSource.Query(l_clsConditions);
 
-                l_clsDataSource.Query(l_clsConditions);
-
-                // Naplnenie matrixu
-                l_clsMatrixFind.CALLAZA_p_SboMatrix.LoadFromDataSource();
-
-                base.CALLAZA_p_SboForm.Freeze(false);
+                    // Naplnenie matrixu
+                    l_clsMatrixFind.CALLAZA_p_SboMatrix.LoadFromDataSource();
+                }
+                finally
+                {
+                    base.CALLAZA_p_SboForm.Freeze(false);
+                }
 
             }
             catch (Exception p_Ex)
