@@ -160,7 +160,13 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception e)
             {
-                throw new System.Exception("CALLAZA_m_ThreadZapisDoSuboru :: " + e.Message);
+                try
+                {
+                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox("CALLAZA_m_ThreadZapisDoSuboru :: " + e.Message);
+                }
+                catch
+                {
+                }
             }
         }
 
