@@ -137,7 +137,7 @@ namespace CALLAZA.MAJETOK
 			{
 				// Closing is refused while a worker thread is running, because that thread still
 				// writes to this form's items.
-				if (callaza_i_bThread)
+				if (callaza_i_bThread || callaza_i_bDialog)
 				{
 					BubbleEvent = false;
 				}
@@ -761,7 +761,7 @@ namespace CALLAZA.MAJETOK
 			try
 			{
 				string selectedFile = "";
-				callaza_i_bThread = true;
+				callaza_i_bDialog = true;
 				// An empty directory is allowed, and the dialog then opens at its own default
 				// location.
 				if (CALLAZA_p_Bussiness.CALLAZA_m_DirectoryExists(callaza_i_sInputDir) || callaza_i_sInputDir == "")
@@ -787,7 +787,7 @@ namespace CALLAZA.MAJETOK
 			}
 			finally
 			{
-				callaza_i_bThread = false;
+				callaza_i_bDialog = false;
 			}
 		}
 	}
