@@ -73,6 +73,7 @@ namespace CALLAZA.MAJETOK
         private string callaza_i_sPrefixMajetok = "ImportMajetku";
         private string callaza_i_sAddOnCode = "MJ";
         private bool callaza_i_bThread = false;
+        private bool callaza_i_bDialog = false;
 
         //VstupnýAdresár
         private string callaza_i_sInputDir = null;
@@ -202,7 +203,7 @@ namespace CALLAZA.MAJETOK
             {
                 // While a worker thread is running, the close is cancelled by leaving BubbleEvent
                 // false. The base handler is called only when closing is allowed.
-                if (callaza_i_bThread)
+                if (callaza_i_bThread || callaza_i_bDialog)
                 {
                     BubbleEvent = false;
                 }
@@ -989,7 +990,7 @@ namespace CALLAZA.MAJETOK
                 string callaza_loc_sFileNamePath = "";
 
                 // This flag blocks closing the form while the dialog is open.
-                callaza_i_bThread = true;
+                callaza_i_bDialog = true;
 
                 // An empty folder is accepted and opens the dialog with no starting folder. A
                 // folder that does not exist only shows a message.
@@ -1016,7 +1017,7 @@ namespace CALLAZA.MAJETOK
             {
                 this.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFile :: " + exc.Message, 1, this.CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel, "", "");
             }
-            finally { callaza_i_bThread = false; }
+            finally { callaza_i_bDialog = false; }
         }
 
         /// <summary>
