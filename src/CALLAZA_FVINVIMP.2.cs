@@ -525,6 +525,7 @@ namespace CALLAZA.MAJETOK
                                             CALLAZA_p_AddOn.CALLAZA_p_SboCompany.StartTransaction();
 
                                             bool ok2 = true;
+                                            bool novaHlavicka = this.callaza_i_sUserTablePrimaryKey == "";
 
                                             // The header is created only once per import run and
                                             // reused for every following file. The key is cleared
@@ -693,6 +694,7 @@ namespace CALLAZA.MAJETOK
                                                         // CDATE update, are undone. vysledok stays false
                                                         // unless a later file commits.
                                                         CALLAZA_p_AddOn.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                                                        if (novaHlavicka) this.callaza_i_sUserTablePrimaryKey = "";
                                                         vysledok = false;
                                                     }
 
@@ -920,7 +922,7 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception ex)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFolder :: " + ex.Message);
+                CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFolder :: " + ex.Message, 1, this.CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel);
             }
             finally
             {
