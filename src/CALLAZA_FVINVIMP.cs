@@ -571,9 +571,8 @@ namespace CALLAZA.MAJETOK
                                         {
                                             // Only the first line is used to count columns. Any
                                             // later line with fewer fields than the template
-                                            // throws IndexOutOfRange at parts[n], which lands in
-                                            // the outer catch; the finally then rolls back the
-                                            // open transaction. Extra fields are dropped without
+                                            // is logged and counted as failed, and the rest of the
+                                            // file is still imported. Extra fields are dropped without
                                             // notice.
                                             countOfImportColumns = file_lines[0].Split(this.callaza_i_sCSVOddelovac).Length;
                                         }
@@ -592,6 +591,14 @@ namespace CALLAZA.MAJETOK
                                             for (int j = 0; j < file_lines.GetLength(0); j++)
                                             {
                                                 parts = file_lines[j].Split(this.callaza_i_sCSVOddelovac);
+
+                                                if (parts.Length < partsCount)
+                                                {
+                                                    prePocetChybnych++;
+                                                    this.CALLAZA_m_ZapisDoSuboruNezapisane(s_OutputFile, new ArrayList { file_lines[j] }, new ArrayList { CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_Import_08") }, ref this.callaza_i_bAppend);
+                                                    continue;
+                                                }
+
                                                 DataRow new_row = dt_Import.NewRow();
 
                                                 for (int n = 0; n < partsCount; n++)
@@ -805,6 +812,7 @@ namespace CALLAZA.MAJETOK
                                                         if (this.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.InTransaction)
                                                         {
                                                             this.CALLAZA_p_AddOn.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                                                            this.callaza_i_sUserTablePrimaryKey = "";
                                                             b_Import = false;
                                                         }
                                                     }
@@ -1056,7 +1064,7 @@ namespace CALLAZA.MAJETOK
                 this.callaza_i_sFile = "";
                 this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(this.CALLAZA_p_SboForm, "CALLAZA_EFILE", this.callaza_i_sFile);
             }
-            catch (Exception exc) { throw new Exception(base.CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFolder :: " + exc.Message); }
+            catch (Exception exc) { this.CALLAZA_p_SboApplication.MessageBox(base.CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFolder :: " + exc.Message, 1, this.CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel, "", ""); }
             finally { this.callaza_i_bThread = false; }
         }
         #endregion
