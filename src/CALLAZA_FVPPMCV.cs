@@ -799,6 +799,7 @@ namespace CALLAZA.MAJETOK
                         if (callaza_loc_sEM != callaza_loc_sEMazadny)
                         {
                             callaza_loc_iPocetMajetkov++;
+                            callaza_loc_bIsError = false;
 
                             callaza_loc_sEMazadny = callaza_loc_sEM;
                             callaza_loc_sICMK = dr["CALLAZA_ICMK"].ToString();
