@@ -199,7 +199,7 @@ namespace CALLAZA.MAJETOK
 
                     sSql = sSql.Replace("callaza_Typ", this.CALLAZA_p_Items.get_Item("CALLAZA_CTZ").CALLAZA_p_ValueConverted);
 
-                    sSql = sSql.Replace("callaza_Ucet", this.CALLAZA_p_Items.get_Item("CALLAZA_EUCET").CALLAZA_p_ValueConverted);
+                    sSql = sSql.Replace("callaza_Ucet", this.CALLAZA_p_Items.get_Item("CALLAZA_EUCET").CALLAZA_p_ValueConverted.Replace("'", "''"));
                     
                     this.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "CALLAZA_LOAD", "CALLAZA_m_LoadingBegin_01"), BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_Warning);
                     this.callaza_i_clsMatrixSK.CALLAZA_m_Clear();
