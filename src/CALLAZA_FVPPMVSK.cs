@@ -19,6 +19,7 @@ namespace CALLAZA.MAJETOK
 
         private String callaza_i_sErrMsg = String.Empty;
         private String callaza_i_sSelectSkladoveKarty = "";
+        private bool callaza_i_bVyberOk = false;
 
         #endregion
 
@@ -151,6 +152,8 @@ namespace CALLAZA.MAJETOK
             }
 
             base.CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent);
+            if (sItemUID == "1" && !callaza_i_bVyberOk)
+                BubbleEvent = false;
 
         }
 
@@ -246,6 +249,7 @@ namespace CALLAZA.MAJETOK
 
         private void CALLAZA_m_VyberSkladoveKarty()
         {
+            callaza_i_bVyberOk = false;
             try
             {
                 CALLAZA_p_SboApplication.StatusBar.SetText("",
@@ -275,6 +279,7 @@ namespace CALLAZA.MAJETOK
                     callaza_i_clsFVPPMCV.CALLAZA_m_AktualizujCelkom("CALLAZA_EC1");
 
                     callaza_i_clsFVPPMCV.CALLAZA_p_SboForm.Freeze(false);
+                    callaza_i_bVyberOk = true;
                 }
                 else
                 {
