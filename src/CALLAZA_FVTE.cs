@@ -38,10 +38,8 @@ namespace CALLAZA.MAJETOK
 			
 			// select-y
 			callaza_i_sSelectZoznamKariet = this.CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(this.CALLAZA_p_SqlSourceFileName, 1);	// MAJETOK.xml (zoznam kariet)	
-			// The matrix-source placeholder is replaced here, once, with the current value of the
-			// PEM field, so setting CALLAZA_p_PEM after construction does not change the card list
-			// query.
-			callaza_i_sSelectZoznamKariet = callaza_i_sSelectZoznamKariet.Replace("callaza_majetok", callaza_i_sPEM);
+			// The matrix-source placeholder is replaced with the current value of the PEM field
+			// each time the card list is filled.
 			
 			// MAJETOK.xml (zoznam pobociek)
 			callaza_i_sSelectZoznamPobociek = this.CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(this.CALLAZA_p_SqlSourceFileName, 2);						
@@ -256,7 +254,7 @@ namespace CALLAZA.MAJETOK
 			try
 			{
 				string sValue = "";
-				string sSelect = callaza_i_sSelectZoznamKariet;
+				string sSelect = callaza_i_sSelectZoznamKariet.Replace("callaza_majetok", callaza_i_sPEM);
 				
 				if (callaza_i_sEMOD != "" && callaza_i_sEMDO != "")
 				{				
@@ -317,8 +315,8 @@ namespace CALLAZA.MAJETOK
 				this.CALLAZA_p_SboForm.Freeze(true);
                 this.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "CALLAZA_LOAD", "CALLAZA_m_LoadingBegin_01"), BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_Success);
 				callaza_i_clsMatrix.CALLAZA_m_SetMatrixFromDataSupply(sSelect);                
-                // After a refill no row is marked, so the header toggle state is reset to match.
-                callaza_i_sZnakStlpecX = "";
+                // After a refill no row is marked, so the next header click marks all rows.
+                callaza_i_sZnakStlpecX = "x";
 				callaza_i_clsMatrix.CALLAZA_m_Update();	
 			}
 			catch (Exception ex)

@@ -126,11 +126,10 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FVTE CALLAZA_BT"
                 , "click CALLAZA_FVTE CALLAZA_BNK"
                 , "click CALLAZA_FVTE CALLAZA_MKM 0 Col1"
-                , "click CALLAZA_FVTE CALLAZA_MKM 0 Col1"
                 , "click CALLAZA_FVTE CALLAZA_BT"
                 , "close CALLAZA_FVTE");
             Assert.Contains("msgbox: No card is marked.", callaza_loc_sOut);
-            // the header click marks every row with the mark it held before (first click "", second "x")
+            // after a fill the first header click marks every row
             Assert.Contains("msgbox: Print labels for the marked cards (", callaza_loc_sOut);
             // one label file a card from template INVCSV_S001.prn (diacritics removed), each sent to the printer
             Assert.Contains("LBL-002;Skrina;", string.Concat(Directory.GetFiles(callaza_i_clsFixture.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath, "INVCSV_S001_*.prn").Select(File.ReadAllText)));
