@@ -172,6 +172,8 @@ namespace CALLAZA.MAJETOK
 
                callaza_i_clsMatrix = base.CALLAZA_p_Matrixes.Item("CALLAZA_MKMD");
                
+               callaza_i_sEMOD = "";
+               callaza_i_sEMDO = "";
                base.CALLAZA_p_Items.Item("CALLAZA_EICOD").CALLAZA_p_Value = "";
                base.CALLAZA_p_Items.Item("CALLAZA_EICDO").CALLAZA_p_Value = "";
 
@@ -190,6 +192,8 @@ namespace CALLAZA.MAJETOK
                base.CALLAZA_p_Items.Item("CALLAZA_CBPL").CALLAZA_p_SboComboBox.
                   Select("-1", BoSearchKey.psk_ByValue);
       
+               callaza_i_sEMOD = "";
+               callaza_i_sEMDO = "";
                base.CALLAZA_p_Items.Item("CALLAZA_EICOD").CALLAZA_p_Value = "";
                base.CALLAZA_p_Items.Item("CALLAZA_EICDO").CALLAZA_p_Value = "";
 
@@ -426,10 +430,10 @@ namespace CALLAZA.MAJETOK
 
             base.CALLAZA_p_SboForm.Freeze(true);
 
-            // Rows get the state stored before the toggle: with "" every row is cleared, with "x"
-            // every row is ticked, and the stored state flips for the next click.
-            callaza_l_Zoznam = callaza_i_sZnakStlpecX;
+            // The stored state flips first and rows get the new state: with "" stored every row is
+            // ticked, with "x" stored every row is cleared.
             callaza_i_sZnakStlpecX = (callaza_i_sZnakStlpecX == ""? "x" : "");
+            callaza_l_Zoznam = callaza_i_sZnakStlpecX;
 
             DataTable callaza_l_dtRadky = callaza_i_clsMatrix.CALLAZA_m_GetRecords();
 
