@@ -787,7 +787,7 @@ namespace CALLAZA.MAJETOK
                                 for (int j = 0; j < aVybrane.Count; j++)
                                 {
                                     string sOstatnaSuma = clsMatrix.CALLAZA_m_GetCellValueConverted("Col19", int.Parse(aVybrane[j].ToString()));
-                                    mSuma = this.CALLAZA_m_ParseDecimal(sOstatnaSuma);
+                                    mSuma += this.CALLAZA_m_ParseDecimal(sOstatnaSuma);
                                 }
 
                                 // For FDPDMCV, the parent's value check on CALLAZA_ESUMA decides
