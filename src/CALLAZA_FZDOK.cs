@@ -388,9 +388,8 @@ namespace CALLAZA.MAJETOK
             {
                 if (itemUID == "1")
                 {
-                    // When the user has clicked an item row but no document row is selected, a
-                    // message is shown and nothing is saved.
-                    if (this.callaza_i_bAdd && base.CALLAZA_p_Matrixes["CALLAZA_MDOK"].CALLAZA_m_GetSelectedRows().Count == 0)
+                    // When no document row is selected, a message is shown and nothing is saved.
+                    if (base.CALLAZA_p_Matrixes["CALLAZA_MDOK"].CALLAZA_m_GetSelectedRows().Count == 0)
                     {
                         this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE_01"), 1, "", "", "");
                     }
