@@ -112,7 +112,7 @@ namespace CALLAZA.MAJETOK
             // A double-click only passes a value back when the form was opened from one of the two
             // known parents. Otherwise the event just bubbles on.
             if(pVal.ItemUID== "CALLAZA_GZKM") {
-                if (callaza_i_clsFVTE != null || callaza_i_clsFVTZKM!=null) CALLAZA_m_HandleButton1(pVal.Row);
+                if (pVal.Row >= 0 && (callaza_i_clsFVTE != null || callaza_i_clsFVTZKM!=null)) CALLAZA_m_HandleButton1(pVal.Row);
             }
             base.CALLAZA_m_DOUBLE_CLICK_BeforeActionFALSE(ref pVal, out BubbleEvent);
         }
