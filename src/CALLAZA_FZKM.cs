@@ -144,7 +144,7 @@ namespace CALLAZA.MAJETOK
 				case "CALLAZA_GZKM":
 					// Double click only passes a value back when a known parent exists; pVal.Row
 					// is used as the data row index.
-					if (this.callaza_i_clsFVTE != null || this.callaza_i_clsFVTZKM != null)
+					if ((this.callaza_i_clsFVTE != null || this.callaza_i_clsFVTZKM != null) && pVal.Row >= 0)
 					{
 						CALLAZA_m_HandleButton1(pVal.Row);
 					}
@@ -260,9 +260,9 @@ namespace CALLAZA.MAJETOK
 			{
 				if (callaza_i_clsFVTE != null)
 				{
-					// The check is on the grid's selection, not on the row argument, so a double
-					// click with nothing selected clears the parent's fields.
-					if (this.callaza_i_sboGridZKM.Rows.SelectedRows.Count > 0)
+					// The check is on the row argument, so a row index of -1 clears the parent's
+					// fields.
+					if (callaza_a_iRow >= 0)
 					{
 						//EM
 						callaza_i_sEM = callaza_i_sboGridZKM.DataTable.GetValue("Col2", callaza_a_iRow).ToString(); 						
@@ -292,7 +292,7 @@ namespace CALLAZA.MAJETOK
 				}
 				else if (this.callaza_i_clsFVTZKM != null)
 				{
-					if (this.callaza_i_sboGridZKM.Rows.SelectedRows.Count > 0)
+					if (callaza_a_iRow >= 0)
 					{
 						//EM
 						callaza_i_sEM = callaza_i_sboGridZKM.DataTable.GetValue("Col2", callaza_a_iRow).ToString(); 						
