@@ -433,13 +433,12 @@ namespace CALLAZA.MAJETOK
 															 = callaza_t_oRiadok2[callaza_t_sKeyID].ToString();
 							}
 
-							// After a failed update the loop stops, but the commit below still
-							// runs and keeps the rows updated before it, and the method returns
-							// true.
+							// After a failed update the method returns false without the commit,
+							// so the rollback in finally undoes the rows updated before it.
 							if(callaza_t_oItemProp.Update() != 0)
 							{
 								this.CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_Bussiness.CALLAZA_m_CompanyGetLastErrorMessage());
-								break;
+								return false;
 							}
 						}
 					}
@@ -458,7 +457,7 @@ namespace CALLAZA.MAJETOK
 			finally
 			{
 				// The rollback runs only when the commit was not reached, meaning an exception was
-				// thrown.
+				// thrown or an update failed.
 				if(this.CALLAZA_p_SboCompany.InTransaction)
 				{
 					this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
