@@ -244,7 +244,7 @@ namespace CALLAZA.MAJETOK
                 // Only asset document callers keep the assignment date field. Their primary key is
                 // placed into the last-change select, which HandleButton1 then compares against.
                 // Other callers hide the date field and its label.
-                switch (CALLAZA_p_ParentObject.GetType().FullName)
+                switch (CALLAZA_p_ParentObject == null ? "" : CALLAZA_p_ParentObject.GetType().FullName)
                 {
                     case "CALLAZA.MAJETOK.CALLAZA_FDPDM":
                         // Quotes in the key are doubled before the value goes into the SQL text.
