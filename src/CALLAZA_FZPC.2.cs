@@ -89,13 +89,16 @@ namespace CALLAZA.MAJETOK
 
         /// <summary>
         /// Opens the detail form for the first selected row. The ID is stored first because the
-        /// detail form reads it from this form as its caller. With no selection, indexing [0]
-        /// throws.
+        /// detail form reads it from this form as its caller. With no selection, nothing opens.
         /// </summary>
         private void CALLAZA_m_HandleMatrixDoubleClickMPC()
         {
             CALLAZA_Matrix callaza_l_clsMatrix = CALLAZA_p_Matrixes.Item("CALLAZA_MPC");
             System.Collections.ArrayList callaza_l_alSelectedRows = callaza_l_clsMatrix.CALLAZA_m_GetSelectedRows();
+            if (callaza_l_alSelectedRows.Count == 0)
+            {
+                return;
+            }
             callaza_i_IDCeniny = callaza_l_clsMatrix.CALLAZA_m_GetCellValue("Col1", (int)callaza_l_alSelectedRows[0]);
             CALLAZA_p_AddOn.CALLAZA_m_CreateForm("CALLAZA_FDPC", this);
         }
