@@ -231,12 +231,13 @@ namespace CALLAZA.MAJETOK
                 }
                 else
                 {
+                    callaza_i_sFile = "";
                     callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "FileDialog", "CALLAZA_m_ThreadSetFile_02");
                     base.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg.Replace("%par1%", callaza_l_sFolderName));
                 }
 
-                // The stored file name is checked here, so when the folder was missing, a value
-                // left from an earlier pick or an earlier double-click could still be inserted.
+                // The stored file name is checked here; when the folder was missing it has been
+                // cleared, so a value left from an earlier pick or double-click is not inserted.
                 if (callaza_i_sFile != "" && CALLAZA_m_PridajPrilohu())
                 {
                     CALLAZA_m_RefreshMatrix();
