@@ -170,6 +170,7 @@ namespace CALLAZA.MAJETOK
             string callaza_l_sPath = String.Empty;
             try
             {
+                this.callaza_i_sFile = "";
                 callaza_l_sPath = this.CALLAZA_p_AddOn.CALLAZA_p_sboPathAdmin.AttachmentsFolderPath;
                 if (CALLAZA_p_Bussiness.CALLAZA_m_DirectoryExists(callaza_l_sPath))
                 {   //Otvorenie dialohoveho okna dat.suborov
@@ -182,8 +183,8 @@ namespace CALLAZA.MAJETOK
                 }
 
                 // callaza_i_sFile is shared with the double-click handler, which overwrites it
-                // with the opened attachment's path; if the dialog leaves it unchanged, a stale
-                // value would be inserted again here.
+                // with the opened attachment's path; it is cleared before the dialog, so a stale
+                // value is not inserted again here.
                 if (this.callaza_i_sFile != "")
                 {
                     if (this.CALLAZA_m_PridajPrilohu())
