@@ -611,8 +611,7 @@ namespace CALLAZA.MAJETOK
                         CALLAZA_p_CelkovySumar = sSQLCPI;
                     }
 
-                    // Doplnenie obdobia a datumu uctovania do prikazov na nastavenie priznaku zauctovania
-                    callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac = callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac.Replace("callaza_DatumUctovania", CALLAZA_p_Items["CALLAZA_EDU"].CALLAZA_p_ValueConverted);
+                    // Doplnenie obdobia do prikazov na nastavenie priznaku zauctovania
                     callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac = callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac.Replace("callaza_rok", CALLAZA_p_ParentFormFDSO.CALLAZA_p_AktualnyRok);
                     callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac = callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac.Replace("callaza_mesiac", CALLAZA_p_ParentFormFDSO.CALLAZA_p_AktualnyMesiac);
                     callaza_i_sUpdateNastavenieZauctovanehoObdobiaRokMesiac = callaza_i_sUpdateNastavenieZauctovanehoObdobiaRokMesiac.Replace("callaza_rok", CALLAZA_p_ParentFormFDSO.CALLAZA_p_AktualnyRok);
@@ -966,7 +965,8 @@ namespace CALLAZA.MAJETOK
                 {
                     //Zauctovanie podla zvolenej strediska
                     bUspesneZauctovane = CALLAZA_m_ZauctujJournalEntriesPomerne(callaza_i_bCostingCodeMD, callaza_i_bCostingCodeDAL, callaza_i_bProjectCodeMD, callaza_i_bProjectCodeDAL, callaza_i_sRef1);
-                    CALLAZA_m_NastavPriznakZauctovaniaInsertRozpisUctovaniaNaStrediska();
+                    if (bUspesneZauctovane)
+                        CALLAZA_m_NastavPriznakZauctovaniaInsertRozpisUctovaniaNaStrediska();
                 }
                 else
                 {
@@ -1226,6 +1226,8 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_JournalEntriesLine odJournalEntriesLineMD = null;
                     CALLAZA_JournalEntriesLine odJournalEntriesLineDA = null;
 
+                    CALLAZA_p_SboCompany.StartTransaction();
+
                     foreach (DataRow drPolozka in odtPolozky.Rows)
                     {
 
@@ -1373,6 +1375,7 @@ namespace CALLAZA.MAJETOK
                     if(!odJournelEntries.Equals(null))
                     //vytvorenie posledneho dokladu
                         odJournelEntries.CALLAZA_m_JournalEntriesAdd(odJournelEntries);
+                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
 
 
 
@@ -1383,6 +1386,7 @@ namespace CALLAZA.MAJETOK
                 bUspesneZauctovane = false;
                 callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_HandleZauctujOdpisy_05");
                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg + err.Message+ " (CALLAZA_m_ZauctujJournalEntriesPomerne)");
+                if (CALLAZA_p_SboCompany.InTransaction) { CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack); }
             }
             return bUspesneZauctovane;
         }
@@ -1397,6 +1401,7 @@ namespace CALLAZA.MAJETOK
                 if (CALLAZA_p_ParentFormFDSO.CALLAZA_p_IntervalSpracovania == "1")
                 {
                     sSQL = callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac.Replace("callaza_doklad", callaza_a_sReference);
+                    sSQL = sSQL.Replace("callaza_DatumUctovania", CALLAZA_p_Items["CALLAZA_EDU"].CALLAZA_p_ValueConverted);
                     sSQL = sSQL.Replace("callaza_TransId", callaza_a_sTransId);
                     sSQL = sSQL.Replace("callaza_ucetMDO", callaza_a_sUcetMDO);
                     sSQL = sSQL.Replace("callaza_ucetDO", callaza_a_sUcetDO);
