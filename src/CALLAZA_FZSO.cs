@@ -897,7 +897,7 @@ namespace CALLAZA.MAJETOK
                 if (callaza_i_bPomerneUctovanieSTR && callaza_i_bOdpisyStredisko)
                 {
                     callaza_l_bZauctovane = CALLAZA_m_ZauctujJournalEntriesPomerne(callaza_i_bCostingCodeMD, callaza_i_bCostingCodeDAL, callaza_i_bProjectCodeMD, callaza_i_bProjectCodeDAL, callaza_i_sRef1);
-                    CALLAZA_m_NastavPriznakZauctovaniaInsertRozpisUctovaniaNaStrediska();
+                    if (callaza_l_bZauctovane) CALLAZA_m_NastavPriznakZauctovaniaInsertRozpisUctovaniaNaStrediska();
                 }
                 else
                 {
@@ -1154,6 +1154,8 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_JournalEntriesLine callaza_l_clsJournalEntriesLineCredit = null;
                     CALLAZA_JournalEntriesLine callaza_l_clsJournalEntriesLineDebit = null;
 
+                    CALLAZA_p_SboCompany.StartTransaction();
+
                     foreach (DataRow callaza_l_drRowDM in callaza_l_oDM.Rows)
                     {
                         callaza_l_sMajetokID = callaza_l_drRowDM["Col10"].ToString();
@@ -1302,6 +1304,7 @@ namespace CALLAZA.MAJETOK
                     {
                         callaza_l_clsJournalEntries.CALLAZA_m_JournalEntriesAdd(callaza_l_clsJournalEntries);
                     }
+                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
                 }
             }
             catch (Exception ex)
@@ -1309,6 +1312,7 @@ namespace CALLAZA.MAJETOK
                 callaza_l_bZauctovane = false;
                 callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_HandleZauctujOdpisy_05");
                 CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg + ex.Message + " (CALLAZA_m_ZauctujJournalEntriesPomerne)");
+                if (CALLAZA_p_SboCompany.InTransaction) { CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack); }
             }
             return callaza_l_bZauctovane;
         }
