@@ -432,13 +432,12 @@ namespace CALLAZA.MAJETOK
 
                 Int32 callaza_a_iOcr = 1;
                 // Builds a positional list in which slot N belongs to dimension N. When a row's
-                // Col1 skips ahead of the counter, one extra ';' keeps the later values in their
-                // slots. For example, rows with Col1 1 and 3 and Col3 "A" and "C" give "A;;C;",
-                // which is trimmed to "A;;C". Only one empty slot is added per row, so a jump of
-                // two or more dimensions adds just one gap.
+                // Col1 skips ahead of the counter, one extra ';' per skipped dimension keeps the
+                // later values in their slots. For example, rows with Col1 1 and 3 and Col3 "A"
+                // and "C" give "A;;C;", which is trimmed to "A;;C".
                 foreach (DataRow row in dt.Rows)
                 {
-                    if (row["Col1"].ToString() != callaza_a_iOcr.ToString())
+                    while (callaza_a_iOcr < Int32.Parse(row["Col1"].ToString()))
                     {
                         callaza_a_sIteams += ";";
                         callaza_a_iOcr++;
