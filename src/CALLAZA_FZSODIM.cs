@@ -414,17 +414,17 @@ namespace CALLAZA.MAJETOK
 				System.Data.DataTable callaza_l_dtMatrix = callaza_i_clsMatrix.CALLAZA_m_GetRecords();
 				int callaza_l_rCounter = 1;
 				// This builds the reverse of the split in CALLAZA_m_HandleStrediska, with one
-				// semicolon-ended segment per dimension. A row whose Col1 differs from the
-				// expected number gets one extra empty segment first. Rows 1, 2, 4 with codes A,
+				// semicolon-ended segment per dimension. A row whose Col1 is above the expected
+				// number gets one empty segment per skipped dimension first. Rows 1, 2, 4 with codes A,
 				// B, D give "A;B;;D;", and the trim below turns that into "A;B;;D".
 				foreach (DataRow callaza_l_zaznam in callaza_l_dtMatrix.Rows)
 				{
-					if (callaza_l_zaznam["Col1"].ToString() != callaza_l_rCounter.ToString())
+					while (int.Parse(callaza_l_zaznam["Col1"].ToString()) > callaza_l_rCounter)
 					{
 						callaza_l_sStr = callaza_l_sStr + ";";
 						callaza_l_rCounter++;
 					}
-					callaza_l_rCounter++;
+					callaza_l_rCounter = int.Parse(callaza_l_zaznam["Col1"].ToString()) + 1;
 					callaza_l_sStr = callaza_l_sStr + callaza_l_zaznam["Col3"].ToString() + ";";
 				}
 				// Only one parent reference is set, so the first non-null branch wins. The first
