@@ -268,6 +268,7 @@ namespace CALLAZA.MAJETOK
             if (CALLAZA_p_ParentFormFDPDMP != null)
             {
                 if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujMD) { CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujMD = false; }
+                else if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujDAL) { CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujDAL = false; }
                 else if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedOdpisyUctujMD) { CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedOdpisyUctujMD = false; }
                 else if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedOdpisyUctujDAL) { CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedOdpisyUctujDAL = false; }
             }
