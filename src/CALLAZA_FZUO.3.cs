@@ -384,8 +384,7 @@ namespace CALLAZA.MAJETOK
             }
             else
             {
-                // This chain checks PohybUctujMD and the two Odpisy flags. It does not check
-                // PressedPohybUctujDAL.
+                // This chain checks both Pohyb flags and the two Odpisy flags.
                 if (CALLAZA_p_ParentFormFDPDMP != null)
                 {
                     if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujMD)
@@ -394,7 +393,11 @@ namespace CALLAZA.MAJETOK
                     }
                     else
                     {
-                        if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedOdpisyUctujMD)
+                        if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujDAL)
+                        {
+                            CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedPohybUctujDAL = false;
+                        }
+                        else if (CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedOdpisyUctujMD)
                         {
                             CALLAZA_p_ParentFormFDPDMP.CALLAZA_p_PressedOdpisyUctujMD = false;
                         }
