@@ -186,13 +186,12 @@ namespace CALLAZA.MAJETOK
 			// the string to ANSI text. 
 			pBytes = Marshal.StringToCoTaskMemAnsi( szString ); 
 			// Send the converted ANSI string to the printer. 
-			SendBytesToPrinter( szPrinterName, pBytes, dwCount ); 
+			bool bSuccess = SendBytesToPrinter( szPrinterName, pBytes, dwCount ); 
 			// The buffer from StringToCoTaskMemAnsi must be released with FreeCoTaskMem, the
 			// matching allocator.
 			Marshal.FreeCoTaskMem( pBytes ); 
-			// This returns true even when the print failed, because the result of
-			// SendBytesToPrinter is ignored.
-			return true; 
+			// This returns the result of SendBytesToPrinter, so a failed print gives false.
+			return bSuccess; 
 		} 
 	}
 
