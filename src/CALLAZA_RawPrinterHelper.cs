@@ -169,9 +169,9 @@ namespace CALLAZA.MAJETOK
 			// the string to ANSI text.
 			pBytes = Marshal.StringToCoTaskMemAnsi(szString);
 			// Send the converted ANSI string to the printer.
-			SendBytesToPrinter(szPrinterName, pBytes, dwCount);
+			bool success = SendBytesToPrinter(szPrinterName, pBytes, dwCount);
 			Marshal.FreeCoTaskMem(pBytes);
-			return true;
+			return success;
 		}
 		#endregion
 	}
