@@ -230,9 +230,9 @@ namespace CALLAZA.MAJETOK
 		/// </summary>
 		public void CALLAZA_m_CreatePDFAndSave(DataSet callaza_a_dsDataSet, string callaza_a_sPathToRpt, string callaza_a_sPathToPdf)
 		{
+			ReportDocument	rdReport = new ReportDocument();
 			try
 			{
-				ReportDocument	rdReport = new ReportDocument();
 		
 				rdReport.Load(callaza_a_sPathToRpt);
 				rdReport.SetDataSource(callaza_a_dsDataSet);
@@ -279,7 +279,12 @@ namespace CALLAZA.MAJETOK
 			catch (Exception exc)
 			{
 				throw exc;
-			}			
+			}
+			finally
+			{
+				rdReport.Close();
+				rdReport.Dispose();
+			}
 		}
 	}
 }
