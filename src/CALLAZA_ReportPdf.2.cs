@@ -259,9 +259,9 @@ namespace CALLAZA.MAJETOK
         /// </summary>
         public void CALLAZA_m_CreatePDFAndSave(DataSet callaza_a_dsDataSet, string callaza_a_sPathToRpt, string callaza_a_sPathToPdf)
         {
+            ReportDocument rd = new ReportDocument();
             try
             {
-                ReportDocument rd = new ReportDocument(); 
 
                 rd.Load(callaza_a_sPathToRpt);
                 // The data set is bound directly, so the report does not log on to a database.
@@ -312,6 +312,11 @@ namespace CALLAZA.MAJETOK
             catch (Exception callaza_a_e)
             {
                 throw callaza_a_e;
+            }
+            finally
+            {
+                rd.Close();
+                rd.Dispose();
             }
         }
 #endregion
