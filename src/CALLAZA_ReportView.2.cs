@@ -107,6 +107,7 @@ namespace CALLAZA.MAJETOK
         public void CALLAZA_m_ShowReport(string callaza_a_sNameRpt, string callaza_a_sLocation, Hashtable callaza_a_htParams,
                                      System.Data.DataSet callaza_a_dsInputData, bool callaza_a_bSetConnectionInfo, bool callaza_a_bSetDataSourceDataSet, string callaza_a_sFilePath)
         {
+            ReportDocument crReportDocument = null;
             try
             {
                 // Opens the report when a report user is set or integrated security is on. Passing
@@ -129,7 +130,7 @@ namespace CALLAZA.MAJETOK
                         sRptPath = CALLAZA_p_AddOn.CALLAZA_p_RptDirectoryPath + callaza_a_sNameRpt + CALLAZA_p_AddOn.CALLAZA_p_RptExtension;
                     }
 
-                    ReportDocument crReportDocument = new ReportDocument();
+                    crReportDocument = new ReportDocument();
                     crReportDocument.Load(sRptPath);
 
                     TableLogOnInfos crTableLogOnInfos = new TableLogOnInfos();
@@ -300,6 +301,12 @@ namespace CALLAZA.MAJETOK
                 {
                     callaza_i_crCrystalReportViewer.Dispose();    //odstranuje z pamate objekt reportu
                     callaza_i_crCrystalReportViewer = null;
+                }
+                if (crReportDocument != null)
+                {
+                    crReportDocument.Close();
+                    crReportDocument.Dispose();
+                    crReportDocument = null;
                 }
             }
         }

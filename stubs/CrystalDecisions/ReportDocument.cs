@@ -48,6 +48,17 @@ namespace CrystalDecisions.CrystalReports.Engine
             callaza_i_sFilePath = callaza_a_sFileName ?? string.Empty;
         }
 
+        // Unloads the report: only its file name was loaded.
+        public void Close()
+        {
+            callaza_i_sFilePath = string.Empty;
+        }
+
+        public void Dispose()
+        {
+            Close();
+        }
+
         public void SetDataSource(DataSet callaza_a_dsDataSet)
         {
             foreach (DataTable callaza_loc_dtTable in callaza_a_dsDataSet.Tables)
