@@ -127,6 +127,7 @@ namespace CALLAZA.MAJETOK
         /// <param name="callaza_a_sFilePath">Cesta k reportom.</param>
         public void CALLAZA_m_ShowReport(string callaza_a_sNameRpt, string callaza_a_sLocation, Hashtable callaza_a_htParams, DataSet callaza_a_dsInputData, bool callaza_a_bSetConnectionInfo, bool callaza_a_bSetDataSourceDataSet, string callaza_a_sFilePath)
         {
+            ReportDocument rdReport = null;
             try
             {
 
@@ -150,7 +151,7 @@ namespace CALLAZA.MAJETOK
                     {
                         sPathToReport = this.CALLAZA_p_AddOn.CALLAZA_p_RptDirectoryPath + callaza_a_sNameRpt + this.CALLAZA_p_AddOn.CALLAZA_p_RptExtension;
                     }
-                    ReportDocument rdReport = new ReportDocument();
+                    rdReport = new ReportDocument();
 
                     rdReport.Load(sPathToReport);
 
@@ -407,6 +408,11 @@ namespace CALLAZA.MAJETOK
                 {
                     callaza_i_crCrystalReportViewer.Dispose();
                     callaza_i_crCrystalReportViewer = null;
+                }
+                if (rdReport != null)
+                {
+                    rdReport.Close();
+                    rdReport.Dispose();
                 }
             }
         }
