@@ -201,6 +201,8 @@ namespace CALLAZA.MAJETOK
 					{
 						foreach (DataRow lrDataRow in callaza_a_dtMajetok.Rows)
 						{
+							if (lrDataRow["U_CALLAZA_IC"].ToString() == "999999999999999999" || lrDataRow["U_CALLAZA_IC"].ToString() == "ZZZZZZZZZZZZZZZZZZ")
+								continue;
 							callaza_lrkSetVsetkychKM = callaza_a_dsMajetok.Tables["KM"].NewRow();
 							callaza_lrkSetVsetkychKM["Stredisko"] = lrDataRow["Stredisko"];
 							callaza_lrkSetVsetkychKM["Projekty"] = lrDataRow["Projekty"];
