@@ -16,8 +16,8 @@ namespace CALLAZA.MAJETOK
         public CALLAZA_Bussiness CALLAZA_p_Bussiness => this.callaza_i_clsBusiness;
 
         /// <summary>
-        /// These totals are instance fields that are only ever added to, never reset, so a second
-        /// run on the same instance starts from the previous run's totals.
+        /// These totals are instance fields that are reset at the start of each fill and then
+        /// added to, so each run starts from zero.
         /// </summary>
         decimal callaza_i_dSumaAktivnehoMajetku;
         decimal callaza_i_dSumaVyradenehoMajetku;
@@ -168,12 +168,16 @@ namespace CALLAZA.MAJETOK
                 row["Jazyk"] = (object)(CALLAZA.Base.CALLAZA_Lang.CALLAZA_p_MessagesLng);
                 callaza_a_dsMajetok.Tables["EvidenciaKM"].Rows.Add(row);
                 int index = 0;
+                callaza_i_dSumaAktivnehoMajetku = 0m;
+                callaza_i_dSumaVyradenehoMajetku = 0m;
                 if (callaza_a_dtMajetok != null)
                 {
                     if (callaza_a_dtMajetok.Rows.Count > 0)
                     {
                         foreach (DataRow callazaAADtMajetok in callaza_a_dtMajetok.Rows)
                         {
+                            if (callazaAADtMajetok["U_CALLAZA_IC"].ToString() == "999999999999999999" || callazaAADtMajetok["U_CALLAZA_IC"].ToString() == "ZZZZZZZZZZZZZZZZZZ")
+                                continue;
                             row = callaza_a_dsMajetok.Tables["KM"].NewRow();
                             row["Stredisko"] = callazaAADtMajetok["Stredisko"];
                             row["Projekty"] = callazaAADtMajetok["Projekty"];
