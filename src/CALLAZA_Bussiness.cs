@@ -2064,13 +2064,13 @@ namespace CALLAZA.MAJETOK
             {
                 callaza_loc_sChar = callaza_a_sString.Substring(i, 1).ToUpper();
                 //porovnanie znaku s povolenymi rozsahmi
-                callaza_loc_iComparedTo = callaza_loc_sChar.CompareTo("A");
-                callaza_loc_iCompareTo = callaza_loc_sChar.CompareTo("Z");
-                callaza_loc_icomparedTo0 = callaza_loc_sChar.CompareTo("0");
-                callaza_loc_icomparedTo9 = callaza_loc_sChar.CompareTo("9");
+                callaza_loc_iComparedTo = string.CompareOrdinal(callaza_loc_sChar, "A");
+                callaza_loc_iCompareTo = string.CompareOrdinal(callaza_loc_sChar, "Z");
+                callaza_loc_icomparedTo0 = string.CompareOrdinal(callaza_loc_sChar, "0");
+                callaza_loc_icomparedTo9 = string.CompareOrdinal(callaza_loc_sChar, "9");
 
                 // A character passes if it falls between "A" and "Z" or between "0" and "9" under
-                // string comparison.
+                // ordinal comparison, so letters with diacritics are refused.
                 if ((callaza_loc_iComparedTo >= 0 && callaza_loc_iCompareTo <= 0) || (callaza_loc_icomparedTo0 >= 0 && callaza_loc_icomparedTo9 <= 0))
                 {
                     callaza_a_sStringOut = callaza_a_sStringOut + callaza_loc_sChar;
