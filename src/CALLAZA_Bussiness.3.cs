@@ -1719,12 +1719,11 @@ namespace CALLAZA.MAJETOK
 			for (int i = 0; i < callaza_a_sString.Length; i++)
 			{
 				string strChar = callaza_a_sString.Substring(i, 1).ToUpper();
-				// The checks use culture-sensitive string comparison, so some accented letters can
-				// sort between "A" and "Z".
-				int callaza_loc_iCompAlfaMin = strChar.CompareTo("A");
-				int callaza_loc_iCompAlfaMax = strChar.CompareTo("Z");
-				int callaza_loc_iCompNumMin = strChar.CompareTo("0");
-				int callaza_loc_iCompNumMax = strChar.CompareTo("9");
+				// The checks use ordinal comparison, so accented letters are refused.
+				int callaza_loc_iCompAlfaMin = string.CompareOrdinal(strChar, "A");
+				int callaza_loc_iCompAlfaMax = string.CompareOrdinal(strChar, "Z");
+				int callaza_loc_iCompNumMin = string.CompareOrdinal(strChar, "0");
+				int callaza_loc_iCompNumMax = string.CompareOrdinal(strChar, "9");
 
 				if ((callaza_loc_iCompAlfaMin >= 0 && callaza_loc_iCompAlfaMax <= 0) ||
 					 (callaza_loc_iCompNumMin >= 0 && callaza_loc_iCompNumMax <= 0))
