@@ -1147,7 +1147,7 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception callaza_l_ex)
             {
-                throw new Exception(CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFolder :: " + callaza_l_ex.Message);
+                CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFolder :: " + callaza_l_ex.Message);
             }
             finally
             {
@@ -1301,7 +1301,7 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception callaza_l_ex)
             {
-                throw new Exception(CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFile :: " + callaza_l_ex.Message);
+                CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFile :: " + callaza_l_ex.Message);
             }
             finally
             {
