@@ -949,7 +949,7 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception loEx)
             {
-                throw new Exception(CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFile :: " + loEx.Message);
+                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_ThreadSetFile :: " + loEx.Message, 1, "", "", "");
             }
             finally
             {
