@@ -292,12 +292,18 @@ namespace CALLAZA.MAJETOK
                 CALLAZA_m_SetMatrixColumnNames(matrix);
                 CALLAZA_m_SetComboBoxValues();
                 CALLAZA_m_SetMatrixDBDatasources(matrix);
-                // The form is frozen only around the query and the load so the grid repaints once.
-                // An exception between these lines leaves it frozen.
+                // The form is frozen only around the query and the load so the grid repaints once;
+                // finally unfreezes it even when the query throws.
                 this.CALLAZA_p_SboForm.Freeze(true);
-                dbds.Query(oConditions);
-                matrix.CALLAZA_p_SboMatrix.LoadFromDataSource();
-                this.CALLAZA_p_SboForm.Freeze(false);
+                try
+                {
+                    dbds.Query(oConditions);
+                    matrix.CALLAZA_p_SboMatrix.LoadFromDataSource();
+                }
+                finally
+                {
+                    this.CALLAZA_p_SboForm.Freeze(false);
+                }
             }
             catch (Exception ex)
             {
