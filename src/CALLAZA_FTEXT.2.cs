@@ -179,9 +179,8 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception l_Ex)
             {
-                // An exception thrown here is on a background thread and is not caught by the
-                // event handler.
-                throw new Exception("CALLAZA_m_ThreadZapisDoSuboru :: " + l_Ex.Message);
+                // This runs on a background thread, so the error is shown here.
+                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox("CALLAZA_m_ThreadZapisDoSuboru :: " + l_Ex.Message);
             }
         }
 
