@@ -11,8 +11,7 @@ namespace CALLAZA.MAJETOK
 {
 	/// <summary>
 	/// Builds the data set for the low-value asset register report and saves it as a PDF. The
-	/// active and retired totals are instance fields that only ever grow, so each total covers
-	/// every call made on the same instance.
+	/// active and retired totals are instance fields that are reset at the start of each fill.
 	/// </summary>
 	public class CALLAZA_TlacEvidenciaKM
 	{
@@ -195,6 +194,8 @@ namespace CALLAZA.MAJETOK
 
 				callaza_a_dsMajetok.Tables["EvidenciaKM"].Rows.Add(callaza_lrkSetVsetkychKM);
 				int iMajetokCount = 0;
+				callaza_i_dSumaAktivnehoMajetku = 0m;
+				callaza_i_dSumaVyradenehoMajetku = 0m;
 				if (callaza_a_dtMajetok != null)
 				{
 					if (callaza_a_dtMajetok.Rows.Count > 0)
