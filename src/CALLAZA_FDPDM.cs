@@ -1294,7 +1294,8 @@ namespace CALLAZA.MAJETOK
                 this.CALLAZA_p_SboForm.Freeze(false);
             }
 
-            base.CALLAZA_m_Duplicate_BeforeActionTRUE(ref callaza_a_sboForm, ref pVal, out BubbleEvent);
+            if (BubbleEvent)
+                base.CALLAZA_m_Duplicate_BeforeActionTRUE(ref callaza_a_sboForm, ref pVal, out BubbleEvent);
         }
         // MENU EVENTS S}
 
@@ -2231,7 +2232,7 @@ namespace CALLAZA.MAJETOK
                 // Values
                 valvatorParamListWithValueForSP.Add(callaza_a_sMajetokID);
                 // Level "1" and key 0 are what the delete button passes. A non-empty result means
-                // success. On error "" is returned and shown as an empty message.
+                // success. On error the procedure's message is shown and "" is returned.
                 valvatorParamListWithValueForSP.Add(callaza_a_sLevel);
                 valvatorParamListWithValueForSP.Add(callaza_loc_sFK);
                 valvatorParamListWithValueForSP.Add("");
@@ -2240,6 +2241,10 @@ namespace CALLAZA.MAJETOK
                 if (!valvatorResultSPGetCislo.CALLAZA_p_IsError)
                 {
                     callaza_loc_error = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_VymazKartuMajetku_01");
+                }
+                else
+                {
+                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(valvatorResultSPGetCislo.CALLAZA_p_ErrorDescription);
                 }
             }
             catch (System.Exception exc)
@@ -2295,6 +2300,10 @@ namespace CALLAZA.MAJETOK
                     if (this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, callaza_loc_tlacidlo1Text, callaza_loc_tlacidlo2Text) == 1)
                     {
                         string callaza_loc_result = this.CALLAZA_m_VymazKartuMajetku(this.CALLAZA_m_ParseInt(this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value), "1", 0);
+                        if (callaza_loc_result == "")
+                        {
+                            return;
+                        }
                         this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_result);
 
                         // After deleting, the data supply is reloaded and the form steps to the
@@ -3243,9 +3252,9 @@ namespace CALLAZA.MAJETOK
             // Menu 2561 opens the business-partner master data. Its card-code field is filled in
             // and "1" is pressed to find the partner.
             this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.ActivateMenuItem("2561");
-            this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(134, 0, "5", callaza_i_sValueOfLinkedTo);
+            this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(134, 1, "5", callaza_i_sValueOfLinkedTo);
             // Link z editu na Vyrobcu, Dodavatela
-            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(134, 0).Items.Item("1").Click();
+            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.Forms.GetFormByTypeAndCount(134, 1).Items.Item("1").Click();
         }
 
         private void CALLAZA_m_HandleLinkUmiestnenie(string callaza_a_sItemUID)
@@ -3547,7 +3556,7 @@ namespace CALLAZA.MAJETOK
                                                                 string vlastnyDotaz2 = this.callaza_i_sSelectOdpisPomerny;
                                                                 vlastnyDotaz2 = vlastnyDotaz2.Replace("callaza_IdOdpisu", this.callaza_i_sIDOdpis);
                                                                 vlastnyDotaz2 = vlastnyDotaz2.Replace("callaza_parameter", this.callaza_i_sIDMajetok);
-                                                                vlastnyDotaz2 = vlastnyDotaz2.Replace("callaza_DatumUctovania", callaza_a_sDatumUctovania);
+                                                                vlastnyDotaz2 = vlastnyDotaz2.Replace("callaza_DatumUctovania", callaza_loc_sDatumUctovania);
                                                                 this.callaza_i_dtOdpisPomerny = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(vlastnyDotaz2);
                                                             }
                                                         }
