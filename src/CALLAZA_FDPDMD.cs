@@ -793,6 +793,7 @@ namespace CALLAZA.MAJETOK
 
         private void CALLAZA_m_DeleteZnizenieCeny(int callaza_a_iPohybID, int callaza_a_iMajetokID, string callaza_a_sPriznak)
         {
+            bool callaza_l_bVlastnaTransakcia = !this.CALLAZA_p_SboCompany.InTransaction;
             try
             {
                 System.Collections.ArrayList l_clsInParameters = new System.Collections.ArrayList();
@@ -800,10 +801,10 @@ namespace CALLAZA.MAJETOK
                 l_clsInParameters.Add(callaza_a_iMajetokID);
                 l_clsInParameters.Add(callaza_a_sPriznak);
 
-                // Joins the caller's transaction when one is open. The commit or rollback below
-                // then also ends the caller's transaction, as in the storno path of
-                // CALLAZA_m_SpracujZauctovanie.
-                if (!this.CALLAZA_p_SboCompany.InTransaction)
+                // Joins the caller's transaction when one is open, as in the storno path of
+                // CALLAZA_m_SpracujZauctovanie: a failure rolls it back, a success leaves it open
+                // for the caller's commit.
+                if (callaza_l_bVlastnaTransakcia)
                 {
                     this.CALLAZA_p_SboCompany.StartTransaction();
                 }
@@ -815,6 +816,7 @@ namespace CALLAZA.MAJETOK
 
                 if (l_clsResult.CALLAZA_p_IsError)
                 {
+                    this.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
                     this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
                         l_clsResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                 }
@@ -833,7 +835,7 @@ namespace CALLAZA.MAJETOK
                         this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
                             l_clsResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                     }
-                    else
+                    else if (callaza_l_bVlastnaTransakcia)
                     {
                         this.CALLAZA_p_SboCompany.EndTransaction(
                             SAPbobsCOM.BoWfTransOpt.wf_Commit);
@@ -847,9 +849,9 @@ namespace CALLAZA.MAJETOK
             }
             finally
             {
-                // Covers the path where the delete procedure fails. That branch only shows a
-                // message, and the transaction is rolled back here.
-                if (this.CALLAZA_p_SboCompany.InTransaction)
+                // A transaction this method opened and did not finish, for example after an
+                // exception, is rolled back here.
+                if (this.CALLAZA_p_SboCompany.InTransaction && callaza_l_bVlastnaTransakcia)
                 {
                     this.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
                 }
@@ -893,8 +895,7 @@ namespace CALLAZA.MAJETOK
 
                 if (l_clsResult.CALLAZA_p_IsError)
                 {
-                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
-                        l_clsResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                    throw new System.Exception(l_clsResult.CALLAZA_p_ErrorDescription);
                 }
             }
             catch (System.Exception ex)
@@ -1426,6 +1427,10 @@ namespace CALLAZA.MAJETOK
             }
             catch (System.Exception ex)
             {
+                if (this.CALLAZA_p_SboCompany.InTransaction)
+                {
+                    this.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
+                }
                 throw new System.Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_VymazDoklad :: " + ex.Message);
             }
         }
@@ -1780,8 +1785,12 @@ namespace CALLAZA.MAJETOK
                             this.CALLAZA_m_NastavPriznakZauctovania();
                         }
 
-                        // The flag update may already have ended the transaction, so commit only
-                        // when one is still open.
+                        // A failed flag update rolls the transaction back: nothing is reported as
+                        // posted.
+                        if (!this.CALLAZA_p_SboCompany.InTransaction)
+                        {
+                            return bLocked;
+                        }
                         if (this.CALLAZA_p_SboCompany.InTransaction)
                         {
                             this.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_Commit);
@@ -1804,12 +1813,16 @@ namespace CALLAZA.MAJETOK
                             this.CALLAZA_m_ParseInt(this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value)))
                     {
                         // A reversal copies the movement to the cancelled records first, then
-                        // deletes it with "S". DeleteZnizenieCeny commits the shared transaction
-                        // itself after recalculating the card.
+                        // deletes it with "S". DeleteZnizenieCeny rolls the shared transaction back
+                        // on failure and leaves it open for the commit below on success.
                         this.CALLAZA_m_DeleteZnizenieCeny(
                             this.CALLAZA_m_ParseInt(this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value),
                             this.CALLAZA_m_ParseInt(this.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value),
                             "S");
+                        if (!this.CALLAZA_p_SboCompany.InTransaction)
+                        {
+                            return bLocked;
+                        }
 
                         if (this.CALLAZA_p_SboCompany.InTransaction)
                         {
@@ -1922,6 +1935,10 @@ namespace CALLAZA.MAJETOK
 
             if (l_clsRecordResult.CALLAZA_p_IsError)
             {
+                if (this.CALLAZA_p_SboCompany.InTransaction)
+                {
+                    this.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
+                }
                 this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
                 this.CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " +
                     l_clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
@@ -2077,7 +2094,7 @@ namespace CALLAZA.MAJETOK
             }
             else
             {
-                l_clsJournalEntriesLineDebit.CALLAZA_p_ProjectCode = "";
+                if (!callaza_a_bProjectCodeMD) l_clsJournalEntriesLineDebit.CALLAZA_p_ProjectCode = "";
             }
 
             CALLAZA.Base.JournalEntries.CALLAZA_JournalEntries l_clsJournalEntries = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntries(this.CALLAZA_p_SboCompany);
@@ -3046,6 +3063,10 @@ namespace CALLAZA.MAJETOK
 
                         if (l_clsRecordResult.CALLAZA_p_IsError)
                         {
+                            if (this.CALLAZA_p_SboCompany.InTransaction)
+                            {
+                                this.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
+                            }
                             this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
                                 this.CALLAZA_p_FormName + ".CALLAZA_m_RefreshSumaPohybu MPOH:: " +
                                 l_clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
