@@ -41,6 +41,7 @@ namespace CALLAZA.MAJETOK
         private string callaza_i_sZaradenieDALFormat;
         private decimal callaza_i_dZmenaSumyPohybu;
         private bool callaza_i_bBubbleEvent;
+        private bool callaza_i_bZhodnotenieVymazane;
         private string[,] callaza_i_aCols;
         private DataTable callaza_i_dtUdajeKarty;
 
@@ -683,6 +684,7 @@ namespace CALLAZA.MAJETOK
         {
             try
             {
+                callaza_i_bZhodnotenieVymazane = false;
                 ArrayList arlInParams = new ArrayList();
                 arlInParams.Add(callaza_a_iPohybID);
                 arlInParams.Add(callaza_a_iMajetokID);
@@ -714,6 +716,7 @@ namespace CALLAZA.MAJETOK
                     {
                         // Potvrdenie vsetkych zmien v databaze
                         CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
+                        callaza_i_bZhodnotenieVymazane = true;
                     }
                 }
             }
@@ -755,7 +758,7 @@ namespace CALLAZA.MAJETOK
 
                 if (clsResultSP.CALLAZA_p_IsError)
                 {
-                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(clsResultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                    throw new Exception(clsResultSP.CALLAZA_p_ErrorDescription);
                 }
             }
             catch (Exception exc)
@@ -1153,6 +1156,10 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception exc)
             {
+                if (CALLAZA_p_SboCompany.InTransaction)
+                {
+                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                }
                 throw new Exception(CALLAZA_p_FormName + ".CALLAZA_m_VymazDoklad :: " + exc.Message);
             }
         }
@@ -1367,8 +1374,8 @@ namespace CALLAZA.MAJETOK
                 {
                     if (CALLAZA_p_Items["CALLAZA_HZPO"].CALLAZA_p_Value == "Y")
                     {
-                        callaza_i_sSelectPocetObdobiZostavajucich = callaza_i_sSelectPocetObdobiZostavajucich.Replace("callaza_parameter1", CALLAZA_p_Items["CALLAZA_ECOOD"].CALLAZA_p_ValueConverted);
-                        string sSql = callaza_i_sSelectPocetObdobiZostavajucich.Replace("callaza_parameter2", CALLAZA_p_DatumUplatneniaUOdpisy);
+                        string sSql = callaza_i_sSelectPocetObdobiZostavajucich.Replace("callaza_parameter1", CALLAZA_p_Items["CALLAZA_ECOOD"].CALLAZA_p_ValueConverted);
+                        sSql = sSql.Replace("callaza_parameter2", CALLAZA_p_DatumUplatneniaUOdpisy);
 
                         clsDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(sSql);
 
@@ -1668,6 +1675,11 @@ namespace CALLAZA.MAJETOK
                             CALLAZA_m_NastavPriznakZauctovania();
                         }
 
+                        if (!CALLAZA_p_SboCompany.InTransaction)
+                        {
+                            return blVyslednyStav;
+                        }
+
                         if (CALLAZA_p_SboCompany.InTransaction)
                         {
                             CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
@@ -1686,6 +1698,10 @@ namespace CALLAZA.MAJETOK
                         if (CALLAZA_m_KopirujDoStornovanych(CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value)))
                         {
                             CALLAZA_m_DeleteTechnickeZhodnotenie(CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value), CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "S");
+                            if (!callaza_i_bZhodnotenieVymazane)
+                            {
+                                return blVyslednyStav;
+                            }
 
                             if (CALLAZA_p_SboCompany.InTransaction)
                             {
@@ -1778,6 +1794,10 @@ namespace CALLAZA.MAJETOK
 
             if (clsRecordResult.CALLAZA_p_IsError)
             {
+                if (CALLAZA_p_SboCompany.InTransaction)
+                {
+                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                }
                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " + clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
             }
         }
@@ -2616,6 +2636,10 @@ namespace CALLAZA.MAJETOK
 
                         if (clsRecordResult.CALLAZA_p_IsError)
                         {
+                            if (CALLAZA_p_SboCompany.InTransaction)
+                            {
+                                CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                            }
                             CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_RefreshSumaPohybu MPOH:: " + clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                         }
                         else
