@@ -1185,15 +1185,14 @@ namespace CALLAZA.MAJETOK
                 CALLAZA.Base.StoredProcs.CALLAZA_ResultSP callaza_l_clsResultSP = callaza_l_clsStoredProc.CALLAZA_m_RunSP("sp_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DeleteVyradenieDM", callaza_l_alParameters);
                 if (callaza_l_clsResultSP.CALLAZA_p_IsError == true)
                 {
-                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription);
+                    throw new Exception(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription);
                 }
                 else
                 {
                     callaza_l_clsResultSP = CALLAZA_m_VypocetNaKarte(CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "Y");
                     if (callaza_l_clsResultSP.CALLAZA_p_IsError == true)
                     {
-                        CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
-                        CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription);
+                        throw new Exception(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription);
                     }
                     else
                     {
@@ -1712,7 +1711,7 @@ namespace CALLAZA.MAJETOK
             this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("PZAU", callaza_i_sUserTableName, "U_CALLAZA_PZAU", "Y");
             this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("LOCK", callaza_i_sUserTableName, "U_CALLAZA_LOCK", "Y");
             this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("IDOK", callaza_i_sUserTableName, "U_CALLAZA_IDOK", callaza_i_sInternyDoklad);
-            if (callaza_i_bZauctujZostatkovuCenu == true && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR == true && callaza_a_bCostingCodeMD2 == true)
+            if (callaza_i_bZauctujZostatkovuCenu == true && callaza_i_clsFDPUCV != null && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR == true && callaza_a_bCostingCodeMD2 == true)
             {
                 this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("PPR", callaza_i_sUserTableName, "U_CALLAZA_OCR", CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value);
             }
@@ -1723,7 +1722,7 @@ namespace CALLAZA.MAJETOK
 
             if (callaza_l_clsPohybyUpdateChangedItems.CALLAZA_p_IsError == true)
             {
-                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " +
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " +
                         callaza_l_clsPohybyUpdateChangedItems.CALLAZA_p_ErrorDescription);
             }
         }
@@ -1738,7 +1737,7 @@ namespace CALLAZA.MAJETOK
             {
                 string callaza_l_sUpdatePriznakZauctovania = callaza_i_sDM_UpdatePriznakZauctovania.Replace("callaza_parameter1", this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
                 callaza_l_sUpdatePriznakZauctovania = callaza_l_sUpdatePriznakZauctovania.Replace("callaza_parameter2", callaza_i_sInternyDoklad);
-                if (callaza_i_bZauctujZostatkovuCenu == true && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR == true && callaza_a_bCostingCodeMD2 == true)
+                if (callaza_i_bZauctujZostatkovuCenu == true && callaza_i_clsFDPUCV != null && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR == true && callaza_a_bCostingCodeMD2 == true)
                 {
                     callaza_l_sUpdatePriznakZauctovania = callaza_l_sUpdatePriznakZauctovania.Replace("callaza_parameter3", CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value);
                 }
@@ -3195,7 +3194,7 @@ namespace CALLAZA.MAJETOK
                         }
 
                         //-----
-                        if (callaza_i_bZauctujZostatkovuCenu == true && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR == true && callaza_a_bCostingCodeMD2 == true)
+                        if (callaza_i_bZauctujZostatkovuCenu == true && callaza_i_clsFDPUCV != null && callaza_i_clsFDPUCV.CALLAZA_p_StrediskoJePPR == true && callaza_a_bCostingCodeMD2 == true)
                         {
                             CALLAZA_m_InsertRozpisUctovaniaNaStrediska();
                         }
@@ -3379,9 +3378,9 @@ namespace CALLAZA.MAJETOK
                             callaza_i_sInsertRozpisUctovaniaNaStrediska02.Replace("callaza_IdKarty", this.callaza_i_sIDMajetok);
                     callaza_l_sQueryInsert = callaza_l_sQueryInsert.Replace("callaza_IdPohybu", this.callaza_i_sIDPohyb);
                     callaza_l_sQueryInsert = callaza_l_sQueryInsert.Replace("callaza_stredisko", callaza_l_drRow["STR"].ToString());
-                    callaza_l_sQueryInsert = callaza_l_sQueryInsert.Replace("callaza_koeficient", callaza_l_drRow["Koef"].ToString());
-                    callaza_l_sQueryInsert = callaza_l_sQueryInsert.Replace("callaza_CiastkaZC_STR", callaza_l_drRow["CiastkaZC_STR"].ToString());
-                    callaza_l_sQueryInsert = callaza_l_sQueryInsert.Replace("callaza_CiastkaZCSM_STR", callaza_l_drRow["CiastkaZCSM_STR"].ToString());
+                    callaza_l_sQueryInsert = callaza_l_sQueryInsert.Replace("callaza_koeficient", System.Convert.ToString(callaza_l_drRow["Koef"], System.Globalization.CultureInfo.InvariantCulture));
+                    callaza_l_sQueryInsert = callaza_l_sQueryInsert.Replace("callaza_CiastkaZC_STR", System.Convert.ToString(callaza_l_drRow["CiastkaZC_STR"], System.Globalization.CultureInfo.InvariantCulture));
+                    callaza_l_sQueryInsert = callaza_l_sQueryInsert.Replace("callaza_CiastkaZCSM_STR", System.Convert.ToString(callaza_l_drRow["CiastkaZCSM_STR"], System.Globalization.CultureInfo.InvariantCulture));
                 }
                 CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_i_sInsertRozpisUctovaniaNaStrediska01 + callaza_l_sQueryInsert);
             }
