@@ -913,8 +913,11 @@ namespace CALLAZA.MAJETOK
                         if (CALLAZA_m_KontrolaDatumuOdpisov(out callaza_i_sErrMsg))
                         {
                             CALLAZA_m_DeleteZvysenieCeny(CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value), CALLAZA_m_ParseInt(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "V");
-                            CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
-                            CALLAZA_p_SboForm.Close();
+                            if (callaza_i_bZvysenieCenyVymazane)
+                            {
+                                CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
+                                CALLAZA_p_SboForm.Close();
+                            }
                         }
                         else
                         {
