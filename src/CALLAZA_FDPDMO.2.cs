@@ -1044,7 +1044,7 @@ namespace CALLAZA.MAJETOK
 										CALLAZA_m_SwitchItemEnable("CALLAZA_CSOM",false);
 
 										if (sVybranySposobObstarania == "A")
-											CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+											CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
 
 										CALLAZA_p_SboForm.Update();
 
@@ -1953,7 +1953,7 @@ namespace CALLAZA.MAJETOK
 
 						//--Aktualizacia Formulara CALLAZA_FDPDMO
 						bReturn = true;
-						CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+						CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
 						CALLAZA_m_SetItemsEnableZauctovane();
 						CALLAZA_p_SboForm.Mode = BoFormMode.fm_OK_MODE;
 
