@@ -48,7 +48,7 @@ namespace CALLAZA.MAJETOK
 
                         vrati = true;
 
-                        this.CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = true.ToString();
+                        this.CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value = "Y";
                         this.CALLAZA_m_SetItemsEnableZauctovane();
                         this.CALLAZA_p_SboForm.Mode = SAPbouiCOM.BoFormMode.fm_OK_MODE;
 
