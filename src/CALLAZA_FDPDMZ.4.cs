@@ -569,11 +569,17 @@ namespace CALLAZA.MAJETOK
                                             this.callaza_i_htPovolitPolKPaOSItemsPovodneHodnoty[callaza_z_sID] = this.CALLAZA_p_Items[callaza_z_sID].CALLAZA_p_Value;
                                         }
 
+                                        for (int cSID = 0; cSID < this.callaza_i_alPovolitDanOdpisItemsChange.Count; cSID++)
+                                        {
+                                            callaza_z_sID = this.callaza_i_alPovolitDanOdpisItemsChange[cSID].ToString();
+                                            this.callaza_i_htPovolitDanOdpisItemsPovodneHodnoty[callaza_z_sID] = this.CALLAZA_p_Items[callaza_z_sID].CALLAZA_p_Value;
+                                        }
+
                                         if (this.CALLAZA_p_Items["CALLAZA_EPAR1"].CALLAZA_p_ValueChanged || callaza_z_DelajZmeny || callaza_z_ZmenyPolKPaOS || callaza_i_bVypocetNevyhnutny || callaza_z_ZmenyDanOdpis) 
                                         {
                                             if (!callaza_i_bDoodpisNevyrad && this.CALLAZA_p_BezPrepoctuOdpisov == false)
                                             {    
-                                                int callaza_i_OpatovnyVypoc = Math.Max( (    (callaza_z_DelajPDM ? int.Parse(this.CALLAZA_p_Items["CALLAZA_EUPOD"].CALLAZA_p_ValueConverted) : 0)),
+                                                int callaza_i_OpatovnyVypoc = Math.Max( (    (callaza_z_DelajZmeny ? int.Parse(this.CALLAZA_p_Items["CALLAZA_EUPOD"].CALLAZA_p_ValueConverted) : 0)),
                                                                                   Math.Max( (    (callaza_z_ZmenyPolKPaOS ? int.Parse(this.CALLAZA_p_Items["CALLAZA_EOSOD"].CALLAZA_p_ValueConverted) : 0)),
                                                                                             ((callaza_z_ZmenyDanOdpis ? int.Parse(this.CALLAZA_p_Items["CALLAZA_EOMOD"].CALLAZA_p_ValueConverted) : 0))));
 
