@@ -130,9 +130,8 @@ namespace CALLAZA.MAJETOK
 
             if (callaza_l_oRecordResult.CALLAZA_p_IsError)
             {
-                // A failed update is only shown to the user and not thrown. The journal entry
-                // posted before it stays in place.
-                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(base.CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " + callaza_l_oRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                // A failed update is thrown, so the caller rolls back the journal entry.
+                throw new Exception(base.CALLAZA_p_FormName + ".CALLAZA_m_NastavPriznakZauctovania MPOH:: " + callaza_l_oRecordResult.CALLAZA_p_ErrorDescription);
             }
         }
 
