@@ -159,9 +159,9 @@ namespace CALLAZA.MAJETOK
 
             // During load the check runs only for cards whose EDZM value, read as a yyyymmdd
             // integer, is on or after 20200101; for example 20191231 skips it and 20200315 runs
-            // it. Outside load it always runs. int.Parse throws if the converted value is empty or
-            // not numeric.
-            bool flag8 = !callaza_a_bLoad || int.Parse(base.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted) >= 20200101;
+            // it. Outside load it always runs. An empty or non-numeric value skips it during load.
+            int callaza_loc_iDatumZaradenia;
+            bool flag8 = !callaza_a_bLoad || (int.TryParse(base.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted, out callaza_loc_iDatumZaradenia) && callaza_loc_iDatumZaradenia >= 20200101);
             if (flag8)
             {
                 // The non-short-circuit & evaluates all three comparisons. The message appears
