@@ -32,8 +32,8 @@ namespace CALLAZA.MAJETOK
             callaza_i_sEMOD = "";
             callaza_i_sEMDO = "";
 
-            // Toggle state for the header click on Col1. It is reset to "" whenever the matrix is
-            // refilled or a single row is clicked.
+            // Toggle state for the header click on Col1. It is reset to "x" whenever the matrix is
+            // refilled and to "" when a single row is clicked.
             callaza_i_sZnakStlpecX = "x";
 
             callaza_i_sFileTypeEtiketyP = "prn";
@@ -326,8 +326,8 @@ namespace CALLAZA.MAJETOK
                 this.callaza_i_clsMatrix.CALLAZA_m_SetMatrixFromDataSupply(sSqlSelect);
 
 
-                // The grid has just been refilled, so the header toggle starts again from "".
-                this.callaza_i_sZnakStlpecX = "";
+                // The grid has just been refilled, so the next header click marks every row.
+                this.callaza_i_sZnakStlpecX = "x";
 
                 this.callaza_i_clsMatrix.CALLAZA_m_Update();
 
@@ -355,8 +355,8 @@ namespace CALLAZA.MAJETOK
                 CALLAZA_p_SboForm.Freeze(true);
 
                 // Every row receives the value the toggle held before this click, and the toggle
-                // then flips. Right after a refill the first header click writes "" and the second
-                // writes "x".
+                // then flips. Right after a refill the first header click writes "x" and the second
+                // writes "".
                 string sZnakZrejmeTOTO = this.callaza_i_sZnakStlpecX;
                 this.callaza_i_sZnakStlpecX = (this.callaza_i_sZnakStlpecX == "" ? "x" : "");
 
