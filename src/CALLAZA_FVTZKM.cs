@@ -31,8 +31,8 @@ namespace CALLAZA.MAJETOK
         private string callaza_i_sEMOD = "";
         private string callaza_i_sEMDO = "";
         /// <summary>
-        /// The mark that the next header click on Col1 writes into every row. It flips after each
-        /// header click. A single-row click or a matrix refill sets it to "".
+        /// The mark that the last header click on Col1 wrote into every row. Each header click
+        /// flips it first and then writes it. A single-row click or a matrix refill sets it to "".
         /// </summary>
         private string callaza_i_sZnakStlpecX = "x";
         /// <summary>
@@ -146,14 +146,16 @@ namespace CALLAZA.MAJETOK
                         break;
 
                     // Switching to pane 1 also switches the working matrix and the flag. The range
-                    // fields are cleared so a range from the other asset type is not reused. This
-                    // does not reset CALLAZA_i_sEMOD or CALLAZA_i_sEMDO.
+                    // fields and the stored range are cleared so a range from the other asset type
+                    // is not reused.
                     case "CALLAZA_FDM":
                         ((SAPbouiCOM.Form)this.CALLAZA_p_SboForm).PaneLevel = 1;
 
                         this.callaza_i_sMajetok_Flag = "D";
                         this.callaza_i_clsMatrix = (CALLAZA_Matrix)this.CALLAZA_p_Matrixes["CALLAZA_MKMD"];
 
+                        this.callaza_i_sEMOD = "";
+                        this.callaza_i_sEMDO = "";
                         CALLAZA_p_Items["CALLAZA_EICOD"].CALLAZA_p_Value = "";
                         CALLAZA_p_Items["CALLAZA_EICDO"].CALLAZA_p_Value = "";
                         break;
@@ -167,6 +169,8 @@ namespace CALLAZA.MAJETOK
                         this.callaza_i_clsMatrix = (CALLAZA_Matrix)this.CALLAZA_p_Matrixes["CALLAZA_MKMK"];
 
                         ((SAPbouiCOM.ComboBox)this.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox).Select("-1", BoSearchKey.psk_ByValue);
+                        this.callaza_i_sEMOD = "";
+                        this.callaza_i_sEMDO = "";
                         CALLAZA_p_Items["CALLAZA_EICOD"].CALLAZA_p_Value = "";
                         CALLAZA_p_Items["CALLAZA_EICDO"].CALLAZA_p_Value = "";
                         break;
@@ -213,7 +217,7 @@ namespace CALLAZA.MAJETOK
                         // click on a data row toggles only that row between "x" and "".
                         if (pVal.ColUID == "Col1" && pVal.Row > 0)
                         {
-                            // After a manual toggle the next header click writes "" to every row.
+                            // After a manual toggle the next header click writes "x" to every row.
                             this.callaza_i_sZnakStlpecX = "";
                             if (this.callaza_i_clsMatrix.CALLAZA_m_GetCellValue("Col1", pVal.Row) != "x")
                             {
@@ -352,7 +356,7 @@ namespace CALLAZA.MAJETOK
                     ((SAPbouiCOM.StatusBar)this.CALLAZA_p_SboApplication.StatusBar).SetText(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "CALLAZA_LOAD", "CALLAZA_m_LoadingBegin_01"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
                     this.callaza_i_clsMatrix.CALLAZA_m_SetMatrixFromDataSupply(lv_reselect);
 
-                    // After a refill the next header click writes "".
+                    // After a refill the next header click writes "x".
                     this.callaza_i_sZnakStlpecX = "";
                     this.callaza_i_clsMatrix.CALLAZA_m_Update();
                 }
@@ -372,11 +376,11 @@ namespace CALLAZA.MAJETOK
                 try
                 {
                     ((SAPbouiCOM.Form)this.CALLAZA_p_SboForm).Freeze(true);
-                    // The current mark is applied first and then flipped. Two header clicks in a
-                    // row therefore alternate between the two states.
-                    string lv_value = this.callaza_i_sZnakStlpecX;
-
+                    // The mark is flipped first and then applied. Two header clicks in a row
+                    // therefore alternate between the two states.
                     this.callaza_i_sZnakStlpecX = (this.callaza_i_sZnakStlpecX == "") ? "x" : "";
+
+                    string lv_value = this.callaza_i_sZnakStlpecX;
 
                     System.Data.DataTable lv_zoznamKariet = this.callaza_i_clsMatrix.CALLAZA_m_GetRecords();
                     if (lv_zoznamKariet != null)

@@ -181,7 +181,6 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FVTZKM CALLAZA_BNK"
                 , "click CALLAZA_FVTZKM CALLAZA_BT"
                 , "click CALLAZA_FVTZKM CALLAZA_MKMD 0 Col1"
-                , "click CALLAZA_FVTZKM CALLAZA_MKMD 0 Col1"
                 , "click CALLAZA_FVTZKM CALLAZA_BT"
                 , "close CALLAZA_FVTZKM");
             Assert.Contains("msgbox: No card is marked.", callaza_loc_sOut);
