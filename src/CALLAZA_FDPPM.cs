@@ -1166,8 +1166,8 @@ namespace CALLAZA.MAJETOK
         }
 
         /// <summary>
-        /// Calls the delete procedure. The returned text is the localized success message, or empty
-        /// when the procedure reports an error.
+        /// Calls the delete procedure. The returned text is the localized success message, or the
+        /// procedure's error text when it reports an error.
         /// </summary>
         private string CALLAZA_m_VymazKartuMajetku(int callaza_a_sMajetokID, string callaza_a_sLevel, int callaza_loc_sFK)
         {
@@ -1185,6 +1185,10 @@ namespace CALLAZA.MAJETOK
                 if (!lv_clsResultSP.CALLAZA_p_IsError)
                 {
                     lv_sresultID = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_VymazKartuMajetku_01");
+                }
+                else
+                {
+                    lv_sresultID = lv_clsResultSP.CALLAZA_p_ErrorDescription;
                 }
             }
             catch (Exception e)
