@@ -373,6 +373,7 @@ namespace CALLAZA.MAJETOK
                         {
                             callaza_l_iP_pocetSpracovanych++;
                             callaza_l_sDOV_Predtym = callaza_l_sDOV;
+                            callaza_l_bExitWithError = false;
 
 
                             // Exactly one settings row must match the group id; zero or several
