@@ -90,8 +90,7 @@ namespace CALLAZA.MAJETOK
         /// </summary>
         private void CALLAZA_m_SettingFormSelects()
         {
-            // The list query is loaded only when a parent exists. Without a parent it stays empty,
-            // and CALLAZA_m_LoadForm reads the parent type anyway, so a null parent fails there.
+            // The list query is loaded only when a parent exists. Without a parent it stays empty.
             if (CALLAZA_p_ParentObject != null)
             {
                 callaza_i_sSelectZodpovedneOsoby = CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_CLSQL" + CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 12);
@@ -284,7 +283,7 @@ namespace CALLAZA.MAJETOK
                 // Only the two asset parents show the assignment date. It defaults to today, and
                 // the last-change query is bound to that asset's key. Every other parent hides the
                 // date field.
-                switch (CALLAZA_p_ParentObject.GetType().FullName)
+                switch (CALLAZA_p_ParentObject == null ? "" : CALLAZA_p_ParentObject.GetType().FullName)
                 {
                     case "CALLAZA.MAJETOK.CALLAZA_FDPDM":
                         // The asset key is placed into the query text, so quotes are doubled
