@@ -125,6 +125,10 @@ namespace CALLAZA.MAJETOK
         {
             CALLAZA_Matrix callaza_li_Matrix = CALLAZA_p_Matrixes["CALLAZA_MPC"];
             System.Collections.ArrayList callaza_li_arlSelectedRows = callaza_li_Matrix.CALLAZA_m_GetSelectedRows();
+            if (callaza_li_arlSelectedRows.Count == 0)
+            {
+                return;
+            }
             callaza_i_IDCeniny = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", (int)callaza_li_arlSelectedRows[0]);
             CALLAZA_p_AddOn.CALLAZA_m_CreateForm("CALLAZA_FDPC", this);
         }
