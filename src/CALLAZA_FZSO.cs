@@ -583,7 +583,6 @@ namespace CALLAZA.MAJETOK
 
                     }
                     //Nacitanie mesacnych a rocnych odpisov, suma, velka mena
-                    callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac = callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac.Replace("callaza_DatumUctovania", CALLAZA_p_Items["CALLAZA_EDU"].CALLAZA_p_ValueConverted);
                     callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac = callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac.Replace("callaza_rok", CALLAZA_p_ParentFormFDSO.CALLAZA_p_AktualnyRok);
                     callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac = callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac.Replace("callaza_mesiac", CALLAZA_p_ParentFormFDSO.CALLAZA_p_AktualnyMesiac);
                     callaza_i_sUpdateNastavenieZauctovanehoObdobiaRokMesiac = callaza_i_sUpdateNastavenieZauctovanehoObdobiaRokMesiac.Replace("callaza_rok", CALLAZA_p_ParentFormFDSO.CALLAZA_p_AktualnyRok);
@@ -1333,6 +1332,7 @@ namespace CALLAZA.MAJETOK
                 if (CALLAZA_p_ParentFormFDSO.CALLAZA_p_IntervalSpracovania == "1")
                 {
                     callaza_l_sUpdate = callaza_i_sUpdateNastavPriznakZauctovaneRokMesiac.Replace("callaza_doklad", callaza_a_sReference);
+                    callaza_l_sUpdate = callaza_l_sUpdate.Replace("callaza_DatumUctovania", CALLAZA_p_Items["CALLAZA_EDU"].CALLAZA_p_ValueConverted);
                     callaza_l_sUpdate = callaza_l_sUpdate.Replace("callaza_TransId", callaza_a_sTransId);
                     callaza_l_sUpdate = callaza_l_sUpdate.Replace("callaza_ucetMDO", callaza_a_sUcetMDO);
                     callaza_l_sUpdate = callaza_l_sUpdate.Replace("callaza_ucetDO", callaza_a_sUcetDO);
