@@ -2634,7 +2634,7 @@ namespace CALLAZA.MAJETOK
                             }
                         retval = true;
 
-                        CALLAZA_p_Items.Item("CALLAZA_HPZAU").CALLAZA_p_Value = true.ToString();
+                        CALLAZA_p_Items.Item("CALLAZA_HPZAU").CALLAZA_p_Value = "Y";
 
                         CALLAZA_m_SetItemsEnableZauctovane();
 
