@@ -723,7 +723,7 @@ namespace CALLAZA.MAJETOK
 
                 if (callaza_l_clsResultSP.CALLAZA_p_IsError)
                 {
-                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                    throw new Exception(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription);
                 }
             }
             catch (Exception ex)
@@ -1179,6 +1179,10 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception ex)
             {
+                if (CALLAZA_p_SboCompany.InTransaction)
+                {
+                    CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
+                }
                 throw new Exception(CALLAZA_p_FormName + ".CALLAZA_m_VymazDoklad :: " + ex.Message);
             }
         }
