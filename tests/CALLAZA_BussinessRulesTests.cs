@@ -27,6 +27,17 @@ namespace CALLAZA.MAJETOK.Tests
             Assert.Equal(0.13m, callaza_i_clsBussiness.CALLAZA_m_ZaokruhliMatematicky(0.125m, 2));
             Assert.Equal(-3m, callaza_i_clsBussiness.CALLAZA_m_ZaokruhliMatematicky(-2.5m, 0));
             Assert.Equal("000042", callaza_i_clsBussiness.CALLAZA_m_DoplnNaPocetZnakov(42, 6));
+            // the client's Slovak culture writes a decimal comma; the amount keeps its dot
+            System.Globalization.CultureInfo callaza_loc_Culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("sk-SK");
+            try
+            {
+                Assert.Equal("1500.50", callaza_i_clsBussiness.CALLAZA_m_ZaokruhliADoplnDesatinneMiesta("1500.5", 2));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = callaza_loc_Culture;
+            }
         }
 
         [Fact]
