@@ -127,7 +127,9 @@ namespace CALLAZA.MAJETOK.Tests
             // activating an imported card is the procedure's work alone
             Assert.Contains("msgbox: Activate the imported asset card? [&Yes, &No] -> 1", callaza_loc_sOut);
             Assert.Contains("msgbox: sp_CALLAZA_MJ_AktivaciaImportMajetku", callaza_loc_sOut);
-            // sp_CALLAZA_MJ_DeleteKartaMajetku does not exist: the card stays
+            // sp_CALLAZA_MJ_DeleteKartaMajetku does not exist: its error is shown (no empty message) and the card stays
+            Assert.Contains("msgbox: sp_CALLAZA_MJ_DeleteKartaMajetku", callaza_loc_sOut);
+            Assert.DoesNotContain("msgbox:  [Ok]", callaza_loc_sOut);
             Assert.NotEqual("", CALLAZA_m_KodKarty("I9-A"));
         }
 
