@@ -87,12 +87,18 @@ namespace CALLAZA.MAJETOK.Tests
                 , "click CALLAZA_FDPDMO CALLAZA_BPD"
                 , "set CALLAZA_FZDOK CALLAZA_EDUOD 20240101"
                 , "click CALLAZA_FZDOK CALLAZA_BAZ"
+                , "click CALLAZA_FZDOK 1"                        // no document selected
+                , "click CALLAZA_FDPDMO CALLAZA_BPD"
+                , "set CALLAZA_FZDOK CALLAZA_EDUOD 20240101"
+                , "click CALLAZA_FZDOK CALLAZA_BAZ"
                 , "click CALLAZA_FZDOK CALLAZA_MDOK 1 Col1"
                 , "click CALLAZA_FZDOK 1"
                 , "show CALLAZA_FDPDMO"
                 , "close CALLAZA_FDPDMO"
                 , "close CALLAZA_FDPDM");
             Assert.Contains("The acquisition price is 0. Save the acquisition anyway? [&Yes, &No] -> 2", callaza_loc_sOut);
+            Assert.Contains("msgbox: Select the document the marked items belong to.", callaza_loc_sOut);
+            Assert.DoesNotContain("Index was out of range", callaza_loc_sOut);
             Assert.Contains("CALLAZA_EOCM EDIT = 1200", callaza_loc_sOut);
             Assert.Equal("1200", callaza_i_clsFixture.CALLAZA_m_Value("SELECT CAST(E.\"U_CALLAZA_OCM\" AS INT) FROM \"@CALLAZA_MEM\" E WHERE E.\"U_CALLAZA_IC\" = 'INV10D'"));
             Assert.Equal("1", callaza_i_clsFixture.CALLAZA_m_Value("SELECT COUNT(*) FROM \"@CALLAZA_MHD\" H JOIN \"@CALLAZA_MEM\" E ON E.\"Code\" = H.\"U_CALLAZA_EM\" WHERE E.\"U_CALLAZA_IC\" = 'INV10D'"));
@@ -109,6 +115,9 @@ namespace CALLAZA.MAJETOK.Tests
                 , "set CALLAZA_FDPDMO CALLAZA_EMD 022000"
                 , "set CALLAZA_FDPDMO CALLAZA_EDAL 321000"
                 , "click CALLAZA_FDPDMO 1"
+                , "answer 1"
+                , "click CALLAZA_FDPDMO CALLAZA_BVP"             // delete: its procedure is absent on the stand-in
+                , "forms"
                 , "close CALLAZA_FDPDMO"
                 , "click CALLAZA_FDPDM CALLAZA_BAZ"
                 , "set CALLAZA_FDPDMZ CALLAZA_EDZM 20260401"
@@ -125,6 +134,8 @@ namespace CALLAZA.MAJETOK.Tests
                 , "show CALLAZA_FDPDMZ"
                 , "close CALLAZA_FDPDMZ"
                 , "close CALLAZA_FDPDM");
+            Assert.Contains("msgbox: sp_CALLAZA_MJ_DeleteObstaranieDM:", callaza_loc_sOut);
+            Assert.Matches(@"forms: CALLAZA_FDPDMO_\d+ ", callaza_loc_sOut);
             Assert.Contains("Fill in the mandatory fields: Spôsob účtovného odpisovania", callaza_loc_sOut);
             Assert.Contains("CALLAZA_COS COMBO_BOX = 2", callaza_loc_sOut);
             // the save runs sp_CALLAZA_MJ_VypocetNaKarte in its transaction: absent on the stand-in, so it is rolled back
