@@ -77,11 +77,13 @@ namespace CALLAZA.MAJETOK.Tests
             callaza_i_clsFixture.CALLAZA_m_Run("close CALLAZA_FVIMPMJ");
             string callaza_loc_sOut = CALLAZA_m_ImportCount("T14IMP");
             Assert.Contains("Fill in the mandatory fields", callaza_loc_sOut);
-            Assert.Contains("Lines handled: 3, written: 2, rejected: 1.", callaza_loc_sOut);
+            // the short line INV-003;K1 is rejected, the lines after it are still written
+            Assert.Contains("Lines handled: 4, written: 2, rejected: 2.", callaza_loc_sOut);
             Assert.Contains("Col1=INV-002 | Col2=Printer | Col3=K1 | Col3I=K2", callaza_loc_sOut);
             Assert.Contains("Col7=Other location | Col5=1", callaza_loc_sOut);
             string callaza_loc_sLog = callaza_loc_sOut.Substring(callaza_loc_sOut.IndexOf("in the file ") + 12);
             Assert.Contains("INV-009;K1;P1\tNo asset card has this inventory number.", File.ReadAllText(callaza_loc_sLog.Substring(0, callaza_loc_sLog.IndexOf(".txt") + 4)));
+            Assert.Contains("INV-003;K1\tThe number of columns of the file does not match the template.", File.ReadAllText(callaza_loc_sLog.Substring(0, callaza_loc_sLog.IndexOf(".txt") + 4)));
             callaza_i_clsFixture.CALLAZA_m_Run("close CALLAZA_FDINV", "close CALLAZA_FVINVIMP");
         }
 
