@@ -41,12 +41,15 @@ namespace CALLAZA.MAJETOK.Tests
             CALLAZA_m_Nastavenia();
             callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_UserCLCeniny", "click CALLAZA_FZCEN 6"
                 , "set CALLAZA_FDCEN CALLAZA_EKCEN I11", "set CALLAZA_FDCEN CALLAZA_EPCEN Test cenina", "click CALLAZA_FDCEN 1", "close CALLAZA_FZCEN");
-            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_EvidenciaCenin"
+            string callaza_loc_sOut = callaza_i_clsFixture.CALLAZA_m_Run("menu CALLAZA_MJ_EvidenciaCenin", "dblclick CALLAZA_FZPC CALLAZA_MPC 0 Col1"
                 , "click CALLAZA_FZPC CALLAZA_BP", "menu 1282", "select CALLAZA_FDPCP CALLAZA_CKCEN I11", "set CALLAZA_FDPCP CALLAZA_EDOM 20260310"
                 , "set CALLAZA_FDPCP CALLAZA_EOCM 150", "click CALLAZA_FDPCP 1", "close CALLAZA_FDPCP"
                 , "click CALLAZA_FZPC CALLAZA_BV", "menu 1282", "select CALLAZA_FDPCV CALLAZA_CKCEN I11", "set CALLAZA_FDPCV CALLAZA_EDOM 20260315"
                 , "set CALLAZA_FDPCV CALLAZA_ECMDO 0", "click CALLAZA_FDPCV 1"
                 , "set CALLAZA_FDPCV CALLAZA_ECMDO 40", "click CALLAZA_FDPCV 1", "close CALLAZA_FDPCV", "show CALLAZA_FZPC");
+            // a double click with no row selected does nothing
+            Assert.DoesNotContain("Index was out of range", callaza_loc_sOut);
+            Assert.DoesNotContain("(CALLAZA_FDPC)", callaza_loc_sOut);
             // the issue of 0 is refused, 40 is taken: balance 150 - 40
             Assert.Contains("Enter an issue amount greater than 0.", callaza_loc_sOut);
             Assert.Contains("Col1=I11 | Col2=Test cenina | Col3=150 | Col4=40 | Col5=110", callaza_loc_sOut);
