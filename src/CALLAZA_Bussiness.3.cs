@@ -505,10 +505,9 @@ namespace CALLAZA.MAJETOK
 				decimal callaza_loc_yValue = CALLAZA_m_ParseDecimal(callaza_a_sValue);
 				callaza_loc_yValue = CALLAZA_m_ZaokruhliMatematicky(callaza_loc_yValue, callaza_a_iDecimals);
 				
-				// decimal.ToString follows the current culture. The "." search below assumes an
-				// invariant-style separator, and with any other separator it falls into the no-dot
-				// branch.
-				callaza_loc_sValue = callaza_loc_yValue.ToString();
+				// decimal.ToString uses the invariant culture, so the "." search below finds the
+				// separator whenever the value has decimals.
+				callaza_loc_sValue = callaza_loc_yValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				int callaza_loc_iIndexOfDecimalSeparator = callaza_loc_sValue.IndexOf(".");
 				if(callaza_loc_iIndexOfDecimalSeparator>-1)// oddelovac dosiahnuty
 				{
@@ -1720,12 +1719,11 @@ namespace CALLAZA.MAJETOK
 			for (int i = 0; i < callaza_a_sString.Length; i++)
 			{
 				string strChar = callaza_a_sString.Substring(i, 1).ToUpper();
-				// The checks use culture-sensitive string comparison, so some accented letters can
-				// sort between "A" and "Z".
-				int callaza_loc_iCompAlfaMin = strChar.CompareTo("A");
-				int callaza_loc_iCompAlfaMax = strChar.CompareTo("Z");
-				int callaza_loc_iCompNumMin = strChar.CompareTo("0");
-				int callaza_loc_iCompNumMax = strChar.CompareTo("9");
+				// The checks use ordinal comparison, so accented letters are refused.
+				int callaza_loc_iCompAlfaMin = string.CompareOrdinal(strChar, "A");
+				int callaza_loc_iCompAlfaMax = string.CompareOrdinal(strChar, "Z");
+				int callaza_loc_iCompNumMin = string.CompareOrdinal(strChar, "0");
+				int callaza_loc_iCompNumMax = string.CompareOrdinal(strChar, "9");
 
 				if ((callaza_loc_iCompAlfaMin >= 0 && callaza_loc_iCompAlfaMax <= 0) ||
 					 (callaza_loc_iCompNumMin >= 0 && callaza_loc_iCompNumMax <= 0))
