@@ -10,13 +10,12 @@ namespace CALLAZA.MAJETOK
     {
         private void CALLAZA_m_HandleComboCOM(string callaza_a_sItemUID, bool callaza_a_bLoad)
         {
-            string callaZa_p_Value = base.CALLAZA_p_Items[callaza_a_sItemUID].CALLAZA_p_Value;
+            string callaza_loc_sSposobOdpisovania = base.CALLAZA_p_Items[callaza_a_sItemUID].CALLAZA_p_Value;
             // These method codes share one branch: depreciation group is mandatory, the tax plan
             // is cleared and marked for recalculation, and the accounting plan inputs stay
             // enabled. Any code not listed here or below ("N", "U", "C") changes no field, but
             // still reaches the date check at the end.
-            bool flag = callaZa_p_Value == "R" || callaZa_p_Value == "Z" || callaZa_p_Value == "A" || callaZa_p_Value == "B" || callaZa_p_Value == "E" || callaZa_p_Value == "F" || callaZa_p_Value == "G" || callaZa_p_Value == "H" || callaZa_p_Value == "J";
-            if (flag)
+            if (callaza_loc_sSposobOdpisovania == "R" || callaza_loc_sSposobOdpisovania == "Z" || callaza_loc_sSposobOdpisovania == "A" || callaza_loc_sSposobOdpisovania == "B" || callaza_loc_sSposobOdpisovania == "E" || callaza_loc_sSposobOdpisovania == "F" || callaza_loc_sSposobOdpisovania == "G" || callaza_loc_sSposobOdpisovania == "H" || callaza_loc_sSposobOdpisovania == "J")
             {
                 base.CALLAZA_p_Items["CALLAZA_COS"].CALLAZA_p_Mandatory = true;
                 // On load the group combo is not refilled, so the stored group value is not
@@ -48,8 +47,7 @@ namespace CALLAZA.MAJETOK
             }
             else
             {
-                bool flag2 = callaZa_p_Value == "N";
-                if (flag2)
+                if (callaza_loc_sSposobOdpisovania == "N")
                 {
                     // For "N" the group becomes optional before it is emptied, so the empty value
                     // is not rejected as a missing mandatory field.
@@ -58,8 +56,7 @@ namespace CALLAZA.MAJETOK
                     this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EKPOS", string.Empty, true);
                     this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_COS", string.Empty, true);
                     // EDOR and the LDOR2/LDOR3 captions are reset only for country code "SK".
-                    bool flag3 = this.callaza_i_sKodStatu == "SK";
-                    if (flag3)
+                    if (this.callaza_i_sKodStatu == "SK")
                     {
                         this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EDOR", string.Empty, true);
                         base.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText.Caption = "";
@@ -83,15 +80,13 @@ namespace CALLAZA.MAJETOK
                 }
                 else
                 {
-                    bool flag4 = callaZa_p_Value == "U";
-                    if (flag4)
+                    if (callaza_loc_sSposobOdpisovania == "U")
                     {
                         base.CALLAZA_p_Items["CALLAZA_COS"].CALLAZA_p_Mandatory = false;
                         this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_COS", string.Empty, true);
                         this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EPOS", string.Empty, true);
                         this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EKPOS", string.Empty, true);
-                        bool flag5 = this.callaza_i_sKodStatu == "SK";
-                        if (flag5)
+                        if (this.callaza_i_sKodStatu == "SK")
                         {
                             this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EDOR", string.Empty, true);
                             base.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText.Caption = "";
@@ -113,8 +108,7 @@ namespace CALLAZA.MAJETOK
                     }
                     else
                     {
-                        bool flag6 = callaZa_p_Value == "C";
-                        if (flag6)
+                        if (callaza_loc_sSposobOdpisovania == "C")
                         {
                             base.CALLAZA_p_Items["CALLAZA_COS"].CALLAZA_p_Mandatory = false;
                             // For "C" the depreciation period is still computed, but the group
@@ -125,8 +119,7 @@ namespace CALLAZA.MAJETOK
                             this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EKPOS", string.Empty, true);
                             this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_COS", string.Empty, true);
                             this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EOSOD", string.Empty, true);
-                            bool flag7 = this.callaza_i_sKodStatu == "SK";
-                            if (flag7)
+                            if (this.callaza_i_sKodStatu == "SK")
                             {
                                 this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EDOR", string.Empty, true);
                             }
@@ -161,16 +154,13 @@ namespace CALLAZA.MAJETOK
             // integer, is on or after 20200101; for example 20191231 skips it and 20200315 runs
             // it. Outside load it always runs. An empty or non-numeric value skips it during load.
             int callaza_loc_iDatumZaradenia;
-            bool flag8 = !callaza_a_bLoad || (int.TryParse(base.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted, out callaza_loc_iDatumZaradenia) && callaza_loc_iDatumZaradenia >= 20200101);
-            if (flag8)
+            if (!callaza_a_bLoad || (int.TryParse(base.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted, out callaza_loc_iDatumZaradenia) && callaza_loc_iDatumZaradenia >= 20200101))
             {
                 // The non-short-circuit & evaluates all three comparisons. The message appears
                 // only for country "CZ", asset kind "2" and any method other than "N".
-                bool flag9 = this.callaza_i_sKodStatu == "CZ" & this.callaza_i_sDruhMajetku == "2" & callaZa_p_Value != "N";
-                if (flag9)
+                if (this.callaza_i_sKodStatu == "CZ" & this.callaza_i_sDruhMajetku == "2" & callaza_loc_sSposobOdpisovania != "N")
                 {
-                    CALLAZA_AddOn addon = this.CALLAZA_p_AddOn;
-                    addon.CALLAZA_p_SboApplication.MessageBox(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_HandleComboCOM_01", null), 1, "", "", "");
+                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_HandleComboCOM_01", null), 1, "", "", "");
                 }
             }
         }
@@ -182,23 +172,21 @@ namespace CALLAZA.MAJETOK
         /// </summary>
         private void CALLAZA_m_VyprazdniCasovyPlan(bool callaza_a_bDanovy, bool callaza_a_bUctovny)
         {
-            ArrayList arrayList = new ArrayList();
+            ArrayList callaza_loc_alItems = new ArrayList();
             try
             {
-                bool flag = callaza_a_bDanovy;
-                if (flag)
+                if (callaza_a_bDanovy)
                 {
-                    arrayList.Add("CALLAZA_EDCOO");
-                    arrayList.Add("CALLAZA_EDCOD");
-                    arrayList.Add("CALLAZA_EDPR");
+                    callaza_loc_alItems.Add("CALLAZA_EDCOO");
+                    callaza_loc_alItems.Add("CALLAZA_EDCOD");
+                    callaza_loc_alItems.Add("CALLAZA_EDPR");
                 }
 
-                bool flag2 = callaza_a_bUctovny;
-                if (flag2)
+                if (callaza_a_bUctovny)
                 {
-                    arrayList.Add("CALLAZA_ECOOD");
-                    arrayList.Add("CALLAZA_ECODO");
-                    arrayList.Add("CALLAZA_EUPR");
+                    callaza_loc_alItems.Add("CALLAZA_ECOOD");
+                    callaza_loc_alItems.Add("CALLAZA_ECODO");
+                    callaza_loc_alItems.Add("CALLAZA_EUPR");
                     // HZPO is reset to "N" whenever the accounting plan is cleared. Its changed
                     // flag is not set here.
                     base.CALLAZA_p_Items["CALLAZA_HZPO"].CALLAZA_p_Value = "N";
@@ -206,15 +194,14 @@ namespace CALLAZA.MAJETOK
 
                 checked
                 {
-                    for (int i = 0; i < arrayList.Count; i++)
+                    for (int i = 0; i < callaza_loc_alItems.Count; i++)
                     {
                         // The list holds item UIDs as objects, so each entry is turned back into a
                         // string before it is used as a key.
-                        bool flag3 = base.CALLAZA_p_Items[arrayList[i].ToString()].CALLAZA_p_Value != string.Empty;
-                        if (flag3)
+                        if (base.CALLAZA_p_Items[callaza_loc_alItems[i].ToString()].CALLAZA_p_Value != string.Empty)
                         {
-                            base.CALLAZA_p_Items[arrayList[i].ToString()].CALLAZA_p_Value = string.Empty;
-                            base.CALLAZA_p_Items[arrayList[i].ToString()].CALLAZA_p_ValueChanged = true;
+                            base.CALLAZA_p_Items[callaza_loc_alItems[i].ToString()].CALLAZA_p_Value = string.Empty;
+                            base.CALLAZA_p_Items[callaza_loc_alItems[i].ToString()].CALLAZA_p_ValueChanged = true;
                         }
                     }
                 }
@@ -231,14 +218,13 @@ namespace CALLAZA.MAJETOK
         /// </summary>
         private void CALLAZA_m_HandleUctovnictvo(string callaza_a_sItemUID)
         {
-            string text = callaza_a_sItemUID;
-            if (text != "CALLAZA_BMD")
+            if (callaza_a_sItemUID != "CALLAZA_BMD")
             {
-                if (text != "CALLAZA_BDAL")
+                if (callaza_a_sItemUID != "CALLAZA_BDAL")
                 {
-                    if (text != "CALLAZA_BMDO")
+                    if (callaza_a_sItemUID != "CALLAZA_BMDO")
                     {
-                        if (text != "CALLAZA_BDO")
+                        if (callaza_a_sItemUID != "CALLAZA_BDO")
                         {
                             return;
                         }
@@ -272,17 +258,15 @@ namespace CALLAZA.MAJETOK
         {
             // An empty template opens no form. A message is shown instead and no "pressed" flag is
             // set.
-            bool flag = this.callaza_i_sValueOfAccount != string.Empty;
-            if (flag)
+            if (this.callaza_i_sValueOfAccount != string.Empty)
             {
-                string text = callaza_a_sItemUID;
-                if (text != "CALLAZA_BMD")
+                if (callaza_a_sItemUID != "CALLAZA_BMD")
                 {
-                    if (text != "CALLAZA_BDAL")
+                    if (callaza_a_sItemUID != "CALLAZA_BDAL")
                     {
-                        if (text != "CALLAZA_BMDO")
+                        if (callaza_a_sItemUID != "CALLAZA_BMDO")
                         {
-                            if (text == "CALLAZA_BDO")
+                            if (callaza_a_sItemUID == "CALLAZA_BDO")
                             {
                                 // Exactly one "pressed" flag is set per click. It tells the opened
                                 // FZUO form which posting side and section it serves.
@@ -313,8 +297,7 @@ namespace CALLAZA.MAJETOK
             else
             {
                 this.callaza_i_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_HandleValueOfAccount_01", null);
-                SAPbouiCOM.Application sboApplication = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication;
-                sboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");
             }
         }
 
@@ -326,8 +309,7 @@ namespace CALLAZA.MAJETOK
         {
             try
             {
-                bool flag = base.CALLAZA_p_Items["CALLAZA_EUP1"].CALLAZA_p_Value != string.Empty;
-                if (flag)
+                if (base.CALLAZA_p_Items["CALLAZA_EUP1"].CALLAZA_p_Value != string.Empty)
                 {
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_BMD", true);
                 }
@@ -336,8 +318,7 @@ namespace CALLAZA.MAJETOK
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_BMD", false);
                 }
 
-                bool flag2 = base.CALLAZA_p_Items["CALLAZA_EUP2"].CALLAZA_p_Value != string.Empty;
-                if (flag2)
+                if (base.CALLAZA_p_Items["CALLAZA_EUP2"].CALLAZA_p_Value != string.Empty)
                 {
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_BDAL", true);
                 }
@@ -346,8 +327,7 @@ namespace CALLAZA.MAJETOK
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_BDAL", false);
                 }
 
-                bool flag3 = base.CALLAZA_p_Items["CALLAZA_EUP3"].CALLAZA_p_Value != string.Empty;
-                if (flag3)
+                if (base.CALLAZA_p_Items["CALLAZA_EUP3"].CALLAZA_p_Value != string.Empty)
                 {
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_BMDO", true);
                 }
@@ -356,8 +336,7 @@ namespace CALLAZA.MAJETOK
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_BMDO", false);
                 }
 
-                bool flag4 = base.CALLAZA_p_Items["CALLAZA_EUP4"].CALLAZA_p_Value != string.Empty;
-                if (flag4)
+                if (base.CALLAZA_p_Items["CALLAZA_EUP4"].CALLAZA_p_Value != string.Empty)
                 {
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_BDO", true);
                 }
@@ -381,7 +360,7 @@ namespace CALLAZA.MAJETOK
         {
             bool result = false;
             callaza_a_sErrorMessage = "";
-            string[,] array = new string[,]
+            string[,] callaza_loc_aUcty = new string[,]
             {
             {
                 "CALLAZA_EMD1",
@@ -404,76 +383,66 @@ namespace CALLAZA.MAJETOK
                 "CALLAZA_CTU"
             }
             };
-            Hashtable hashtable = new Hashtable();
+            Hashtable callaza_loc_htPovinneUcty = new Hashtable();
             checked
             {
                 try
                 {
                     // The 5x2 array has Length 10, so 10 / 2 - 1 = 4 and the loop covers rows 0
                     // through 4.
-                    int num = array.Length / 2 - 1;
-                    for (int i = 0; i <= num; i++)
+                    for (int i = 0; i <= callaza_loc_aUcty.Length / 2 - 1; i++)
                     {
                         // All targets are emptied first. Targets whose source is not mandatory
                         // stay empty on the segmented path.
-                        base.CALLAZA_p_Items[array[i, 0]].CALLAZA_p_Value = "";
-                        bool callaZa_p_Mandatory = base.CALLAZA_p_Items[array[i, 1]].CALLAZA_p_Mandatory;
-                        if (callaZa_p_Mandatory)
+                        base.CALLAZA_p_Items[callaza_loc_aUcty[i, 0]].CALLAZA_p_Value = "";
+                        if (base.CALLAZA_p_Items[callaza_loc_aUcty[i, 1]].CALLAZA_p_Mandatory)
                         {
                             // Keys are the source UIDs. They are unique in the array, so
                             // Hashtable.Add cannot hit a duplicate.
-                            hashtable.Add(array[i, 1], "");
+                            callaza_loc_htPovinneUcty.Add(callaza_loc_aUcty[i, 1], "");
                         }
                     }
 
-                    bool flag = hashtable.Count > 0;
-                    if (flag)
+                    if (callaza_loc_htPovinneUcty.Count > 0)
                     {
-                        bool callaZa_p_EnableAccountSegmentation = this.CALLAZA_p_AddOn.CALLAZA_p_EnableAccountSegmentation;
-                        if (callaZa_p_EnableAccountSegmentation)
+                        if (this.CALLAZA_p_AddOn.CALLAZA_p_EnableAccountSegmentation)
                         {
                             // Replace writes back to the same field. After the first call the
                             // placeholder is gone, so later calls leave the text as it is.
                             this.callaza_i_sDM_SelectAcctCodePreSegmentovane = this.callaza_i_sDM_SelectAcctCodePreSegmentovane.Replace("callaza_ActSep", this.CALLAZA_p_AddOn.CALLAZA_p_AccountSegmentsSeparator);
-                            string text = "";
-                            string text2 = "";
-                            string text3 = "";
-                            int num2 = array.Length / 2 - 1;
-                            for (int i = 0; i <= num2; i++)
+                            string callaza_loc_sSelect = "";
+                            string callaza_loc_sSelectUctu = "";
+                            string callaza_loc_sUnion = "";
+                            for (int i = 0; i <= callaza_loc_aUcty.Length / 2 - 1; i++)
                             {
-                                bool flag2 = hashtable.ContainsKey(array[i, 1]);
-                                if (flag2)
+                                if (callaza_loc_htPovinneUcty.ContainsKey(callaza_loc_aUcty[i, 1]))
                                 {
                                     // The first match gets no prefix and each later one is
                                     // prefixed with " UNION ". This builds one query that returns
                                     // a row per mandatory account, tagged with its target UID.
-                                    text2 = text3 + this.callaza_i_sDM_SelectAcctCodePreSegmentovane.Replace("callaza_ItemINValue", CALLAZA_m_SqlText(base.CALLAZA_p_Items[array[i, 1]].CALLAZA_p_Value));
-                                    text2 = text2.Replace("callaza_ItemUIDOut", array[i, 0]);
-                                    text += text2;
-                                    text3 = " UNION ";
+                                    callaza_loc_sSelectUctu = callaza_loc_sUnion + this.callaza_i_sDM_SelectAcctCodePreSegmentovane.Replace("callaza_ItemINValue", CALLAZA_m_SqlText(base.CALLAZA_p_Items[callaza_loc_aUcty[i, 1]].CALLAZA_p_Value));
+                                    callaza_loc_sSelectUctu = callaza_loc_sSelectUctu.Replace("callaza_ItemUIDOut", callaza_loc_aUcty[i, 0]);
+                                    callaza_loc_sSelect += callaza_loc_sSelectUctu;
+                                    callaza_loc_sUnion = " UNION ";
                                 }
                             }
 
-                            System.Data.DataTable dataTable = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(text, null);
-                            bool flag3 = dataTable != null;
-                            if (flag3)
+                            System.Data.DataTable callaza_loc_dtUcty = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(callaza_loc_sSelect, null);
+                            if (callaza_loc_dtUcty != null)
                             {
                                 // Every mandatory account must produce exactly one row. A missing
                                 // or extra row fails the whole step with message _01 and leaves
                                 // the targets empty.
-                                bool flag4 = dataTable.Rows.Count == hashtable.Count;
-                                if (flag4)
+                                if (callaza_loc_dtUcty.Rows.Count == callaza_loc_htPovinneUcty.Count)
                                 {
-                                    int num3 = array.Length / 2 - 1;
-                                    for (int i = 0; i <= num3; i++)
+                                    for (int i = 0; i <= callaza_loc_aUcty.Length / 2 - 1; i++)
                                     {
-                                        bool flag5 = hashtable.ContainsKey(array[i, 1]);
-                                        if (flag5)
+                                        if (callaza_loc_htPovinneUcty.ContainsKey(callaza_loc_aUcty[i, 1]))
                                         {
                                             // The row is looked up by the ItemUID tag, not by
                                             // position, because UNION does not keep the order of
                                             // its parts.
-                                            base.CALLAZA_p_Items[array[i, 0]].CALLAZA_p_Value = dataTable.Select("ItemUID='" + array[i, 0] + "'")[0]["AcctCode"].ToString();
+                                            base.CALLAZA_p_Items[callaza_loc_aUcty[i, 0]].CALLAZA_p_Value = callaza_loc_dtUcty.Select("ItemUID='" + callaza_loc_aUcty[i, 0] + "'")[0]["AcctCode"].ToString();
                                         }
                                     }
 
@@ -493,10 +462,9 @@ namespace CALLAZA.MAJETOK
                         {
                             // Without segmentation every target gets its source value as is,
                             // including non-mandatory and empty ones.
-                            int num4 = array.Length / 2 - 1;
-                            for (int i = 0; i <= num4; i++)
+                            for (int i = 0; i <= callaza_loc_aUcty.Length / 2 - 1; i++)
                             {
-                                base.CALLAZA_p_Items[array[i, 0]].CALLAZA_p_Value = base.CALLAZA_p_Items[array[i, 1]].CALLAZA_p_Value;
+                                base.CALLAZA_p_Items[callaza_loc_aUcty[i, 0]].CALLAZA_p_Value = base.CALLAZA_p_Items[callaza_loc_aUcty[i, 1]].CALLAZA_p_Value;
                             }
 
                             result = true;
@@ -529,8 +497,7 @@ namespace CALLAZA.MAJETOK
             try
             {
                 this.callaza_i_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, callaza_a_sMsg, null);
-                SAPbouiCOM.Application sboApplication = this.CALLAZA_p_SboApplication;
-                sboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");
+                this.CALLAZA_p_SboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");
             }
             catch (Exception ex)
             {
@@ -545,65 +512,58 @@ namespace CALLAZA.MAJETOK
         /// </summary>
         private void CALLAZA_m_PrepocetOdpisov()
         {
-            string callaza_a_sSelect = "";
-            bool flag = false;
-            bool flag2 = false;
+            string callaza_loc_sSelect = "";
+            bool callaza_loc_bPrepocetOK = false;
+            bool callaza_loc_bOdmietnute = false;
             try
             {
                 // The check must return true to continue. On failure it fills callaza_i_sErrMsg,
                 // which is shown in the else branch.
-                bool flag3 = this.CALLAZA_m_KontrolaDatumuZaradenia(out this.callaza_i_sErrMsg, 1);
-                if (flag3)
+                if (this.CALLAZA_m_KontrolaDatumuZaradenia(out this.callaza_i_sErrMsg, 1))
                 {
-                    callaza_a_sSelect = this.callaza_i_sDM_SelectPohybySNeskorsimDatumom.Replace("callaza_parameter1", CALLAZA_m_SqlText(base.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value));
-                    callaza_a_sSelect = callaza_a_sSelect.Replace("callaza_parameter2", CALLAZA_m_SqlText(base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value));
-                    callaza_a_sSelect = callaza_a_sSelect.Replace("callaza_parameter3", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted));
+                    callaza_loc_sSelect = this.callaza_i_sDM_SelectPohybySNeskorsimDatumom.Replace("callaza_parameter1", CALLAZA_m_SqlText(base.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value));
+                    callaza_loc_sSelect = callaza_loc_sSelect.Replace("callaza_parameter2", CALLAZA_m_SqlText(base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value));
+                    callaza_loc_sSelect = callaza_loc_sSelect.Replace("callaza_parameter3", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted));
                     // The query returns a count, compared as the text "0". Any other value,
                     // including an empty result, blocks the recalculation with message _01.
-                    bool flag4 = this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_a_sSelect, null) == "0";
-                    if (flag4)
+                    if (this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_loc_sSelect, null) == "0")
                     {
-                        callaza_a_sSelect = this.callaza_i_sDM_SelectZauctovaneOdpisySNeskorsimDatumom.Replace("callaza_parameter2", CALLAZA_m_SqlText(base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value));
+                        callaza_loc_sSelect = this.callaza_i_sDM_SelectZauctovaneOdpisySNeskorsimDatumom.Replace("callaza_parameter2", CALLAZA_m_SqlText(base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value));
                         // parameter4 is replaced with an empty string, so the query is not
                         // narrowed by it.
-                        callaza_a_sSelect = callaza_a_sSelect.Replace("callaza_parameter4", "");
-                        bool flag5 = this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_a_sSelect, null) == "0";
-                        if (flag5)
+                        callaza_loc_sSelect = callaza_loc_sSelect.Replace("callaza_parameter4", "");
+                        if (this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_loc_sSelect, null) == "0")
                         {
                             this.callaza_i_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_PrepocetOdpisov_03", null);
                             // MessageBox returns the 1-based index of the pressed button. 1 is the
                             // "Yes" button.
-                            bool flag6 = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.callaza_i_sErrMsg, 2, "&" + this.CALLAZA_p_Bussiness.CALLAZA_p_MessageYes, "&" + this.CALLAZA_p_Bussiness.CALLAZA_p_MessageNo, "") == 1;
-                            if (flag6)
+                            if (this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.callaza_i_sErrMsg, 2, "&" + this.CALLAZA_p_Bussiness.CALLAZA_p_MessageYes, "&" + this.CALLAZA_p_Bussiness.CALLAZA_p_MessageNo, "") == 1)
                             {
                                 // The recalculation and its writes share one transaction, so a
                                 // failure rolls back every change it made.
                                 this.CALLAZA_p_SboCompany.StartTransaction();
-                                CALLAZA.Base.StoredProcs.CALLAZA_ResultSP callaza_ResultSP = this.CALLAZA_m_VypocetNaKarte(base.CALLAZA_m_ParseInt(base.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "Y", "");
-                                bool flag7 = callaza_ResultSP.CALLAZA_p_IsError;
-                                if (flag7)
+                                CALLAZA.Base.StoredProcs.CALLAZA_ResultSP callaza_loc_oResult = this.CALLAZA_m_VypocetNaKarte(base.CALLAZA_m_ParseInt(base.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "Y", "");
+                                if (callaza_loc_oResult.CALLAZA_p_IsError)
                                 {
-                                    flag = false;
+                                    callaza_loc_bPrepocetOK = false;
                                     this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
-                                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_ResultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
+                                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_oResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                                 }
                                 else
                                 {
                                     this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
-                                    flag = true;
+                                    callaza_loc_bPrepocetOK = true;
                                 }
 
                                 // The parent is refreshed only after a commit. If both parents are
                                 // set, FDPDM is preferred.
-                                bool flag8 = this.CALLAZA_p_ParentFormFDPDM != null & flag;
-                                if (flag8)
+                                if (this.CALLAZA_p_ParentFormFDPDM != null & callaza_loc_bPrepocetOK)
                                 {
                                     this.CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
                                 }
                                 else
                                 {
-                                    bool flag9 = this.CALLAZA_p_ParentFormFDPPM != null & flag;
-                                    if (flag9)
+                                    if (this.CALLAZA_p_ParentFormFDPPM != null & callaza_loc_bPrepocetOK)
                                     {
                                         this.CALLAZA_p_ParentFormFDPPM.CALLAZA_m_RefreshForm();
                                     }
@@ -613,21 +573,19 @@ namespace CALLAZA.MAJETOK
                             {
                                 // Marks that the user declined, so the finally block shows no
                                 // failure message.
-                                flag2 = true;
+                                callaza_loc_bOdmietnute = true;
                             }
                         }
                         else
                         {
                             this.callaza_i_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_PrepocetOdpisov_02", null);
-                            SAPbouiCOM.Application sboApplication = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication;
-                            sboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");
+                            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");
                         }
                     }
                     else
                     {
                         this.callaza_i_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_PrepocetOdpisov_01", null);
-                        SAPbouiCOM.Application sboApplication = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication;
-                        sboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");
+                        this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "", "", "");
                     }
                 }
                 else
@@ -637,17 +595,15 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception ex)
             {
-                SAPbouiCOM.Application sboApplication = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication;
-                sboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_PrepocetOdpisov :: " + ex.Message, 1, "", "", "");
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_PrepocetOdpisov :: " + ex.Message, 1, "", "", "");
             }
             finally
             {
                 // If an exception left the transaction open, it is rolled back here and the run
                 // counts as failed.
-                bool inTransaction = this.CALLAZA_p_SboCompany.InTransaction;
-                if (inTransaction)
+                if (this.CALLAZA_p_SboCompany.InTransaction)
                 {
-                    flag = false;
+                    callaza_loc_bPrepocetOK = false;
                     this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
                 }
 
@@ -657,19 +613,15 @@ namespace CALLAZA.MAJETOK
                 base.CALLAZA_p_SboForm.Update();
                 // Success shows message _04. Failure shows _05, unless the user chose "No". This
                 // runs after any other message, so a failure can show two dialogs.
-                bool flag10 = flag;
-                if (flag10)
+                if (callaza_loc_bPrepocetOK)
                 {
-                    SAPbouiCOM.Application sboApplication = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication;
-                    sboApplication.MessageBox(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_PrepocetOdpisov_04", null), 1, "", "", "");
+                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_PrepocetOdpisov_04", null), 1, "", "", "");
                 }
                 else
                 {
-                    bool flag11 = !flag2;
-                    if (flag11)
+                    if (!callaza_loc_bOdmietnute)
                     {
-                        SAPbouiCOM.Application sboApplication = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication;
-                        sboApplication.MessageBox(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_PrepocetOdpisov_05", null), 1, this.CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel, "", "");
+                        this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_PrepocetOdpisov_05", null), 1, this.CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel, "", "");
                     }
                 }
             }
@@ -685,8 +637,7 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception ex)
             {
-                SAPbouiCOM.Application sboApplication = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication;
-                sboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_OdpisoveSkupiny :: " + ex.Message, 1, "", "", "");
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_OdpisoveSkupiny :: " + ex.Message, 1, "", "", "");
             }
         }
 
@@ -696,8 +647,7 @@ namespace CALLAZA.MAJETOK
             {
                 // HZPO is offered only when the placing-date check returns false and
                 // accounting-plan editing is allowed. Otherwise it is disabled and hidden.
-                bool flag = !this.CALLAZA_m_KontrolaDatumuZaradenia(out this.callaza_i_sErrMsg, 1) && this.callaza_i_bPovolitUctPlan;
-                if (flag)
+                if (!this.CALLAZA_m_KontrolaDatumuZaradenia(out this.callaza_i_sErrMsg, 1) && this.callaza_i_bPovolitUctPlan)
                 {
                     // Once HZPO is "Y" it stays read-only, though it can still be visible.
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_HZPO", base.CALLAZA_p_Items["CALLAZA_HZPO"].CALLAZA_p_ValueConverted != "Y" && callaza_a_bValue);
@@ -711,8 +661,7 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception ex)
             {
-                SAPbouiCOM.Application sboApplication = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication;
-                sboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_SetHZPO :: " + ex.Message, 1, "", "", "");
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_SetHZPO :: " + ex.Message, 1, "", "", "");
             }
         }
 
@@ -721,8 +670,7 @@ namespace CALLAZA.MAJETOK
             try
             {
                 // Same rule as SetHZPO, but for HZPOD, gated by the tax-depreciation permission.
-                bool flag = !this.CALLAZA_m_KontrolaDatumuZaradenia(out this.callaza_i_sErrMsg, 1) && this.callaza_i_bPovolitDanOdpis;
-                if (flag)
+                if (!this.CALLAZA_m_KontrolaDatumuZaradenia(out this.callaza_i_sErrMsg, 1) && this.callaza_i_bPovolitDanOdpis)
                 {
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_HZPOD", base.CALLAZA_p_Items["CALLAZA_HZPOD"].CALLAZA_p_ValueConverted != "Y" && callaza_a_bValue);
                     base.CALLAZA_p_Items["CALLAZA_HZPOD"].CALLAZA_p_SboItem.Visible = callaza_a_bValue;
@@ -735,8 +683,7 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception ex)
             {
-                SAPbouiCOM.Application sboApplication = this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication;
-                sboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_SetHZPOD :: " + ex.Message, 1, "", "", "");
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_SetHZPOD :: " + ex.Message, 1, "", "", "");
             }
         }
 
@@ -744,11 +691,9 @@ namespace CALLAZA.MAJETOK
         {
             try
             {
-                bool flag = base.CALLAZA_p_Items["CALLAZA_HCZ1"].CALLAZA_p_Value == "Y";
-                if (flag)
+                if (base.CALLAZA_p_Items["CALLAZA_HCZ1"].CALLAZA_p_Value == "Y")
                 {
-                    bool flag2 = !callaza_a_bLoad;
-                    if (flag2)
+                    if (!callaza_a_bLoad)
                     {
                         // "N" unticks HPUO. HPUO is forced off only on
                         // user change, not on load.
@@ -766,8 +711,7 @@ namespace CALLAZA.MAJETOK
             }
             catch (Exception ex)
             {
-                SAPbouiCOM.Application sboApplication = this.CALLAZA_p_SboApplication;
-                sboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_HandleHCZ1: " + ex.Message, 1, "", "", "");
+                this.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_HandleHCZ1: " + ex.Message, 1, "", "", "");
             }
         }
 
@@ -778,35 +722,31 @@ namespace CALLAZA.MAJETOK
         /// </summary>
         private void CALLAZA_m_SetValueOfAccountPoCTU()
         {
-            CALLAZA.Base.DataSupply.CALLAZA_DataSupply callaza_DataSupply = null;
-            string text = "";
+            CALLAZA.Base.DataSupply.CALLAZA_DataSupply callaza_loc_oDataSupply = null;
+            string callaza_loc_sSelect = "";
             try
             {
-                bool flag = base.CALLAZA_p_Items["CALLAZA_EUP1"].CALLAZA_p_Value != string.Empty;
-                if (flag)
+                if (base.CALLAZA_p_Items["CALLAZA_EUP1"].CALLAZA_p_Value != string.Empty)
                 {
-                    text = this.callaza_i_sDM_SelectUctovnaOsnova.Replace("callaza_parameter", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EUP1"].CALLAZA_p_Value));
-                    callaza_DataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(text);
-                    bool flag2 = callaza_DataSupply.CALLAZA_p_Rows.Count == 1;
-                    if (flag2)
+                    callaza_loc_sSelect = this.callaza_i_sDM_SelectUctovnaOsnova.Replace("callaza_parameter", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EUP1"].CALLAZA_p_Value));
+                    callaza_loc_oDataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_loc_sSelect);
+                    if (callaza_loc_oDataSupply.CALLAZA_p_Rows.Count == 1)
                     {
-                        base.CALLAZA_p_Items["CALLAZA_EMD"].CALLAZA_p_Value = callaza_DataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
+                        base.CALLAZA_p_Items["CALLAZA_EMD"].CALLAZA_p_Value = callaza_loc_oDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
                     }
                     else
                     {
-                        bool flag3 = callaza_DataSupply.CALLAZA_p_Rows.Count > 1;
-                        if (flag3)
+                        if (callaza_loc_oDataSupply.CALLAZA_p_Rows.Count > 1)
                         {
                             checked
                             {
-                                for (int num = 0; num < callaza_DataSupply.CALLAZA_p_Rows.Count; num++)
+                                for (int i = 0; i < callaza_loc_oDataSupply.CALLAZA_p_Rows.Count; i++)
                                 {
                                     // Among several rows, the one equal to CTU wins. If none
                                     // matches, EMD keeps its previous value.
-                                    bool flag4 = callaza_DataSupply.CALLAZA_p_Rows[num].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value == base.CALLAZA_p_Items["CALLAZA_CTU"].CALLAZA_p_Value;
-                                    if (flag4)
+                                    if (callaza_loc_oDataSupply.CALLAZA_p_Rows[i].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value == base.CALLAZA_p_Items["CALLAZA_CTU"].CALLAZA_p_Value)
                                     {
-                                        base.CALLAZA_p_Items["CALLAZA_EMD"].CALLAZA_p_Value = callaza_DataSupply.CALLAZA_p_Rows[num].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
+                                        base.CALLAZA_p_Items["CALLAZA_EMD"].CALLAZA_p_Value = callaza_loc_oDataSupply.CALLAZA_p_Rows[i].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
                                     }
                                 }
                             }
@@ -814,39 +754,33 @@ namespace CALLAZA.MAJETOK
                     }
                 }
 
-                bool flag5 = base.CALLAZA_p_Items["CALLAZA_EUP2"].CALLAZA_p_Value != string.Empty;
-                if (flag5)
+                if (base.CALLAZA_p_Items["CALLAZA_EUP2"].CALLAZA_p_Value != string.Empty)
                 {
-                    text = this.callaza_i_sDM_SelectUctovnaOsnova.Replace("callaza_parameter", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EUP2"].CALLAZA_p_Value));
-                    callaza_DataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(text);
-                    bool flag6 = callaza_DataSupply.CALLAZA_p_Rows.Count == 1;
-                    if (flag6)
+                    callaza_loc_sSelect = this.callaza_i_sDM_SelectUctovnaOsnova.Replace("callaza_parameter", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EUP2"].CALLAZA_p_Value));
+                    callaza_loc_oDataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_loc_sSelect);
+                    if (callaza_loc_oDataSupply.CALLAZA_p_Rows.Count == 1)
                     {
-                        base.CALLAZA_p_Items["CALLAZA_EDAL"].CALLAZA_p_Value = callaza_DataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
+                        base.CALLAZA_p_Items["CALLAZA_EDAL"].CALLAZA_p_Value = callaza_loc_oDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
                     }
                 }
 
-                bool flag7 = base.CALLAZA_p_Items["CALLAZA_EUP3"].CALLAZA_p_Value != string.Empty;
-                if (flag7)
+                if (base.CALLAZA_p_Items["CALLAZA_EUP3"].CALLAZA_p_Value != string.Empty)
                 {
-                    text = this.callaza_i_sDM_SelectUctovnaOsnova.Replace("callaza_parameter", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EUP3"].CALLAZA_p_Value));
-                    callaza_DataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(text);
-                    bool flag8 = callaza_DataSupply.CALLAZA_p_Rows.Count == 1;
-                    if (flag8)
+                    callaza_loc_sSelect = this.callaza_i_sDM_SelectUctovnaOsnova.Replace("callaza_parameter", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EUP3"].CALLAZA_p_Value));
+                    callaza_loc_oDataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_loc_sSelect);
+                    if (callaza_loc_oDataSupply.CALLAZA_p_Rows.Count == 1)
                     {
-                        base.CALLAZA_p_Items["CALLAZA_EMDO"].CALLAZA_p_Value = callaza_DataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
+                        base.CALLAZA_p_Items["CALLAZA_EMDO"].CALLAZA_p_Value = callaza_loc_oDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
                     }
                 }
 
-                bool flag9 = base.CALLAZA_p_Items["CALLAZA_EUP4"].CALLAZA_p_Value != string.Empty;
-                if (flag9)
+                if (base.CALLAZA_p_Items["CALLAZA_EUP4"].CALLAZA_p_Value != string.Empty)
                 {
-                    text = this.callaza_i_sDM_SelectUctovnaOsnova.Replace("callaza_parameter", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EUP4"].CALLAZA_p_Value));
-                    callaza_DataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(text);
-                    bool flag10 = callaza_DataSupply.CALLAZA_p_Rows.Count == 1;
-                    if (flag10)
+                    callaza_loc_sSelect = this.callaza_i_sDM_SelectUctovnaOsnova.Replace("callaza_parameter", CALLAZA_m_SqlText(base.CALLAZA_p_Items["CALLAZA_EUP4"].CALLAZA_p_Value));
+                    callaza_loc_oDataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_loc_sSelect);
+                    if (callaza_loc_oDataSupply.CALLAZA_p_Rows.Count == 1)
                     {
-                        base.CALLAZA_p_Items["CALLAZA_EDO"].CALLAZA_p_Value = callaza_DataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
+                        base.CALLAZA_p_Items["CALLAZA_EDO"].CALLAZA_p_Value = callaza_loc_oDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["S_Col01"].CALLAZA_p_Value;
                     }
                 }
             }
@@ -856,10 +790,9 @@ namespace CALLAZA.MAJETOK
             finally
             {
                 // Only the last data supply created is disposed here.
-                bool flag11 = callaza_DataSupply != null;
-                if (flag11)
+                if (callaza_loc_oDataSupply != null)
                 {
-                    callaza_DataSupply.Dispose();
+                    callaza_loc_oDataSupply.Dispose();
                 }
             }
         }
