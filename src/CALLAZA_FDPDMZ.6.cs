@@ -27,7 +27,7 @@ namespace CALLAZA.MAJETOK
                 // already happened by the time the placement is validated.
                 base.CALLAZA_p_Items["CALLAZA_EVCMD"].CALLAZA_m_Click();
 
-                ((IForm)this.CALLAZA_p_SboForm).Freeze(true);
+                this.CALLAZA_p_SboForm.Freeze(true);
 
                 // The exists check comes first because the posted check queries the same foreign
                 // key and means nothing without a placement. Both report failure through the same
@@ -72,8 +72,8 @@ namespace CALLAZA.MAJETOK
             }
             finally
             {
-                ((IForm)this.CALLAZA_p_SboForm).Freeze(false);
-                ((IForm)this.CALLAZA_p_SboForm).Update();
+                this.CALLAZA_p_SboForm.Freeze(false);
+                this.CALLAZA_p_SboForm.Update();
             }
         }
 
@@ -645,7 +645,7 @@ namespace CALLAZA.MAJETOK
         {
             try
             {
-                ((IForm)this.CALLAZA_p_SboForm).Freeze(true);
+                this.CALLAZA_p_SboForm.Freeze(true);
 
                 // The template for the selected type is filled before the buttons are handled, so
                 // the buttons follow the new template.
@@ -708,8 +708,8 @@ namespace CALLAZA.MAJETOK
             }
             finally
             {
-                ((IForm)this.CALLAZA_p_SboForm).Freeze(false);
-                ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).Update();
+                this.CALLAZA_p_SboForm.Freeze(false);
+                base.CALLAZA_p_SboForm.Update();
             }
         }
 
@@ -728,9 +728,9 @@ namespace CALLAZA.MAJETOK
 
                     //odpis v nasledujucom kalendarnom roku
                     CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EPV", String.Empty, true);
-                    ((IItem)base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem).Enabled = true;
+                    base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem.Enabled = true;
                     callaza_i_bPrepocetCasovehoPlanuUct = true;
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 2;
+                    base.CALLAZA_p_SboForm.PaneLevel = 2;
                     break;
 
                 //zrychlene
@@ -744,9 +744,9 @@ namespace CALLAZA.MAJETOK
                     // Accelerated depreciation forces the HPMDO option off and locks it. Every
                     // other method re-enables it.
                     base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_Value = "N";
-                    ((IItem)base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem).Enabled = false;
+                    base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem.Enabled = false;
                     callaza_i_bPrepocetCasovehoPlanuUct = true;
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 0;
+                    base.CALLAZA_p_SboForm.PaneLevel = 0;
                     break;
 
                 //clenenie do pasiel 
@@ -760,11 +760,11 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EPV", String.Empty, true);
                     CALLAZA_m_VyprazdniCasovyPlan(false, true);
                     CALLAZA_m_SetHZPO(true);
-                    ((IItem)base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem).Enabled = true;
+                    base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem.Enabled = true;
                     // Allocation into bands is the only method that clears the recalculation flag,
                     // and the only one that calls SetHZPO with true.
                     callaza_i_bPrepocetCasovehoPlanuUct = false;
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 1;
+                    base.CALLAZA_p_SboForm.PaneLevel = 1;
                     break;
 
                 //2nasobok odpisovej sadzby
@@ -774,9 +774,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EPV", String.Empty, true);
                     CALLAZA_m_VyprazdniCasovyPlan(false, true);
                     CALLAZA_m_SetHZPO(false);
-                    ((IItem)base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem).Enabled = true;
+                    base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem.Enabled = true;
                     callaza_i_bPrepocetCasovehoPlanuUct = true;
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 5;
+                    base.CALLAZA_p_SboForm.PaneLevel = 5;
                     break;
 
                 //nerovnomerne
@@ -786,9 +786,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EPV", String.Empty, true);
                     CALLAZA_m_VyprazdniCasovyPlan(false, true);
                     CALLAZA_m_SetHZPO(false);
-                    ((IItem)base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem).Enabled = true;
+                    base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem.Enabled = true;
                     callaza_i_bPrepocetCasovehoPlanuUct = true;
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 0;
+                    base.CALLAZA_p_SboForm.PaneLevel = 0;
                     break;
 
                 //HW, SW a Impulz                
@@ -800,9 +800,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EPV", String.Empty, true);
                     CALLAZA_m_VyprazdniCasovyPlan(false, true);
                     CALLAZA_m_SetHZPO(false);
-                    ((IItem)base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem).Enabled = true;
+                    base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem.Enabled = true;
                     callaza_i_bPrepocetCasovehoPlanuUct = true;
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 3;
+                    base.CALLAZA_p_SboForm.PaneLevel = 3;
 
                     break;
 
@@ -813,9 +813,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_m_NastavItemValueANDChanged("CALLAZA_EPRZ", String.Empty, true);
                     CALLAZA_m_VyprazdniCasovyPlan(false, true);
                     CALLAZA_m_SetHZPO(false);
-                    ((IItem)base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem).Enabled = true;
+                    base.CALLAZA_p_Items["CALLAZA_HPMDO"].CALLAZA_p_SboItem.Enabled = true;
                     callaza_i_bPrepocetCasovehoPlanuUct = true;
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 4;
+                    base.CALLAZA_p_SboForm.PaneLevel = 4;
                     break;
             }
 
@@ -833,38 +833,38 @@ namespace CALLAZA.MAJETOK
             {
                 //rovnomerne
                 case "1":
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 2;
+                    base.CALLAZA_p_SboForm.PaneLevel = 2;
                     break;
 
                 //zrychlene
                 case "2":
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 0;
+                    base.CALLAZA_p_SboForm.PaneLevel = 0;
                     break;
 
                 //clenenie do pasiel 
                 case "3":
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 1;
+                    base.CALLAZA_p_SboForm.PaneLevel = 1;
                     break;
 
                 //2nasobok odpisovej sadzby
                 case "4":
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 5;
+                    base.CALLAZA_p_SboForm.PaneLevel = 5;
                     break;
 
                 //nerovnomerne
                 case "5":
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 0;
+                    base.CALLAZA_p_SboForm.PaneLevel = 0;
                     break;
 
                 case "6":
                 case "7":
                 case "8":
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 3;
+                    base.CALLAZA_p_SboForm.PaneLevel = 3;
                     break;
 
                 //Technologicke zariadenia a Nastroje
                 case "9":
-                    ((SAPbouiCOM.IForm)base.CALLAZA_p_SboForm).PaneLevel = 4;
+                    base.CALLAZA_p_SboForm.PaneLevel = 4;
                     break;
             }
         }
