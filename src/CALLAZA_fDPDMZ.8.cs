@@ -30,7 +30,7 @@ namespace CALLAZA.MAJETOK
                 // The fourth parameter is one comma-joined string of the user signature, the
                 // primary key value and 'U'. The doubled single quotes keep U quoted once this
                 // string is placed inside SQL text.
-                alValues.Add(((SAPbobsCOM.ICompany)this.CALLAZA_p_SboCompany).UserSignature + "," + this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value + ",''U''");
+                alValues.Add(this.CALLAZA_p_SboCompany.UserSignature + "," + this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value + ",''U''");
 
 
                 // The procedure name is "sp_" followed by the add-on prefix namespace, the add-on
@@ -64,7 +64,7 @@ namespace CALLAZA.MAJETOK
             try
             {
                 decimal ekurz = this.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Items["CALLAZA_EKURZ"].CALLAZA_p_ValueConverted);
-                decimal dCena = 0, dCena2 = 0;
+                decimal dCena = 0, dPrepocitanaCena = 0;
 
                 switch (callaza_a_sVstupnaCena)
                 {
@@ -72,15 +72,15 @@ namespace CALLAZA.MAJETOK
                     case "FM":
                         dCena = this.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Items["CALLAZA_EVCMD"].CALLAZA_p_ValueConverted);
 
-                        // A zero rate leaves dCena2 at 0, so CALLAZA_EVCDS is set to 0 rather than
+                        // A zero rate leaves dPrepocitanaCena at 0, so CALLAZA_EVCDS is set to 0 rather than
                         // dividing by zero. For example, 100 at a rate of 25 gives 4, rounded to
                         // callaza_i_iAccuracy places.
                         if (ekurz != 0)
                         {
-                            dCena2 = dCena / ekurz;
-                            dCena2 = this.CALLAZA_p_Bussiness.CALLAZA_m_ZaokruhliMatematicky(dCena2, callaza_i_iAccuracy);
+                            dPrepocitanaCena = dCena / ekurz;
+                            dPrepocitanaCena = this.CALLAZA_p_Bussiness.CALLAZA_m_ZaokruhliMatematicky(dPrepocitanaCena, callaza_i_iAccuracy);
                         }
-                        this.CALLAZA_p_Items["CALLAZA_EVCDS"].CALLAZA_p_ValueConverted = dCena2.ToString();
+                        this.CALLAZA_p_Items["CALLAZA_EVCDS"].CALLAZA_p_ValueConverted = dPrepocitanaCena.ToString();
                         break;
 
                     //SysMena
@@ -88,9 +88,9 @@ namespace CALLAZA.MAJETOK
                         dCena = this.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Items["CALLAZA_EVCDS"].CALLAZA_p_ValueConverted);
                         // This direction needs no zero guard because multiplying by a zero rate
                         // just gives 0. For example, 4 at a rate of 25 gives 100.
-                        dCena2 = dCena * ekurz;
-                        dCena2 = this.CALLAZA_p_Bussiness.CALLAZA_m_ZaokruhliMatematicky(dCena2, callaza_i_iAccuracy);
-                        this.CALLAZA_p_Items["CALLAZA_EVCMD"].CALLAZA_p_ValueConverted = dCena2.ToString();
+                        dPrepocitanaCena = dCena * ekurz;
+                        dPrepocitanaCena = this.CALLAZA_p_Bussiness.CALLAZA_m_ZaokruhliMatematicky(dPrepocitanaCena, callaza_i_iAccuracy);
+                        this.CALLAZA_p_Items["CALLAZA_EVCMD"].CALLAZA_p_ValueConverted = dPrepocitanaCena.ToString();
                         break;
                 }
             }
@@ -127,12 +127,12 @@ namespace CALLAZA.MAJETOK
                             // SQL format before it can be parsed and compared.
                             if (callaza_a_bConverted) { callaza_a_sValueConvert = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(callaza_a_sValueConvert, "", this.CALLAZA_p_SboCompany); }
 
-                            DateTime dt = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(callaza_a_sValueConvert);
+                            DateTime dtValue = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(callaza_a_sValueConvert);
 
                             sDocDate = this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted;
                             DateTime dtDocDate = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(sDocDate);
 
-                            if (dt < dtDocDate)
+                            if (dtValue < dtDocDate)
                             {
                                 callaza_a_sValueConvert = this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted;
                             }
@@ -153,12 +153,12 @@ namespace CALLAZA.MAJETOK
 
                             if (callaza_a_bConverted) { callaza_a_sValueConvert = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(callaza_a_sValueConvert, "", this.CALLAZA_p_SboCompany); }
 
-                            DateTime dt = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(callaza_a_sValueConvert);
+                            DateTime dtValue = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(callaza_a_sValueConvert);
 
                             sDocDate = this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted;
                             DateTime dtDocDate = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(sDocDate);
 
-                            if (dt < dtDocDate)
+                            if (dtValue < dtDocDate)
                             {
                                 callaza_a_sValueConvert = this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted;
                             }
@@ -177,10 +177,10 @@ namespace CALLAZA.MAJETOK
                         // values. If nothing matches, the code falls through to the error message
                         // below.
                         for (int i = 0;
-                            i < ((IValidValues)((IComboBox)this.CALLAZA_p_Items[callaza_a_sItemUID].CALLAZA_p_SboComboBox).ValidValues).Count;
+                            i < this.CALLAZA_p_Items[callaza_a_sItemUID].CALLAZA_p_SboComboBox.ValidValues.Count;
                             i++)
                         {
-                            if (((IValidValue)((IValidValues)((IComboBox)this.CALLAZA_p_Items[callaza_a_sItemUID].CALLAZA_p_SboComboBox).ValidValues).Item(i)).Value == callaza_a_sValueConvert)
+                            if (this.CALLAZA_p_Items[callaza_a_sItemUID].CALLAZA_p_SboComboBox.ValidValues.Item(i).Value == callaza_a_sValueConvert)
                             {
                                 result = true;
                                 break;
@@ -231,12 +231,12 @@ namespace CALLAZA.MAJETOK
 
                             if (callaza_a_bConverted) { callaza_a_sValueConvert = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(callaza_a_sValueConvert, "", this.CALLAZA_p_SboCompany); }
 
-                            DateTime dt = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(callaza_a_sValueConvert);
+                            DateTime dtValue = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(callaza_a_sValueConvert);
 
                             sDocDate = this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted;
                             DateTime dtDocDate = this.CALLAZA_p_Bussiness.CALLAZA_m_ParseDateTime(sDocDate);
 
-                            if (dt < dtDocDate)
+                            if (dtValue < dtDocDate)
                             {
                                 callaza_a_sValueConvert = this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted;
                             }
@@ -310,21 +310,21 @@ namespace CALLAZA.MAJETOK
                             {
                                 if (callaza_a_bLoad)
                                 {
-                                    ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText).Caption = "?";
+                                    this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText.Caption = "?";
 
                                     sMessage = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_DobaOdpisovania_02");
                                     // %par1% is replaced with an empty string here, because there
                                     // is no group name to show in this case.
                                     sMessage = sMessage.Replace("%par1%", "");
-                                    ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText).Caption = sMessage;
+                                    this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText.Caption = sMessage;
 
-                                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_COM"].CALLAZA_p_SboItem).ForeColor = Color.Red.R | Color.Red.G | Color.Red.B;
+                                    this.CALLAZA_p_Items["CALLAZA_COM"].CALLAZA_p_SboItem.ForeColor = Color.Red.R | Color.Red.G | Color.Red.B;
                                 }
                                 else
                                 {
                                     this.CALLAZA_p_Items["CALLAZA_EDOR"].CALLAZA_p_Value = "";
-                                    ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText).Caption = "";
-                                    ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText).Caption = "";
+                                    this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText.Caption = "";
+                                    this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText.Caption = "";
                                 }
                             }
                             break;
@@ -353,25 +353,25 @@ namespace CALLAZA.MAJETOK
                                         sMessage = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_DobaOdpisovania_02");
                                         sMessage = sMessage.Replace("%par1%", sSkupina);
 
-                                        ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText).Caption = "?";
-                                        ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText).Caption = sMessage;
+                                        this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText.Caption = "?";
+                                        this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText.Caption = sMessage;
                                     }
                                     else
                                     {
                                         sMessage = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_DobaOdpisovania_01");
                                         sMessage = sMessage.Replace("%par1%", sSkupina);
 
-                                        ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText).Caption = "!";
-                                        ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText).Caption = sMessage;
+                                        this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText.Caption = "!";
+                                        this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText.Caption = sMessage;
                                     }
 
                                     this.CALLAZA_m_NastavItemValueANDChanged("CALLAZA_COS", string.Empty, true);
 
-                                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDOR"].CALLAZA_p_SboItem).ForeColor = Color.Red.R | Color.Red.G | Color.Red.B;
+                                    this.CALLAZA_p_Items["CALLAZA_EDOR"].CALLAZA_p_SboItem.ForeColor = Color.Red.R | Color.Red.G | Color.Red.B;
 
                                     if (sOdpisovanie == "Z")
                                     {
-                                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_COM"].CALLAZA_p_SboItem).ForeColor = Color.Red.R | Color.Red.G | Color.Red.B;
+                                        this.CALLAZA_p_Items["CALLAZA_COM"].CALLAZA_p_SboItem.ForeColor = Color.Red.R | Color.Red.G | Color.Red.B;
                                     }
                                 }
                             }
@@ -400,8 +400,8 @@ namespace CALLAZA.MAJETOK
 
                                 this.CALLAZA_p_Items["CALLAZA_EDOR"].CALLAZA_p_Value = sDobaOdpisov;
 
-                                ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText).Caption = "";
-                                ((IStaticText)this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText).Caption = "";
+                                this.CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText.Caption = "";
+                                this.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboStaticText.Caption = "";
                             }
                             break;
                     }
