@@ -15,7 +15,7 @@ namespace CALLAZA.MAJETOK
         /// <returns>True | False</returns>
         private bool CALLAZA_m_AktualizujPohyb()
         {
-            bool callaza_p_b_Result = false;
+            bool callaza_z_bResult = false;
             CALLAZA_DataSupply callaza_z_DataSupply = null;
             try
             {
@@ -117,9 +117,9 @@ namespace CALLAZA.MAJETOK
                                                     // **************************************** //
                                                     // * Zapis udajov na zaradeni do db       //
 
-                                                    int cSkus2 = CALLAZA_p_AddOn.CALLAZA_p_OpakujPar;
+                                                    int callaza_z_iPokusy = CALLAZA_p_AddOn.CALLAZA_p_OpakujPar;
 
-                                                    while (cSkus2 > 0)
+                                                    while (callaza_z_iPokusy > 0)
                                                     {
                                                         if (this.CALLAZA_p_SboCompany.InTransaction == false)
                                                             this.CALLAZA_p_SboCompany.StartTransaction();
@@ -128,12 +128,12 @@ namespace CALLAZA.MAJETOK
                                                         
                                                         if (callaza_z_RecordResult.CALLAZA_p_IsError && callaza_z_RecordResult.CALLAZA_p_ErrorDescription.Contains("-2039"))
                                                         {
-                                                            cSkus2--;
-                                                            Thread.Sleep((CALLAZA_p_AddOn.CALLAZA_p_OpakujPar - cSkus2) * 2000); 
+                                                            callaza_z_iPokusy--;
+                                                            Thread.Sleep((CALLAZA_p_AddOn.CALLAZA_p_OpakujPar - callaza_z_iPokusy) * 2000); 
                                                         }
                                                         else
                                                         {
-                                                            cSkus2 = 0;
+                                                            callaza_z_iPokusy = 0;
                                                         }    
                                                     }
 
@@ -158,7 +158,7 @@ namespace CALLAZA.MAJETOK
                                                         }
                                                         else
                                                         {
-                                                            callaza_p_b_Result = true;
+                                                            callaza_z_bResult = true;
                                                             
                                                             // ********************************************** //
                                                             // * moznost prepocitat odpisy pri UPDATE       //
@@ -168,17 +168,17 @@ namespace CALLAZA.MAJETOK
                                                                 CALLAZA.Base.StoredProcs.CALLAZA_ResultSP callaza_z_result_sp = this.CALLAZA_m_VypocetNaKarte(base.CALLAZA_m_ParseInt(base.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "Y", "");
                                                                 if (callaza_z_result_sp.CALLAZA_p_IsError)
                                                                 {
-                                                                    callaza_p_b_Result = false;
+                                                                    callaza_z_bResult = false;
                                                                     this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
                                                                     this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_z_result_sp.CALLAZA_p_ErrorDescription, 1, "", "", "");        
                                                                 }
                                                             }
                                                             
-                                                            if ((this.CALLAZA_p_ParentFormFDPDM != null) && (callaza_p_b_Result == true))
+                                                            if ((this.CALLAZA_p_ParentFormFDPDM != null) && (callaza_z_bResult == true))
                                                             {
                                                                 this.CALLAZA_p_ParentFormFDPDM.CALLAZA_m_RefreshForm();
                                                             }
-                                                            else if ((this.CALLAZA_p_ParentFormFDPPM != null) && (callaza_p_b_Result == true))
+                                                            else if ((this.CALLAZA_p_ParentFormFDPPM != null) && (callaza_z_bResult == true))
                                                             {
                                                                 this.CALLAZA_p_ParentFormFDPPM.CALLAZA_m_RefreshForm();
                                                             }
@@ -319,15 +319,15 @@ namespace CALLAZA.MAJETOK
                                                 {
                                                     if (callaza_z_OdpisovaSkupina != "")
                                                     {
-                                                        string callaza_data1 = this.callaza_i_sSelectDobaOdpisovaniaRoky.Replace("callaza_OdpisSposob", this.CALLAZA_p_Items["CALLAZA_COM"].CALLAZA_p_Value);
+                                                        string callaza_z_sSelectDobaOdpisovania = this.callaza_i_sSelectDobaOdpisovaniaRoky.Replace("callaza_OdpisSposob", this.CALLAZA_p_Items["CALLAZA_COM"].CALLAZA_p_Value);
                                                         
-                                                        string callaza_data3 = this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_data1.Replace("callaza_OdpisSkupina", callaza_z_OdpisovaSkupina));
+                                                        string callaza_z_sDobaOdpisovania = this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_z_sSelectDobaOdpisovania.Replace("callaza_OdpisSkupina", callaza_z_OdpisovaSkupina));
                                                         
-                                                        int callaza_vstup1 = (this.callaza_i_sDobaOdpisovaniaPovodna  != "" ? int.Parse(this.callaza_i_sDobaOdpisovaniaPovodna) : int.Parse(this.callaza_i_sOdpisovaSkupinaPovodna));
-                                                        int callaza_vstup2 = (this.callaza_i_sDobaOdpisovaniaPovodna  != "" ? int.Parse(callaza_data3) : int.Parse(callaza_z_OdpisovaSkupina));
+                                                        int callaza_z_iPovodnaHodnota = (this.callaza_i_sDobaOdpisovaniaPovodna  != "" ? int.Parse(this.callaza_i_sDobaOdpisovaniaPovodna) : int.Parse(this.callaza_i_sOdpisovaSkupinaPovodna));
+                                                        int callaza_z_iNovaHodnota = (this.callaza_i_sDobaOdpisovaniaPovodna  != "" ? int.Parse(callaza_z_sDobaOdpisovania) : int.Parse(callaza_z_OdpisovaSkupina));
 
 
-                                                        if (callaza_vstup1 >= callaza_vstup2)
+                                                        if (callaza_z_iPovodnaHodnota >= callaza_z_iNovaHodnota)
                                                         {
                                                             callaza_z_PovolitPPM = true;
                                                         }
@@ -505,9 +505,9 @@ namespace CALLAZA.MAJETOK
                             {
                                 // Update udajov v karte
 
-                                int cSkus2 = CALLAZA_p_AddOn.CALLAZA_p_OpakujPar;
+                                int callaza_z_iPokusy = CALLAZA_p_AddOn.CALLAZA_p_OpakujPar;
 
-                                while (cSkus2 > 0)
+                                while (callaza_z_iPokusy > 0)
                                 {
                                     if (this.CALLAZA_p_SboCompany.InTransaction == false)
                                     {
@@ -523,12 +523,12 @@ namespace CALLAZA.MAJETOK
 
                                     if (callaza_z_RecordResult.CALLAZA_p_IsError && callaza_z_RecordResult.CALLAZA_p_ErrorDescription.Contains("-2039"))
                                     {
-                                        cSkus2--;
-                                        Thread.Sleep((CALLAZA_p_AddOn.CALLAZA_p_OpakujPar - cSkus2) * 2000); 
+                                        callaza_z_iPokusy--;
+                                        Thread.Sleep((CALLAZA_p_AddOn.CALLAZA_p_OpakujPar - callaza_z_iPokusy) * 2000); 
                                     }
                                     else
                                     {
-                                        cSkus2 = 0;
+                                        callaza_z_iPokusy = 0;
                                     }    
                                 }
 
@@ -555,7 +555,7 @@ namespace CALLAZA.MAJETOK
                                     {
                                         string callaza_z_sID = "";
 
-                                        callaza_p_b_Result = true;
+                                        callaza_z_bResult = true;
                                         
                                         for (int cSID = 0; cSID < this.callaza_i_alPovolitUctPlanItemsChange.Count; cSID++)
                                         {
@@ -579,14 +579,14 @@ namespace CALLAZA.MAJETOK
                                         {
                                             if (!callaza_i_bDoodpisNevyrad && this.CALLAZA_p_BezPrepoctuOdpisov == false)
                                             {    
-                                                int callaza_i_OpatovnyVypoc = Math.Max( (    (callaza_z_DelajZmeny ? int.Parse(this.CALLAZA_p_Items["CALLAZA_EUPOD"].CALLAZA_p_ValueConverted) : 0)),
+                                                int callaza_z_iPrepocitatOd = Math.Max( (    (callaza_z_DelajZmeny ? int.Parse(this.CALLAZA_p_Items["CALLAZA_EUPOD"].CALLAZA_p_ValueConverted) : 0)),
                                                                                   Math.Max( (    (callaza_z_ZmenyPolKPaOS ? int.Parse(this.CALLAZA_p_Items["CALLAZA_EOSOD"].CALLAZA_p_ValueConverted) : 0)),
                                                                                             ((callaza_z_ZmenyDanOdpis ? int.Parse(this.CALLAZA_p_Items["CALLAZA_EOMOD"].CALLAZA_p_ValueConverted) : 0))));
 
-                                                CALLAZA.Base.StoredProcs.CALLAZA_ResultSP callaza_z_result_sp = this.CALLAZA_m_VypocetNaKarte(base.CALLAZA_m_ParseInt(base.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "Y", (callaza_i_OpatovnyVypoc != 0 ? callaza_i_OpatovnyVypoc.ToString() : ""));
+                                                CALLAZA.Base.StoredProcs.CALLAZA_ResultSP callaza_z_result_sp = this.CALLAZA_m_VypocetNaKarte(base.CALLAZA_m_ParseInt(base.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value), "Y", (callaza_z_iPrepocitatOd != 0 ? callaza_z_iPrepocitatOd.ToString() : ""));
                                                 if (callaza_z_result_sp.CALLAZA_p_IsError)
                                                 {
-                                                    callaza_p_b_Result = false;
+                                                    callaza_z_bResult = false;
                                                     this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
                                                     this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_z_result_sp.CALLAZA_p_ErrorDescription, 1, "", "", "");        
                                                 }
@@ -616,7 +616,7 @@ namespace CALLAZA.MAJETOK
                     this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_z_ErrorMessage, 1, "", "", "");
                 }
                 
-                if ((this.CALLAZA_p_SboCompany.InTransaction) && (callaza_p_b_Result))
+                if ((this.CALLAZA_p_SboCompany.InTransaction) && (callaza_z_bResult))
                 {
                     this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_Commit);
                 }
@@ -629,7 +629,7 @@ namespace CALLAZA.MAJETOK
             {
                 if (this.CALLAZA_p_SboCompany.InTransaction)
                 {
-                    callaza_p_b_Result = false;
+                    callaza_z_bResult = false;
                     this.CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
                 }
 
@@ -639,7 +639,7 @@ namespace CALLAZA.MAJETOK
                 }
             }
             
-            return callaza_p_b_Result;
+            return callaza_z_bResult;
         }
 
         /// <summary>kontrola terminu zaradenia - nesmie byt dalsi pohyb s neskorsim datumom a kazdy pohyb musi byt
@@ -649,8 +649,8 @@ namespace CALLAZA.MAJETOK
         ///                                  3 - porovnanie pohybov v FDPPM s datumom v FDPDM ktory sa aktualizuje</param>
         private bool CALLAZA_m_KontrolaDatumuZaradenia(out string callaza_a_sErrorMessage, int callaza_a_iTypKontroly)
         {
-            bool callaza_p_Result = false;
-            string callaza_p_sSQLprikaz = "";
+            bool callaza_z_bResult = false;
+            string callaza_z_sSQLprikaz = "";
 
             callaza_a_sErrorMessage = "";
 
@@ -661,13 +661,13 @@ namespace CALLAZA.MAJETOK
                 switch (callaza_a_iTypKontroly)
                 {
                     case 1:
-                        callaza_p_sSQLprikaz = this.callaza_i_sDM_KontrolaDatumuZaradenia.Replace("callaza_parameter", this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted);
-                        callaza_z_DataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_p_sSQLprikaz);
+                        callaza_z_sSQLprikaz = this.callaza_i_sDM_KontrolaDatumuZaradenia.Replace("callaza_parameter", this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted);
+                        callaza_z_DataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_z_sSQLprikaz);
                         if (callaza_z_DataSupply.CALLAZA_p_Rows.Count > 0)
                         {
                             if (callaza_z_DataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value == "1")
                             {
-                                callaza_p_Result = true;
+                                callaza_z_bResult = true;
                             }
                             else
                             {
@@ -679,13 +679,13 @@ namespace CALLAZA.MAJETOK
                         break;
                     
                     case 2:
-                        callaza_p_sSQLprikaz = this.callaza_i_sDM_SelectKontrola2DatumuZaradenia.Replace("callaza_parameter", this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted);
-                        callaza_z_DataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_p_sSQLprikaz);
+                        callaza_z_sSQLprikaz = this.callaza_i_sDM_SelectKontrola2DatumuZaradenia.Replace("callaza_parameter", this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted);
+                        callaza_z_DataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_z_sSQLprikaz);
                         if (callaza_z_DataSupply.CALLAZA_p_Rows.Count > 0)
                         {
                             if (callaza_z_DataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value == "1")
                             {
-                                callaza_p_Result = true;
+                                callaza_z_bResult = true;
                             }
                             else
                             {
@@ -697,12 +697,12 @@ namespace CALLAZA.MAJETOK
                         break;
 
                     case 3:
-                        callaza_p_sSQLprikaz = this.callaza_i_sDM_SelectPohybySNeskorsimDatumom.Replace("callaza_parameter1", this.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value);
-                        callaza_p_sSQLprikaz = callaza_p_sSQLprikaz.Replace("callaza_parameter2", this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
-                        callaza_p_sSQLprikaz = callaza_p_sSQLprikaz.Replace("callaza_parameter3", this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted);
-                        if (this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_p_sSQLprikaz) == "0")
+                        callaza_z_sSQLprikaz = this.callaza_i_sDM_SelectPohybySNeskorsimDatumom.Replace("callaza_parameter1", this.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value);
+                        callaza_z_sSQLprikaz = callaza_z_sSQLprikaz.Replace("callaza_parameter2", this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
+                        callaza_z_sSQLprikaz = callaza_z_sSQLprikaz.Replace("callaza_parameter3", this.CALLAZA_p_Items["CALLAZA_EDZM"].CALLAZA_p_ValueConverted);
+                        if (this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_z_sSQLprikaz) == "0")
                         {
-                            callaza_p_Result = true;
+                            callaza_z_bResult = true;
                         }
                         else
                         {
@@ -725,7 +725,7 @@ namespace CALLAZA.MAJETOK
                 }
             }
             
-            return callaza_p_Result;
+            return callaza_z_bResult;
         }
     }
 }
