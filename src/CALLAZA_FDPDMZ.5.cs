@@ -578,20 +578,20 @@ namespace CALLAZA.MAJETOK
             // If no template exists, the fields keep their current values.
             if (callaza_l_dtPredkontacie.CALLAZA_p_Rows.Count > 0)
             {
-                CALLAZA_Row callaza_l_sRow = callaza_l_dtPredkontacie.CALLAZA_p_Rows[0];
+                CALLAZA_Row callaza_l_oRow = callaza_l_dtPredkontacie.CALLAZA_p_Rows[0];
                 String callaza_l_sHodnota;
 
                 // Every column of the first row is copied into the form item of the same name.
                 // Each column therefore needs a matching item. A "0" value is shown as an empty
                 // field.
-                foreach (CALLAZA_Column callaza_l_sColumn in callaza_l_sRow.CALLAZA_p_Columns)
+                foreach (CALLAZA_Column callaza_l_oColumn in callaza_l_oRow.CALLAZA_p_Columns)
                 {
-                    callaza_l_sHodnota = callaza_l_sRow.CALLAZA_p_Columns[callaza_l_sColumn].CALLAZA_p_Value;
+                    callaza_l_sHodnota = callaza_l_oRow.CALLAZA_p_Columns[callaza_l_oColumn].CALLAZA_p_Value;
 
                     if (callaza_l_sHodnota == "0")
                         callaza_l_sHodnota = String.Empty;
 
-                    this.CALLAZA_p_Items[callaza_l_sColumn.CALLAZA_p_Name].CALLAZA_p_Value = callaza_l_sHodnota;
+                    this.CALLAZA_p_Items[callaza_l_oColumn.CALLAZA_p_Name].CALLAZA_p_Value = callaza_l_sHodnota;
                 }
             }
 
