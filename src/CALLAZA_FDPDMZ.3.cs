@@ -135,7 +135,7 @@ namespace CALLAZA.MAJETOK
                                 // Only for SK, and only when the LDOR2 caption contains '!' or
                                 // '?', may COM become editable, and only if its current value
                                 // contains 'Z' or 'C'.
-                                if (callaza_i_sKodStatu == "SK" && (((StaticText)CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText).Caption.IndexOfAny(new char[2]{'!', '?'}) >= 0))
+                                if (callaza_i_sKodStatu == "SK" && (CALLAZA_p_Items["CALLAZA_LDOR2"].CALLAZA_p_SboStaticText.Caption.IndexOfAny(new char[2]{'!', '?'}) >= 0))
                                 {
                                     if (CALLAZA_p_Items["CALLAZA_COM"].CALLAZA_p_Value.IndexOfAny(new char[2] { 'Z', 'C' }) >= 0)
                                     {
@@ -216,9 +216,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_Items["CALLAZA_EDO"].CALLAZA_p_Mandatory= false; 
                 }
             }
-              catch (Exception callaza_a_oEx)
+              catch (Exception callaza_loc_oEx)
             {
-                throw (callaza_a_oEx);
+                throw (callaza_loc_oEx);
             }
 
         }
