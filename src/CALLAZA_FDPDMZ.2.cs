@@ -178,7 +178,7 @@ namespace CALLAZA.MAJETOK
                     base.CALLAZA_p_Items["CALLAZA_LDOR3"].CALLAZA_p_SboItem.ForeColor = System.Drawing.Color.Red.R | (System.Drawing.Color.Red.G << 8) | (System.Drawing.Color.Red.B << 16);
                 }
 
-                if (!callaza_loc_bPonechajAktualizacia)
+                if (!callaza_i_bPonechajAktualizacia)
                 {
                     base.CALLAZA_m_ModeOk();
                 }

@@ -147,7 +147,7 @@ namespace CALLAZA.MAJETOK
                                     }
                                     if (CALLAZA_p_Items["CALLAZA_COM"].CALLAZA_p_Value != "C")
                                     {
-                                        callaza_loc_bPonechajAktualizacia = true;
+                                        callaza_i_bPonechajAktualizacia = true;
                                     }
                                 }
 

@@ -80,7 +80,7 @@ namespace CALLAZA.MAJETOK
 
 		private bool callaza_i_bBubbleEvent = true;
 
-		private bool callaza_loc_bPonechajAktualizacia;
+		private bool callaza_i_bPonechajAktualizacia;
 
 		private bool callaza_i_bPovolitDanOdpis = false;
 		private bool callaza_i_bDoodpisNevyrad = false;
