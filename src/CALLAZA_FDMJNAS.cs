@@ -46,7 +46,7 @@ namespace CALLAZA.MAJETOK
         #endregion
 
 
-        #region ------------------------------ SQL tᴬbinky ---------------------------------
+        #region ------------------------------ SQL prikazy ---------------------------------
 
         string callaza_i_sSelectNastavenia = "";
         string callaza_i_sSelectKontrolaDni = "";

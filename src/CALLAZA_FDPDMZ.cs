@@ -87,7 +87,7 @@ namespace CALLAZA.MAJETOK
 		private System.Collections.ArrayList callaza_i_alPovolitDanOdpisItemsChange = new System.Collections.ArrayList();
 		private System.Collections.Hashtable callaza_i_htPovolitDanOdpisItemsPovodneHodnoty = new System.Collections.Hashtable();
 
-		#region SelectPostgreSQL
+		#region SQL Statements
 		private string callaza_i_sDM_SelectZaradenie = "";
 		private string callaza_i_sDM_SelectSatusZaradenie = "";
 		private string callaza_i_sDM_SelectPredkontacia = "";
