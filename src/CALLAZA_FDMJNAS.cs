@@ -516,18 +516,16 @@ namespace CALLAZA.MAJETOK
                 callaza_i_sSelectKodStatu = callaza_i_sSelectKodStatu.Replace("callaza_parameter1", CALLAZA_p_AddOn.CALLAZA_p_AddOnCode);
                 callaza_i_sKodStatu = CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(callaza_i_sSelectKodStatu);
                 
-                string myStatus = callaza_i_sKodStatu;
-                
                 // The controls on the first group are for "SK" and those below for "CZ"; any other
                 // or empty country code hides both groups.
-                if (myStatus != "SK")
+                if (callaza_i_sKodStatu != "SK")
                 {
                     CALLAZA_p_Items["CALLAZA_LZO1"].CALLAZA_p_SboItem.Visible = false;
                     CALLAZA_p_Items["CALLAZA_CZO"].CALLAZA_p_SboItem.Visible = false;
                     CALLAZA_p_Items["CALLAZA_LZO2"].CALLAZA_p_SboItem.Visible = false;
                 }
                 
-                if (myStatus != "CZ")
+                if (callaza_i_sKodStatu != "CZ")
                 {
                     CALLAZA_p_Items["CALLAZA_LHMXO"].CALLAZA_p_SboItem.Visible = false;
                     CALLAZA_p_Items["CALLAZA_EHMXO"].CALLAZA_p_SboItem.Visible = false;
@@ -872,9 +870,9 @@ namespace CALLAZA.MAJETOK
                 callaza_l_arZapornosti.Add("CALLAZA_EHTZ");
                 callaza_l_arZapornosti.Add("CALLAZA_ENDM");
 
-                foreach (string s in callaza_l_arZapornosti)
+                foreach (string callaza_l_sItemUID in callaza_l_arZapornosti)
                 {
-                    callaza_l_sValueFormated = CALLAZA_p_Items[s].CALLAZA_p_ValueConverted;
+                    callaza_l_sValueFormated = CALLAZA_p_Items[callaza_l_sItemUID].CALLAZA_p_ValueConverted;
                     if (CALLAZA_m_ParseDecimal(callaza_l_sValueFormated) < 0)
                     {
                         callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_TestZapornostiItemu_01");
