@@ -209,23 +209,23 @@ namespace CALLAZA.MAJETOK
                     // contents, and no message is shown.
                     if (callaza_l_dsParameters.CALLAZA_p_Rows.Count > 0)
                     {
-                        string callaza_l_sParameter5 = "";
-                        string callaza_l_sParameter3 = "";
-                        string callaza_l_sParameter4 = "";
+                        string callaza_l_sGroupBy = "";
+                        string callaza_l_sCaseId = "";
+                        string callaza_l_sCaseName = "";
 
                         foreach (CALLAZA_Row callaza_l_drParameters in callaza_l_dsParameters.CALLAZA_p_Rows)
                         {
                             // Each PreGROUPBY value is prefixed with a comma, so two rows "A" and
                             // "B" give ",A,B"; the template must expect the leading comma.
-                            callaza_l_sParameter5 = callaza_l_sParameter5 + "," + callaza_l_drParameters.CALLAZA_p_Columns["PreGROUPBY"].CALLAZA_p_Value;
-                            callaza_l_sParameter3 = callaza_l_sParameter3 + callaza_l_drParameters.CALLAZA_p_Columns["CASEId"].CALLAZA_p_Value;
-                            callaza_l_sParameter4 = callaza_l_sParameter4 + callaza_l_drParameters.CALLAZA_p_Columns["CASEName"].CALLAZA_p_Value;
+                            callaza_l_sGroupBy = callaza_l_sGroupBy + "," + callaza_l_drParameters.CALLAZA_p_Columns["PreGROUPBY"].CALLAZA_p_Value;
+                            callaza_l_sCaseId = callaza_l_sCaseId + callaza_l_drParameters.CALLAZA_p_Columns["CASEId"].CALLAZA_p_Value;
+                            callaza_l_sCaseName = callaza_l_sCaseName + callaza_l_drParameters.CALLAZA_p_Columns["CASEName"].CALLAZA_p_Value;
                         }
                         // The CASEId and CASEName fragments are concatenated with no separator and
                         // wrapped between the same two template pieces, so each row's fragment
                         // must be complete on its own.
-                        callaza_l_sParameter3 = this.callaza_i_sSelectVlastnosti2 + callaza_l_sParameter3 + this.callaza_i_sSelectVlastnosti3;
-                        callaza_l_sParameter4 = this.callaza_i_sSelectVlastnosti2 + callaza_l_sParameter4 + this.callaza_i_sSelectVlastnosti3;
+                        callaza_l_sCaseId = this.callaza_i_sSelectVlastnosti2 + callaza_l_sCaseId + this.callaza_i_sSelectVlastnosti3;
+                        callaza_l_sCaseName = this.callaza_i_sSelectVlastnosti2 + callaza_l_sCaseName + this.callaza_i_sSelectVlastnosti3;
 
 
                         // Date inputs are spliced into SQL text, so single quotes are doubled and
@@ -235,9 +235,9 @@ namespace CALLAZA.MAJETOK
                         callaza_l_sSQLSelect = callaza_l_sSQLSelect.Replace("callaza_parameter2", (this.CALLAZA_p_Items["CALLAZA_EDO"].CALLAZA_p_ValueConverted ?? "").Replace("'", "''"));
                         // Placeholders are replaced in order 1 to 5; a placeholder name that is a
                         // prefix of a later one would be hit by the earlier Replace.
-                        callaza_l_sSQLSelect = callaza_l_sSQLSelect.Replace("callaza_parameter3", callaza_l_sParameter3);
-                        callaza_l_sSQLSelect = callaza_l_sSQLSelect.Replace("callaza_parameter4", callaza_l_sParameter4);
-                        callaza_l_sSQLSelect = callaza_l_sSQLSelect.Replace("callaza_parameter5", callaza_l_sParameter5);
+                        callaza_l_sSQLSelect = callaza_l_sSQLSelect.Replace("callaza_parameter3", callaza_l_sCaseId);
+                        callaza_l_sSQLSelect = callaza_l_sSQLSelect.Replace("callaza_parameter4", callaza_l_sCaseName);
+                        callaza_l_sSQLSelect = callaza_l_sSQLSelect.Replace("callaza_parameter5", callaza_l_sGroupBy);
 
                         this.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "CALLAZA_LOAD", "CALLAZA_m_LoadingBegin_01"), BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_Warning);
                         this.CALLAZA_p_SboForm.Freeze(true);
@@ -491,10 +491,10 @@ namespace CALLAZA.MAJETOK
                                         callaza_l_dSuma = 0;
                                         callaza_l_dMnozstvo = 0;
 
-                                        foreach (DataRow callaza_l_drRow1 in callaza_l_dtRowDokladVydajky)
+                                        foreach (DataRow callaza_l_drRiadokVydajky in callaza_l_dtRowDokladVydajky)
                                         {
-                                            callaza_l_dSuma = callaza_l_dSuma + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow1["CALLAZA_CENA"].ToString()));
-                                            callaza_l_dMnozstvo = callaza_l_dMnozstvo + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow1["CALLAZA_MN"].ToString()));
+                                            callaza_l_dSuma = callaza_l_dSuma + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRiadokVydajky["CALLAZA_CENA"].ToString()));
+                                            callaza_l_dMnozstvo = callaza_l_dMnozstvo + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRiadokVydajky["CALLAZA_MN"].ToString()));
                                         }
 
                                         base.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_OCM", callaza_i_sUserTableNameKarta, "U_CALLAZA_OCM", callaza_l_dSuma.ToString());
@@ -694,14 +694,14 @@ namespace CALLAZA.MAJETOK
                                         // The rows are sorted by date, not by document id, so one
                                         // source document appears once only if its rows are
                                         // adjacent in that order.
-                                        foreach (DataRow callaza_l_drRow1 in callaza_l_dtRowDokladVydajky)
+                                        foreach (DataRow callaza_l_drRiadokVydajky in callaza_l_dtRowDokladVydajky)
                                         {
                                             if (callaza_l_bExitWithError)
                                             {
                                                 break;
                                             }
 
-                                            callaza_l_sID = callaza_l_drRow1["CALLAZA_ID"].ToString();
+                                            callaza_l_sID = callaza_l_drRiadokVydajky["CALLAZA_ID"].ToString();
 
                                             // One header record per source document, followed by
                                             // one line record for each row of that document and
@@ -715,12 +715,12 @@ namespace CALLAZA.MAJETOK
 
                                                 callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_EM", callaza_i_sUserTableNameDoklad, "U_CALLAZA_EM", callaza_l_sInputDoklad);
                                                 callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_POH", callaza_i_sUserTableNameDoklad, "U_CALLAZA_POH", callaza_l_sOutputDoklad);
-                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_CD", callaza_i_sUserTableNameDoklad, "U_CALLAZA_CD", callaza_l_drRow1["CALLAZA_ID"].ToString());
-                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_CISD", callaza_i_sUserTableNameDoklad, "U_CALLAZA_CISD", callaza_l_drRow1["CALLAZA_CISV"].ToString());
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_CD", callaza_i_sUserTableNameDoklad, "U_CALLAZA_CD", callaza_l_drRiadokVydajky["CALLAZA_ID"].ToString());
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_CISD", callaza_i_sUserTableNameDoklad, "U_CALLAZA_CISD", callaza_l_drRiadokVydajky["CALLAZA_CISV"].ToString());
                                                 callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_TYPD", callaza_i_sUserTableNameDoklad, "U_CALLAZA_TYPD", "VM");
-                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_DV", callaza_i_sUserTableNameDoklad, "U_CALLAZA_DV", this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(callaza_l_drRow1["CALLAZA_DD"].ToString(), true, base.CALLAZA_p_SboCompany));
-                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_OP", callaza_i_sUserTableNameDoklad, "U_CALLAZA_OP", callaza_l_drRow1["CALLAZA_OP"].ToString());
-                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_NOP", callaza_i_sUserTableNameDoklad, "U_CALLAZA_NOP", callaza_l_drRow1["CALLAZA_NOP"].ToString());
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_DV", callaza_i_sUserTableNameDoklad, "U_CALLAZA_DV", this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(callaza_l_drRiadokVydajky["CALLAZA_DD"].ToString(), true, base.CALLAZA_p_SboCompany));
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_OP", callaza_i_sUserTableNameDoklad, "U_CALLAZA_OP", callaza_l_drRiadokVydajky["CALLAZA_OP"].ToString());
+                                                callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_NOP", callaza_i_sUserTableNameDoklad, "U_CALLAZA_NOP", callaza_l_drRiadokVydajky["CALLAZA_NOP"].ToString());
 
 
                                                 callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableNameDoklad, out callaza_l_sOuputDoklad, null, callaza_l_clsAdditiveValues);
@@ -741,24 +741,24 @@ namespace CALLAZA.MAJETOK
                                                     // The inner loop goes through all rows of the group
                                                     // again and keeps only those of the current
                                                     // document.
-                                                    foreach (DataRow callaza_l_drRow2 in callaza_l_dtRowDokladVydajky)
+                                                    foreach (DataRow callaza_l_drRiadokDokladu in callaza_l_dtRowDokladVydajky)
                                                     {
-                                                        if (callaza_l_drRow2["CALLAZA_ID"].ToString() == callaza_l_sID)
+                                                        if (callaza_l_drRiadokDokladu["CALLAZA_ID"].ToString() == callaza_l_sID)
                                                         {
-                                                            callaza_l_dSumaDokladu = callaza_l_dSumaDokladu + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow2["CALLAZA_CENA"].ToString()));
+                                                            callaza_l_dSumaDokladu = callaza_l_dSumaDokladu + decimal.Parse(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRiadokDokladu["CALLAZA_CENA"].ToString()));
                                                             //Riadky dokladu
                                                             callaza_l_clsAdditiveValues.Clear();
 
                                                             callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_HD", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_HD", callaza_l_sOuputDoklad);
                                                             callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_EM", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_EM", callaza_l_sInputDoklad);
-                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_CPD", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_CPD", callaza_l_drRow2["CALLAZA_LN"].ToString());
-                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MAT", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_MAT", callaza_l_drRow2["CALLAZA_MAT"].ToString());
-                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_PPD", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_PPD", callaza_l_drRow2["CALLAZA_POP"].ToString());
-                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MNOZ", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_MNOZ", this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow2["CALLAZA_MN"].ToString()));
-                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MJ", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_MJ", callaza_l_drRow2["CALLAZA_MJ"].ToString());
-                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SKL", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_SKL", callaza_l_drRow2["CALLAZA_SKL"].ToString());
-                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SS", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_SS", this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRow2["CALLAZA_CENA"].ToString()));
-                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_UCET", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_UCET", callaza_l_drRow2["CALLAZA_ACT"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_CPD", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_CPD", callaza_l_drRiadokDokladu["CALLAZA_LN"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MAT", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_MAT", callaza_l_drRiadokDokladu["CALLAZA_MAT"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_PPD", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_PPD", callaza_l_drRiadokDokladu["CALLAZA_POP"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MNOZ", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_MNOZ", this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRiadokDokladu["CALLAZA_MN"].ToString()));
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_MJ", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_MJ", callaza_l_drRiadokDokladu["CALLAZA_MJ"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SKL", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_SKL", callaza_l_drRiadokDokladu["CALLAZA_SKL"].ToString());
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_SS", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_SS", this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(callaza_l_drRiadokDokladu["CALLAZA_CENA"].ToString()));
+                                                            callaza_l_clsAdditiveValues.CALLAZA_m_Add("CALLAZA_UCET", callaza_i_sUserTableNameRiadkyDokladu, "U_CALLAZA_UCET", callaza_l_drRiadokDokladu["CALLAZA_ACT"].ToString());
 
                                                             callaza_l_sObrat = "";
                                                             callaza_l_clsRecordResult = base.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableNameRiadkyDokladu, out callaza_l_sObrat, null, callaza_l_clsAdditiveValues);
@@ -801,15 +801,15 @@ namespace CALLAZA.MAJETOK
                                                         {
                                                             try
                                                             {
-                                                                foreach (DataRow callaza_l_drRow3 in callaza_l_dtRowDokladVydajky)
+                                                                foreach (DataRow callaza_l_drRiadokDokladu in callaza_l_dtRowDokladVydajky)
                                                                 {
-                                                                    if (callaza_l_drRow3["CALLAZA_ID"].ToString() == callaza_l_sID)
+                                                                    if (callaza_l_drRiadokDokladu["CALLAZA_ID"].ToString() == callaza_l_sID)
                                                                     {
                                                                         // The placeholder is spelled "callaza_paramater"
                                                                         // here, unlike the other statements, and must match
                                                                         // the text in the SQL source file.
                                                                         callaza_l_sUpdateSP = callaza_i_sUpdateUplatnenieRiadkuVydajky.Replace("callaza_paramater1", callaza_l_sID);
-                                                                        callaza_l_sUpdateSP = callaza_l_sUpdateSP.Replace("callaza_paramater2", callaza_l_drRow3["CALLAZA_LN"].ToString());
+                                                                        callaza_l_sUpdateSP = callaza_l_sUpdateSP.Replace("callaza_paramater2", callaza_l_drRiadokDokladu["CALLAZA_LN"].ToString());
                                                                         this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_l_sUpdateSP).Dispose();
                                                                     }
                                                                 }
@@ -1113,11 +1113,11 @@ namespace CALLAZA.MAJETOK
 
                 string callaza_l_sRiadok;
 
-                for (int callaza_i1 = 0; callaza_i1 < callaza_a_alNevytvorenePreVydajky.Count; callaza_i1++)
+                for (int callaza_l_i = 0; callaza_l_i < callaza_a_alNevytvorenePreVydajky.Count; callaza_l_i++)
                 {
                     // The two lists are paired by index, so the message list must be at least as
                     // long as the document list.
-                    callaza_l_sRiadok = callaza_a_alNevytvorenePreVydajky[callaza_i1].ToString() + "\t" + callaza_a_alNevytvoreneErrMessage[callaza_i1].ToString();
+                    callaza_l_sRiadok = callaza_a_alNevytvorenePreVydajky[callaza_l_i].ToString() + "\t" + callaza_a_alNevytvoreneErrMessage[callaza_l_i].ToString();
                     callaza_l_swWriter.WriteLine(callaza_l_sRiadok);
                 }
             }
