@@ -593,14 +593,14 @@ namespace CALLAZA.MAJETOK
 			CALLAZA.Base.Form.CALLAZA_Matrix callaza_l_clsMatrix = CALLAZA_p_Matrixes[ "CALLAZA_MCIS" ];
 			ArrayList  callaza_l_arrRows  = null ;
 			string callaza_l_sUcet = "";
-			int callaza_l_i = 0 ;
+			int callaza_l_iRow = 0 ;
 
 			callaza_l_arrRows = callaza_l_clsMatrix.CALLAZA_m_GetSelectedRows();
 			if (callaza_l_arrRows.Count > 0)
 			{
 				// Only the first selected row counts, even if several rows are selected.
-				callaza_l_i            = ( int )callaza_l_arrRows[0];
-				callaza_l_sUcet        = callaza_l_clsMatrix.CALLAZA_m_GetCellValue( "Col1", callaza_l_i );
+				callaza_l_iRow            = ( int )callaza_l_arrRows[0];
+				callaza_l_sUcet        = callaza_l_clsMatrix.CALLAZA_m_GetCellValue( "Col1", callaza_l_iRow );
 			}
 			return callaza_l_sUcet;
 		}
@@ -614,13 +614,13 @@ namespace CALLAZA.MAJETOK
 			CALLAZA.Base.Form.CALLAZA_Matrix callaza_l_clsMatrix = CALLAZA_p_Matrixes[ "CALLAZA_MCIS" ];
 			ArrayList  callaza_l_arrRows  = null ;
 			string callaza_l_sUcet = "";
-			int callaza_l_i = 0 ;
+			int callaza_l_iRow = 0 ;
 
 			callaza_l_arrRows = callaza_l_clsMatrix.CALLAZA_m_GetSelectedRows();
 			if (callaza_l_arrRows.Count > 0)
 			{
-				callaza_l_i            = ( int )callaza_l_arrRows[0];
-				callaza_l_sUcet        = callaza_l_clsMatrix.CALLAZA_m_GetCellValue( "Col01", callaza_l_i );
+				callaza_l_iRow            = ( int )callaza_l_arrRows[0];
+				callaza_l_sUcet        = callaza_l_clsMatrix.CALLAZA_m_GetCellValue( "Col01", callaza_l_iRow );
 			}
 			return callaza_l_sUcet;
 		}
