@@ -1081,13 +1081,13 @@ namespace CALLAZA.MAJETOK
                     {
                         // Keys for the structure lookup use three-character parts.
                         int iMenuLength = 3;
-                        Hashtable htMenu1 = new Hashtable();
-                        Hashtable htMenu2 = new Hashtable();
+                        Hashtable htKeyToIndex = new Hashtable();
+                        Hashtable htIndexToKey = new Hashtable();
 
                         // The structure is built only if at least one item in this tree is an
-                        // upgrade item. htMenu1 maps a key to the item's list index, and htMenu2
+                        // upgrade item. htKeyToIndex maps a key to the item's list index, and htIndexToKey
                         // maps the index back to the key.
-                        if (CALLAZA_m_GetMenuStructure(ref htMenu1, ref htMenu2, alMenuInfo, 10, iMenuLength, callaza_i_alInfoUpgrade))
+                        if (CALLAZA_m_GetMenuStructure(ref htKeyToIndex, ref htIndexToKey, alMenuInfo, 10, iMenuLength, callaza_i_alInfoUpgrade))
                         {
                             string sLevel;
                             int iLevel2;
@@ -1204,11 +1204,11 @@ namespace CALLAZA.MAJETOK
                                         // the parent's own count at the level above, with group 1.
                                         // The parent is then created, or found if it is not
                                         // prefixed.
-                                        if (sbLevel2 == null && htMenu2.ContainsKey(i))
+                                        if (sbLevel2 == null && htIndexToKey.ContainsKey(i))
                                         {
-                                            sLevel = htMenu2[i].ToString();
+                                            sLevel = htIndexToKey[i].ToString();
                                             sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "2" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                            iLevel2 = Int32.Parse(htMenu1[sLevel].ToString());
+                                            iLevel2 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
                                             // Here only the prefix namespace is checked, not the
                                             // add-on code, when deciding whether a rebuilt
@@ -1288,17 +1288,17 @@ namespace CALLAZA.MAJETOK
                                         // index first, then the level 2 ancestor's index from
                                         // that, and creates them top-down so that each has its
                                         // parent in place.
-                                        if (sbLevel3 == null && htMenu2.ContainsKey(i))
+                                        if (sbLevel3 == null && htIndexToKey.ContainsKey(i))
                                         {
-                                            sLevel = htMenu2[i].ToString();
+                                            sLevel = htIndexToKey[i].ToString();
                                             sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "3" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                            iLevel3 = Int32.Parse(htMenu1[sLevel].ToString());
+                                            iLevel3 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
-                                            if (sbLevel2 == null && htMenu2.ContainsKey(iLevel3))
+                                            if (sbLevel2 == null && htIndexToKey.ContainsKey(iLevel3))
                                             {
-                                                sLevel = htMenu2[iLevel3].ToString();
+                                                sLevel = htIndexToKey[iLevel3].ToString();
                                                 sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "2" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                                iLevel2 = Int32.Parse(htMenu1[sLevel].ToString());
+                                                iLevel2 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
                                                 if (alMenuInfo[iLevel2 + 2].ToString().StartsWith(this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace))
                                                 {
@@ -1402,23 +1402,23 @@ namespace CALLAZA.MAJETOK
 
                                         // Three ancestor levels may need rebuilding here, resolved
                                         // innermost first and created from level 2 downward.
-                                        if (sbLevel4 == null && htMenu2.ContainsKey(i))
+                                        if (sbLevel4 == null && htIndexToKey.ContainsKey(i))
                                         {
-                                            sLevel = htMenu2[i].ToString();
+                                            sLevel = htIndexToKey[i].ToString();
                                             sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "4" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                            iLevel4 = Int32.Parse(htMenu1[sLevel].ToString());
+                                            iLevel4 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
-                                            if (sbLevel3 == null && htMenu2.ContainsKey(iLevel4))
+                                            if (sbLevel3 == null && htIndexToKey.ContainsKey(iLevel4))
                                             {
-                                                sLevel = htMenu2[iLevel4].ToString();
+                                                sLevel = htIndexToKey[iLevel4].ToString();
                                                 sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "3" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                                iLevel3 = Int32.Parse(htMenu1[sLevel].ToString());
+                                                iLevel3 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
-                                                if (sbLevel2 == null && htMenu2.ContainsKey(iLevel3))
+                                                if (sbLevel2 == null && htIndexToKey.ContainsKey(iLevel3))
                                                 {
-                                                    sLevel = htMenu2[iLevel3].ToString();
+                                                    sLevel = htIndexToKey[iLevel3].ToString();
                                                     sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "2" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                                    iLevel2 = Int32.Parse(htMenu1[sLevel].ToString());
+                                                    iLevel2 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
                                                     if (alMenuInfo[iLevel2 + 2].ToString().StartsWith(this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace))
                                                     {
@@ -1546,29 +1546,29 @@ namespace CALLAZA.MAJETOK
 
                                         // Up to four ancestor levels are rebuilt, with the same
                                         // key derivation applied at each step.
-                                        if (sbLevel5 == null && htMenu2.ContainsKey(i))
+                                        if (sbLevel5 == null && htIndexToKey.ContainsKey(i))
                                         {
-                                            sLevel = htMenu2[i].ToString();
+                                            sLevel = htIndexToKey[i].ToString();
                                             sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "5" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                            iLevel5 = Int32.Parse(htMenu1[sLevel].ToString());
+                                            iLevel5 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
-                                            if (sbLevel4 == null && htMenu2.ContainsKey(iLevel5))
+                                            if (sbLevel4 == null && htIndexToKey.ContainsKey(iLevel5))
                                             {
-                                                sLevel = htMenu2[iLevel5].ToString();
+                                                sLevel = htIndexToKey[iLevel5].ToString();
                                                 sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "4" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                                iLevel4 = Int32.Parse(htMenu1[sLevel].ToString());
+                                                iLevel4 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
-                                                if (sbLevel3 == null && htMenu2.ContainsKey(iLevel4))
+                                                if (sbLevel3 == null && htIndexToKey.ContainsKey(iLevel4))
                                                 {
-                                                    sLevel = htMenu2[iLevel4].ToString();
+                                                    sLevel = htIndexToKey[iLevel4].ToString();
                                                     sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "3" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                                    iLevel3 = Int32.Parse(htMenu1[sLevel].ToString());
+                                                    iLevel3 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
-                                                    if (sbLevel2 == null && htMenu2.ContainsKey(iLevel3))
+                                                    if (sbLevel2 == null && htIndexToKey.ContainsKey(iLevel3))
                                                     {
-                                                        sLevel = htMenu2[iLevel3].ToString();
+                                                        sLevel = htIndexToKey[iLevel3].ToString();
                                                         sLevel = sLevel.Substring(iMenuLength + 1, iMenuLength) + "2" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, iMenuLength);
-                                                        iLevel2 = Int32.Parse(htMenu1[sLevel].ToString());
+                                                        iLevel2 = Int32.Parse(htKeyToIndex[sLevel].ToString());
 
                                                         if (alMenuInfo[iLevel2 + 2].ToString().StartsWith(this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace))
                                                         {
@@ -2043,12 +2043,12 @@ namespace CALLAZA.MAJETOK
         /// lets a parent key be derived from a child key. Returns whether any item's info code is
         /// in the given group. Two items that end up with the same key make Add throw.
         /// </summary>
-        private bool CALLAZA_m_GetMenuStructure(ref Hashtable callaza_a_htMenu1, ref Hashtable callaza_a_htMenu2, ArrayList callaza_a_alMenu, int callaza_a_iItems, int callaza_a_iMenuLength, ArrayList callaza_a_alInfo)
+        private bool CALLAZA_m_GetMenuStructure(ref Hashtable callaza_a_htKeyToIndex, ref Hashtable callaza_a_htIndexToKey, ArrayList callaza_a_alMenu, int callaza_a_iItems, int callaza_a_iMenuLength, ArrayList callaza_a_alInfo)
         {
             bool bResult = false;
 
-            callaza_a_htMenu1.Clear();
-            callaza_a_htMenu2.Clear();
+            callaza_a_htKeyToIndex.Clear();
+            callaza_a_htIndexToKey.Clear();
 
             int iPocet1 = 0;
             int iPocet2 = 0;
@@ -2121,7 +2121,7 @@ namespace CALLAZA.MAJETOK
                         iPredchUroven = 1;
                         iPocet1 = iPocet1 + 1;
                         sKey = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iPocet1, callaza_a_iMenuLength) + "1" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(1, callaza_a_iMenuLength);
-                        callaza_a_htMenu1.Add(sKey, i);
+                        callaza_a_htKeyToIndex.Add(sKey, i);
                         break;
 
                     case "2":
@@ -2133,7 +2133,7 @@ namespace CALLAZA.MAJETOK
                         iPredchUroven = 2;
                         iPocet2 = iPocet2 + 1;
                         sKey = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iPocet2, callaza_a_iMenuLength) + "2" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iSkupina2, callaza_a_iMenuLength);
-                        callaza_a_htMenu1.Add(sKey, i);
+                        callaza_a_htKeyToIndex.Add(sKey, i);
                         break;
 
                     case "3":
@@ -2142,7 +2142,7 @@ namespace CALLAZA.MAJETOK
                         iPredchUroven = 3;
                         iPocet3 = iPocet3 + 1;
                         sKey = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iPocet3, callaza_a_iMenuLength) + "3" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iSkupina3, callaza_a_iMenuLength);
-                        callaza_a_htMenu1.Add(sKey, i);
+                        callaza_a_htKeyToIndex.Add(sKey, i);
                         break;
 
                     case "4":
@@ -2151,7 +2151,7 @@ namespace CALLAZA.MAJETOK
                         iPredchUroven = 4;
                         iPocet4 = iPocet4 + 1;
                         sKey = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iPocet4, callaza_a_iMenuLength) + "4" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iSkupina4, callaza_a_iMenuLength);
-                        callaza_a_htMenu1.Add(sKey, i);
+                        callaza_a_htKeyToIndex.Add(sKey, i);
                         break;
 
                     case "5":
@@ -2160,25 +2160,25 @@ namespace CALLAZA.MAJETOK
                         iPredchUroven = 5;
                         iPocet5 = iPocet5 + 1;
                         sKey = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iPocet5, callaza_a_iMenuLength) + "5" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iSkupina5, callaza_a_iMenuLength);
-                        callaza_a_htMenu1.Add(sKey, i);
+                        callaza_a_htKeyToIndex.Add(sKey, i);
                         break;
 
                     case "6":
                         iPredchUroven = 6;
                         iPocet6 = iPocet6 + 1;
                         sKey = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iPocet6, callaza_a_iMenuLength) + "6" + this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_DoplnNaPocetZnakov(iSkupina6, callaza_a_iMenuLength);
-                        callaza_a_htMenu1.Add(sKey, i);
+                        callaza_a_htKeyToIndex.Add(sKey, i);
                         break;
                 }
             }
 
             // This builds the reverse map, from list index to key, so the create code can go from
             // an entry to its key.
-            foreach (string k in callaza_a_htMenu1.Keys)
+            foreach (string k in callaza_a_htKeyToIndex.Keys)
             {
                 sKey = k.ToString();
-                iPoz= Convert.ToInt32(callaza_a_htMenu1[sKey]);
-                callaza_a_htMenu2.Add(iPoz, sKey);
+                iPoz= Convert.ToInt32(callaza_a_htKeyToIndex[sKey]);
+                callaza_a_htIndexToKey.Add(iPoz, sKey);
             }
 
             return bResult;
@@ -2637,9 +2637,9 @@ namespace CALLAZA.MAJETOK
 
                             // The menu UID is passed to the form before CALLAZA_m_Upravy, so the
                             // form can adapt to which menu opened it.
-                            CALLAZA_FDVDM fk = (CALLAZA_FDVDM)this.CALLAZA_p_AddOn.CALLAZA_p_Form;
-                            fk.CALLAZA_p_MenuUID = pVal.MenuUID;
-                            fk.CALLAZA_m_Upravy();
+                            CALLAZA_FDVDM fDVDM = (CALLAZA_FDVDM)this.CALLAZA_p_AddOn.CALLAZA_p_Form;
+                            fDVDM.CALLAZA_p_MenuUID = pVal.MenuUID;
+                            fDVDM.CALLAZA_m_Upravy();
                         }
 
                         break;
