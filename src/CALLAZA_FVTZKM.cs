@@ -353,7 +353,7 @@ namespace CALLAZA.MAJETOK
                     // when the load fails.
                     this.callaza_i_clsMatrix.CALLAZA_m_Clear();
                     ((SAPbouiCOM.Form)this.CALLAZA_p_SboForm).Freeze(true);
-                    ((SAPbouiCOM.StatusBar)this.CALLAZA_p_SboApplication.StatusBar).SetText(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "CALLAZA_LOAD", "CALLAZA_m_LoadingBegin_01"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
+                    this.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "CALLAZA_LOAD", "CALLAZA_m_LoadingBegin_01"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
                     this.callaza_i_clsMatrix.CALLAZA_m_SetMatrixFromDataSupply(lv_reselect);
 
                     // After a refill the next header click writes "x".
@@ -366,7 +366,7 @@ namespace CALLAZA.MAJETOK
                 }
                 finally
                 {
-                    ((SAPbouiCOM.StatusBar)this.CALLAZA_p_SboApplication.StatusBar).SetText("", BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_None);
+                    this.CALLAZA_p_SboApplication.StatusBar.SetText("", BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_None);
                     ((SAPbouiCOM.Form)this.CALLAZA_p_SboForm).Freeze(false);
                 }
             }
@@ -417,14 +417,13 @@ namespace CALLAZA.MAJETOK
                     {
                         ArrayList lv_zoznamKariet = new ArrayList();
 
-                        ((SAPbouiCOM.StatusBar)this.CALLAZA_p_SboApplication.StatusBar).SetText(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "CALLAZA_LOAD", "CALLAZA_m_LoadingBegin_01"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
+                        this.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "CALLAZA_LOAD", "CALLAZA_m_LoadingBegin_01"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
                         System.Data.DataTable lv_majetok = this.callaza_i_clsMatrix.CALLAZA_m_GetRecords();
-                        ((SAPbouiCOM.StatusBar)this.CALLAZA_p_SboApplication.StatusBar).SetText("", BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_None);
+                        this.CALLAZA_p_SboApplication.StatusBar.SetText("", BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_None);
 
                         // Counts the rows whose Col1 is exactly "x". For example, 3 marked rows
                         // out of 10 give 3.
-                        int lv_pocetString = lv_majetok.Select("Col1='x'").GetLength(0);
-                        int lv_pocet = Convert.ToInt32(lv_pocetString.ToString());
+                        int lv_pocet = lv_majetok.Select("Col1='x'").GetLength(0);
                         if (lv_pocet > 0)
                         {
                             switch (this.callaza_i_sMajetok_Flag)
@@ -456,7 +455,7 @@ namespace CALLAZA.MAJETOK
                                     switch (this.callaza_i_sMajetok_Flag)
                                     {
                                         case "D":
-                                            ((SAPbouiCOM.StatusBar)this.CALLAZA_p_SboApplication.StatusBar).SetText(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_TlacKarty_03"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
+                                            this.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_TlacKarty_03"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
                                             CALLAZA_TlacKartaDlhodobehoMajetku lv_TlacKarty = new CALLAZA_TlacKartaDlhodobehoMajetku(this.CALLAZA_p_Bussiness);
                                             // Only the D print call receives the flag. The K call
                                             // takes just the list.
@@ -464,7 +463,7 @@ namespace CALLAZA.MAJETOK
                                             break;
 
                                         case "K":
-                                            ((SAPbouiCOM.StatusBar)this.CALLAZA_p_SboApplication.StatusBar).SetText(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_TlacKarty_03"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
+                                            this.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_TlacKarty_03"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
                                             CALLAZA_TlacKartaKM lv_TlacKartyKM = new CALLAZA_TlacKartaKM(this.CALLAZA_p_Bussiness);
                                             lv_TlacKartyKM.CALLAZA_m_TlacKartyKM(lv_zoznamKariet);
                                             break;
@@ -490,7 +489,7 @@ namespace CALLAZA.MAJETOK
                 }
                 finally
                 {
-                    ((SAPbouiCOM.StatusBar)this.CALLAZA_p_SboApplication.StatusBar).SetText("", BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_None);
+                    this.CALLAZA_p_SboApplication.StatusBar.SetText("", BoMessageTime.bmt_Medium, BoStatusBarMessageType.smt_None);
                 }
             }
         #endregion
