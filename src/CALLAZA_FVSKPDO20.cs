@@ -525,16 +525,16 @@ namespace CALLAZA.MAJETOK
             // Returns true only when the row has no blocking mark: no "!" in Col5, no "+" in Col6
             // and no "!" in Col11. A "?" alone is allowed. An index error returns false, so the
             // row counts as having a problem.
-            bool b = false;
+            bool bBezProblemu = false;
             try
             {
                 if (!callaza_a_alValues[1].ToString().Contains("!")
                     && !callaza_a_alValues[2].ToString().Contains("+")
                     && !callaza_a_alValues[3].ToString().Contains("!"))
-                    b = true;
+                    bBezProblemu = true;
             }
             catch (Exception exception) { base.CALLAZA_p_SboApplication.MessageBox(base.CALLAZA_p_FormName + ".CALLAZA_m_OverenieProblemu :: " + exception.Message, 1, CALLAZA_p_Bussiness.CALLAZA_p_MessageCancel); }
-            return b;
+            return bBezProblemu;
         }
 
         /// <summary>
@@ -554,35 +554,35 @@ namespace CALLAZA.MAJETOK
                     if(callaza_i_dtMatrix != null) callaza_i_dtMatrix.Clear();
                     callaza_i_dtMatrix = callaza_i_clsMatrix.CALLAZA_m_GetRecords();
                     base.CALLAZA_p_SboApplication.StatusBar.SetText("", BoMessageTime.bmt_Short, BoStatusBarMessageType.smt_None);
-                    int k = Convert.ToInt32(callaza_i_dtMatrix.Select("Col1='x'").GetLength(0).ToString());
-                    if (k > 0)
+                    int iPocetOznacenych = callaza_i_dtMatrix.Select("Col1='x'").GetLength(0);
+                    if (iPocetOznacenych > 0)
                     {
-                        int i = 1;
+                        int iOdpoved = 1;
                         callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_PrepocetNaKartach_01");
-                        callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", k.ToString());
-                        i = base.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, CALLAZA_p_Bussiness.CALLAZA_p_MessageOK, CALLAZA_p_Bussiness.CALLAZA_p_MessageNo);
-                        if (i == 1)
+                        callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", iPocetOznacenych.ToString());
+                        iOdpoved = base.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, CALLAZA_p_Bussiness.CALLAZA_p_MessageOK, CALLAZA_p_Bussiness.CALLAZA_p_MessageNo);
+                        if (iOdpoved == 1)
                         {
                             // A second confirmation is asked only when ticked rows include Col6 =
-                            // '?'. If there are none, i stays 1 from the first dialog and the flow
+                            // '?'. If there are none, iOdpoved stays 1 from the first dialog and the flow
                             // goes on.
-                            k = Convert.ToInt32(callaza_i_dtMatrix.Select("Col1='x' and Col6='?'").GetLength(0).ToString());
-                            if (k > 0)
+                            iPocetOznacenych = callaza_i_dtMatrix.Select("Col1='x' and Col6='?'").GetLength(0);
+                            if (iPocetOznacenych > 0)
                             {
-                                i = 0;
+                                iOdpoved = 0;
                                 callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_PrepocetNaKartach_04");
                                 callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", "\r\n");
-                                i = base.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, CALLAZA_p_Bussiness.CALLAZA_p_MessageYes, CALLAZA_p_Bussiness.CALLAZA_p_MessageNo);
+                                iOdpoved = base.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, CALLAZA_p_Bussiness.CALLAZA_p_MessageYes, CALLAZA_p_Bussiness.CALLAZA_p_MessageNo);
                             }
-                            if (i == 1)
+                            if (iOdpoved == 1)
                             {
-                                i = 0;
+                                iOdpoved = 0;
                                 try
                                 {
                                     callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_PrepocetNaKartach_03");
                                     callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", "\r\n");
-                                    i = base.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, CALLAZA_p_Bussiness.CALLAZA_p_MessageYes, CALLAZA_p_Bussiness.CALLAZA_p_MessageNo);
-                                    if (i == 1)
+                                    iOdpoved = base.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, CALLAZA_p_Bussiness.CALLAZA_p_MessageYes, CALLAZA_p_Bussiness.CALLAZA_p_MessageNo);
+                                    if (iOdpoved == 1)
                                     {
                                         Thread ThreadSpusteniaPrepocetu = new Thread(CALLAZA_m_ThreadPrepocetNaKartach);
                                         // The thread is created as STA, so the UI API COM objects
@@ -675,7 +675,7 @@ namespace CALLAZA.MAJETOK
                 if (alIdMajetku.Count > 0)
                 {
                     base.CALLAZA_p_SboForm.Freeze(true);
-                    for (int s = 0; s < akt_param.GetLength(0); s++)
+                    for (int i = 0; i < akt_param.GetLength(0); i++)
                     {
                         if (!callaza_i_bThreadPrepocet) break;
                         // Each card runs in its own DI transaction. An error rolls back only that
@@ -683,20 +683,20 @@ namespace CALLAZA.MAJETOK
                         CALLAZA_p_SboCompany.StartTransaction();
                         // Col15 = "Y" selects the _Import variant of the stored procedure. See
                         // CALLAZA_m_PrepocetOdpisov.
-                        CALLAZA_ResultSP rspTemp = CALLAZA_m_PrepocetOdpisov(Convert.ToInt32(akt_param[s, 0].ToString()), akt_param[s, 1].ToString(), akt_param[s, 2].ToString(), base.CALLAZA_m_ParseInt(akt_param[s, 3].ToString()),akt_param[s,7]);
+                        CALLAZA_ResultSP rspTemp = CALLAZA_m_PrepocetOdpisov(Convert.ToInt32(akt_param[i, 0].ToString()), akt_param[i, 1].ToString(), akt_param[i, 2].ToString(), base.CALLAZA_m_ParseInt(akt_param[i, 3].ToString()),akt_param[i,7]);
                         if (rspTemp.CALLAZA_p_IsError)
                         {
                             rspChyba = rspTemp;
                             CALLAZA_p_SboCompany.EndTransaction(BoWfTransOpt.wf_RollBack);
                             // The value "!" goes into Col14 as an error mark. The row keeps its
                             // "x", so it stays ticked for a retry.
-                            htChyby.Add(akt_param[s, 4], "!");
+                            htChyby.Add(akt_param[i, 4], "!");
                             // This counter also goes up on errors. It is the number of processed
                             // entries written to the log, not the number of successes, and
                             // CALLAZA_m_ZapisDoSuboru reads that many rows of akt_result.
                             iPocetUspesnePrepocitanych++;
-                            akt_result[s, 0] = akt_param[s, 0];
-                            akt_result[s, 1] = "Err\t" + akt_param[s, 5] + "\t" + akt_param[s, 6] + "\t"+ akt_param[s, 1] + "\t" + akt_param[s, 3] + "\t" +(akt_param[s,7]=="Y"?"ImpY":"ImpN")+"\t"+ rspTemp.CALLAZA_p_ErrorDescription;
+                            akt_result[i, 0] = akt_param[i, 0];
+                            akt_result[i, 1] = "Err\t" + akt_param[i, 5] + "\t" + akt_param[i, 6] + "\t"+ akt_param[i, 1] + "\t" + akt_param[i, 3] + "\t" +(akt_param[i,7]=="Y"?"ImpY":"ImpN")+"\t"+ rspTemp.CALLAZA_p_ErrorDescription;
                             // The dialog returns 1, 2 or 3 for the three buttons. 2 means keep
                             // going without asking again, so later errors are only logged. 3 stops
                             // the loop. Any other answer asks again on the next error. iChyba
@@ -718,9 +718,9 @@ namespace CALLAZA.MAJETOK
                             iPocetUspesnePrepocitanych++;
                             // Success writes "x" to Col14 and then clears the tick in the loop
                             // below, so the same card is not recalculated again by accident.
-                            htChyby.Add(akt_param[s, 4], "x");
-                            akt_result[s, 0] = akt_param[s, 0];
-                            akt_result[s, 1] = "OK\t\t"+akt_param[s,5] + "\t" + akt_param[s, 6]+"\t"+akt_param[s,1]+"\t"+akt_param[s,3]+"\t"+ (akt_param[s,7]=="Y"?"ImpY":"ImpN") ;
+                            htChyby.Add(akt_param[i, 4], "x");
+                            akt_result[i, 0] = akt_param[i, 0];
+                            akt_result[i, 1] = "OK\t\t"+akt_param[i,5] + "\t" + akt_param[i, 6]+"\t"+akt_param[i,1]+"\t"+akt_param[i,3]+"\t"+ (akt_param[i,7]=="Y"?"ImpY":"ImpN") ;
                         }
                     }
                 }
@@ -833,9 +833,9 @@ namespace CALLAZA.MAJETOK
                 string textLine;
                 // Writes only the first callaza_a_iPrepocitaneEM rows. Each row is the card Id,
                 // then the tab-separated OK or Err line built in the thread.
-                for (int x = 0; x < callaza_a_iPrepocitaneEM; x++)
+                for (int i = 0; i < callaza_a_iPrepocitaneEM; i++)
                 {
-                    textLine = callaza_a_aPrepocitaneEM[x, 0] + "\t" + callaza_a_aPrepocitaneEM[x, 1];
+                    textLine = callaza_a_aPrepocitaneEM[i, 0] + "\t" + callaza_a_aPrepocitaneEM[i, 1];
                     sw.WriteLine(textLine);
                 }
             }
