@@ -688,13 +688,13 @@ namespace CALLAZA.MAJETOK
                                     callaza_lo_dt = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(callaza_lo_sSelect);
                                     if (callaza_lo_dt != null)
                                     {
-                                        foreach (DataRow drone in callaza_lo_dt.Rows)
+                                        foreach (DataRow drKarta in callaza_lo_dt.Rows)
                                         {
                                             callaza_lo_dr = callaza_lo_dtNavrhni.NewRow();
                                             foreach (DataColumn dc in callaza_lo_dt.Columns)
                                             {
                                                 callaza_lo_sValue = dc.ColumnName;
-                                                callaza_lo_dr[callaza_lo_sValue] = drone[callaza_lo_sValue];
+                                                callaza_lo_dr[callaza_lo_sValue] = drKarta[callaza_lo_sValue];
                                             }
                                             callaza_lo_dtNavrhni.Rows.Add(callaza_lo_dr);
                                         }
@@ -816,35 +816,35 @@ namespace CALLAZA.MAJETOK
                             // Inner pass over the same asset's selected rows. It adds up MV2 and
                             // SUMV across its parts, while CM and ZCM end up holding the value
                             // from the last row in CALLAZA_SUC order.
-                            foreach (DataRow drone in this.callaza_i_dtMatrixMJK.Select("CALLAZA_V='Y' AND CALLAZA_EM='" + callaza_loc_sEM + "'", "CALLAZA_SUC"))
+                            foreach (DataRow drSucast in this.callaza_i_dtMatrixMJK.Select("CALLAZA_V='Y' AND CALLAZA_EM='" + callaza_loc_sEM + "'", "CALLAZA_SUC"))
                             {
                                 // Builds a quoted, comma-separated list of part keys. For example,
                                 // A and B give 'A','B'. The list later fills callaza_parameter2 of
                                 // the parts query.
-                                callaza_loc_sSUC += callaza_loc_sValue + "'" + drone["CALLAZA_SUCA"].ToString() + "'";
+                                callaza_loc_sSUC += callaza_loc_sValue + "'" + drSucast["CALLAZA_SUCA"].ToString() + "'";
                                 callaza_loc_sValue = ",";
-                                callaza_loc_MNV2 = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drone["CALLAZA_MNV2"].ToString());
+                                callaza_loc_MNV2 = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drSucast["CALLAZA_MNV2"].ToString());
                                 callaza_loc_MV2 = callaza_loc_MV2 + base.CALLAZA_m_ParseDecimal(callaza_loc_MNV2);
-                                callaza_loc_SUMV2 = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drone["CALLAZA_SUMV"].ToString());
+                                callaza_loc_SUMV2 = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drSucast["CALLAZA_SUMV"].ToString());
                                 callaza_loc_SUMV = callaza_loc_SUMV + base.CALLAZA_m_ParseDecimal(callaza_loc_SUMV2);
-                                callaza_loc_CM = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drone["CALLAZA_CM"].ToString()));
-                                callaza_loc_ZCM = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drone["CALLAZA_ZCM"].ToString()));
+                                callaza_loc_CM = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drSucast["CALLAZA_CM"].ToString()));
+                                callaza_loc_ZCM = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drSucast["CALLAZA_ZCM"].ToString()));
 
-                                callaza_loc_iDVYR = base.CALLAZA_m_ParseInt(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(drone["CALLAZA_DVYR"].ToString(), false, this.CALLAZA_p_SboCompany));
+                                callaza_loc_iDVYR = base.CALLAZA_m_ParseInt(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSapToSql(drSucast["CALLAZA_DVYR"].ToString(), false, this.CALLAZA_p_SboCompany));
                                 // SPV and ZNO are taken from the row with the latest CALLAZA_DVYR,
                                 // compared as integers. They must be read before
                                 // callaza_loc_iMaxDatum is raised on the next line; otherwise the
                                 // comparison is already false. Because the test is strict, a tie
                                 // keeps the earlier row's values.
-                                callaza_loc_SPV = callaza_loc_iDVYR > callaza_loc_iMaxDatum ? drone["CALLAZA_SPV"].ToString() : callaza_loc_SPV;
-                                callaza_loc_ZNO = callaza_loc_iDVYR > callaza_loc_iMaxDatum ? drone["CALLAZA_ZNO"].ToString() : callaza_loc_ZNO;
+                                callaza_loc_SPV = callaza_loc_iDVYR > callaza_loc_iMaxDatum ? drSucast["CALLAZA_SPV"].ToString() : callaza_loc_SPV;
+                                callaza_loc_ZNO = callaza_loc_iDVYR > callaza_loc_iMaxDatum ? drSucast["CALLAZA_ZNO"].ToString() : callaza_loc_ZNO;
                                 callaza_loc_iMaxDatum = callaza_loc_iDVYR > callaza_loc_iMaxDatum ? callaza_loc_iDVYR : callaza_loc_iMaxDatum;
 
                                 this.CALLAZA_p_Bussiness.CALLAZA_m_RozdelCisloDecimal(callaza_loc_MNV2, ref callaza_lo_sSerie, ref callaza_lo_sCislo);
 
                                 // Builds the note stored in U_CALLAZA_POZN: the message text, then
                                 // each part with its quantity, separated by ", ".
-                                callaza_loc_sErrMsg += callaza_loc_sOddelovac + drone["CALLAZA_SUC"].ToString() + " " + callaza_lo_sSerie + "ks";
+                                callaza_loc_sErrMsg += callaza_loc_sOddelovac + drSucast["CALLAZA_SUC"].ToString() + " " + callaza_lo_sSerie + "ks";
                                 callaza_loc_sOddelovac = ", ";
                             }
                             callaza_loc_sVID = dr["CALLAZA_VID"].ToString();
@@ -933,19 +933,19 @@ namespace CALLAZA.MAJETOK
                                             {
                                                 decimal callaza_loc_dMNV2;
                                                 decimal callaza_loc_dSUMV2;
-                                                foreach (DataRow drone in this.callaza_i_dtMatrixMJK.Select("CALLAZA_V='Y' AND CALLAZA_EM='" + callaza_loc_sEM + "'", "CALLAZA_SUC"))
+                                                foreach (DataRow drSucast in this.callaza_i_dtMatrixMJK.Select("CALLAZA_V='Y' AND CALLAZA_EM='" + callaza_loc_sEM + "'", "CALLAZA_SUC"))
                                                 {
-                                                    callaza_loc_sSUC2 = drone["CALLAZA_SUCA"].ToString();
-                                                    callaza_loc_dMNV2 = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drone["CALLAZA_MNV2"].ToString()));
-                                                    callaza_loc_dSUMV2 = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drone["CALLAZA_SUMV"].ToString()));
+                                                    callaza_loc_sSUC2 = drSucast["CALLAZA_SUCA"].ToString();
+                                                    callaza_loc_dMNV2 = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drSucast["CALLAZA_MNV2"].ToString()));
+                                                    callaza_loc_dSUMV2 = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drSucast["CALLAZA_SUMV"].ToString()));
 
-                                                    foreach (DataRow layers in callaza_loc_dtSucasti.Select("U_CALLAZA_SUCA='" + callaza_loc_sSUC2 + "'"))
+                                                    foreach (DataRow drSucastKarty in callaza_loc_dtSucasti.Select("U_CALLAZA_SUCA='" + callaza_loc_sSUC2 + "'"))
                                                     {
                                                         this.CALLAZA_p_AdditiveValues.Clear();
-                                                        this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_MNOZ", this.callaza_i_sUserTableNameSucasti, "U_CALLAZA_MNOZ", (base.CALLAZA_m_ParseDecimal(layers["U_CALLAZA_MNOZ"].ToString()) - callaza_loc_dMNV2).ToString());
-                                                        this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_MNVY", this.callaza_i_sUserTableNameSucasti, "U_CALLAZA_MNVY", (base.CALLAZA_m_ParseDecimal(layers["U_CALLAZA_MNVY"].ToString()) + callaza_loc_dMNV2).ToString());
-                                                        this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_SUMA", this.callaza_i_sUserTableNameSucasti, "U_CALLAZA_SUMA", (base.CALLAZA_m_ParseDecimal(layers["U_CALLAZA_SUMA"].ToString()) - callaza_loc_dSUMV2).ToString());
-                                                        this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_SUVY", this.callaza_i_sUserTableNameSucasti, "U_CALLAZA_SUVY", (base.CALLAZA_m_ParseDecimal(layers["U_CALLAZA_SUVY"].ToString()) + callaza_loc_dSUMV2).ToString());
+                                                        this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_MNOZ", this.callaza_i_sUserTableNameSucasti, "U_CALLAZA_MNOZ", (base.CALLAZA_m_ParseDecimal(drSucastKarty["U_CALLAZA_MNOZ"].ToString()) - callaza_loc_dMNV2).ToString());
+                                                        this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_MNVY", this.callaza_i_sUserTableNameSucasti, "U_CALLAZA_MNVY", (base.CALLAZA_m_ParseDecimal(drSucastKarty["U_CALLAZA_MNVY"].ToString()) + callaza_loc_dMNV2).ToString());
+                                                        this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_SUMA", this.callaza_i_sUserTableNameSucasti, "U_CALLAZA_SUMA", (base.CALLAZA_m_ParseDecimal(drSucastKarty["U_CALLAZA_SUMA"].ToString()) - callaza_loc_dSUMV2).ToString());
+                                                        this.CALLAZA_p_AdditiveValues.CALLAZA_m_Add("CALLAZA_SUVY", this.callaza_i_sUserTableNameSucasti, "U_CALLAZA_SUVY", (base.CALLAZA_m_ParseDecimal(drSucastKarty["U_CALLAZA_SUVY"].ToString()) + callaza_loc_dSUMV2).ToString());
                                                         callaza_loc_ciRecord = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(this.callaza_i_sUserTableNameSucasti, callaza_loc_sSUC2, null, this.CALLAZA_p_AdditiveValues);
                                                         if (callaza_loc_ciRecord.CALLAZA_p_IsError)
                                                         {
@@ -1139,11 +1139,11 @@ namespace CALLAZA.MAJETOK
                     //Kontrola na rôznosť informácií v stĺpcoch pre Spôsob výpočtu opotrebenia
                     callaza_loc_htSPV = new Hashtable();
 
-                    foreach (DataRow dr2 in this.callaza_i_dtMatrixMJK.Select("CALLAZA_SUC='" + callaza_loc_sMaterial + "' AND CALLAZA_V='Y'"))
+                    foreach (DataRow drSucast in this.callaza_i_dtMatrixMJK.Select("CALLAZA_SUC='" + callaza_loc_sMaterial + "' AND CALLAZA_V='Y'"))
                     {
-                        if (!callaza_loc_htSPV.ContainsKey(dr2["CALLAZA_SPV"].ToString()))
+                        if (!callaza_loc_htSPV.ContainsKey(drSucast["CALLAZA_SPV"].ToString()))
                         {
-                            callaza_loc_htSPV.Add(dr2["CALLAZA_SPV"].ToString(), "");
+                            callaza_loc_htSPV.Add(drSucast["CALLAZA_SPV"].ToString(), "");
                         }
                     }
                     // All selected rows of one item must share one non-empty depreciation method.
@@ -1161,11 +1161,11 @@ namespace CALLAZA.MAJETOK
                     //Kontrola na rôznosť informácií v stĺpcoch pre Zvyšková hodnota
                     callaza_loc_htZNO = new Hashtable();
 
-                    foreach (DataRow dr2 in this.callaza_i_dtMatrixMJK.Select("CALLAZA_SUC='" + callaza_loc_sMaterial + "' AND CALLAZA_V='Y'"))
+                    foreach (DataRow drSucast in this.callaza_i_dtMatrixMJK.Select("CALLAZA_SUC='" + callaza_loc_sMaterial + "' AND CALLAZA_V='Y'"))
                     {
-                        if (!callaza_loc_htZNO.ContainsKey(dr2["CALLAZA_ZNO"].ToString()))
+                        if (!callaza_loc_htZNO.ContainsKey(drSucast["CALLAZA_ZNO"].ToString()))
                         {
-                            callaza_loc_htZNO.Add(dr2["CALLAZA_ZNO"].ToString(), "");
+                            callaza_loc_htZNO.Add(drSucast["CALLAZA_ZNO"].ToString(), "");
                         }
                     }
                     // A single residual-value setting is required, and an empty value counts as a
@@ -1181,9 +1181,9 @@ namespace CALLAZA.MAJETOK
                     }
 
                     callaza_loc_SUC = 0.00M;
-                    foreach (DataRow dr2 in this.callaza_i_dtMatrixMJK.Select("CALLAZA_SUC='" + callaza_loc_sMaterial + "' AND CALLAZA_V='Y'"))
+                    foreach (DataRow drSucast in this.callaza_i_dtMatrixMJK.Select("CALLAZA_SUC='" + callaza_loc_sMaterial + "' AND CALLAZA_V='Y'"))
                     {
-                        callaza_loc_SUC += base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(dr2["CALLAZA_MNV2"].ToString()));
+                        callaza_loc_SUC += base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drSucast["CALLAZA_MNV2"].ToString()));
                     }
 
                     // The retired quantities of one item across all assets may not exceed the
@@ -1337,11 +1337,11 @@ namespace CALLAZA.MAJETOK
                 }
 
                 string callaza_loc_sSelect;
-                foreach (object drone in this.callaza_i_alUserTablePKeyPohyb)
+                foreach (object oPKeyPohyb in this.callaza_i_alUserTablePKeyPohyb)
                 {
                     // With a given key, every pass queries that same key, and the loop stops after
                     // the first hit. This means nothing is shown when no keys were collected.
-                    callaza_loc_sSelect = this.callaza_i_sSelectPohybCiastocneVyradenie.Replace("callaza_parameter2", (callaza_a_sPKeyPohyb != "") ? callaza_a_sPKeyPohyb : drone.ToString());
+                    callaza_loc_sSelect = this.callaza_i_sSelectPohybCiastocneVyradenie.Replace("callaza_parameter2", (callaza_a_sPKeyPohyb != "") ? callaza_a_sPKeyPohyb : oPKeyPohyb.ToString());
                     this.callaza_i_dtPohyb = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(callaza_loc_sSelect);
                     if ((this.callaza_i_dtPohyb != null) && (this.callaza_i_dtPohyb.Rows.Count > 0))
                     {
@@ -1548,11 +1548,11 @@ namespace CALLAZA.MAJETOK
                         callaza_loc_sICMK = dr["CALLAZA_ICMK"].ToString();
                         callaza_loc_SUM = 0.00M;
                         callaza_loc_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, base.CALLAZA_p_FormName, "CALLAZA_m_KontrolaZaCeluKartu_01");
-                        foreach (DataRow drone in this.callaza_i_dtMatrixMJK.Select("CALLAZA_V='Y' AND CALLAZA_EM='" + callaza_loc_sEM + "'", "CALLAZA_SUC"))
+                        foreach (DataRow drSucast in this.callaza_i_dtMatrixMJK.Select("CALLAZA_V='Y' AND CALLAZA_EM='" + callaza_loc_sEM + "'", "CALLAZA_SUC"))
                         {
-                            callaza_loc_sSUM = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drone["CALLAZA_SUMV"].ToString());
+                            callaza_loc_sSUM = this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drSucast["CALLAZA_SUMV"].ToString());
                             callaza_loc_SUM = callaza_loc_SUM + base.CALLAZA_m_ParseDecimal(callaza_loc_sSUM);
-                            callaza_loc_CM = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drone["CALLAZA_CM"].ToString()));
+                            callaza_loc_CM = base.CALLAZA_m_ParseDecimal(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSapToSql(drSucast["CALLAZA_CM"].ToString()));
                         }
 
                         // For example, parts with 200 and 150 against a CM of 300 give 350 > 300,
