@@ -97,9 +97,9 @@ namespace CALLAZA.MAJETOK
 								// A row whose column choice is not the blank entry unlocks the
 								// next row. This means rows can only be filled top-down, with no
 								// gaps.
-								if((string)callaza_i_sboUDS1.ValueEx != (string)((IMatrix)callaza_i_sboMatrix).Columns.Item(1).ValidValues.Item(0).Value)
+								if(callaza_i_sboUDS1.ValueEx != callaza_i_sboMatrix.Columns.Item(1).ValidValues.Item(0).Value)
 								{
-									if(pVal.Row < ((IMatrix)callaza_i_sboMatrix).RowCount)
+									if(pVal.Row < callaza_i_sboMatrix.RowCount)
 									{
 										callaza_i_sboCommonSetting.SetRowEditable(pVal.Row + 1, true);
 									}
@@ -109,8 +109,8 @@ namespace CALLAZA.MAJETOK
 									// Picking the blank entry resets this row's other two choices
 									// to their first valid value and locks the row below it. Rows
 									// further down keep their values.
-									callaza_i_sboUDS2.ValueEx = (string)callaza_i_sboMatrix.Columns.Item(2).ValidValues.Item(0).Value;
-									callaza_i_sboUDS3.ValueEx = (string)callaza_i_sboMatrix.Columns.Item(3).ValidValues.Item(0).Value;
+									callaza_i_sboUDS2.ValueEx = callaza_i_sboMatrix.Columns.Item(2).ValidValues.Item(0).Value;
+									callaza_i_sboUDS3.ValueEx = callaza_i_sboMatrix.Columns.Item(3).ValidValues.Item(0).Value;
 									callaza_i_sboMatrix.SetLineData(pVal.Row);
 									if(pVal.Row < callaza_i_sboMatrix.RowCount)
 									{
@@ -148,9 +148,9 @@ namespace CALLAZA.MAJETOK
 							for(Int32 callaza_Inx = 1; callaza_Inx <= callaza_i_sboMatrix.RowCount; callaza_Inx++)
 							{
 								callaza_i_sboMatrix.GetLineData(callaza_Inx);
-								callaza_i_sboUDS1.ValueEx = (string)callaza_i_sboMatrix.Columns.Item(1).ValidValues.Item(0).Value;
-								callaza_i_sboUDS2.ValueEx = (string)callaza_i_sboMatrix.Columns.Item(2).ValidValues.Item(0).Value;
-								callaza_i_sboUDS3.ValueEx = (string)callaza_i_sboMatrix.Columns.Item(3).ValidValues.Item(0).Value;
+								callaza_i_sboUDS1.ValueEx = callaza_i_sboMatrix.Columns.Item(1).ValidValues.Item(0).Value;
+								callaza_i_sboUDS2.ValueEx = callaza_i_sboMatrix.Columns.Item(2).ValidValues.Item(0).Value;
+								callaza_i_sboUDS3.ValueEx = callaza_i_sboMatrix.Columns.Item(3).ValidValues.Item(0).Value;
 								callaza_i_sboMatrix.SetLineData(callaza_Inx);
 								if(callaza_Inx > 1)
 								{
@@ -170,7 +170,7 @@ namespace CALLAZA.MAJETOK
 								for(Int32 callaza_Inx = 1; callaza_Inx <= callaza_i_sboMatrix.RowCount; callaza_Inx++)
 								{
 									callaza_i_sboMatrix.GetLineData(callaza_Inx);
-									if((string)callaza_i_sboUDS1.ValueEx != (string)callaza_i_sboMatrix.Columns.Item(1).ValidValues.Item(0).Value)
+									if(callaza_i_sboUDS1.ValueEx != callaza_i_sboMatrix.Columns.Item(1).ValidValues.Item(0).Value)
 									{
 										callaza_IsChecked = true;
 										break;
@@ -215,7 +215,7 @@ namespace CALLAZA.MAJETOK
 				{
 					this.CALLAZA_m_SwitchToolBarIcons(false, false, false, false, false, false);
 
-					callaza_i_sboMatrix = ((Matrix)((IForm)this.CALLAZA_p_SboForm).Items.Item("CALLAZA_M3").Specific);
+					callaza_i_sboMatrix = ((Matrix)this.CALLAZA_p_SboForm.Items.Item("CALLAZA_M3").Specific);
 
 					this.CALLAZA_m_SetColumnValidValuesDB(callaza_i_sboMatrix, "Col2", callaza_i_sFormName, "CALLAZA_M3", false);
 					this.CALLAZA_m_SetColumnValidValuesDB(callaza_i_sboMatrix, "Col3", callaza_i_sFormName, "CALLAZA_M3", false);
@@ -231,7 +231,7 @@ namespace CALLAZA.MAJETOK
 						callaza_i_sboFormSRC = callaza_i_clsFZUMG.CALLAZA_p_SboForm;
 						// The Settings MatrixUID of the source form names the grid whose columns
 						// are offered here.
-						callaza_i_sboGridSRC = ((Grid)((IForm)callaza_i_sboFormSRC).Items.Item((((IForm)callaza_i_sboFormSRC).Settings).MatrixUID).Specific);
+						callaza_i_sboGridSRC = ((Grid)callaza_i_sboFormSRC.Items.Item(callaza_i_sboFormSRC.Settings.MatrixUID).Specific);
 
 						callaza_i_sboMatrix.Columns.Item("Col1").ExpandType = BoExpandType.et_ValueDescription;
 						callaza_i_sboMatrix.Columns.Item("Col2").ExpandType = BoExpandType.et_ValueDescription;
@@ -241,7 +241,7 @@ namespace CALLAZA.MAJETOK
 						// above treat index 0 as "no column chosen".
 						callaza_ValidValues.Add("-1", "");
 
-						Int32 callaza_Inx1 = 0;
+						Int32 callaza_RowNo = 0;
 						// Only visible, sortable columns get an option and a row. So the row count
 						// equals the number of columns that can be sorted; for example, 5 columns
 						// with 2 hidden give 3 rows.
@@ -255,17 +255,17 @@ namespace CALLAZA.MAJETOK
 							{
 								continue;
 							}
-							callaza_Inx1++;
+							callaza_RowNo++;
 							callaza_ValidValues.Add(callaza_i_sboGridSRC.Columns.Item(callaza_Inx).UniqueID, callaza_i_sboGridSRC.Columns.Item(callaza_Inx).TitleObject.Caption);
 							// The row number is written to the "#" data source before AddRow so
 							// that the new row shows it.
-							callaza_i_sboUDS0.ValueEx = callaza_Inx1.ToString();
+							callaza_i_sboUDS0.ValueEx = callaza_RowNo.ToString();
 							callaza_i_sboMatrix.AddRow();
 							// Only the first row starts editable. The others unlock as the rows
 							// above them are filled.
-							if(callaza_Inx1 > 1)
+							if(callaza_RowNo > 1)
 							{
-								callaza_i_sboCommonSetting.SetRowEditable(callaza_Inx1, false);
+								callaza_i_sboCommonSetting.SetRowEditable(callaza_RowNo, false);
 							}
 						}
 					}
@@ -273,7 +273,7 @@ namespace CALLAZA.MAJETOK
 					{
 						callaza_i_sboFormSRC = callaza_i_clsFZOZ.CALLAZA_p_SboForm;
 						// Same build as the grid branch, but the source here is a matrix.
-						callaza_i_sboMatrixSRC = ((Matrix)((IForm)callaza_i_sboFormSRC).Items.Item((((IForm)callaza_i_sboFormSRC).Settings).MatrixUID).Specific);
+						callaza_i_sboMatrixSRC = ((Matrix)callaza_i_sboFormSRC.Items.Item(callaza_i_sboFormSRC.Settings.MatrixUID).Specific);
 
 						callaza_i_sboMatrix.Columns.Item("Col1").ExpandType = BoExpandType.et_ValueDescription;
 						callaza_i_sboMatrix.Columns.Item("Col2").ExpandType = BoExpandType.et_ValueDescription;
@@ -281,7 +281,7 @@ namespace CALLAZA.MAJETOK
 						SAPbouiCOM.ValidValues callaza_ValidValues = callaza_i_sboMatrix.Columns.Item("Col1").ValidValues;
 						callaza_ValidValues.Add("-1", "");
 
-						Int32 callaza_Inx1 = 0;
+						Int32 callaza_RowNo = 0;
 						for(Int32 callaza_Inx = 0; callaza_Inx < callaza_i_sboMatrixSRC.Columns.Count; callaza_Inx++)
 						{
 							if(!callaza_i_sboMatrixSRC.Columns.Item(callaza_Inx).Visible)
@@ -292,13 +292,13 @@ namespace CALLAZA.MAJETOK
 							{
 								continue;
 							}
-							callaza_Inx1++;
+							callaza_RowNo++;
 							callaza_ValidValues.Add(callaza_i_sboMatrixSRC.Columns.Item(callaza_Inx).UniqueID, callaza_i_sboMatrixSRC.Columns.Item(callaza_Inx).TitleObject.Caption);
-							callaza_i_sboUDS0.ValueEx = callaza_Inx1.ToString();
+							callaza_i_sboUDS0.ValueEx = callaza_RowNo.ToString();
 							callaza_i_sboMatrix.AddRow();
-							if(callaza_Inx1 > 1)
+							if(callaza_RowNo > 1)
 							{
-								callaza_i_sboCommonSetting.SetRowEditable(callaza_Inx1, false);
+								callaza_i_sboCommonSetting.SetRowEditable(callaza_RowNo, false);
 							}
 						}
 					}
