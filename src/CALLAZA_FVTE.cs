@@ -5,9 +5,6 @@ using System.Data;
 
 using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Form;
-using _BDB = SAPbobsCOM.BoDataServerTypes;
-using _BiDB = SAPbobsCOM.BoFieldTypes;
-using _BDF = SAPbouiCOM.BoFormItemTypes;
 using DataTable = System.Data.DataTable;
 
 namespace CALLAZA.MAJETOK
