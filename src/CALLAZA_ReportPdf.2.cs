@@ -1,7 +1,6 @@
 using System; 
 using System.Data; 
 using System.IO; 
-using ins = System.IO; 
 using CrystalDecisions.CrystalReports.Engine; 
 using CrystalDecisions.Shared; 
 using System.Diagnostics; 
