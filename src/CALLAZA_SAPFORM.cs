@@ -3,7 +3,6 @@ using CALLAZA.Base.AddOn;
 using CALLAZA.Base.Form;
 using SAPbobsCOM;
 using System;
-using SAPDLL = SAPbouiCOM;
 
 namespace CALLAZA.MAJETOK {
    /// <summary>
@@ -33,7 +32,7 @@ namespace CALLAZA.MAJETOK {
          }
       }
 
-      protected override void CALLAZA_m_FORM_ACTIVATE_BeforeActionFALSE(ref SAPDLL.ItemEvent pVal, out bool BubbleEvent) {
+      protected override void CALLAZA_m_FORM_ACTIVATE_BeforeActionFALSE(ref SAPbouiCOM.ItemEvent pVal, out bool BubbleEvent) {
          // Form type 169 is matched by number; the user name is refreshed on each activation,
          // before the base handler runs.
          if (pVal.FormType == 169) {
@@ -42,7 +41,7 @@ namespace CALLAZA.MAJETOK {
          base.CALLAZA_m_FORM_ACTIVATE_BeforeActionFALSE(ref pVal, out BubbleEvent);
       }
 
-      protected override void CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref SAPDLL.ItemEvent pVal, out bool BubbleEvent) {
+      protected override void CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref SAPbouiCOM.ItemEvent pVal, out bool BubbleEvent) {
          switch (pVal.FormType) {
             // Only form type 134 is handled here; every other type goes straight to the base
             // handler.
@@ -75,12 +74,12 @@ namespace CALLAZA.MAJETOK {
          return callaza_lc_bAction;
       }
 
-      private void CALLAZA_m_HandleForm134(SAPDLL.ItemEvent pVal) {
+      private void CALLAZA_m_HandleForm134(SAPbouiCOM.ItemEvent pVal) {
          if (CALLAZA_p_CallerForm != null) {
             string callaza_lc_sItemUID = pVal.ItemUID;
             // Acts only when item "1" is pressed while the form is in OK mode; presses in other
             // modes do not copy anything back.
-            if (callaza_lc_sItemUID == "1" && pVal.FormMode == (int)SAPDLL.BoFormMode.fm_OK_MODE) {
+            if (callaza_lc_sItemUID == "1" && pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE) {
                if (CALLAZA_p_CallerForm.CALLAZA_p_FormName == "CALLAZA_FDPKM") {
                   CALLAZA_FDPKM callaza_lc_clsCallerForm = (CALLAZA_FDPKM)CALLAZA_p_CallerForm;
                   // The manufacturer flag is checked before the supplier flag, so if both are set
