@@ -184,13 +184,13 @@ namespace CALLAZA.MAJETOK
                 string sVypicStlpca;
                 string sKomp = "";
 
-                foreach (System.Data.DataRow R1 in callaza_a_dtHodnoty.Rows)
+                foreach (System.Data.DataRow drRiadok in callaza_a_dtHodnoty.Rows)
                 {
                     sVypicStlpca = "";
                     sOddelovacStlpca = "";
-                    foreach (System.Data.DataColumn C1 in callaza_a_dtHodnoty.Columns)
+                    foreach (System.Data.DataColumn dcStlpec in callaza_a_dtHodnoty.Columns)
                     {
-                        sVypicStlpca = sVypicStlpca + sOddelovacStlpca + R1[C1.ColumnName].ToString();
+                        sVypicStlpca = sVypicStlpca + sOddelovacStlpca + drRiadok[dcStlpec.ColumnName].ToString();
                         sOddelovacStlpca = "\t";
                     }
 
