@@ -257,10 +257,10 @@ namespace CALLAZA.MAJETOK
             {
                 // The flag is set before Start, so the form cannot close between starting the
                 // thread and the worker disabling the buttons.
-                Thread thread1 = new Thread(CALLAZA_m_LoadExcelData);
-                thread1.SetApartmentState(ApartmentState.STA);
+                Thread thread = new Thread(CALLAZA_m_LoadExcelData);
+                thread.SetApartmentState(ApartmentState.STA);
                 callaza_i_bThread = true;
-                thread1.Start();
+                thread.Start();
             }
             catch (Exception exc)
             {
@@ -494,10 +494,10 @@ namespace CALLAZA.MAJETOK
         {
             try
             {	
-                Thread thread1 = new Thread(CALLAZA_m_FillCodeList);
-                thread1.SetApartmentState(ApartmentState.STA);
+                Thread thread = new Thread(CALLAZA_m_FillCodeList);
+                thread.SetApartmentState(ApartmentState.STA);
                 callaza_i_bThread = true;
-                thread1.Start();
+                thread.Start();
             }
             catch (Exception exc)
             {
@@ -789,10 +789,10 @@ namespace CALLAZA.MAJETOK
         {
             try
             {
-                Thread thread1 = new Thread(CALLAZA_m_AktivaciaMajetku);
-                thread1.SetApartmentState(ApartmentState.STA);
+                Thread thread = new Thread(CALLAZA_m_AktivaciaMajetku);
+                thread.SetApartmentState(ApartmentState.STA);
                 callaza_i_bThread = true;
-                thread1.Start();
+                thread.Start();
             }
             catch (Exception exc)
             {
@@ -969,10 +969,10 @@ namespace CALLAZA.MAJETOK
             {
                 // The file dialog opens on its own STA thread. The items it fills are chosen by
                 // the fields set in the button handler before this call.
-                Thread thread1 = new Thread(CALLAZA_m_ThreadSetFile);
-                thread1.SetApartmentState(ApartmentState.STA);
+                Thread thread = new Thread(CALLAZA_m_ThreadSetFile);
+                thread.SetApartmentState(ApartmentState.STA);
 
-                thread1.Start();
+                thread.Start();
             }
             catch (Exception exc)
             {
