@@ -329,7 +329,7 @@ namespace CALLAZA.MAJETOK
                 // shown if it fails.
                 if (CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_i_sErrMsg))
                 {
-                    Hashtable tmpHash = new Hashtable();
+                    Hashtable htParams = new Hashtable();
 
                     switch (CALLAZA_p_SboForm.PaneLevel)
                     {
@@ -341,19 +341,19 @@ namespace CALLAZA.MAJETOK
                             callaza_i_sNameRpt = (CALLAZA_p_SboForm.PaneLevel == 2 ? "InventurnyZoznamDM" : "InventurnyZoznamDKM");
                             callaza_i_sLocation = (CALLAZA_p_SboForm.PaneLevel == 2 ? "InventurnyZoznamDM" : "InventurnyZoznamDKM");
 
-                            tmpHash.Add("@p_AktMes", "");
-                            tmpHash.Add("@p_AktRok", CALLAZA_p_Items["CALLAZA_EDAT"].CALLAZA_p_ValueConverted);
-                            tmpHash.Add("@p_PolozkaOS", CALLAZA_p_Items["CALLAZA_EPOS"].CALLAZA_p_Value);
-                            tmpHash.Add("@p_KodProdukcie", CALLAZA_p_Items["CALLAZA_EKPOS"].CALLAZA_p_Value);
-                            tmpHash.Add("@p_OdpisovaSkupina", CALLAZA_p_Items["CALLAZA_COS"].CALLAZA_p_Value);
-                            tmpHash.Add("@p_DruhMajetkuHN", "");
+                            htParams.Add("@p_AktMes", "");
+                            htParams.Add("@p_AktRok", CALLAZA_p_Items["CALLAZA_EDAT"].CALLAZA_p_ValueConverted);
+                            htParams.Add("@p_PolozkaOS", CALLAZA_p_Items["CALLAZA_EPOS"].CALLAZA_p_Value);
+                            htParams.Add("@p_KodProdukcie", CALLAZA_p_Items["CALLAZA_EKPOS"].CALLAZA_p_Value);
+                            htParams.Add("@p_OdpisovaSkupina", CALLAZA_p_Items["CALLAZA_COS"].CALLAZA_p_Value);
+                            htParams.Add("@p_DruhMajetkuHN", "");
                             sTriedenie = CALLAZA_p_Bussiness.CALLAZA_m_GetItemValue(CALLAZA_p_SboForm, "CALLAZA_CORD11").ToString();
                             // Sort key is two characters: the first order combo (or "-" when
                             // empty) followed by the second. Example: "1" and "-" give "1-", ""
                             // and "2" give "-2".
                             sTriedenie = (sTriedenie == "" ? "-" : sTriedenie) + CALLAZA_p_Bussiness.CALLAZA_m_GetItemValue(CALLAZA_p_SboForm, "CALLAZA_CORD21").ToString();
-                            tmpHash.Add("@p_BezZostCenaVyradeneho", "");
-                            tmpHash.Add("_PodporaCK", CALLAZA_p_AddOn.CALLAZA_p_PodporaCK ? "Y" : "N");
+                            htParams.Add("@p_BezZostCenaVyradeneho", "");
+                            htParams.Add("_PodporaCK", CALLAZA_p_AddOn.CALLAZA_p_PodporaCK ? "Y" : "N");
 
                             break;
                         case 3:
@@ -361,29 +361,29 @@ namespace CALLAZA.MAJETOK
                             callaza_i_sNameRpt = "InventurnyZoznamKM";
                             callaza_i_sLocation = "InventurnyZoznamKM";
 
-                            tmpHash.Add("@p_DatumOD", "");
-                            tmpHash.Add("@p_DatumDO", CALLAZA_p_Items["CALLAZA_EDAT"].CALLAZA_p_ValueConverted);
+                            htParams.Add("@p_DatumOD", "");
+                            htParams.Add("@p_DatumDO", CALLAZA_p_Items["CALLAZA_EDAT"].CALLAZA_p_ValueConverted);
                             sTriedenie = CALLAZA_p_Bussiness.CALLAZA_m_GetItemValue(CALLAZA_p_SboForm, "CALLAZA_CORD11").ToString();
                             sTriedenie = (sTriedenie == "" ? "-" : sTriedenie) + CALLAZA_p_Bussiness.CALLAZA_m_GetItemValue(CALLAZA_p_SboForm, "CALLAZA_CORD21").ToString();
                             break;
                     }
 
-                    tmpHash.Add("_ZobrazPolozky", CALLAZA_p_Items["CALLAZA_HPOL"].CALLAZA_p_Value);
-                    tmpHash.Add("@p_Stredisko", CALLAZA_p_Items["CALLAZA_EKST"].CALLAZA_p_Value);
-                    tmpHash.Add("@p_Projekt", CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value);
-                    tmpHash.Add("@p_Umiestnenie", CALLAZA_p_Items["CALLAZA_CKUM"].CALLAZA_p_Value);
-                    tmpHash.Add("@p_ZodpOsoba", CALLAZA_p_Items["CALLAZA_CKOZ"].CALLAZA_p_Value);
+                    htParams.Add("_ZobrazPolozky", CALLAZA_p_Items["CALLAZA_HPOL"].CALLAZA_p_Value);
+                    htParams.Add("@p_Stredisko", CALLAZA_p_Items["CALLAZA_EKST"].CALLAZA_p_Value);
+                    htParams.Add("@p_Projekt", CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value);
+                    htParams.Add("@p_Umiestnenie", CALLAZA_p_Items["CALLAZA_CKUM"].CALLAZA_p_Value);
+                    htParams.Add("@p_ZodpOsoba", CALLAZA_p_Items["CALLAZA_CKOZ"].CALLAZA_p_Value);
                     // The asset kind is fixed at "2" for every pane.
-                    tmpHash.Add("@p_DruhMajetku", "2");
-                    tmpHash.Add("@p_Triedenie", sTriedenie);
-                    tmpHash.Add("@p_TriedaUcet", CALLAZA_p_Items["CALLAZA_ETU1"].CALLAZA_p_Value);
-                    tmpHash.Add("@p_Pobocka", CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
-                    tmpHash.Add("@p_DruhStrediska", CALLAZA_p_Items["CALLAZA_CDST"].CALLAZA_p_Value);
-                    tmpHash.Add("@p_Referencia1", CALLAZA_p_Items["CALLAZA_ERF1"].CALLAZA_p_Value);
-                    tmpHash.Add("@p_PrvaUrovenStrediska", CALLAZA_p_Items["CALLAZA_HHUS"].CALLAZA_p_Value);
-                    tmpHash.Add("@Jazyk", CALLAZA_Lang.CALLAZA_p_MessagesLng);
+                    htParams.Add("@p_DruhMajetku", "2");
+                    htParams.Add("@p_Triedenie", sTriedenie);
+                    htParams.Add("@p_TriedaUcet", CALLAZA_p_Items["CALLAZA_ETU1"].CALLAZA_p_Value);
+                    htParams.Add("@p_Pobocka", CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                    htParams.Add("@p_DruhStrediska", CALLAZA_p_Items["CALLAZA_CDST"].CALLAZA_p_Value);
+                    htParams.Add("@p_Referencia1", CALLAZA_p_Items["CALLAZA_ERF1"].CALLAZA_p_Value);
+                    htParams.Add("@p_PrvaUrovenStrediska", CALLAZA_p_Items["CALLAZA_HHUS"].CALLAZA_p_Value);
+                    htParams.Add("@Jazyk", CALLAZA_Lang.CALLAZA_p_MessagesLng);
 
-                    callaza_i_htParams = tmpHash;
+                    callaza_i_htParams = htParams;
 
                     // The report is shown on its own thread so the add-on's event handler returns
                     // at once; the viewer is a Windows Forms control, so the thread must be STA
@@ -501,13 +501,13 @@ namespace CALLAZA.MAJETOK
                             }
                         }
 
-                        System.Data.DataTable tmpDataTable;
-                        tmpDataTable = CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(sSQLAll);
-                        if (tmpDataTable != null)
+                        System.Data.DataTable dtUcty;
+                        dtUcty = CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(sSQLAll);
+                        if (dtUcty != null)
                         {
                             // A row-count mismatch, including zero rows when no account matches,
                             // is treated as failure rather than filling part of the targets.
-                            if (tmpDataTable.Rows.Count == CALLAZA_hUsedGLAccountsToBePopulated.Count)
+                            if (dtUcty.Rows.Count == CALLAZA_hUsedGLAccountsToBePopulated.Count)
                             {
                                 for (int i = 0; i < (CALLAZA_sItemUID.Length / 2); i++)
                                 {
@@ -516,7 +516,7 @@ namespace CALLAZA.MAJETOK
                                         // Select by ItemUID matches each row back to its target;
                                         // the count check above makes the [0] index present for
                                         // each pair.
-                                        CALLAZA_p_Items[CALLAZA_sItemUID[i, 0]].CALLAZA_p_Value = tmpDataTable.Select("ItemUID='" + CALLAZA_sItemUID[i, 0] + "'")[0]["AcctCode"].ToString();
+                                        CALLAZA_p_Items[CALLAZA_sItemUID[i, 0]].CALLAZA_p_Value = dtUcty.Select("ItemUID='" + CALLAZA_sItemUID[i, 0] + "'")[0]["AcctCode"].ToString();
                                     }
                                 }
                                 bProcessEnd = true;
