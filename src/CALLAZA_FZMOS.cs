@@ -186,14 +186,14 @@ namespace CALLAZA.MAJETOK
 				if (callaza_l_alRows.Count > 0)
 				{
 					DataRow callaza_l_Row = CALLAZA_p_Bussiness.CALLAZA_m_GetMatrixRecord(this.CALLAZA_p_SboForm, "CALLAZA_MMOS", (int)callaza_l_alRows[0]).Rows[0];
-					int callaza_l_ip = 1;
+					int callaza_l_iOdpoved = 1;
 					// Column 1 is pushed to CALLAZA_COS first; if the parent rejects it, the user
 					// decides, and only answer 1 (OK) continues to copy the rest.
 					if (this.CALLAZA_p_ParentFormFDPDMZ.CALLAZA_m_NastavItemValue("CALLAZA_COS", callaza_l_Row[1].ToString(), false, out callaza_i_sErrMsg) == false)
 					{
-						callaza_l_ip = this.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, CALLAZA_p_Bussiness.CALLAZA_p_MessageOK, CALLAZA_p_Bussiness.CALLAZA_p_MessageNo, "");
+						callaza_l_iOdpoved = this.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, CALLAZA_p_Bussiness.CALLAZA_p_MessageOK, CALLAZA_p_Bussiness.CALLAZA_p_MessageNo, "");
 					}
-					if (callaza_l_ip == 1)
+					if (callaza_l_iOdpoved == 1)
 					{
 						this.CALLAZA_p_ParentFormFDPDMZ.CALLAZA_p_Items["CALLAZA_EPOS"].CALLAZA_p_Value  = callaza_l_Row[2].ToString();				// NZ
 						this.CALLAZA_p_ParentFormFDPDMZ.CALLAZA_p_Items["CALLAZA_EKPOS"].CALLAZA_p_Value = callaza_l_Row[3].ToString();				// KP
