@@ -492,7 +492,7 @@ namespace CALLAZA.MAJETOK
         {
             CALLAZA_Matrix callaza_li_Matrix;
             ArrayList callaza_li_arlSelectedRows;
-            int callaza_li_i;
+            int callaza_li_iRow;
             string callaza_li_sKOZ;
             string callaza_li_sKUM;
             bool callaza_li_bOk = true;
@@ -532,10 +532,10 @@ namespace CALLAZA.MAJETOK
                         if (callaza_li_arlSelectedRows.Count > 0)
                         {
                             CALLAZA_p_ParentFormFDPKM.CALLAZA_p_Items["CALLAZA_EIADZ"].CALLAZA_p_Value = CALLAZA_p_Items["CALLAZA_EIADZ"].CALLAZA_p_Value;
-                            callaza_li_i = (int)callaza_li_arlSelectedRows[0];
-                            callaza_li_sKOZ = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_i);
+                            callaza_li_iRow = (int)callaza_li_arlSelectedRows[0];
+                            callaza_li_sKOZ = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_iRow);
                             CALLAZA_p_ParentFormFDPKM.CALLAZA_p_Items["CALLAZA_EKOZ"].CALLAZA_p_Value = callaza_li_sKOZ;
-                            callaza_li_sKUM = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col2", callaza_li_i);
+                            callaza_li_sKUM = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col2", callaza_li_iRow);
                             CALLAZA_p_ParentFormFDPKM.CALLAZA_p_Items["CALLAZA_EOZM"].CALLAZA_p_Value = callaza_li_sKUM;
 
                             // A parent in add mode is left as it is. Otherwise it is switched to
@@ -567,10 +567,10 @@ namespace CALLAZA.MAJETOK
                         if (callaza_li_arlSelectedRows.Count > 0)
                         {
                             CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EIADZ"].CALLAZA_p_Value = CALLAZA_p_Items["CALLAZA_EIADZ"].CALLAZA_p_Value;
-                            callaza_li_i = (int)callaza_li_arlSelectedRows[0];
-                            callaza_li_sKOZ = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_i);
+                            callaza_li_iRow = (int)callaza_li_arlSelectedRows[0];
+                            callaza_li_sKOZ = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_iRow);
                             CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKOZ"].CALLAZA_p_Value = callaza_li_sKOZ;
-                            callaza_li_sKUM = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col2", callaza_li_i);
+                            callaza_li_sKUM = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col2", callaza_li_iRow);
                             CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EOZM"].CALLAZA_p_Value = callaza_li_sKUM;
                             if (CALLAZA_p_ParentFormFDPDM.CALLAZA_p_SboForm.Mode != SAPbouiCOM.BoFormMode.fm_ADD_MODE)
                             {
@@ -597,9 +597,9 @@ namespace CALLAZA.MAJETOK
                         callaza_li_arlSelectedRows = callaza_li_Matrix.CALLAZA_m_GetSelectedRows();
                         if (callaza_li_arlSelectedRows.Count > 0)
                         {
-                            callaza_li_i = (int)callaza_li_arlSelectedRows[0];
-                            callaza_i_clsFDPPM.CALLAZA_p_Items["CALLAZA_EKOZ"].CALLAZA_p_Value = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_i);
-                            callaza_i_clsFDPPM.CALLAZA_p_Items["CALLAZA_EOZM"].CALLAZA_p_Value = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col2", callaza_li_i);
+                            callaza_li_iRow = (int)callaza_li_arlSelectedRows[0];
+                            callaza_i_clsFDPPM.CALLAZA_p_Items["CALLAZA_EKOZ"].CALLAZA_p_Value = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_iRow);
+                            callaza_i_clsFDPPM.CALLAZA_p_Items["CALLAZA_EOZM"].CALLAZA_p_Value = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col2", callaza_li_iRow);
                             if (callaza_i_clsFDPPM.CALLAZA_p_SboForm.Mode != SAPbouiCOM.BoFormMode.fm_ADD_MODE)
                             {
                                 callaza_i_clsFDPPM.CALLAZA_m_ModeUpdate();
@@ -621,8 +621,8 @@ namespace CALLAZA.MAJETOK
                         callaza_li_arlSelectedRows = callaza_li_Matrix.CALLAZA_m_GetSelectedRows();
                         if (callaza_li_arlSelectedRows.Count > 0)
                         {
-                            callaza_li_i = (int)callaza_li_arlSelectedRows[0];
-                            callaza_li_sKOZ = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_i);
+                            callaza_li_iRow = (int)callaza_li_arlSelectedRows[0];
+                            callaza_li_sKOZ = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_iRow);
                             callaza_i_clsFVINVIMP.CALLAZA_p_Items["CALLAZA_EKOZ"].CALLAZA_p_Value = callaza_li_sKOZ;
                             // Choosing a person clears the other filter field, CALLAZA_EKUM, on
                             // the inventory form.
@@ -639,8 +639,8 @@ namespace CALLAZA.MAJETOK
                         callaza_li_arlSelectedRows = callaza_li_Matrix.CALLAZA_m_GetSelectedRows();
                         if (callaza_li_arlSelectedRows.Count > 0)
                         {
-                            callaza_li_i = (int)callaza_li_arlSelectedRows[0];
-                            callaza_li_sKOZ = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_i);
+                            callaza_li_iRow = (int)callaza_li_arlSelectedRows[0];
+                            callaza_li_sKOZ = callaza_li_Matrix.CALLAZA_m_GetCellValue("Col1", callaza_li_iRow);
                             callaza_i_clsFVTE.CALLAZA_p_Items["CALLAZA_EKOZ"].CALLAZA_p_Value = callaza_li_sKOZ;
                         }
                         else
