@@ -252,14 +252,14 @@ namespace CALLAZA.MAJETOK
         {
             try
             {
-                ArrayList callaza_l_AL = callaza_i_clsMatrix.CALLAZA_m_GetSelectedRows();
+                ArrayList callaza_l_alSelectedRows = callaza_i_clsMatrix.CALLAZA_m_GetSelectedRows();
                 string callaza_l_sPR = "";
-                if (callaza_l_AL.Count > 0)
+                if (callaza_l_alSelectedRows.Count > 0)
                 {
                     // Each selected row is deleted on its own; a failed delete shows its message
                     // and the loop goes on with the remaining rows, so a partial delete is
                     // possible.
-                    foreach (DataRow callaza_l_dr in callaza_i_clsMatrix.CALLAZA_m_GetRecords(callaza_l_AL).Rows)
+                    foreach (DataRow callaza_l_dr in callaza_i_clsMatrix.CALLAZA_m_GetRecords(callaza_l_alSelectedRows).Rows)
                     {
                         callaza_l_sPR = "";
                         callaza_l_sPR = callaza_l_dr["PRCol1"].ToString();
