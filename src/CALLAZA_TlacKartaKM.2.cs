@@ -264,19 +264,19 @@ namespace CALLAZA.MAJETOK
                     callaza_l_drDataRow["PredajnaCena"] = callaza_l_dr["U_CALLAZA_PCM"];
                     callaza_l_drDataRow["SposobVyrad"] = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord("SELECT \"U_CALLAZA_PSVM\" FROM \"@CALLAZA_MSVM\" WHERE \"U_CALLAZA_KSVM\"=N'" + callaza_l_dr["U_CALLAZA_SVM"].ToString().Replace("'", "''") + "'");
 
-                    int callaza_l_iCount1 = 0;
+                    int callaza_l_iPocetDokladov = 0;
                     string callaza_l_sCisDokl = "";
                     if (callaza_a_dtDokladyObstarania != null)
                     {
-                        foreach (System.Data.DataRow callaza_l_dr2 in callaza_a_dtDokladyObstarania.Select("U_CALLAZA_EM='" + callaza_l_dr["U_CALLAZA_EM"].ToString() + "'"))
+                        foreach (System.Data.DataRow callaza_l_drDoklad in callaza_a_dtDokladyObstarania.Select("U_CALLAZA_EM='" + callaza_l_dr["U_CALLAZA_EM"].ToString() + "'"))
                         {
-                            if (callaza_l_iCount1 > 0)
+                            if (callaza_l_iPocetDokladov > 0)
                             {
                                 callaza_l_sCisDokl += ", ";
                             }
-                            callaza_l_sCisDokl += callaza_l_dr2["TypDokl"].ToString() + (callaza_l_dr2["TypDokl"].ToString() == "" ? "" : " ") + callaza_l_dr2["CisDokl"].ToString();
+                            callaza_l_sCisDokl += callaza_l_drDoklad["TypDokl"].ToString() + (callaza_l_drDoklad["TypDokl"].ToString() == "" ? "" : " ") + callaza_l_drDoklad["CisDokl"].ToString();
 
-                            callaza_l_iCount1++;
+                            callaza_l_iPocetDokladov++;
                         }
 
                         callaza_l_drDataRow["CisDoklObst"] = callaza_l_sCisDokl;
