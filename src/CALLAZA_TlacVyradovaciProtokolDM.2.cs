@@ -49,36 +49,36 @@ namespace CALLAZA.MAJETOK
                 // reaches the escaping and Replace calls below.
                 if (callaza_a_sIdentifierDM != string.Empty)
                 {
-                    string callaza_l_sSqlSelect1 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + callaza_l_sSqlSelectFileName, 1);
+                    string callaza_l_sSqlVyradenie = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + callaza_l_sSqlSelectFileName, 1);
                     // Replace substitutes every occurrence, so "callaza_parameter1" is replaced
                     // before any shorter placeholder that shares its prefix could swallow it.
                     // Values are quote-doubled because they are pasted into the SQL text.
-                    callaza_l_sSqlSelect1 = callaza_l_sSqlSelect1.Replace("callaza_parameter1", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                    callaza_l_sSqlVyradenie = callaza_l_sSqlVyradenie.Replace("callaza_parameter1", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
 
                     // The two placeholders switch query lines on and off: the one replaced with
                     // "--" becomes a SQL line comment, so exactly one of the two filter variants
                     // stays active.
                     if (callaza_a_sIDPohybu == "")
                     {
-                        callaza_l_sSqlSelect1 = callaza_l_sSqlSelect1.Replace("callaza_parameter21", "");
-                        callaza_l_sSqlSelect1 = callaza_l_sSqlSelect1.Replace("callaza_parameter22", "--");
+                        callaza_l_sSqlVyradenie = callaza_l_sSqlVyradenie.Replace("callaza_parameter21", "");
+                        callaza_l_sSqlVyradenie = callaza_l_sSqlVyradenie.Replace("callaza_parameter22", "--");
                     }
                     else
                     {
-                        callaza_l_sSqlSelect1 = callaza_l_sSqlSelect1.Replace("callaza_parameter21", "--");
-                        callaza_l_sSqlSelect1 = callaza_l_sSqlSelect1.Replace("callaza_parameter22", "");
+                        callaza_l_sSqlVyradenie = callaza_l_sSqlVyradenie.Replace("callaza_parameter21", "--");
+                        callaza_l_sSqlVyradenie = callaza_l_sSqlVyradenie.Replace("callaza_parameter22", "");
                         // The third placeholder is filled only in this branch; in the other branch
                         // it is expected to sit on the line commented out by "--".
-                        callaza_l_sSqlSelect1 = callaza_l_sSqlSelect1.Replace("callaza_parameter23", CALLAZA_m_EscapeSqlString(callaza_a_sIDPohybu));
+                        callaza_l_sSqlVyradenie = callaza_l_sSqlVyradenie.Replace("callaza_parameter23", CALLAZA_m_EscapeSqlString(callaza_a_sIDPohybu));
                     }
 
                     //sa si nacita majetok+preddefinovane info o majetku
-                    string callaza_l_sSqlSelect2 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + callaza_l_sSqlSelectFileName, 8);
-                    callaza_l_sSqlSelect2 = callaza_l_sSqlSelect2.Replace("callaza_parameter1", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                    string callaza_l_sSqlMajetok = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + callaza_l_sSqlSelectFileName, 8);
+                    callaza_l_sSqlMajetok = callaza_l_sSqlMajetok.Replace("callaza_parameter1", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
                     // This runs after parameter1 was replaced, so the shorter name no longer
                     // matches inside it. An empty movement id puts an empty string into the query.
-                    callaza_l_sSqlSelect2 = callaza_l_sSqlSelect2.Replace("callaza_parameter2", CALLAZA_m_EscapeSqlString(callaza_a_sIDPohybu));
-                    callaza_l_dtMajetok = callaza_i_clsBusiness.CALLAZA_m_GetDataTable(callaza_l_sSqlSelect2);
+                    callaza_l_sSqlMajetok = callaza_l_sSqlMajetok.Replace("callaza_parameter2", CALLAZA_m_EscapeSqlString(callaza_a_sIDPohybu));
+                    callaza_l_dtMajetok = callaza_i_clsBusiness.CALLAZA_m_GetDataTable(callaza_l_sSqlMajetok);
 
                     //info o firme
                     string callaza_l_sCompnyName = "";
@@ -95,7 +95,7 @@ namespace CALLAZA.MAJETOK
                     callaza_l_drInfoOFirmy["CompnyAddr"] = callaza_l_sCompnyAddr;
                     callaza_l_dtInfoOFirme.Rows.Add(callaza_l_drInfoOFirmy);
 
-                    callaza_l_dtVyradenie = callaza_i_clsBusiness.CALLAZA_m_GetDataTable(callaza_l_sSqlSelect1);
+                    callaza_l_dtVyradenie = callaza_i_clsBusiness.CALLAZA_m_GetDataTable(callaza_l_sSqlVyradenie);
 
                     callaza_l_dsProhibitionForService = new DataSet();
                     callaza_l_dsProhibitionForService.ReadXmlSchema(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SchemaDirectoryPath + callaza_l_sSchemaFileName);
@@ -189,44 +189,44 @@ namespace CALLAZA.MAJETOK
                 callaza_l_drFillDataRow["TypVyradenia"] = callaza_a_dtMajetok.Rows[0]["TypVyradenia"];
                 // Queries 2 to 7 each return one amount; an empty result leaves the column unset,
                 // so the report shows a blank rather than zero.
-                string callaza_l_sSql2 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 2);
-                callaza_l_sSql2 = callaza_l_sSql2.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
-                callaza_l_sSql2 = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sSql2);
-                if (callaza_l_sSql2 != string.Empty)
-                    callaza_l_drFillDataRow["ObstaravaciaCena"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sSql2);
+                string callaza_l_sObstaravaciaCena = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 2);
+                callaza_l_sObstaravaciaCena = callaza_l_sObstaravaciaCena.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                callaza_l_sObstaravaciaCena = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sObstaravaciaCena);
+                if (callaza_l_sObstaravaciaCena != string.Empty)
+                    callaza_l_drFillDataRow["ObstaravaciaCena"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sObstaravaciaCena);
 
 
-                string callaza_l_sSql3 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 3);
-                callaza_l_sSql3 = callaza_l_sSql3.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
-                callaza_l_sSql3 = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sSql3);
-                if (callaza_l_sSql3 != string.Empty)
-                    callaza_l_drFillDataRow["TechnickeZhodnotenie"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sSql3);
+                string callaza_l_sTechnickeZhodnotenie = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 3);
+                callaza_l_sTechnickeZhodnotenie = callaza_l_sTechnickeZhodnotenie.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                callaza_l_sTechnickeZhodnotenie = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sTechnickeZhodnotenie);
+                if (callaza_l_sTechnickeZhodnotenie != string.Empty)
+                    callaza_l_drFillDataRow["TechnickeZhodnotenie"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sTechnickeZhodnotenie);
 
-                string callaza_l_sSql4 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 4);
-                callaza_l_sSql4 = callaza_l_sSql4.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
-                callaza_l_sSql4 = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sSql4);
-                if (callaza_l_sSql4 != string.Empty)
-                    callaza_l_drFillDataRow["ZvysenaCena"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sSql4);
+                string callaza_l_sZvysenaCena = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 4);
+                callaza_l_sZvysenaCena = callaza_l_sZvysenaCena.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                callaza_l_sZvysenaCena = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sZvysenaCena);
+                if (callaza_l_sZvysenaCena != string.Empty)
+                    callaza_l_drFillDataRow["ZvysenaCena"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sZvysenaCena);
 
-                string callaza_l_sSql5 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 5);
-                callaza_l_sSql5 = callaza_l_sSql5.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
-                callaza_l_sSql5 = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sSql5);
-                if (callaza_l_sSql5 != string.Empty)
-                    callaza_l_drFillDataRow["ZnizenaCena"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sSql5);
+                string callaza_l_sZnizenaCena = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 5);
+                callaza_l_sZnizenaCena = callaza_l_sZnizenaCena.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                callaza_l_sZnizenaCena = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sZnizenaCena);
+                if (callaza_l_sZnizenaCena != string.Empty)
+                    callaza_l_drFillDataRow["ZnizenaCena"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sZnizenaCena);
 
                 // Query 7 fills the accounting residual value and query 6 the tax one; the numbers
                 // follow the XML query ids, not the order of the calls.
-                string callaza_l_sSql7 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 7);
-                callaza_l_sSql7 = callaza_l_sSql7.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
-                callaza_l_sSql7 = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sSql7);
-                if (callaza_l_sSql7 != string.Empty)
-                    callaza_l_drFillDataRow["ZostHodUctovna"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sSql7);
+                string callaza_l_sZostHodUctovna = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 7);
+                callaza_l_sZostHodUctovna = callaza_l_sZostHodUctovna.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                callaza_l_sZostHodUctovna = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sZostHodUctovna);
+                if (callaza_l_sZostHodUctovna != string.Empty)
+                    callaza_l_drFillDataRow["ZostHodUctovna"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sZostHodUctovna);
 
-                string callaza_l_sSql6 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 6);
-                callaza_l_sSql6 = callaza_l_sSql6.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
-                callaza_l_sSql6 = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sSql6);
-                if (callaza_l_sSql6 != string.Empty)
-                    callaza_l_drFillDataRow["ZostHodDanova"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sSql6);
+                string callaza_l_sZostHodDanova = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_TVP" + CALLAZA_p_Bussiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 6);
+                callaza_l_sZostHodDanova = callaza_l_sZostHodDanova.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                callaza_l_sZostHodDanova = callaza_i_clsBusiness.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sZostHodDanova);
+                if (callaza_l_sZostHodDanova != string.Empty)
+                    callaza_l_drFillDataRow["ZostHodDanova"] = callaza_i_clsBusiness.CALLAZA_m_ParseDecimal(callaza_l_sZostHodDanova);
 
                 callaza_l_drFillDataRow["Jazyk"] = CALLAZA_Lang.CALLAZA_p_MessagesLng;
 
@@ -237,7 +237,7 @@ namespace CALLAZA.MAJETOK
                 //**vyradenie
                 if (callaza_a_dtVyradenie.Rows.Count > 0)
                 {
-                    int callaza_l_iCount1 = 0;
+                    int callaza_l_iRiadok = 0;
                     foreach (DataRow callaza_l_drVyradenie in callaza_a_dtVyradenie.Rows)
                     {
                         callaza_l_drFillDataRow = callaza_a_dsMajetok.Tables["Vyradenie"].NewRow();
@@ -269,8 +269,8 @@ namespace CALLAZA.MAJETOK
                         callaza_a_dsMajetok.Tables["Vyradenie"].Rows.Add(callaza_l_drFillDataRow);
                         // The counter tracks the index of the row just added; it matches only
                         // because the table starts empty for this DataSet.
-                        callaza_a_dsMajetok.Tables["Vyradenie"].Rows[callaza_l_iCount1].SetParentRow(callaza_a_dsMajetok.Tables["Majetok"].Rows[0]);
-                        callaza_l_iCount1++;
+                        callaza_a_dsMajetok.Tables["Vyradenie"].Rows[callaza_l_iRiadok].SetParentRow(callaza_a_dsMajetok.Tables["Majetok"].Rows[0]);
+                        callaza_l_iRiadok++;
                     }
                 }
                 else
