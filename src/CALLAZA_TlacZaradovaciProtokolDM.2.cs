@@ -50,15 +50,15 @@ namespace CALLAZA.MAJETOK
             {
                 if (callaza_a_sIdentifierDM != string.Empty)
                 {
-                    string callaza_l_sSqlSelect1 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + callaza_l_sSqlSelectFileName, 1);
+                    string callaza_l_sSqlUctovnePripady = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + callaza_l_sSqlSelectFileName, 1);
                     // Here a single placeholder name is used for both queries, so every occurrence
                     // of it in the query text gets the identifier.
-                    callaza_l_sSqlSelect1 = callaza_l_sSqlSelect1.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                    callaza_l_sSqlUctovnePripady = callaza_l_sSqlUctovnePripady.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
 
                     //sa si nacita majetok+preddefinovane info o majetku
-                    string callaza_l_sSqlSelect2 = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + callaza_l_sSqlSelectFileName, 2);
-                    callaza_l_sSqlSelect2 = callaza_l_sSqlSelect2.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
-                    callaza_l_dtMajetok = callaza_i_clsBusiness.CALLAZA_m_GetDataTable(callaza_l_sSqlSelect2);
+                    string callaza_l_sSqlMajetok = callaza_i_clsBusiness.CALLAZA_m_GetSelectFromXml(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + callaza_l_sSqlSelectFileName, 2);
+                    callaza_l_sSqlMajetok = callaza_l_sSqlMajetok.Replace("callaza_parameter", CALLAZA_m_EscapeSqlString(callaza_a_sIdentifierDM));
+                    callaza_l_dtMajetok = callaza_i_clsBusiness.CALLAZA_m_GetDataTable(callaza_l_sSqlMajetok);
 
                     //info o firme
                     string callaza_l_sCompnyName = "";
@@ -72,7 +72,7 @@ namespace CALLAZA.MAJETOK
                     callaza_l_drInfoOFirmy["CompnyAddr"] = callaza_l_sCompnyAddr;
                     callaza_l_dtInfoOFirme.Rows.Add(callaza_l_drInfoOFirmy);
 
-                    callaza_l_dtUctovnePripady = callaza_i_clsBusiness.CALLAZA_m_GetDataTable(callaza_l_sSqlSelect1);
+                    callaza_l_dtUctovnePripady = callaza_i_clsBusiness.CALLAZA_m_GetDataTable(callaza_l_sSqlUctovnePripady);
 
                     callaza_l_dsProhibitionForService = new DataSet();
                     callaza_l_dsProhibitionForService.ReadXmlSchema(callaza_i_clsBusiness.CALLAZA_p_AddOn.CALLAZA_p_SchemaDirectoryPath + callaza_l_sSchemaFileName);
@@ -165,7 +165,7 @@ namespace CALLAZA.MAJETOK
                 //**uctovne pripady
                 if (callaza_a_dtUctovnePripady.Rows.Count > 0)
                 {
-                    int callaza_l_iCount1 = 0;
+                    int callaza_l_iRiadok = 0;
                     foreach (DataRow callaza_l_drUctPripady in callaza_a_dtUctovnePripady.Rows)
                     {
                         callaza_l_drFillDataRow = callaza_a_dsMajetok.Tables["UctoPripady"].NewRow();
@@ -184,8 +184,8 @@ namespace CALLAZA.MAJETOK
 
                         callaza_a_dsMajetok.Tables["UctoPripady"].Rows.Add(callaza_l_drFillDataRow);
                         // The row index equals the counter because the table starts empty.
-                        callaza_a_dsMajetok.Tables["UctoPripady"].Rows[callaza_l_iCount1].SetParentRow(callaza_a_dsMajetok.Tables["Majetok"].Rows[0]);
-                        callaza_l_iCount1++;
+                        callaza_a_dsMajetok.Tables["UctoPripady"].Rows[callaza_l_iRiadok].SetParentRow(callaza_a_dsMajetok.Tables["Majetok"].Rows[0]);
+                        callaza_l_iRiadok++;
                     }
                 }
                 else
