@@ -94,7 +94,7 @@ namespace CALLAZA.MAJETOK
                 callaza_l_drFillDataRow["UctoJedn"] = callaza_a_dtInfoOFirme.Rows[0]["CompnyName"];
                 callaza_a_dsZoznamCV.Tables["ZoznamCV"].Rows.Add(callaza_l_drFillDataRow);
 
-                int callaza_l_iCount1 = 0;
+                int callaza_l_iRiadok = 0;
                 if (callaza_a_dtMajetkovaKarta.Rows.Count > 0)
                 {
                     foreach (DataRow callaza_l_drMK in callaza_a_dtMajetkovaKarta.Rows)
@@ -122,8 +122,8 @@ namespace CALLAZA.MAJETOK
 
                         callaza_a_dsZoznamCV.Tables["MajetkovaKarta"].Rows.Add(callaza_l_drFillDataRow);
                         // The counter matches the row index because this table starts empty.
-                        callaza_a_dsZoznamCV.Tables["MajetkovaKarta"].Rows[callaza_l_iCount1].SetParentRow(callaza_a_dsZoznamCV.Tables["ZoznamCV"].Rows[0]);
-                        callaza_l_iCount1++;
+                        callaza_a_dsZoznamCV.Tables["MajetkovaKarta"].Rows[callaza_l_iRiadok].SetParentRow(callaza_a_dsZoznamCV.Tables["ZoznamCV"].Rows[0]);
+                        callaza_l_iRiadok++;
                     }
                 }
                 else
@@ -136,7 +136,7 @@ namespace CALLAZA.MAJETOK
                     callaza_a_dsZoznamCV.Tables["MajetkovaKarta"].Rows[0].SetParentRow(callaza_a_dsZoznamCV.Tables["ZoznamCV"].Rows[0]);
                 }
 
-                callaza_l_iCount1 = 0;
+                callaza_l_iRiadok = 0;
                 if (callaza_a_dtSkladovaKarta.Rows.Count > 0)
                 {
                     // Only stock rows with a non-empty item code are printed. If every row is
@@ -155,8 +155,8 @@ namespace CALLAZA.MAJETOK
                         callaza_a_dsZoznamCV.Tables["SkladovaKarta"].Rows.Add(callaza_l_drFillDataRow);
                         // The row index follows the counter, which was reset to zero for this
                         // table.
-                        callaza_a_dsZoznamCV.Tables["SkladovaKarta"].Rows[callaza_l_iCount1].SetParentRow(callaza_a_dsZoznamCV.Tables["ZoznamCV"].Rows[0]);
-                        callaza_l_iCount1++;
+                        callaza_a_dsZoznamCV.Tables["SkladovaKarta"].Rows[callaza_l_iRiadok].SetParentRow(callaza_a_dsZoznamCV.Tables["ZoznamCV"].Rows[0]);
+                        callaza_l_iRiadok++;
                     }
                 }
                 else
