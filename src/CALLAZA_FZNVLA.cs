@@ -410,11 +410,11 @@ namespace CALLAZA.MAJETOK
                     Hashtable insHash = new Hashtable();
                     foreach (System.Data.DataColumn dataColumn in callaza_i_dtMatrixUdaje.Columns)
                     {
-                        string sPp = dataColumn.ColumnName;
+                        string sColumnName = dataColumn.ColumnName;
                         // Identifying columns and the displayed account columns (containing "1")
                         // are not saved; each remaining column is written to the user field with
                         // prefix "U_", e.g. CALLAZA_KST to U_CALLAZA_KST.
-                        if (sPp != "CALLAZA_VID" && sPp != "CALLAZA_VLAS" && dataColumn.ColumnName.IndexOf("1") == -1)
+                        if (sColumnName != "CALLAZA_VID" && sColumnName != "CALLAZA_VLAS" && dataColumn.ColumnName.IndexOf("1") == -1)
                         {
                             insHash.Add(dataColumn.ColumnName, "U_" + dataColumn.ColumnName);
                         }
