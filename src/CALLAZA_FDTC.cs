@@ -367,7 +367,7 @@ namespace CALLAZA.MAJETOK
                 }
                 else
                 {
-                    bool bokatko = true;
+                    bool bTlacit = true;
                     if (this.CALLAZA_p_Items["CALLAZA_HODPP"].CALLAZA_p_ValueConverted == "Y")
                     {
                         ArrayList parList = new ArrayList();
@@ -377,7 +377,7 @@ namespace CALLAZA.MAJETOK
                         // name is built from the add-on prefix and code, so it changes if either
                         // of those changes.
                         CALLAZA.Base.StoredProcs.CALLAZA_ResultSP res = CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DajUdaje", parList);
-                        // If the call fails or returns no rows, the error is shown but bokatko
+                        // If the call fails or returns no rows, the error is shown but bTlacit
                         // stays true, so the plan still prints without the period-end check.
                         if (!res.CALLAZA_p_IsError && !res.CALLAZA_p_IsResultTableNullRows)
                         {
@@ -388,7 +388,7 @@ namespace CALLAZA.MAJETOK
                             if (CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime(this.CALLAZA_p_Items["CALLAZA_EDO"].CALLAZA_p_ValueConverted) > datKoncaObdobia)
                             {
                                 this.CALLAZA_p_SboApplication.MessageBox(CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_TlacOdpisovyPlan_01"));
-                                bokatko = false;
+                                bTlacit = false;
                             }
                         }
                         else
@@ -397,7 +397,7 @@ namespace CALLAZA.MAJETOK
                         }
                     }
 
-                    if (bokatko)
+                    if (bTlacit)
                     {
                         Hashtable hsKoncorocna = new Hashtable();
                         hsKoncorocna.Add("@p_datDolny", datOd);
