@@ -1326,7 +1326,7 @@ namespace CALLAZA.MAJETOK
         private void CALLAZA_m_NastavPriznakZauctovania(string callaza_a_sReference, string callaza_a_sUcetMDO, string callaza_a_sUcetDO, string callaza_a_sTransId, string callaza_a_sTrieda)
         {
             string callaza_l_sUpdate = "";
-            string callaza_l_sUpdate2 = "";
+            string callaza_l_sUpdateObdobia = "";
             try
             {
                 if (CALLAZA_p_ParentFormFDSO.CALLAZA_p_IntervalSpracovania == "1")
@@ -1338,10 +1338,10 @@ namespace CALLAZA.MAJETOK
                     callaza_l_sUpdate = callaza_l_sUpdate.Replace("callaza_ucetDO", callaza_a_sUcetDO);
                     callaza_l_sUpdate = callaza_l_sUpdate.Replace("callaza_Trieda", callaza_a_sTrieda);
 
-                    callaza_l_sUpdate2 = callaza_i_sUpdateNastavenieZauctovanehoObdobiaRokMesiac;
+                    callaza_l_sUpdateObdobia = callaza_i_sUpdateNastavenieZauctovanehoObdobiaRokMesiac;
 
                     CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_l_sUpdate);
-                    CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_l_sUpdate2);
+                    CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_l_sUpdateObdobia);
                 }
                 else if (CALLAZA_p_ParentFormFDSO.CALLAZA_p_IntervalSpracovania == "2")
                 {
