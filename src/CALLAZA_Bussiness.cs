@@ -2047,8 +2047,8 @@ namespace CALLAZA.MAJETOK
             string callaza_loc_sChar;
             int callaza_loc_iStringLenght;
 
-            int callaza_loc_iComparedTo;
-            int callaza_loc_iCompareTo;
+            int callaza_loc_icomparedToA;
+            int callaza_loc_icomparedToZ;
             int callaza_loc_icomparedTo0;
             int callaza_loc_icomparedTo9;
 
@@ -2064,14 +2064,14 @@ namespace CALLAZA.MAJETOK
             {
                 callaza_loc_sChar = callaza_a_sString.Substring(i, 1).ToUpper();
                 //porovnanie znaku s povolenymi rozsahmi
-                callaza_loc_iComparedTo = string.CompareOrdinal(callaza_loc_sChar, "A");
-                callaza_loc_iCompareTo = string.CompareOrdinal(callaza_loc_sChar, "Z");
+                callaza_loc_icomparedToA = string.CompareOrdinal(callaza_loc_sChar, "A");
+                callaza_loc_icomparedToZ = string.CompareOrdinal(callaza_loc_sChar, "Z");
                 callaza_loc_icomparedTo0 = string.CompareOrdinal(callaza_loc_sChar, "0");
                 callaza_loc_icomparedTo9 = string.CompareOrdinal(callaza_loc_sChar, "9");
 
                 // A character passes if it falls between "A" and "Z" or between "0" and "9" under
                 // ordinal comparison, so letters with diacritics are refused.
-                if ((callaza_loc_iComparedTo >= 0 && callaza_loc_iCompareTo <= 0) || (callaza_loc_icomparedTo0 >= 0 && callaza_loc_icomparedTo9 <= 0))
+                if ((callaza_loc_icomparedToA >= 0 && callaza_loc_icomparedToZ <= 0) || (callaza_loc_icomparedTo0 >= 0 && callaza_loc_icomparedTo9 <= 0))
                 {
                     callaza_a_sStringOut = callaza_a_sStringOut + callaza_loc_sChar;
                 }
