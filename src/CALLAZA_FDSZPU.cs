@@ -277,8 +277,8 @@ namespace CALLAZA.MAJETOK
         {
             try
             {
-                CALLAZA_ReportView o_clsRorepotView = new CALLAZA_ReportView(this.CALLAZA_p_AddOn);
-                o_clsRorepotView.CALLAZA_m_ShowReport(callaza_i_sNameRpt, callaza_i_sLocation, callaza_i_htParams);
+                CALLAZA_ReportView o_clsReportView = new CALLAZA_ReportView(this.CALLAZA_p_AddOn);
+                o_clsReportView.CALLAZA_m_ShowReport(callaza_i_sNameRpt, callaza_i_sLocation, callaza_i_htParams);
             }
             catch (Exception ex)
             {
