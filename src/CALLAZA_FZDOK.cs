@@ -339,18 +339,18 @@ namespace CALLAZA.MAJETOK
                 // number in Col3 and the value in Col4.
                 base.CALLAZA_m_ModeOk();
                 CALLAZA_Matrix clsMaster = base.CALLAZA_p_Matrixes["CALLAZA_MDOK"];
-                ArrayList selectedItems = clsMaster.CALLAZA_m_GetSelectedRows();
-                if (selectedItems.Count > 0)
+                ArrayList selectedRows = clsMaster.CALLAZA_m_GetSelectedRows();
+                if (selectedRows.Count > 0)
                 {
-                    CALLAZA_Matrix matrix2 = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
-                    matrix2.CALLAZA_m_Clear();
+                    CALLAZA_Matrix clsDetail = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+                    clsDetail.CALLAZA_m_Clear();
                     // The form is frozen while the item matrix is refilled, so the many cell
                     // updates are drawn only once.
                     base.CALLAZA_p_SboForm.Freeze(true);
-                    string materiaID = clsMaster.CALLAZA_m_GetCellValue("Col3", (int)selectedItems[0]);
-                    string depreciationSubgroup = clsMaster.CALLAZA_m_GetCellValue("Col4", (int)selectedItems[0]);
-                    string sqlSelect = this.callaza_i_sSelectPolozky.Replace("callaza_parameter1", this.CALLAZA_m_SqlValue(materiaID));
-                    sqlSelect = sqlSelect.Replace("callaza_parameter2", this.CALLAZA_m_SqlValue(depreciationSubgroup));
+                    string documentNumber = clsMaster.CALLAZA_m_GetCellValue("Col3", (int)selectedRows[0]);
+                    string documentCode = clsMaster.CALLAZA_m_GetCellValue("Col4", (int)selectedRows[0]);
+                    string sqlSelect = this.callaza_i_sSelectPolozky.Replace("callaza_parameter1", this.CALLAZA_m_SqlValue(documentNumber));
+                    sqlSelect = sqlSelect.Replace("callaza_parameter2", this.CALLAZA_m_SqlValue(documentCode));
                     // Only the FDPDMV and FDPDMCV item selects contain the assigned and unassigned
                     // markers; each is replaced by either an empty string or "--", switched by the
                     // CALLAZA_OP and CALLAZA_ON buttons.
@@ -359,12 +359,12 @@ namespace CALLAZA.MAJETOK
                         sqlSelect = sqlSelect.Replace("callaza_priradene", this.callaza_i_sPriradene);
                         sqlSelect = sqlSelect.Replace("callaza_nepriradene", this.callaza_i_sNepriradene);
                     }
-                    matrix2.CALLAZA_m_SetMatrixFromDataSupply(sqlSelect);
+                    clsDetail.CALLAZA_m_SetMatrixFromDataSupply(sqlSelect);
                     // The currency code columns listed in callaza_i_aCols are rebuilt after each
                     // fill, because the fill replaces the matrix content.
                     this.CALLAZA_p_Bussiness.CALLAZA_m_PridajKodMenyColumns("CALLAZA_MDOKP", base.CALLAZA_p_Matrixes, ref this.callaza_i_aCols, this.callaza_i_iAccuracy, this.callaza_i_bDisplayCurrencyontheRight);
-                    matrix2.CALLAZA_m_SelectionModeAuto();
-                    matrix2.CALLAZA_m_Update();
+                    clsDetail.CALLAZA_m_SelectionModeAuto();
+                    clsDetail.CALLAZA_m_Update();
                     base.CALLAZA_p_SboForm.Freeze(false);
                 }
                 // Clicking a document clears the item-selection flag; only a click on an item data
@@ -544,8 +544,8 @@ namespace CALLAZA.MAJETOK
         /// </summary>
         private void CALLAZA_m_HandlePridajDokladPolozky()
         {
-            string input = "";
-            decimal num = 0m;
+            string itemAmount = "";
+            decimal itemsSum = 0m;
             if (base.CALLAZA_p_ParentObject != null)
             {
                 string fullName = base.CALLAZA_p_ParentObject.GetType().FullName;
@@ -575,16 +575,16 @@ namespace CALLAZA.MAJETOK
                 {
                     if (!this.CALLAZA_m_ExistDokladPrePohyb())
                     {
-                        CALLAZA_Matrix clsMaster = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
-                        ArrayList selectedItems = clsMaster.CALLAZA_m_GetSelectedRows();
+                        CALLAZA_Matrix clsDetail = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+                        ArrayList selectedItems = clsDetail.CALLAZA_m_GetSelectedRows();
                         if (selectedItems.Count > 0)
                         {
                             // The Col19 amounts of every selected item row are summed, for example
                             // rows holding 100.50 and 49.50 give 150.00.
-                            for (int num3 = 0; num3 < selectedItems.Count; num3++)
+                            for (int i = 0; i < selectedItems.Count; i++)
                             {
-                                input = clsMaster.CALLAZA_m_GetCellValueConverted("Col19", int.Parse(selectedItems[num3].ToString()));
-                                num += base.CALLAZA_m_ParseDecimal(input);
+                                itemAmount = clsDetail.CALLAZA_m_GetCellValueConverted("Col19", int.Parse(selectedItems[i].ToString()));
+                                itemsSum += base.CALLAZA_m_ParseDecimal(itemAmount);
                             }
                             // A transaction is started only when none is already open, so a
                             // surrounding transaction on the company connection is joined rather
@@ -612,14 +612,14 @@ namespace CALLAZA.MAJETOK
                 {
                     if (!this.CALLAZA_m_ExistDokladPrePohyb())
                     {
-                        CALLAZA_Matrix matrix2 = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
-                        ArrayList list2 = matrix2.CALLAZA_m_GetSelectedRows();
-                        if (list2.Count > 0)
+                        CALLAZA_Matrix clsDetail = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+                        ArrayList selectedItems = clsDetail.CALLAZA_m_GetSelectedRows();
+                        if (selectedItems.Count > 0)
                         {
-                            for (int num4 = 0; num4 < list2.Count; num4++)
+                            for (int i = 0; i < selectedItems.Count; i++)
                             {
-                                input = matrix2.CALLAZA_m_GetCellValueConverted("Col19", int.Parse(list2[num4].ToString()));
-                                num += base.CALLAZA_m_ParseDecimal(input);
+                                itemAmount = clsDetail.CALLAZA_m_GetCellValueConverted("Col19", int.Parse(selectedItems[i].ToString()));
+                                itemsSum += base.CALLAZA_m_ParseDecimal(itemAmount);
                             }
                             if (!base.CALLAZA_p_SboCompany.InTransaction)
                             {
@@ -644,14 +644,14 @@ namespace CALLAZA.MAJETOK
                 {
                     if (!this.CALLAZA_m_ExistDokladPrePohyb())
                     {
-                        CALLAZA_Matrix matrix3 = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
-                        ArrayList list3 = matrix3.CALLAZA_m_GetSelectedRows();
-                        if (list3.Count > 0)
+                        CALLAZA_Matrix clsDetail = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+                        ArrayList selectedItems = clsDetail.CALLAZA_m_GetSelectedRows();
+                        if (selectedItems.Count > 0)
                         {
-                            for (int num5 = 0; num5 < list3.Count; num5++)
+                            for (int i = 0; i < selectedItems.Count; i++)
                             {
-                                input = matrix3.CALLAZA_m_GetCellValueConverted("Col19", int.Parse(list3[num5].ToString()));
-                                num += base.CALLAZA_m_ParseDecimal(input);
+                                itemAmount = clsDetail.CALLAZA_m_GetCellValueConverted("Col19", int.Parse(selectedItems[i].ToString()));
+                                itemsSum += base.CALLAZA_m_ParseDecimal(itemAmount);
                             }
                             if (!base.CALLAZA_p_SboCompany.InTransaction)
                             {
@@ -700,19 +700,19 @@ namespace CALLAZA.MAJETOK
                 {
                     if (!this.CALLAZA_m_ExistDokladPrePohyb())
                     {
-                        CALLAZA_Matrix matrix4 = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
-                        ArrayList list4 = matrix4.CALLAZA_m_GetSelectedRows();
-                        if (list4.Count > 0)
+                        CALLAZA_Matrix clsDetail = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+                        ArrayList selectedItems = clsDetail.CALLAZA_m_GetSelectedRows();
+                        if (selectedItems.Count > 0)
                         {
-                            for (int num6 = 0; num6 < list4.Count; num6++)
+                            for (int i = 0; i < selectedItems.Count; i++)
                             {
-                                input = matrix4.CALLAZA_m_GetCellValueConverted("Col19", int.Parse(list4[num6].ToString()));
-                                num += base.CALLAZA_m_ParseDecimal(input);
+                                itemAmount = clsDetail.CALLAZA_m_GetCellValueConverted("Col19", int.Parse(selectedItems[i].ToString()));
+                                itemsSum += base.CALLAZA_m_ParseDecimal(itemAmount);
                             }
                             // Saving goes ahead only if the parent accepts the summed item amount
                             // for its CALLAZA_ESUMA field; otherwise nothing is written and the
                             // form stays open.
-                            if (this.CALLAZA_p_ParentFormFDPDMCV.CALLAZA_m_KontrolaHodnoty("CALLAZA_ESUMA", num))
+                            if (this.CALLAZA_p_ParentFormFDPDMCV.CALLAZA_m_KontrolaHodnoty("CALLAZA_ESUMA", itemsSum))
                             {
                                 if (!base.CALLAZA_p_SboCompany.InTransaction)
                                 {
@@ -741,7 +741,7 @@ namespace CALLAZA.MAJETOK
 
         private bool CALLAZA_m_ExistDokladPrePohyb()
         {
-            bool flag = false;
+            bool exists = false;
             // Foreign key item 1 holds the asset and item 0 the movement; together with the
             // selected document number they form the duplicate lookup.
             string sqlSelectFromSelect = this.callaza_i_sSelectOvereniePriradenychDokladov.Replace("callaza_parameter1", this.CALLAZA_m_SqlValue(base.CALLAZA_p_ForeignKeysItems[1].CALLAZA_p_Value));
@@ -750,17 +750,17 @@ namespace CALLAZA.MAJETOK
             ArrayList selectedRows = clsMaster.CALLAZA_m_GetSelectedRows();
             // Only the first selected document row is checked, which matches saving, where the
             // first selected row supplies the document number.
-            string str2 = clsMaster.CALLAZA_m_GetCellValue("Col3", (int)selectedRows[0]);
-            sqlSelectFromSelect = sqlSelectFromSelect.Replace("callaza_parameter3", this.CALLAZA_m_SqlValue(str2));
-            CALLAZA.Base.DataSupply.CALLAZA_DataSupply list = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(sqlSelectFromSelect);
+            string documentNumber = clsMaster.CALLAZA_m_GetCellValue("Col3", (int)selectedRows[0]);
+            sqlSelectFromSelect = sqlSelectFromSelect.Replace("callaza_parameter3", this.CALLAZA_m_SqlValue(documentNumber));
+            CALLAZA.Base.DataSupply.CALLAZA_DataSupply dataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(sqlSelectFromSelect);
             // A first column holding anything other than "0" counts as an existing assignment; an
             // empty result counts as none.
-            if ((list.CALLAZA_p_Rows.Count > 0) && (list.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value != "0"))
+            if ((dataSupply.CALLAZA_p_Rows.Count > 0) && (dataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value != "0"))
             {
-                flag = true;
+                exists = true;
             }
-            list.Dispose();
-            return flag;
+            dataSupply.Dispose();
+            return exists;
         }
 
         private void CALLAZA_m_PridajDokladPolozky()
@@ -792,10 +792,10 @@ namespace CALLAZA.MAJETOK
                 // Document rows go to CALLAZA_MHD first; item rows go to CALLAZA_MPD afterwards,
                 // keyed to the document number stored above.
                 this.CALLAZA_p_Bussiness.CALLAZA_m_FillMatrixToCompany(base.CALLAZA_p_SboForm, "CALLAZA_MDOK", this.callaza_i_sUserTableName, selectedRows, this.CALLAZA_p_Bussiness.CALLAZA_p_MatrixCompanyMapping, CALLAZA.Base.Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixOperation.mo_Add);
-                ArrayList list2 = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"].CALLAZA_m_GetSelectedRows();
+                ArrayList selectedItems = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"].CALLAZA_m_GetSelectedRows();
                 // Items are written only when some are selected; a document can be saved with no
                 // items.
-                if (list2.Count > 0)
+                if (selectedItems.Count > 0)
                 {
                     this.CALLAZA_p_Bussiness.CALLAZA_p_MatrixCompanyMapping.CALLAZA_m_ClearMapping();
                     this.CALLAZA_p_Bussiness.CALLAZA_p_MatrixCompanyMapping.CALLAZA_m_AddMappingValuesPK("Col13", "U_CALLAZA_PD");
@@ -812,7 +812,7 @@ namespace CALLAZA.MAJETOK
                     this.CALLAZA_p_Bussiness.CALLAZA_p_MatrixCompanyMapping.CALLAZA_m_AddMappingValues("Col21", "U_CALLAZA_UCET");
                     this.CALLAZA_p_Bussiness.CALLAZA_p_MatrixCompanyMapping.CALLAZA_m_AddMappingValues("Col23", "U_CALLAZA_EM", base.CALLAZA_p_ForeignKeysItems[1].CALLAZA_p_Value, CALLAZA.Base.Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixValueType.mvt_ValueFixed);
                     this.CALLAZA_p_Bussiness.CALLAZA_p_MatrixCompanyMapping.CALLAZA_m_AddMappingValues("Col24", "U_CALLAZA_POH", base.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value, CALLAZA.Base.Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixValueType.mvt_ValueFixed);
-                    this.CALLAZA_p_Bussiness.CALLAZA_m_FillMatrixToCompany(base.CALLAZA_p_SboForm, "CALLAZA_MDOKP", this.callaza_i_sUserTableNameForeign, list2, this.CALLAZA_p_Bussiness.CALLAZA_p_MatrixCompanyMapping, CALLAZA.Base.Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixOperation.mo_Add);
+                    this.CALLAZA_p_Bussiness.CALLAZA_m_FillMatrixToCompany(base.CALLAZA_p_SboForm, "CALLAZA_MDOKP", this.callaza_i_sUserTableNameForeign, selectedItems, this.CALLAZA_p_Bussiness.CALLAZA_p_MatrixCompanyMapping, CALLAZA.Base.Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixOperation.mo_Add);
                 }
             }
         }
@@ -833,14 +833,14 @@ namespace CALLAZA.MAJETOK
                     // handler.
                     this.callaza_i_sSelectPolozky = this.callaza_i_sSelectPolozkyPriradene;
                 }
-                CALLAZA_Matrix matrix = base.CALLAZA_p_Matrixes["CALLAZA_MDOK"];
-                CALLAZA_Matrix matrix2 = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+                CALLAZA_Matrix clsMaster = base.CALLAZA_p_Matrixes["CALLAZA_MDOK"];
+                CALLAZA_Matrix clsDetail = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
                 base.CALLAZA_p_SboForm.Freeze(true);
-                matrix2.CALLAZA_m_Clear();
-                matrix.CALLAZA_m_Clear();
-                matrix.CALLAZA_m_SetMatrixFromDataSupply(this.callaza_i_sSelectPriradeneDoklady);
+                clsDetail.CALLAZA_m_Clear();
+                clsMaster.CALLAZA_m_Clear();
+                clsMaster.CALLAZA_m_SetMatrixFromDataSupply(this.callaza_i_sSelectPriradeneDoklady);
                 this.CALLAZA_p_Bussiness.CALLAZA_m_PridajKodMenyColumns("CALLAZA_MDOK", base.CALLAZA_p_Matrixes, ref this.callaza_i_aCols, this.callaza_i_iAccuracy, this.callaza_i_bDisplayCurrencyontheRight);
-                matrix.CALLAZA_m_Update();
+                clsMaster.CALLAZA_m_Update();
                 base.CALLAZA_p_SboForm.Freeze(false);
             }
         }
@@ -862,22 +862,22 @@ namespace CALLAZA.MAJETOK
                         // row click loads the items matching this list.
                         this.callaza_i_sSelectPolozky = this.callaza_i_sSelectPolozkyNePriradene;
                     }
-                    CALLAZA_Matrix matrix = base.CALLAZA_p_Matrixes["CALLAZA_MDOK"];
-                    CALLAZA_Matrix matrix2 = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+                    CALLAZA_Matrix clsMaster = base.CALLAZA_p_Matrixes["CALLAZA_MDOK"];
+                    CALLAZA_Matrix clsDetail = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
                     base.CALLAZA_p_SboApplication.StatusBar.SetText(CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, "CALLAZA_LOAD", "CALLAZA_m_LoadingBegin_01"), BoMessageTime.bmt_Long, BoStatusBarMessageType.smt_Warning);
-                    matrix2.CALLAZA_m_Clear();
-                    matrix.CALLAZA_m_Clear();
+                    clsDetail.CALLAZA_m_Clear();
+                    clsMaster.CALLAZA_m_Clear();
                     base.CALLAZA_p_SboForm.Freeze(true);
                     // Parameters 4 and 5 are the date range that was last set either from the
                     // parent or from the two date fields; the template itself is left unchanged,
                     // so the range can be changed and reloaded again.
                     string sqlSelect = this.callaza_i_sSelectNePriradeneDoklady.Replace("callaza_parameter4", this.CALLAZA_m_SqlValue(this.callaza_i_sDatumOd));
                     sqlSelect = sqlSelect.Replace("callaza_parameter5", this.CALLAZA_m_SqlValue(this.callaza_i_sDatumDo));
-                    matrix.CALLAZA_m_SetMatrixFromDataSupply(sqlSelect);
+                    clsMaster.CALLAZA_m_SetMatrixFromDataSupply(sqlSelect);
                     // The reload button stays disabled until a date field is changed again.
                     base.CALLAZA_m_SwitchItemEnable("CALLAZA_BAZ", false);
                     this.CALLAZA_p_Bussiness.CALLAZA_m_PridajKodMenyColumns("CALLAZA_MDOK", base.CALLAZA_p_Matrixes, ref this.callaza_i_aCols, this.callaza_i_iAccuracy, this.callaza_i_bDisplayCurrencyontheRight);
-                    matrix.CALLAZA_m_Update();
+                    clsMaster.CALLAZA_m_Update();
                 }
             }
             catch (Exception exception)
