@@ -92,11 +92,11 @@ namespace CALLAZA.MAJETOK
 			CALLAZA_m_SettingFormSelects();
 
 			// rounding amount in FormDataSUpply
-			string callaza_attr_value = "";
+			string callaza_attr_sRateAccuracy = "";
 
-			CALLAZA_p_Bussiness.CALLAZA_m_GetAdminInfo("RateAccuracy", ref callaza_attr_value);
+			CALLAZA_p_Bussiness.CALLAZA_m_GetAdminInfo("RateAccuracy", ref callaza_attr_sRateAccuracy);
 			// Throws if the setting does not hold an integer.
-			callaza_i_iRateAccuracy = Int32.Parse(callaza_attr_value);
+			callaza_i_iRateAccuracy = Int32.Parse(callaza_attr_sRateAccuracy);
 
 			//display currency on the right of the value
 			callaza_i_bDisplayCurrencyontheRight = CALLAZA_p_AddOn.CALLAZA_p_DisplayCurrencyontheRight;
@@ -700,7 +700,7 @@ namespace CALLAZA.MAJETOK
 				case ("1"):
 					// Mode 2 is update mode. Only then is the movement saved by this form's own
 					// update logic.
-					if (pVal.FormMode == 2)
+					if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_UPDATE_MODE)
 					{
 						if (!CALLAZA_m_AktualizujPohyb())
 						{
@@ -729,7 +729,7 @@ namespace CALLAZA.MAJETOK
 
 				case ("CALLAZA_BZP"): // zauctuj pohyb
 					// Posting is allowed only in OK mode (1), meaning with no unsaved edits.
-					if (pVal.FormMode == 1)
+					if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
 					{
 						callaza_i_sObstaravaciaCena = CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted;
 
@@ -783,7 +783,7 @@ namespace CALLAZA.MAJETOK
 					// event is stopped, so the user's edits stay in place.
 					if (!callaza_i_bBubbleEvent)
 					{
-						if (pVal.FormMode == 1)
+						if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
 						{
 							BubbleEvent = false;
 							CALLAZA_p_SboForm.Mode = SAPbouiCOM.BoFormMode.fm_UPDATE_MODE;
@@ -2136,50 +2136,50 @@ namespace CALLAZA.MAJETOK
 			// Without a movement ID there is nothing to reload.
 			if (CALLAZA_p_IDPohyb != "")
 			{
-				CALLAZA_Matrix callaza_attr_clsMatrix = null;
-				CALLAZA_Matrix callaza_attr_clsMatrix2 = null;
+				CALLAZA_Matrix callaza_attr_clsMatrixDoklady = null;
+				CALLAZA_Matrix callaza_attr_clsMatrixPolozky = null;
 
 				string callaza_attr_sSqlSource = "";
 
 				if (CALLAZA_p_ParentFormFDPDM != null)
 				{
 					// doklady
-					callaza_attr_clsMatrix = base.CALLAZA_p_Matrixes["CALLAZA_MDOK"];
+					callaza_attr_clsMatrixDoklady = base.CALLAZA_p_Matrixes["CALLAZA_MDOK"];
 
 					// polozky
-					callaza_attr_clsMatrix2 = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+					callaza_attr_clsMatrixPolozky = base.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
 
 					callaza_attr_sSqlSource =	callaza_i_sDM_SelectDoklady.Replace("callaza_parameter", CALLAZA_p_IDPohyb);
 				}
 				if (CALLAZA_p_ParentFormFDPPM != null)
 				{
 					// doklady
-					callaza_attr_clsMatrix = CALLAZA_p_Matrixes["CALLAZA_MPDOK"];
+					callaza_attr_clsMatrixDoklady = CALLAZA_p_Matrixes["CALLAZA_MPDOK"];
 
 					// polozky
-					callaza_attr_clsMatrix2 = CALLAZA_p_Matrixes["CALLAZA_MPDOKP"];
+					callaza_attr_clsMatrixPolozky = CALLAZA_p_Matrixes["CALLAZA_MPDOKP"];
 
 					callaza_attr_sSqlSource = callaza_i_sPM_SelectDoklady.Replace("callaza_parameter", CALLAZA_p_IDPohyb);
 				}
 
 				CALLAZA_p_SboForm.Freeze(true);
 
-				callaza_attr_clsMatrix2.CALLAZA_m_Clear();
+				callaza_attr_clsMatrixPolozky.CALLAZA_m_Clear();
 
-				callaza_attr_clsMatrix.CALLAZA_m_Clear();
+				callaza_attr_clsMatrixDoklady.CALLAZA_m_Clear();
 
 				// doklady
-				callaza_attr_clsMatrix.CALLAZA_m_SetMatrixFromDataSupply(callaza_attr_sSqlSource);
+				callaza_attr_clsMatrixDoklady.CALLAZA_m_SetMatrixFromDataSupply(callaza_attr_sSqlSource);
 
 				// hlavicka dokladov Obstarania
-				if (callaza_attr_clsMatrix.CALLAZA_p_MatrixUID == "CALLAZA_MDOK")
+				if (callaza_attr_clsMatrixDoklady.CALLAZA_p_MatrixUID == "CALLAZA_MDOK")
 				{
 					CALLAZA_p_Bussiness.CALLAZA_m_PridajKodMenyColumns("CALLAZA_MDOK", CALLAZA_p_Matrixes, ref callaza_i_aCols, callaza_i_iAccuracy, callaza_i_bDisplayCurrencyontheRight);
 				}
 
-				callaza_attr_clsMatrix.CALLAZA_m_SelectionModeAuto();
+				callaza_attr_clsMatrixDoklady.CALLAZA_m_SelectionModeAuto();
 
-				callaza_attr_clsMatrix.CALLAZA_m_Update();
+				callaza_attr_clsMatrixDoklady.CALLAZA_m_Update();
 
 				CALLAZA_p_SboForm.Freeze(false);
 			}
@@ -3220,17 +3220,17 @@ namespace CALLAZA.MAJETOK
 			callaza_i_sInternyDoklad = CALLAZA_m_GetInventarneCislo(
 					callaza_i_sMajetok_Flag);
 
-			string sMomo = "";
-			double sObstarCena = CALLAZA_m_ParseDouble(CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted);
-			double sObstarCenaSM = CALLAZA_m_ParseDouble(CALLAZA_p_Items["CALLAZA_EOCSM"].CALLAZA_p_ValueConverted);
+			string sMemoStorno = "";
+			double dObstarCena = CALLAZA_m_ParseDouble(CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted);
+			double dObstarCenaSM = CALLAZA_m_ParseDouble(CALLAZA_p_Items["CALLAZA_EOCSM"].CALLAZA_p_ValueConverted);
 
 			// A reversal posts the same two lines with negated amounts. The reversal memo text is
 			// put in front of the usual memo.
 			if (callaza_a_bStorno)	// JE je stornujuca, cena je zaporna
 			{
-				sObstarCena = -1 * sObstarCena;
-				sObstarCenaSM = -1 * sObstarCenaSM;
-				sMomo = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode,
+				dObstarCena = -1 * dObstarCena;
+				dObstarCenaSM = -1 * dObstarCenaSM;
+				sMemoStorno = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode,
 					base.CALLAZA_p_FormName, "CALLAZA_m_ZauctujJournalEntries_01");
 			}
 
@@ -3242,11 +3242,11 @@ namespace CALLAZA.MAJETOK
 
 			callaza_attr_clsJournalEntriesLineDebit.CALLAZA_p_ContraAccount = CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
 
-			callaza_attr_clsJournalEntriesLineDebit.CALLAZA_p_Debit = sObstarCena;
+			callaza_attr_clsJournalEntriesLineDebit.CALLAZA_p_Debit = dObstarCena;
 
 			if (CALLAZA_p_AddOn.CALLAZA_p_EnableEvidenciaSM)
 			{
-				callaza_attr_clsJournalEntriesLineDebit.CALLAZA_p_DebitSys = sObstarCenaSM;
+				callaza_attr_clsJournalEntriesLineDebit.CALLAZA_p_DebitSys = dObstarCenaSM;
 			}
 
 			if (callaza_a_bCostingCodeMD)
@@ -3305,7 +3305,7 @@ namespace CALLAZA.MAJETOK
 
 			callaza_attr_clsJournalEntriesLineDebit.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
 
-			callaza_attr_clsJournalEntriesLineDebit.CALLAZA_p_LineMemo = sMomo + callaza_i_sMemoJE
+			callaza_attr_clsJournalEntriesLineDebit.CALLAZA_p_LineMemo = sMemoStorno + callaza_i_sMemoJE
 				+ CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
 
 			if (CALLAZA_p_Bussiness.CALLAZA_m_EnableBranches())
@@ -3328,11 +3328,11 @@ namespace CALLAZA.MAJETOK
 
 			callaza_attr_clsJournalEntriesLineCredit.CALLAZA_p_ContraAccount = CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
 
-			callaza_attr_clsJournalEntriesLineCredit.CALLAZA_p_Credit = sObstarCena;
+			callaza_attr_clsJournalEntriesLineCredit.CALLAZA_p_Credit = dObstarCena;
 
 			if (CALLAZA_p_AddOn.CALLAZA_p_EnableEvidenciaSM)
 			{
-				callaza_attr_clsJournalEntriesLineCredit.CALLAZA_p_CreditSys = sObstarCenaSM;
+				callaza_attr_clsJournalEntriesLineCredit.CALLAZA_p_CreditSys = dObstarCenaSM;
 			}
 
 			// CC pre kredi polozku
@@ -3391,7 +3391,7 @@ namespace CALLAZA.MAJETOK
 
 			callaza_attr_clsJournalEntriesLineCredit.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
 
-			callaza_attr_clsJournalEntriesLineCredit.CALLAZA_p_LineMemo = sMomo + callaza_i_sMemoJE
+			callaza_attr_clsJournalEntriesLineCredit.CALLAZA_p_LineMemo = sMemoStorno + callaza_i_sMemoJE
 				+ CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
 
 			if (CALLAZA_p_Bussiness.CALLAZA_m_EnableBranches())
@@ -3444,7 +3444,7 @@ namespace CALLAZA.MAJETOK
 
 			callaza_attr_clsJournalEntries.CALLAZA_p_Reference3 = callaza_a_sRef3;
 
-			callaza_attr_clsJournalEntries.CALLAZA_p_Memo = sMomo + callaza_i_sMemoJE
+			callaza_attr_clsJournalEntries.CALLAZA_p_Memo = sMemoStorno + callaza_i_sMemoJE
 				+ CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
 
 			callaza_attr_clsJournalEntries.CALLAZA_m_JournalEntriesLineAdd(callaza_attr_clsJournalEntriesLineDebit);
