@@ -946,13 +946,13 @@ namespace CALLAZA.MAJETOK
                 // and then selects and clicks the requested movement row.
                 if (CALLAZA_p_IDMajetok != "" && base.CALLAZA_p_FormDataSupply.CALLAZA_p_DataSupply != null)
                 {
-                    foreach (CALLAZA_Row CALLAZA_Row in base.CALLAZA_p_FormDataSupply.CALLAZA_p_DataSupply.CALLAZA_p_Rows)
+                    foreach (CALLAZA_Row LocRow in base.CALLAZA_p_FormDataSupply.CALLAZA_p_DataSupply.CALLAZA_p_Rows)
                     {
-                        if (CALLAZA_Row.CALLAZA_p_Columns[base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_ItemUID].CALLAZA_p_Value == CALLAZA_p_IDMajetok)
+                        if (LocRow.CALLAZA_p_Columns[base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_ItemUID].CALLAZA_p_Value == CALLAZA_p_IDMajetok)
                         {
                             CALLAZA_p_SboForm.Freeze(true);
 
-                            base.CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshItemsValues(CALLAZA_Row.CALLAZA_p_Index);
+                            base.CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshItemsValues(LocRow.CALLAZA_p_Index);
 
                             CALLAZA_p_Items["CALLAZA_OP"].CALLAZA_m_Click();
                             CALLAZA_p_SboForm.Freeze(false);
@@ -1485,8 +1485,8 @@ namespace CALLAZA.MAJETOK
             // The flag starts false and becomes true only after the update call. The close handler
             // reads it to decide whether closing may go ahead.
             callaza_loc_bUpdateOK = false;
-            string callaza_a_sErrorMessage = "";
-            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_a_sErrorMessage))
+            string lv_sErrorMessage = "";
+            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref lv_sErrorMessage))
             {
                 string lv_Obstaravacia_cena = base.CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted;
 
@@ -1509,7 +1509,7 @@ namespace CALLAZA.MAJETOK
             }
             else
             {
-                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_a_sErrorMessage, 1, "", "", "");
+                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(lv_sErrorMessage, 1, "", "", "");
             }
         }
 
@@ -1517,8 +1517,8 @@ namespace CALLAZA.MAJETOK
         {
 
             callaza_loc_bUpdateOK = false;
-            string callaza_a_sErrorMessage = "";
-            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_a_sErrorMessage))
+            string lv_sErrorMessage = "";
+            if (base.CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref lv_sErrorMessage))
             {
                 string lv_Obstaravacia_cena = base.CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted;
                 // Adding completes the record established earlier, which is why this is an update
@@ -1552,7 +1552,7 @@ namespace CALLAZA.MAJETOK
             }
             else
             {
-                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_a_sErrorMessage, 1, "", "", "");
+                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(lv_sErrorMessage, 1, "", "", "");
             }
         }
 
