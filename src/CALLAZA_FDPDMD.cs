@@ -2271,7 +2271,7 @@ namespace CALLAZA.MAJETOK
 
         private bool CALLAZA_m_NastavenieUctov(out string callaza_a_sErrorMessage)
         {
-            bool l_bValue = false;
+            bool l_bOK = false;
             callaza_a_sErrorMessage = "";
 
             string[,] l_aAccts = new string[,]
@@ -2309,20 +2309,20 @@ namespace CALLAZA.MAJETOK
 
                         string l_sSelect = "";
 
-                        string l_sSelect1 = "";
+                        string l_sSelectPart = "";
                         string l_sUnionP = "";
                         for (int i = 0; i < l_aAccts.Length / 2; i++)
                         {
                             if (l_hAccts.ContainsKey(l_aAccts[i, 1]))
                             {
                                 //callaza_ItemINValue = CALLAZA_MJET.AssetAccount
-                                l_sSelect1 = l_sUnionP + this.callaza_i_sDM_SelectAcctCodePreSegmentovane.Replace(
+                                l_sSelectPart = l_sUnionP + this.callaza_i_sDM_SelectAcctCodePreSegmentovane.Replace(
                                         "callaza_ItemINValue", this.CALLAZA_p_Items[l_aAccts[i, 1]].CALLAZA_p_Value.Replace("'", "''"));
 
-                                l_sSelect1 = l_sSelect1.Replace(
+                                l_sSelectPart = l_sSelectPart.Replace(
                                         "callaza_ItemUIDOut", l_aAccts[i, 0]);
 
-                                l_sSelect += l_sSelect1;
+                                l_sSelect += l_sSelectPart;
                                 // One select per account, joined with UNION. Each row carries the
                                 // ItemUID it belongs to.
                                 l_sUnionP = " UNION ";
@@ -2347,7 +2347,7 @@ namespace CALLAZA.MAJETOK
                                     }
                                 }
 
-                                l_bValue = true;
+                                l_bOK = true;
                             }
                             else
                             {
@@ -2371,14 +2371,14 @@ namespace CALLAZA.MAJETOK
                                 this.CALLAZA_p_Items[l_aAccts[i, 1]].CALLAZA_p_Value;
                         }
 
-                        l_bValue = true;
+                        l_bOK = true;
                     }
                 }
                 else
                 {
                     // With no mandatory account fields the check passes, and both code fields stay
                     // empty.
-                    l_bValue = true;
+                    l_bOK = true;
                 }
             }
             catch (System.Exception ex)
@@ -2386,7 +2386,7 @@ namespace CALLAZA.MAJETOK
                 callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_NastavenieUctov :: " + ex.Message;
             }
 
-            return l_bValue;
+            return l_bOK;
         }
 
         private void CALLAZA_m_Oznam(string callaza_a_sMsg)
@@ -2482,18 +2482,18 @@ namespace CALLAZA.MAJETOK
 
                     if (l_iPocetOdpisovychPoziadavka >= l_iPosadavkaMinimum)
                     {
-                        string l_iDatumDo = "";
+                        string l_sDatumDo = "";
                         if (callaza_a_sOdpisy == "U")
                         {
                             // The end date is computed from the current start for the entered
                             // count, and only then is the start moved forward by one period.
-                            l_iDatumDo = this.CALLAZA_p_Bussiness.CALLAZA_m_SetDateTo(l_sDatumOd,
+                            l_sDatumDo = this.CALLAZA_p_Bussiness.CALLAZA_m_SetDateTo(l_sDatumOd,
                                 l_iPocetOdpisovychPoziadavka, false);
 
                             l_sDatumOd = this.CALLAZA_p_Bussiness.CALLAZA_m_SetDateTo(l_sDatumOd, 1, false);
 
                             this.CALLAZA_p_Items["CALLAZA_ECOOD"].CALLAZA_p_ValueConverted = l_sDatumOd;
-                            this.CALLAZA_p_Items["CALLAZA_ECODO"].CALLAZA_p_ValueConverted = l_iDatumDo;
+                            this.CALLAZA_p_Items["CALLAZA_ECODO"].CALLAZA_p_ValueConverted = l_sDatumDo;
                         }
 
                         // Switching to update mode makes the changed dates part of the next save.
@@ -2711,7 +2711,7 @@ namespace CALLAZA.MAJETOK
 
         private bool CALLAZA_m_ArchivaciaUdajov()
         {
-            bool l_b = false;
+            bool l_bOK = false;
             try
             {
                 // With no card data rows, this returns false. The save is then skipped and rolled
@@ -2746,12 +2746,12 @@ namespace CALLAZA.MAJETOK
                         }
                         else
                         {
-                            l_b = true;
+                            l_bOK = true;
                         }
                     }
                     else
                     {//je 2,3 ale nemenila sa zadana ekonomicka zivotnost
-                        l_b = true;
+                        l_bOK = true;
                     }
                 }
             }
@@ -2760,14 +2760,14 @@ namespace CALLAZA.MAJETOK
                 throw new System.Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_ArchivaciaUdajov :: " + ex.Message);
             }
 
-            return l_b;
+            return l_bOK;
 
 
         }
 
         private bool CALLAZA_m_ZmenaUdajov()
         {
-            bool l_b = false;
+            bool l_bOK = false;
             CALLAZA.Base.DataSupply.CALLAZA_DataSupply l_clsDS = null;
             try
             {
@@ -2804,12 +2804,12 @@ namespace CALLAZA.MAJETOK
                         }
                         else
                         {
-                            l_b = true;
+                            l_bOK = true;
                         }
                     }
                     else
                     {
-                        l_b = true;
+                        l_bOK = true;
                     }
                 }
             }
@@ -2825,7 +2825,7 @@ namespace CALLAZA.MAJETOK
                 }
             }
 
-            return l_b;
+            return l_bOK;
         }
 
         #region HNND
@@ -2833,7 +2833,7 @@ namespace CALLAZA.MAJETOK
 
         private void CALLAZA_m_HandleHNND(bool callaza_a_bLoad)
         {
-            bool l_bTop = false;
+            bool l_bDetailVisible = false;
 
             try
             {
@@ -2847,35 +2847,35 @@ namespace CALLAZA.MAJETOK
                 {
                     if (this.CALLAZA_p_Items["CALLAZA_HNND"].CALLAZA_p_Value == "Y")
                     {
-                        l_bTop = true;
+                        l_bDetailVisible = true;
                     }
 
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LDD"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDD"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDDM"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LCV"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_ECV"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_ECVM"].CALLAZA_p_SboItem).Visible = l_bTop;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LDD"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDD"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDDM"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LCV"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_ECV"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_ECVM"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
 
                     if (this.CALLAZA_p_AddOn.CALLAZA_p_LocalCurrency != this.CALLAZA_p_AddOn.CALLAZA_p_SystemCurrency &&
                         this.CALLAZA_p_AddOn.CALLAZA_p_EnableEvidenciaSM)
                     {
-                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LDDS"].CALLAZA_p_SboItem).Visible = l_bTop;
-                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDDS"].CALLAZA_p_SboItem).Visible = l_bTop;
-                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDDSM"].CALLAZA_p_SboItem).Visible = l_bTop;
-                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LCVS"].CALLAZA_p_SboItem).Visible = l_bTop;
-                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_ECVS"].CALLAZA_p_SboItem).Visible = l_bTop;
-                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_ECVSM"].CALLAZA_p_SboItem).Visible = l_bTop;
+                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LDDS"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDDS"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDDSM"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LCVS"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_ECVS"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                        ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_ECVSM"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
                     }
 
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_NDO"].CALLAZA_p_SboItem).Visible = !l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDO"].CALLAZA_p_SboItem).Visible = !l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LU1DO"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_NU1DO"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EU1DO"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LU2DO"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_NU2DO"].CALLAZA_p_SboItem).Visible = l_bTop;
-                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EU2DO"].CALLAZA_p_SboItem).Visible = l_bTop;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_NDO"].CALLAZA_p_SboItem).Visible = !l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EDO"].CALLAZA_p_SboItem).Visible = !l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LU1DO"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_NU1DO"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EU1DO"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_LU2DO"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_NU2DO"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
+                    ((SAPbouiCOM.IItem)this.CALLAZA_p_Items["CALLAZA_EU2DO"].CALLAZA_p_SboItem).Visible = l_bDetailVisible;
                 }
 
                 if (callaza_a_bLoad)
@@ -2913,14 +2913,14 @@ namespace CALLAZA.MAJETOK
 
                 // All detail fields are mandatory only for "AA". With HNND on, the split fields
                 // are required. With it off, only EDO is required.
-                this.CALLAZA_p_Items["CALLAZA_ERDO"].CALLAZA_p_Mandatory = l_bTop & l_bAA;
-                this.CALLAZA_p_Items["CALLAZA_ERUO"].CALLAZA_p_Mandatory = l_bTop & l_bAA;
-                this.CALLAZA_p_Items["CALLAZA_EDD"].CALLAZA_p_Mandatory = l_bTop & l_bAA;
-                this.CALLAZA_p_Items["CALLAZA_ECV"].CALLAZA_p_Mandatory = l_bTop & l_bAA;
-                this.CALLAZA_p_Items["CALLAZA_EMDO"].CALLAZA_p_Mandatory = l_bTop & l_bAA;
-                this.CALLAZA_p_Items["CALLAZA_EDO"].CALLAZA_p_Mandatory = l_bAA & !l_bTop;
-                this.CALLAZA_p_Items["CALLAZA_EU1DO"].CALLAZA_p_Mandatory = l_bTop & l_bAA;
-                this.CALLAZA_p_Items["CALLAZA_EU2DO"].CALLAZA_p_Mandatory = l_bTop & l_bAA;
+                this.CALLAZA_p_Items["CALLAZA_ERDO"].CALLAZA_p_Mandatory = l_bDetailVisible & l_bAA;
+                this.CALLAZA_p_Items["CALLAZA_ERUO"].CALLAZA_p_Mandatory = l_bDetailVisible & l_bAA;
+                this.CALLAZA_p_Items["CALLAZA_EDD"].CALLAZA_p_Mandatory = l_bDetailVisible & l_bAA;
+                this.CALLAZA_p_Items["CALLAZA_ECV"].CALLAZA_p_Mandatory = l_bDetailVisible & l_bAA;
+                this.CALLAZA_p_Items["CALLAZA_EMDO"].CALLAZA_p_Mandatory = l_bDetailVisible & l_bAA;
+                this.CALLAZA_p_Items["CALLAZA_EDO"].CALLAZA_p_Mandatory = l_bAA & !l_bDetailVisible;
+                this.CALLAZA_p_Items["CALLAZA_EU1DO"].CALLAZA_p_Mandatory = l_bDetailVisible & l_bAA;
+                this.CALLAZA_p_Items["CALLAZA_EU2DO"].CALLAZA_p_Mandatory = l_bDetailVisible & l_bAA;
             }
             catch (System.Exception ex)
             {
