@@ -1375,7 +1375,7 @@ namespace CALLAZA.MAJETOK
                                 // Mode 1 is OK mode. Setting a value from the chooser does not
                                 // switch the form to update mode on its own, so it is switched
                                 // here.
-                                if (pVal.FormMode == 1)
+                                if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
                                 {
                                     this.CALLAZA_m_ModeUpdate();
                                 }
@@ -1390,7 +1390,7 @@ namespace CALLAZA.MAJETOK
                             try
                             {
                                 base.CALLAZA_p_Items[sCFL_ID].CALLAZA_p_Value = oDataTable.GetValue("CardCode", 0).ToString();
-                                if (pVal.FormMode == 1)
+                                if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
                                 {
                                     this.CALLAZA_m_ModeUpdate();
                                 }
@@ -1405,7 +1405,7 @@ namespace CALLAZA.MAJETOK
                             try
                             {
                                 base.CALLAZA_p_Items[sCFL_ID].CALLAZA_p_Value = oDataTable.GetValue("PrjCode", 0).ToString();
-                                if (pVal.FormMode == 1)
+                                if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
                                 {
                                     this.CALLAZA_m_ModeUpdate();
                                 }
@@ -2278,8 +2278,8 @@ namespace CALLAZA.MAJETOK
 
         private void CALLAZA_m_VymazanieKartyMajetku()
         {
-            string callaza_loc_vstup = "";
-            if (this.CALLAZA_m_ExistPrimaryKey(out callaza_loc_vstup))
+            string callaza_loc_sErrorMsg = "";
+            if (this.CALLAZA_m_ExistPrimaryKey(out callaza_loc_sErrorMsg))
             {
                 string vlastnyDotaz = this.callaza_i_sDM_SelectAktivaciaObstarania;
                 vlastnyDotaz = vlastnyDotaz.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
@@ -2333,7 +2333,7 @@ namespace CALLAZA.MAJETOK
             }
             else
             {
-                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_vstup);
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_sErrorMsg);
             }
         }
 
@@ -2890,15 +2890,15 @@ namespace CALLAZA.MAJETOK
             #region Kontroly
             vlastnyDotaz = this.callaza_i_sDM_SelectExistObstaranieZaradenie;
             vlastnyDotaz = vlastnyDotaz.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
-            string vlastnyDotaz2 = this.callaza_i_sDM_SelectExistVyradenie;
-            vlastnyDotaz2 = vlastnyDotaz2.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
-            string vlastnyDotaz3 = this.callaza_i_sDM_SelectZauctovaneZaradenie;
-            vlastnyDotaz3 = vlastnyDotaz3.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
-            string vlastnyDotaz4 = this.callaza_i_sDM_SelectTechZhodUzavretyRok;		// O99
-            vlastnyDotaz4 = vlastnyDotaz4.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);		// O99
+            string vlastnyDotazExistVyradenie = this.callaza_i_sDM_SelectExistVyradenie;
+            vlastnyDotazExistVyradenie = vlastnyDotazExistVyradenie.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
+            string vlastnyDotazZauctovaneZaradenie = this.callaza_i_sDM_SelectZauctovaneZaradenie;
+            vlastnyDotazZauctovaneZaradenie = vlastnyDotazZauctovaneZaradenie.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
+            string vlastnyDotazTechZhodUzavretyRok = this.callaza_i_sDM_SelectTechZhodUzavretyRok;		// O99
+            vlastnyDotazTechZhodUzavretyRok = vlastnyDotazTechZhodUzavretyRok.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);		// O99
 
-            string vlastnyDotaz5 = this.callaza_i_sDM_SelectPrerusOdpisyNo;		// O99
-            vlastnyDotaz5 = vlastnyDotaz5.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
+            string vlastnyDotazPrerusOdpisyNo = this.callaza_i_sDM_SelectPrerusOdpisyNo;		// O99
+            vlastnyDotazPrerusOdpisyNo = vlastnyDotazPrerusOdpisyNo.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
 
             CALLAZA_DataSupply valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotaz);
             if (valvatorDS.CALLAZA_p_Rows.Count > 0)
@@ -2915,7 +2915,7 @@ namespace CALLAZA.MAJETOK
                 }
                 else if (callaza_loc_hodnota == "2")
                 {
-                    valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotaz2);
+                    valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotazExistVyradenie);
                     if (valvatorDS.CALLAZA_p_Rows.Count > 0)
                     {
                         string valvatorDS_Val = valvatorDS.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value;
@@ -2925,7 +2925,7 @@ namespace CALLAZA.MAJETOK
                         }
                         else if (valvatorDS_Val == "0")
                         {
-                            valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotaz3);
+                            valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotazZauctovaneZaradenie);
 
                             if (valvatorDS.CALLAZA_p_Rows.Count > 0)
                             {
@@ -2938,7 +2938,7 @@ namespace CALLAZA.MAJETOK
                                 {
                                     if (base.CALLAZA_p_Items["CALLAZA_COO"].CALLAZA_p_Value != "N")		// O99
                                     {
-                                        valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotaz4);		// O99
+                                        valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotazTechZhodUzavretyRok);		// O99
                                         if (valvatorDS.CALLAZA_p_Rows.Count > 0)		// O99
                                         {
                                             string tmpKontrola;
@@ -2965,8 +2965,7 @@ namespace CALLAZA.MAJETOK
                                                             if (this.CALLAZA_m_ParseDecimal(valvatorDS.CALLAZA_p_Rows[0].CALLAZA_p_Columns["ZostCenaUct"].CALLAZA_p_Value) == 0)
                                                             {
                                                                 // Zostatkova uctovna cena karty majetku je 0
-                                                                string cmr_x01 = base.CALLAZA_p_Items["CALLAZA_COO"].CALLAZA_p_Value;
-                                                                switch (cmr_x01)
+                                                                switch (base.CALLAZA_p_Items["CALLAZA_COO"].CALLAZA_p_Value)
                                                                 {
                                                                     case "T":	// O05
                                                                         callaza_loc_povol = true;
@@ -3044,7 +3043,7 @@ namespace CALLAZA.MAJETOK
                                     else
                                     {
                                         // Ukoncenie tvorby odpisov
-                                        valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotaz5);
+                                        valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotazPrerusOdpisyNo);
                                         if (valvatorDS.CALLAZA_p_Rows.Count > 0)
                                         {
                                             if (valvatorDS.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value == "1")
@@ -3077,10 +3076,10 @@ namespace CALLAZA.MAJETOK
 
         private void CALLAZA_m_AktivujObstaranie()
         {
-            string callaza_loc_vstup = "";
-            if (this.CALLAZA_m_ExistPrimaryKey(out callaza_loc_vstup))
+            string callaza_loc_sErrorMsg = "";
+            if (this.CALLAZA_m_ExistPrimaryKey(out callaza_loc_sErrorMsg))
             {
-                if (this.CALLAZA_m_ExistHeader(out callaza_loc_vstup))
+                if (this.CALLAZA_m_ExistHeader(out callaza_loc_sErrorMsg))
                 {
                     // Only one acquisition per card. A second attempt shows a message instead of
                     // the form.
@@ -3099,19 +3098,19 @@ namespace CALLAZA.MAJETOK
                 }
                 else
                 {
-                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_vstup);
+                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_sErrorMsg);
                 }
             }
             else
             {
-                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_vstup);
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_sErrorMsg);
             }
         }
 
         public void CALLAZA_m_AktivujZaradenie()
         {
-            string callaza_loc_vstup = "";
-            if (this.CALLAZA_m_ExistPrimaryKey(out callaza_loc_vstup))
+            string callaza_loc_sErrorMsg = "";
+            if (this.CALLAZA_m_ExistPrimaryKey(out callaza_loc_sErrorMsg))
             {
                 // Placement needs an acquisition and at most one placement per card.
                 if (this.CALLAZA_m_ExistPohybObstaranie())
@@ -3139,7 +3138,7 @@ namespace CALLAZA.MAJETOK
             }
             else
             {
-                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_vstup);
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_sErrorMsg);
             }
         }
 
@@ -3195,8 +3194,8 @@ namespace CALLAZA.MAJETOK
 
         private void CALLAZA_m_AktivujVyradenie()
         {
-            string callaza_loc_vstup = "";
-            if (this.CALLAZA_m_ExistPrimaryKey(out callaza_loc_vstup))
+            string callaza_loc_sErrorMsg = "";
+            if (this.CALLAZA_m_ExistPrimaryKey(out callaza_loc_sErrorMsg))
             {
                 if (this.CALLAZA_m_ExistPohybObstaranie())
                 {
@@ -3239,7 +3238,7 @@ namespace CALLAZA.MAJETOK
             }
             else
             {
-                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_vstup);
+                this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_sErrorMsg);
             }
         }
 
@@ -3553,11 +3552,11 @@ namespace CALLAZA.MAJETOK
                                                             this.callaza_i_bStrediskoJePPR = this.CALLAZA_p_Bussiness.CALLAZA_m_StrediskoJePPR(base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
                                                             if (this.callaza_i_bStrediskoJePPR)
                                                             {
-                                                                string vlastnyDotaz2 = this.callaza_i_sSelectOdpisPomerny;
-                                                                vlastnyDotaz2 = vlastnyDotaz2.Replace("callaza_IdOdpisu", this.callaza_i_sIDOdpis);
-                                                                vlastnyDotaz2 = vlastnyDotaz2.Replace("callaza_parameter", this.callaza_i_sIDMajetok);
-                                                                vlastnyDotaz2 = vlastnyDotaz2.Replace("callaza_DatumUctovania", callaza_loc_sDatumUctovania);
-                                                                this.callaza_i_dtOdpisPomerny = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(vlastnyDotaz2);
+                                                                string vlastnyDotazOdpisPomerny = this.callaza_i_sSelectOdpisPomerny;
+                                                                vlastnyDotazOdpisPomerny = vlastnyDotazOdpisPomerny.Replace("callaza_IdOdpisu", this.callaza_i_sIDOdpis);
+                                                                vlastnyDotazOdpisPomerny = vlastnyDotazOdpisPomerny.Replace("callaza_parameter", this.callaza_i_sIDMajetok);
+                                                                vlastnyDotazOdpisPomerny = vlastnyDotazOdpisPomerny.Replace("callaza_DatumUctovania", callaza_loc_sDatumUctovania);
+                                                                this.callaza_i_dtOdpisPomerny = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(vlastnyDotazOdpisPomerny);
                                                             }
                                                         }
                                                     }
@@ -3911,12 +3910,12 @@ namespace CALLAZA.MAJETOK
             #region Kontroly
             vlastnyDotaz = this.callaza_i_sDM_SelectExistObstaranieZaradenie;
             vlastnyDotaz = vlastnyDotaz.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
-            string vlastnyDotaz2 = this.callaza_i_sDM_SelectExistVyradenie;
-            vlastnyDotaz2 = vlastnyDotaz2.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
-            string vlastnyDotaz3 = this.callaza_i_sDM_SelectZauctovaneZaradenie;
-            vlastnyDotaz3 = vlastnyDotaz3.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
-            string vlastnyDotaz4 = this.callaza_i_sDM_SelectTechZhodUzavretyRok;
-            vlastnyDotaz4 = vlastnyDotaz4.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
+            string vlastnyDotazExistVyradenie = this.callaza_i_sDM_SelectExistVyradenie;
+            vlastnyDotazExistVyradenie = vlastnyDotazExistVyradenie.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
+            string vlastnyDotazZauctovaneZaradenie = this.callaza_i_sDM_SelectZauctovaneZaradenie;
+            vlastnyDotazZauctovaneZaradenie = vlastnyDotazZauctovaneZaradenie.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
+            string vlastnyDotazTechZhodUzavretyRok = this.callaza_i_sDM_SelectTechZhodUzavretyRok;
+            vlastnyDotazTechZhodUzavretyRok = vlastnyDotazTechZhodUzavretyRok.Replace("callaza_parameter", base.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
 
             CALLAZA_DataSupply valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotaz);
             if (valvatorDS.CALLAZA_p_Rows.Count > 0)
@@ -3933,7 +3932,7 @@ namespace CALLAZA.MAJETOK
                 }
                 else if (callaza_loc_hodnota == "2")
                 {
-                    valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotaz2);
+                    valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotazExistVyradenie);
                     if (valvatorDS.CALLAZA_p_Rows.Count > 0)
                     {
                         string valvatorDS_Val = valvatorDS.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value;
@@ -3943,7 +3942,7 @@ namespace CALLAZA.MAJETOK
                         }
                         else if (valvatorDS_Val == "0")
                         {
-                            valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotaz3);
+                            valvatorDS = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(vlastnyDotazZauctovaneZaradenie);
 
                             if (valvatorDS.CALLAZA_p_Rows.Count > 0)
                             {
@@ -4098,11 +4097,11 @@ namespace CALLAZA.MAJETOK
 
                     while (base.CALLAZA_p_Items.CALLAZA_m_Contains("CALLAZA_EKST" + tmpOrder.ToString()))
                     {
-                        int tmpPomocnik = tmpKod.IndexOf(";");
-                        tmpPomocnik = tmpPomocnik < 0 ? tmpKod.Length : tmpPomocnik;
+                        int tmpDlzka = tmpKod.IndexOf(";");
+                        tmpDlzka = tmpDlzka < 0 ? tmpKod.Length : tmpDlzka;
 
-                        base.CALLAZA_p_Items["CALLAZA_EKST" + tmpOrder.ToString()].CALLAZA_p_Value = tmpKod.Substring(0, tmpPomocnik);
-                        tmpKod = tmpKod.Remove(0, tmpPomocnik);
+                        base.CALLAZA_p_Items["CALLAZA_EKST" + tmpOrder.ToString()].CALLAZA_p_Value = tmpKod.Substring(0, tmpDlzka);
+                        tmpKod = tmpKod.Remove(0, tmpDlzka);
 
                         if (tmpKod != "")
                         {
