@@ -220,7 +220,7 @@ namespace CALLAZA.MAJETOK
                             // Mode 2 is update mode. Updates are checked and written before the
                             // action, so setting BubbleEvent to false stops the default save when
                             // validation fails. Adds are handled after the action, in mode 3.
-                            if (pVal.FormMode == 2)
+                            if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_UPDATE_MODE)
                             {
                                 this.CALLAZA_m_AktualizujKartuMajetku();
                                 if (!this.callaza_i_bUpdateOK)
@@ -394,7 +394,7 @@ namespace CALLAZA.MAJETOK
                 case "1":
                     // Mode 3 is add mode. The new record is completed after the default action,
                     // because the row already exists from CALLAZA_m_RecordEstablish.
-                    if (pVal.FormMode == 3)
+                    if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_ADD_MODE)
                     {
                         this.CALLAZA_m_PridajKartuMajetku();
                         if (!this.callaza_i_bUpdateOK)
@@ -415,7 +415,7 @@ namespace CALLAZA.MAJETOK
                     {
                         // A tab click that started in OK mode (1) can switch the form mode, so it
                         // is set back to OK.
-                        if (this.callaza_i_iFormMode == 1)
+                        if (this.callaza_i_iFormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
                         {
                             CALLAZA_m_ModeOk();
                         }
@@ -495,7 +495,7 @@ namespace CALLAZA.MAJETOK
                                 this.CALLAZA_m_HandleStrediska(true);
                                 // Picking a value in OK mode (1) switches the form to update mode
                                 // so the change can be saved.
-                                if (pVal.FormMode == 1)
+                                if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
                                 {
                                     CALLAZA_m_ModeUpdate();
                                 }
@@ -511,7 +511,7 @@ namespace CALLAZA.MAJETOK
                             {
                                 // Dodavatel / Vyrobca
                                 CALLAZA_p_Items[sCFL_ID].CALLAZA_p_Value = oDataTable.GetValue("CardCode", 0).ToString();
-                                if (pVal.FormMode == 1)
+                                if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
                                 {
                                     CALLAZA_m_ModeUpdate();
                                 }
@@ -526,7 +526,7 @@ namespace CALLAZA.MAJETOK
                             {
                                 //Projekt
                                 CALLAZA_p_Items[sCFL_ID].CALLAZA_p_Value = oDataTable.GetValue("PrjCode", 0).ToString();
-                                if (pVal.FormMode == 1)
+                                if (pVal.FormMode == (int)SAPbouiCOM.BoFormMode.fm_OK_MODE)
                                 {
                                     CALLAZA_m_ModeUpdate();
                                 }
@@ -942,7 +942,7 @@ namespace CALLAZA.MAJETOK
                 CALLAZA_m_SetCFL_Item(CALLAZA_p_SboForm, "CALLAZA_EPRJ", "CALLAZA_EPRJ", "63", "PrjCode", BoConditionOperation.co_NOT_EQUAL, "PrjCode", "");
 
                 System.Data.DataTable callaza_loc_ZoznamPovinnychPoli = CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(callaza_i_sSelectKartaKMPovinnePoliaZoznam);
-                Boolean callaza_loc_bValue = false;
+                Boolean callaza_loc_bPovinne = false;
                 string callaza_loc_sItemName = "";
                 string callaza_loc_sTempItemName = "";
                 // Each row names an edit item and whether it is required. Its label item has the
@@ -951,12 +951,12 @@ namespace CALLAZA.MAJETOK
                 {
                     // Boolean.Parse throws on anything other than "True" or "False", ignoring
                     // case, so the Value column must hold one of those.
-                    callaza_loc_bValue = Boolean.Parse(callaza_loc_RowPovinnePolia["Value"].ToString());
-                    if (callaza_loc_bValue == true)
+                    callaza_loc_bPovinne = Boolean.Parse(callaza_loc_RowPovinnePolia["Value"].ToString());
+                    if (callaza_loc_bPovinne == true)
                     {
                         callaza_loc_sItemName = callaza_loc_RowPovinnePolia["Item"].ToString();
                         callaza_loc_sTempItemName = CALLAZA_p_Items[callaza_loc_sItemName.Replace("CALLAZA_E", "CALLAZA_L")].CALLAZA_p_SboStaticText.Caption;
-                        CALLAZA_p_Items[callaza_loc_sItemName].CALLAZA_p_Mandatory = callaza_loc_bValue;
+                        CALLAZA_p_Items[callaza_loc_sItemName].CALLAZA_p_Mandatory = callaza_loc_bPovinne;
                         // The label caption followed by ":" becomes the mandatory message, and the
                         // label gets "*".
                         CALLAZA_p_Items[callaza_loc_sItemName].CALLAZA_p_MandatoryErrMsg = callaza_loc_sTempItemName + ":";
@@ -1006,16 +1006,16 @@ namespace CALLAZA.MAJETOK
             {
                 ArrayList callaza_loc_alParameters = new ArrayList();
                 callaza_loc_alParameters.Add(callaza_a_sKM_Flag);
-                CALLAZA_ResultSP callaza_loc_RecordResult = CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure(
+                CALLAZA_ResultSP callaza_loc_clsResultSP = CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure(
                     "sp_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_GetINVCislo", callaza_loc_alParameters);
-                if (!callaza_loc_RecordResult.CALLAZA_p_IsError && !callaza_loc_RecordResult.CALLAZA_p_IsResultTableNullRows)
+                if (!callaza_loc_clsResultSP.CALLAZA_p_IsError && !callaza_loc_clsResultSP.CALLAZA_p_IsResultTableNullRows)
                 {
                     // The number is read from the third column of the first result row.
-                    callaza_loc_sInventoryNo = callaza_loc_RecordResult.CALLAZA_p_ResultTable.Rows[0][2].ToString();
+                    callaza_loc_sInventoryNo = callaza_loc_clsResultSP.CALLAZA_p_ResultTable.Rows[0][2].ToString();
                 }
                 else
                 {
-                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_RecordResult.CALLAZA_p_ErrorDescription, 1, "", "");
+                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_loc_clsResultSP.CALLAZA_p_ErrorDescription, 1, "", "");
                 }
             }
             catch (Exception ex)
@@ -1041,10 +1041,9 @@ namespace CALLAZA.MAJETOK
             {
                 if (CALLAZA_p_FormDataProcess.CALLAZA_m_TestMandatoryItems(ref callaza_loc_sErrorDescription))
                 {
-                    string callaza_loc_sTemp = CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted;
                     // Purchase price must be 0 or more, and quantity must be at least 1. Each has
                     // its own message.
-                    if (this.CALLAZA_m_ParseDecimal(callaza_loc_sTemp) >= 0)
+                    if (this.CALLAZA_m_ParseDecimal(CALLAZA_p_Items["CALLAZA_EOCM"].CALLAZA_p_ValueConverted) >= 0)
                     {
                         if (this.CALLAZA_m_ParseInt(CALLAZA_p_Items["CALLAZA_EMNOZ"].CALLAZA_p_ValueConverted) > 0)
                         {
@@ -1879,8 +1878,8 @@ namespace CALLAZA.MAJETOK
         {
             try
             {
-                CALLAZA_ReportView CALLAZA_ReportView = new CALLAZA_ReportView(CALLAZA_p_AddOn);
-                CALLAZA_ReportView.CALLAZA_m_ShowReport(callaza_i_sNameRpt,
+                CALLAZA_ReportView callaza_loc_frmReportView = new CALLAZA_ReportView(CALLAZA_p_AddOn);
+                callaza_loc_frmReportView.CALLAZA_m_ShowReport(callaza_i_sNameRpt,
                                                 callaza_i_sLocation,
                                                 callaza_i_htParams);
             }
