@@ -836,8 +836,8 @@ namespace CALLAZA.MAJETOK
 						// the query; a delete skips this upper bound.
 						if (callaza_l_sDatumExistPohybu !="" & callaza_a_bOverDatumPohybu)
 						{
-							DateTime callaza_l_dMaxDatumVPohyboch2	= this.CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_l_sDatumExistPohybu));
-							if (callaza_l_tPohybDM <= callaza_l_dMaxDatumVPohyboch2)
+							DateTime callaza_l_tDatumExistPohybu	= this.CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_l_sDatumExistPohybu));
+							if (callaza_l_tPohybDM <= callaza_l_tDatumExistPohybu)
 							{
 								callaza_l_bResult	= true;
 							}
@@ -1004,8 +1004,8 @@ namespace CALLAZA.MAJETOK
 
 			CALLAZA_DataSupply callaza_l_clsOverenie = null;
 
+			string callaza_l_sSeparator = "";
 			string callaza_l_sErrText = "";
-			string callaza_l_sErrText2 = "";
 
 			try
 			{
@@ -1041,15 +1041,15 @@ namespace CALLAZA.MAJETOK
 						}
 						else
 						{
-							callaza_l_sErrText2 = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_01");
-							callaza_l_sErrText2 = callaza_l_sErrText2.Replace("%par1%", callaza_l_sMesiac);
-							callaza_l_sErrText2 = callaza_l_sErrText2.Replace("%par2%", callaza_l_sRok);
-							callaza_l_sErrText2 = callaza_l_sErrText2.Replace("%par3%", callaza_l_sMesiacUctPoslRiadok);
-							callaza_l_sErrText2 = callaza_l_sErrText2.Replace("%par4%", callaza_l_sRokUctPoslRiadok);
-							callaza_a_sErrorMessage			= callaza_a_sErrorMessage + callaza_l_sErrText + callaza_l_sErrText2;
+							callaza_l_sErrText = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_01");
+							callaza_l_sErrText = callaza_l_sErrText.Replace("%par1%", callaza_l_sMesiac);
+							callaza_l_sErrText = callaza_l_sErrText.Replace("%par2%", callaza_l_sRok);
+							callaza_l_sErrText = callaza_l_sErrText.Replace("%par3%", callaza_l_sMesiacUctPoslRiadok);
+							callaza_l_sErrText = callaza_l_sErrText.Replace("%par4%", callaza_l_sRokUctPoslRiadok);
+							callaza_a_sErrorMessage			= callaza_a_sErrorMessage + callaza_l_sSeparator + callaza_l_sErrText;
 							// The separator is set after the first message so a second failure is
 							// appended on its own paragraph.
-							callaza_l_sErrText				= "\r\n\r\n";
+							callaza_l_sSeparator				= "\r\n\r\n";
 						}
 					}
 					else
@@ -1072,13 +1072,13 @@ namespace CALLAZA.MAJETOK
 						}
 						else
 						{
-							callaza_l_sErrText2 = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_02"); // "% nie je menší než %/% (dátum posledného danového odpisu).|Pokračovať nemôžem!."
-							callaza_l_sErrText2 = callaza_l_sErrText2.Replace("%par1%", callaza_l_sMesiac);
-							callaza_l_sErrText2 = callaza_l_sErrText2.Replace("%par2%", callaza_l_sRok);
-							callaza_l_sErrText2 = callaza_l_sErrText2.Replace("%par3%", callaza_l_sMesiacDanPoslRiadok);
-							callaza_l_sErrText2 = callaza_l_sErrText2.Replace("%par4%", callaza_l_sRokDanPoslRiadok);
-							callaza_a_sErrorMessage			= callaza_a_sErrorMessage + callaza_l_sErrText + callaza_l_sErrText2;
-							callaza_l_sErrText				= "\r\n\r\n";
+							callaza_l_sErrText = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_02"); // "% nie je menší než %/% (dátum posledného danového odpisu).|Pokračovať nemôžem!."
+							callaza_l_sErrText = callaza_l_sErrText.Replace("%par1%", callaza_l_sMesiac);
+							callaza_l_sErrText = callaza_l_sErrText.Replace("%par2%", callaza_l_sRok);
+							callaza_l_sErrText = callaza_l_sErrText.Replace("%par3%", callaza_l_sMesiacDanPoslRiadok);
+							callaza_l_sErrText = callaza_l_sErrText.Replace("%par4%", callaza_l_sRokDanPoslRiadok);
+							callaza_a_sErrorMessage			= callaza_a_sErrorMessage + callaza_l_sSeparator + callaza_l_sErrText;
+							callaza_l_sSeparator				= "\r\n\r\n";
 						}
 					}
 					else
