@@ -209,12 +209,12 @@ namespace CALLAZA.MAJETOK
 					{
 						this.CALLAZA_p_Items.Item("CALLAZA_EEM").CALLAZA_p_Value = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_IDMajetok;
 						this.CALLAZA_p_Items.Item("CALLAZA_EIC").CALLAZA_p_Value = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_InventarneCislo;
-                        string callaza_sFormUID = "";
+                        string callaza_sPrimaryKey = "";
 
-                        CALLAZA_RecordResult Result = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out callaza_sFormUID);
+                        CALLAZA_RecordResult Result = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out callaza_sPrimaryKey);
                         if (!Result.CALLAZA_p_IsError)
                         {
-                            this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = callaza_sFormUID;
+                            this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = callaza_sPrimaryKey;
                         }
                         else
                         {
@@ -656,8 +656,8 @@ namespace CALLAZA.MAJETOK
 			bool callaza_bResult = false;
 			callaza_a_sErrorMessage = "";
 			CALLAZA_DataSupply clsDataSupply = null;
-			string preklep = "";
-			string vypis = "";
+			string sErrText = "";
+			string sSeparator = "";
 
 			try
 			{
@@ -692,15 +692,15 @@ namespace CALLAZA.MAJETOK
                         }
                         else
                         {
-                            preklep = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_02");
-                            preklep = preklep.Replace("%par1%", sMesiacPohybu);
-                            preklep = preklep.Replace("%par2%", sRokPohybu);
-                            preklep = preklep.Replace("%par3%", sMesiacPoslOdp);
-                            preklep = preklep.Replace("%par4%", sRokPoslOdp);
-                            // vypis is empty on the first message, so the separator is added only
+                            sErrText = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_02");
+                            sErrText = sErrText.Replace("%par1%", sMesiacPohybu);
+                            sErrText = sErrText.Replace("%par2%", sRokPohybu);
+                            sErrText = sErrText.Replace("%par3%", sMesiacPoslOdp);
+                            sErrText = sErrText.Replace("%par4%", sRokPoslOdp);
+                            // sSeparator is empty on the first message, so it is added only
                             // before any later one.
-                            callaza_a_sErrorMessage = callaza_a_sErrorMessage + vypis + preklep;
-                            vypis = "\r\n\r\n";
+                            callaza_a_sErrorMessage = callaza_a_sErrorMessage + sSeparator + sErrText;
+                            sSeparator = "\r\n\r\n";
                         }
                     }
                     else
