@@ -572,17 +572,17 @@ namespace CALLAZA.MAJETOK
                 case "CALLAZA_MDOK":
                     if (pVal.Row > 0)
                     {
-                        CALLAZA_Matrix callaza_lcl_clsMatrix2 = this.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+                        CALLAZA_Matrix callaza_lcl_clsMatrixPolozky = this.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
 
-                        callaza_lcl_clsMatrix2.CALLAZA_m_Clear();
+                        callaza_lcl_clsMatrixPolozky.CALLAZA_m_Clear();
                         this.CALLAZA_p_SboForm.Freeze(true);
                         this.callaza_i_sIdentifikatorMDOK = this.CALLAZA_p_Matrixes["CALLAZA_MDOK"].CALLAZA_m_GetCellValue("Col3", pVal.Row);
                         string sSelectPolozky = this.callaza_i_sDM_SelectPolozky.Replace("callaza_parameter1", this.callaza_i_sIdentifikatorMDOK);
                         sSelectPolozky = sSelectPolozky.Replace("callaza_parameter2", this.CALLAZA_p_IDPohyb);
-                        callaza_lcl_clsMatrix2.CALLAZA_m_SetMatrixFromDataSupply(sSelectPolozky);
+                        callaza_lcl_clsMatrixPolozky.CALLAZA_m_SetMatrixFromDataSupply(sSelectPolozky);
                         this.CALLAZA_p_Bussiness.CALLAZA_m_PridajKodMenyColumns("CALLAZA_MDOKP", this.CALLAZA_p_Matrixes, ref this.callaza_i_aCols, this.callaza_i_iAccuracy, this.callaza_i_bDisplayCurrencyontheRight);
-                        callaza_lcl_clsMatrix2.CALLAZA_m_SelectionModeAuto();
-                        callaza_lcl_clsMatrix2.CALLAZA_m_Update();
+                        callaza_lcl_clsMatrixPolozky.CALLAZA_m_SelectionModeAuto();
+                        callaza_lcl_clsMatrixPolozky.CALLAZA_m_Update();
                         this.CALLAZA_p_SboForm.Freeze(false);
                     }
                     break;
@@ -950,7 +950,7 @@ namespace CALLAZA.MAJETOK
 
                     this.CALLAZA_p_Items["CALLAZA_EKURZ"].CALLAZA_p_SboItem.Visible = true;
 
-                    this.CALLAZA_p_Bussiness.CALLAZA_m_NastavViditelnostStlpcov(this.CALLAZA_p_Matrixes, ref this.callaza_i_aCols, true, (int)(80));
+                    this.CALLAZA_p_Bussiness.CALLAZA_m_NastavViditelnostStlpcov(this.CALLAZA_p_Matrixes, ref this.callaza_i_aCols, true, 80);
                 }
                 else
                 {
@@ -1218,8 +1218,8 @@ namespace CALLAZA.MAJETOK
                 ArrayList alParams = new ArrayList();
                 alParams.Add(callaza_a_iMajetokID);
                 alParams.Add(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode);
-                string dtDatum = this.CALLAZA_p_Bussiness.CALLAZA_m_DatumUplatnenia(this.CALLAZA_p_DatumPohybu, this.CALLAZA_p_Items["CALLAZA_HPUO"].CALLAZA_p_Value);
-                alParams.Add(dtDatum);
+                string sDatumUplatnenia = this.CALLAZA_p_Bussiness.CALLAZA_m_DatumUplatnenia(this.CALLAZA_p_DatumPohybu, this.CALLAZA_p_Items["CALLAZA_HPUO"].CALLAZA_p_Value);
+                alParams.Add(sDatumUplatnenia);
                 alParams.Add(callaza_a_sPrepocetOdpisov);
                 alParams.Add(this.CALLAZA_m_ParseInt(this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value));
 
@@ -1810,8 +1810,8 @@ namespace CALLAZA.MAJETOK
 			this.callaza_i_sInternyDoklad = this.CALLAZA_m_GetInventarneCislo(this.callaza_i_sMajetok_Flag);
 
             string sStorno = "";
-            double dblSuma = (double)this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMA"].CALLAZA_p_ValueConverted);
-            double dblSumaSM = (double)this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMSM"].CALLAZA_p_ValueConverted);
+            double dblSuma = this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMA"].CALLAZA_p_ValueConverted);
+            double dblSumaSM = this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMSM"].CALLAZA_p_ValueConverted);
             // A reversal posts the same entries with negated amounts and a prefixed memo. The
             // debit and credit accounts are not swapped.
             if (callaza_a_bStorno)
@@ -1826,134 +1826,134 @@ namespace CALLAZA.MAJETOK
             if (callaza_i_bZauctujCelkovuCenu)
             {
                 CALLAZA_JournalEntries callaza_lcl_clsJE1 = new CALLAZA_JournalEntries(this.CALLAZA_p_SboCompany);
-                CALLAZA_JournalEntriesLine callaza_lcl_clsJE1_1 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
-                callaza_lcl_clsJE1_1.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
-                callaza_lcl_clsJE1_1.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
-                callaza_lcl_clsJE1_1.CALLAZA_p_Debit = dblSuma;
+                CALLAZA_JournalEntriesLine callaza_lcl_clsJE1Debit = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
+                callaza_lcl_clsJE1Debit.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
+                callaza_lcl_clsJE1Debit.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
+                callaza_lcl_clsJE1Debit.CALLAZA_p_Debit = dblSuma;
 
                 if (CALLAZA_p_AddOn.CALLAZA_p_EnableEvidenciaSM)
-                    callaza_lcl_clsJE1_1.CALLAZA_p_DebitSys = dblSumaSM;
+                    callaza_lcl_clsJE1Debit.CALLAZA_p_DebitSys = dblSumaSM;
 
                 if (callaza_a_bCostingCodeMD1)
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode2 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode3 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode4 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode5 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode2 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode3 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode4 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode5 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
                     }
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
                         {
-                            callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
                         }
                 }
                 else
                 {
-                    callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode = "";
-                    callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode2 = "";
-                    callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode3 = "";
-                    callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode4 = "";
-                    callaza_lcl_clsJE1_1.CALLAZA_p_CostingCode5 = "";
+                    callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode = "";
+                    callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode2 = "";
+                    callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode3 = "";
+                    callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode4 = "";
+                    callaza_lcl_clsJE1Debit.CALLAZA_p_CostingCode5 = "";
                 }
                 if (callaza_a_bProjectCodeMD1)
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_lcl_clsJE1_1.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Debit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                     }
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
                         {
-                            callaza_lcl_clsJE1_1.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE1Debit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                         }
                 }
                 else
                 {
-                    callaza_lcl_clsJE1_1.CALLAZA_p_ProjectCode = "";
+                    callaza_lcl_clsJE1Debit.CALLAZA_p_ProjectCode = "";
                 }
-                callaza_lcl_clsJE1_1.CALLAZA_p_Reference1 = callaza_a_sRef1_1;
-                callaza_lcl_clsJE1_1.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
-                callaza_lcl_clsJE1_1.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
+                callaza_lcl_clsJE1Debit.CALLAZA_p_Reference1 = callaza_a_sRef1_1;
+                callaza_lcl_clsJE1Debit.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
+                callaza_lcl_clsJE1Debit.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
 
                 callaza_lcl_sRemark = sStorno + this.callaza_i_sMemoJE1 + this.CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
                 // Line and header memos are cut to 50 characters. For example, a 62-character memo
                 // plus inventory number keeps only its first 50 characters.
-                callaza_lcl_clsJE1_1.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
+                callaza_lcl_clsJE1Debit.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
 
                 if (this.CALLAZA_p_Bussiness.CALLAZA_m_EnableBranches())
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
-                        callaza_lcl_clsJE1_1.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                        callaza_lcl_clsJE1Debit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
-                            callaza_lcl_clsJE1_1.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                            callaza_lcl_clsJE1Debit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                 }
 
-                CALLAZA_JournalEntriesLine callaza_lcl_clsJE1_2 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
-                callaza_lcl_clsJE1_2.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
-                callaza_lcl_clsJE1_2.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
-                callaza_lcl_clsJE1_2.CALLAZA_p_Credit = dblSuma;
+                CALLAZA_JournalEntriesLine callaza_lcl_clsJE1Credit = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
+                callaza_lcl_clsJE1Credit.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
+                callaza_lcl_clsJE1Credit.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
+                callaza_lcl_clsJE1Credit.CALLAZA_p_Credit = dblSuma;
 
                 if (CALLAZA_p_AddOn.CALLAZA_p_EnableEvidenciaSM)
-                    callaza_lcl_clsJE1_2.CALLAZA_p_CreditSys = dblSumaSM;
+                    callaza_lcl_clsJE1Credit.CALLAZA_p_CreditSys = dblSumaSM;
 
                 if (callaza_a_bCostingCodeDAL1)
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode2 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode3 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode4 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode5 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode2 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode3 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode4 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode5 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
                     }
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
                         {
-                            callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
                         }
                 }
                 else
                 {
-                    callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode = "";
-                    callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode2 = "";
-                    callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode3 = "";
-                    callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode4 = "";
-                    callaza_lcl_clsJE1_2.CALLAZA_p_CostingCode5 = "";
+                    callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode = "";
+                    callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode2 = "";
+                    callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode3 = "";
+                    callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode4 = "";
+                    callaza_lcl_clsJE1Credit.CALLAZA_p_CostingCode5 = "";
                 }
                 if (callaza_a_bProjectCodeDAL1)
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_lcl_clsJE1_2.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE1Credit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                     }
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
                         {
-                            callaza_lcl_clsJE1_2.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE1Credit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                         }
                 }
                 else
                 {
-                    callaza_lcl_clsJE1_2.CALLAZA_p_ProjectCode = "";
+                    callaza_lcl_clsJE1Credit.CALLAZA_p_ProjectCode = "";
                 }
-                callaza_lcl_clsJE1_2.CALLAZA_p_Reference1 = callaza_a_sRef1_1;
-                callaza_lcl_clsJE1_2.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
-                callaza_lcl_clsJE1_2.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
+                callaza_lcl_clsJE1Credit.CALLAZA_p_Reference1 = callaza_a_sRef1_1;
+                callaza_lcl_clsJE1Credit.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
+                callaza_lcl_clsJE1Credit.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
 
                 callaza_lcl_sRemark = sStorno + this.callaza_i_sMemoJE1 + this.CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
-                callaza_lcl_clsJE1_2.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
+                callaza_lcl_clsJE1Credit.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
 
                 if (this.CALLAZA_p_Bussiness.CALLAZA_m_EnableBranches())
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
-                        callaza_lcl_clsJE1_2.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                        callaza_lcl_clsJE1Credit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
-                            callaza_lcl_clsJE1_2.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                            callaza_lcl_clsJE1Credit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                 }
 
                 callaza_lcl_clsJE1.CALLAZA_p_ReferenceDate = CALLAZA_m_ParseDateTime(callaza_a_sDatum);
@@ -1984,8 +1984,8 @@ namespace CALLAZA.MAJETOK
                 callaza_lcl_sRemark = sStorno + this.callaza_i_sMemoJE1 + this.CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
                 callaza_lcl_clsJE1.CALLAZA_p_Memo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
 
-                callaza_lcl_clsJE1.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE1_1);
-                callaza_lcl_clsJE1.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE1_2);
+                callaza_lcl_clsJE1.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE1Debit);
+                callaza_lcl_clsJE1.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE1Credit);
 
                 callaza_lcl_clsJE1.CALLAZA_m_JournalEntriesAdd(callaza_lcl_clsJE1);
             }
@@ -1994,7 +1994,7 @@ namespace CALLAZA.MAJETOK
             if (callaza_i_bZauctujZostatkovuCenu)
             {
 
-                CALLAZA_JournalEntries callaza_lcl_clsJE = new CALLAZA_JournalEntries(this.CALLAZA_p_SboCompany);
+                CALLAZA_JournalEntries callaza_lcl_clsJE2 = new CALLAZA_JournalEntries(this.CALLAZA_p_SboCompany);
                 // With PPR cost-centre splitting, one debit line is written per cost-centre row.
                 // The single credit line then carries the full ESUMZ total, so the rows must add
                 // up to that total for the entry to balance.
@@ -2002,62 +2002,62 @@ namespace CALLAZA.MAJETOK
                 {
                     foreach (DataRow callaza_lcl_row in this.callaza_i_dtZostatkovaCenaPomerna.Rows)
                     {
-                        dblSuma = (double)this.CALLAZA_m_ParseDouble(callaza_lcl_row["CiastkaZC_STR"].ToString());
-                        dblSumaSM = (double)this.CALLAZA_m_ParseDouble(callaza_lcl_row["CiastkaZCSM_STR"].ToString());
+                        dblSuma = this.CALLAZA_m_ParseDouble(callaza_lcl_row["CiastkaZC_STR"].ToString());
+                        dblSumaSM = this.CALLAZA_m_ParseDouble(callaza_lcl_row["CiastkaZCSM_STR"].ToString());
                         if (callaza_a_bStorno)
                         {
                             dblSuma = -1 * dblSuma;
                             dblSumaSM = -1 * dblSumaSM;
                         }
 
-                        CALLAZA_JournalEntriesLine callaza_lcl_clsJE_1 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
-                        callaza_lcl_clsJE_1.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE_1.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE_1.CALLAZA_p_Debit = dblSuma;
+                        CALLAZA_JournalEntriesLine callaza_lcl_clsJE2Debit = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_Debit = dblSuma;
 
                         if (CALLAZA_p_AddOn.CALLAZA_p_EnableEvidenciaSM)
-                            callaza_lcl_clsJE_1.CALLAZA_p_DebitSys = dblSumaSM;
+                            callaza_lcl_clsJE2Debit.CALLAZA_p_DebitSys = dblSumaSM;
 
-                        callaza_lcl_clsJE_1.CALLAZA_p_CostingCode = callaza_lcl_row["STR"].ToString();
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode = callaza_lcl_row["STR"].ToString();
                         if (callaza_a_bProjectCodeMD2)
                         {
                             if (this.CALLAZA_p_ParentFormFDPDM != null)
                             {
-                                callaza_lcl_clsJE_1.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                                callaza_lcl_clsJE2Debit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                             }
                             else 
                                 if (this.CALLAZA_p_ParentFormFDPPM != null)
                                 {
-                                    callaza_lcl_clsJE_1.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                                    callaza_lcl_clsJE2Debit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                                 }
                         }
                         else
                         {
-                            callaza_lcl_clsJE_1.CALLAZA_p_ProjectCode = "";
+                            callaza_lcl_clsJE2Debit.CALLAZA_p_ProjectCode = "";
                         }
-                        callaza_lcl_clsJE_1.CALLAZA_p_Reference1 = callaza_a_sRef1_2;
-                        callaza_lcl_clsJE_1.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
-                        callaza_lcl_clsJE_1.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_Reference1 = callaza_a_sRef1_2;
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
 
                         callaza_lcl_sRemark = sStorno + this.callaza_i_sMemoJE2 + this.CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE_1.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
 
                         if (this.CALLAZA_p_Bussiness.CALLAZA_m_EnableBranches())
                         {
                             if (this.CALLAZA_p_ParentFormFDPDM != null)
-                                callaza_lcl_clsJE_1.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                                callaza_lcl_clsJE2Debit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                             else 
                                 if (this.CALLAZA_p_ParentFormFDPPM != null)
-                                    callaza_lcl_clsJE_1.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                                    callaza_lcl_clsJE2Debit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                         }
 
-                        callaza_lcl_clsJE.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE_1);
+                        callaza_lcl_clsJE2.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE2Debit);
                     }
 
                     // Resets the amounts after the loop, because the loop left them holding the
                     // last cost-centre row's values. The credit line needs the total.
-                    dblSuma = (double)this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMZ"].CALLAZA_p_ValueConverted);
-                    dblSumaSM = (double)this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMZS"].CALLAZA_p_ValueConverted);
+                    dblSuma = this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMZ"].CALLAZA_p_ValueConverted);
+                    dblSumaSM = this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMZS"].CALLAZA_p_ValueConverted);
                     if (callaza_a_bStorno)
                     {
                         dblSuma = -1 * dblSuma;
@@ -2066,177 +2066,177 @@ namespace CALLAZA.MAJETOK
                 }
                 else
                 {
-                    dblSuma = (double)this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMZ"].CALLAZA_p_ValueConverted);
-                    dblSumaSM = (double)this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMZS"].CALLAZA_p_ValueConverted);
+                    dblSuma = this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMZ"].CALLAZA_p_ValueConverted);
+                    dblSumaSM = this.CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_ESUMZS"].CALLAZA_p_ValueConverted);
                     if (callaza_a_bStorno)
                     {
                         dblSuma = -1 * dblSuma;
                         dblSumaSM = -1 * dblSumaSM;
                     }
 
-                    CALLAZA_JournalEntriesLine callaza_lcl_clsJE_1 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
-                    callaza_lcl_clsJE_1.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
-                    callaza_lcl_clsJE_1.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
-                    callaza_lcl_clsJE_1.CALLAZA_p_Debit = dblSuma;
+                    CALLAZA_JournalEntriesLine callaza_lcl_clsJE2Debit = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Debit);
+                    callaza_lcl_clsJE2Debit.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
+                    callaza_lcl_clsJE2Debit.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
+                    callaza_lcl_clsJE2Debit.CALLAZA_p_Debit = dblSuma;
 
                     if (CALLAZA_p_AddOn.CALLAZA_p_EnableEvidenciaSM)
-                        callaza_lcl_clsJE_1.CALLAZA_p_DebitSys = dblSumaSM;
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_DebitSys = dblSumaSM;
 
 
                     if (callaza_a_bCostingCodeMD2)
                     {
                         if (this.CALLAZA_p_ParentFormFDPDM != null)
                         {
-                            callaza_lcl_clsJE_1.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
-                            callaza_lcl_clsJE_1.CALLAZA_p_CostingCode2 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
-                            callaza_lcl_clsJE_1.CALLAZA_p_CostingCode3 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
-                            callaza_lcl_clsJE_1.CALLAZA_p_CostingCode4 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
-                            callaza_lcl_clsJE_1.CALLAZA_p_CostingCode5 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode2 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode3 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode4 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode5 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
                         }
                         else 
                             if (this.CALLAZA_p_ParentFormFDPPM != null)
                             {
-                                callaza_lcl_clsJE_1.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
+                                callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
                             }
                     }
                     else
                     {
-                        callaza_lcl_clsJE_1.CALLAZA_p_CostingCode = "";
-                        callaza_lcl_clsJE_1.CALLAZA_p_CostingCode2 = "";
-                        callaza_lcl_clsJE_1.CALLAZA_p_CostingCode3 = "";
-                        callaza_lcl_clsJE_1.CALLAZA_p_CostingCode4 = "";
-                        callaza_lcl_clsJE_1.CALLAZA_p_CostingCode5 = "";
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode = "";
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode2 = "";
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode3 = "";
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode4 = "";
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_CostingCode5 = "";
                     }
                     if (callaza_a_bProjectCodeMD2)
                     {
                         if (this.CALLAZA_p_ParentFormFDPDM != null)
                         {
-                            callaza_lcl_clsJE_1.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE2Debit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                         }
                         else 
                             if (this.CALLAZA_p_ParentFormFDPPM != null)
                             {
-                                callaza_lcl_clsJE_1.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                                callaza_lcl_clsJE2Debit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                             }
                     }
                     else
                     {
-                        callaza_lcl_clsJE_1.CALLAZA_p_ProjectCode = "";
+                        callaza_lcl_clsJE2Debit.CALLAZA_p_ProjectCode = "";
                     }
-                    callaza_lcl_clsJE_1.CALLAZA_p_Reference1 = callaza_a_sRef1_2;
-                    callaza_lcl_clsJE_1.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
-                    callaza_lcl_clsJE_1.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
+                    callaza_lcl_clsJE2Debit.CALLAZA_p_Reference1 = callaza_a_sRef1_2;
+                    callaza_lcl_clsJE2Debit.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
+                    callaza_lcl_clsJE2Debit.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
 
                     callaza_lcl_sRemark = sStorno + this.callaza_i_sMemoJE2 + this.CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
-                    callaza_lcl_clsJE_1.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
+                    callaza_lcl_clsJE2Debit.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
 
                     if (this.CALLAZA_p_Bussiness.CALLAZA_m_EnableBranches())
                     {
                         if (this.CALLAZA_p_ParentFormFDPDM != null)
-                            callaza_lcl_clsJE_1.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                            callaza_lcl_clsJE2Debit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                         else 
                             if (this.CALLAZA_p_ParentFormFDPPM != null)
-                                callaza_lcl_clsJE_1.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                                callaza_lcl_clsJE2Debit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                     }
 
-                    callaza_lcl_clsJE.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE_1);
+                    callaza_lcl_clsJE2.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE2Debit);
                 }
 
-                CALLAZA_JournalEntriesLine callaza_lcl_clsJE_2 = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
-                callaza_lcl_clsJE_2.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
-                callaza_lcl_clsJE_2.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
-                callaza_lcl_clsJE_2.CALLAZA_p_Credit = dblSuma;
+                CALLAZA_JournalEntriesLine callaza_lcl_clsJE2Credit = new CALLAZA_JournalEntriesLine(CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
+                callaza_lcl_clsJE2Credit.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EPDL1"].CALLAZA_p_Value;
+                callaza_lcl_clsJE2Credit.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EPMD1"].CALLAZA_p_Value;
+                callaza_lcl_clsJE2Credit.CALLAZA_p_Credit = dblSuma;
 
 				if (CALLAZA_p_AddOn.CALLAZA_p_EnableEvidenciaSM)
-                	callaza_lcl_clsJE_2.CALLAZA_p_CreditSys = dblSumaSM;
+                	callaza_lcl_clsJE2Credit.CALLAZA_p_CreditSys = dblSumaSM;
 
                 if (callaza_a_bCostingCodeDAL2)
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_lcl_clsJE_2.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE_2.CALLAZA_p_CostingCode2 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE_2.CALLAZA_p_CostingCode3 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE_2.CALLAZA_p_CostingCode4 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
-                        callaza_lcl_clsJE_2.CALLAZA_p_CostingCode5 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode2 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode3 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode4 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode5 = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
                     }
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
                         {
-                            callaza_lcl_clsJE_2.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
                         }
                 }
                 else
                 {
-                    callaza_lcl_clsJE_2.CALLAZA_p_CostingCode = "";
-                    callaza_lcl_clsJE_2.CALLAZA_p_CostingCode2 = "";
-                    callaza_lcl_clsJE_2.CALLAZA_p_CostingCode3 = "";
-                    callaza_lcl_clsJE_2.CALLAZA_p_CostingCode4 = "";
-                    callaza_lcl_clsJE_2.CALLAZA_p_CostingCode5 = "";
+                    callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode = "";
+                    callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode2 = "";
+                    callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode3 = "";
+                    callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode4 = "";
+                    callaza_lcl_clsJE2Credit.CALLAZA_p_CostingCode5 = "";
                 }
                 if (callaza_a_bProjectCodeDAL2)
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_lcl_clsJE_2.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE2Credit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                     }
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
                         {
-                            callaza_lcl_clsJE_2.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE2Credit.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                         }
                 }
                 else
                 {
-                    callaza_lcl_clsJE_2.CALLAZA_p_ProjectCode = "";
+                    callaza_lcl_clsJE2Credit.CALLAZA_p_ProjectCode = "";
                 }
-                callaza_lcl_clsJE_2.CALLAZA_p_Reference1 = callaza_a_sRef1_2;
-                callaza_lcl_clsJE_2.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
-                callaza_lcl_clsJE_2.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
+                callaza_lcl_clsJE2Credit.CALLAZA_p_Reference1 = callaza_a_sRef1_2;
+                callaza_lcl_clsJE2Credit.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
+                callaza_lcl_clsJE2Credit.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
 
                 callaza_lcl_sRemark = sStorno + this.callaza_i_sMemoJE2 + this.CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
-                callaza_lcl_clsJE_2.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
+                callaza_lcl_clsJE2Credit.CALLAZA_p_LineMemo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
 
                 if (this.CALLAZA_p_Bussiness.CALLAZA_m_EnableBranches())
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
-                        callaza_lcl_clsJE_2.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                        callaza_lcl_clsJE2Credit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
-                            callaza_lcl_clsJE_2.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                            callaza_lcl_clsJE2Credit.CALLAZA_p_BPLID = this.CALLAZA_m_ParseInt(this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                 }
 
-                callaza_lcl_clsJE.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE_2);
+                callaza_lcl_clsJE2.CALLAZA_m_JournalEntriesLineAdd(callaza_lcl_clsJE2Credit);
 
-                callaza_lcl_clsJE.CALLAZA_p_ReferenceDate = CALLAZA_m_ParseDateTime(callaza_a_sDatum);
-                callaza_lcl_clsJE.CALLAZA_p_TaxDate = callaza_lcl_clsJE.CALLAZA_p_ReferenceDate;
+                callaza_lcl_clsJE2.CALLAZA_p_ReferenceDate = CALLAZA_m_ParseDateTime(callaza_a_sDatum);
+                callaza_lcl_clsJE2.CALLAZA_p_TaxDate = callaza_lcl_clsJE2.CALLAZA_p_ReferenceDate;
 
                 if (callaza_a_iSeries != 0)
-                    callaza_lcl_clsJE.CALLAZA_p_Series = callaza_a_iSeries;
+                    callaza_lcl_clsJE2.CALLAZA_p_Series = callaza_a_iSeries;
 
-                callaza_lcl_clsJE.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
+                callaza_lcl_clsJE2.CALLAZA_p_Reference2 = this.callaza_i_sInternyDoklad;
                 if (callaza_a_bProjectCodeMD2 | callaza_a_bProjectCodeDAL2)
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_lcl_clsJE.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                        callaza_lcl_clsJE2.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                     }
                     else 
                         if (this.CALLAZA_p_ParentFormFDPPM != null)
                         {
-                            callaza_lcl_clsJE.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                            callaza_lcl_clsJE2.CALLAZA_p_ProjectCode = this.CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                         }
                 }
                 else
                 {
-                    callaza_lcl_clsJE.CALLAZA_p_ProjectCode = "";
+                    callaza_lcl_clsJE2.CALLAZA_p_ProjectCode = "";
                 }
-                callaza_lcl_clsJE.CALLAZA_p_Reference = callaza_a_sRef1_2;
-                callaza_lcl_clsJE.CALLAZA_p_Reference3 = callaza_a_sRef3;
+                callaza_lcl_clsJE2.CALLAZA_p_Reference = callaza_a_sRef1_2;
+                callaza_lcl_clsJE2.CALLAZA_p_Reference3 = callaza_a_sRef3;
                 callaza_lcl_sRemark = sStorno + this.callaza_i_sMemoJE2 + this.CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
-                callaza_lcl_clsJE.CALLAZA_p_Memo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
+                callaza_lcl_clsJE2.CALLAZA_p_Memo = callaza_lcl_sRemark.Substring(0, Math.Min(callaza_lcl_sRemark.Length, 50));
 
-                callaza_lcl_clsJE.CALLAZA_m_JournalEntriesAdd(callaza_lcl_clsJE);
+                callaza_lcl_clsJE2.CALLAZA_m_JournalEntriesAdd(callaza_lcl_clsJE2);
             }
         }
 
@@ -2331,11 +2331,11 @@ namespace CALLAZA.MAJETOK
 
             try
             {
-                string sSelectZaduProsim = this.callaza_i_sDM_SelectKontrolaZauctovaniaVyradenia.Replace("callaza_parameter1", this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
-                sSelectZaduProsim = sSelectZaduProsim.Replace("callaza_parameter2", this.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value);
-                sSelectZaduProsim = sSelectZaduProsim.Replace("callaza_parameter3", this.callaza_i_sPriznakPohybu);
+                string sSelectKontrolaZauctovaniaVyradenia = this.callaza_i_sDM_SelectKontrolaZauctovaniaVyradenia.Replace("callaza_parameter1", this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value);
+                sSelectKontrolaZauctovaniaVyradenia = sSelectKontrolaZauctovaniaVyradenia.Replace("callaza_parameter2", this.CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value);
+                sSelectKontrolaZauctovaniaVyradenia = sSelectKontrolaZauctovaniaVyradenia.Replace("callaza_parameter3", this.callaza_i_sPriznakPohybu);
 
-                callaza_lcl_clsDataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(sSelectZaduProsim);
+                callaza_lcl_clsDataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(sSelectKontrolaZauctovaniaVyradenia);
 
                 if (callaza_lcl_clsDataSupply.CALLAZA_p_Rows.Count > 0)
                 {
@@ -2961,20 +2961,20 @@ namespace CALLAZA.MAJETOK
 		{
 			if (this.CALLAZA_p_IDPohyb != "")
 			{
-				CALLAZA_Matrix callaza_lcl_clsMatrix1 = this.CALLAZA_p_Matrixes["CALLAZA_MDOK"];
-				CALLAZA_Matrix callaza_lcl_clsMatrix2 = this.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
+				CALLAZA_Matrix callaza_lcl_clsMatrixDoklady = this.CALLAZA_p_Matrixes["CALLAZA_MDOK"];
+				CALLAZA_Matrix callaza_lcl_clsMatrixPolozky = this.CALLAZA_p_Matrixes["CALLAZA_MDOKP"];
 
 				this.CALLAZA_p_SboForm.Freeze(true);
 
-				callaza_lcl_clsMatrix2.CALLAZA_m_Clear();
-				callaza_lcl_clsMatrix1.CALLAZA_m_Clear();
+				callaza_lcl_clsMatrixPolozky.CALLAZA_m_Clear();
+				callaza_lcl_clsMatrixDoklady.CALLAZA_m_Clear();
 
                 //SELECT POLOZKY
                 string sSelectDoklady = this.callaza_i_sDM_SelectDoklady.Replace("callaza_parameter", this.CALLAZA_p_IDPohyb);
-			    callaza_lcl_clsMatrix1.CALLAZA_m_SetMatrixFromDataSupply(sSelectDoklady);
+			    callaza_lcl_clsMatrixDoklady.CALLAZA_m_SetMatrixFromDataSupply(sSelectDoklady);
 				this.CALLAZA_p_Bussiness.CALLAZA_m_PridajKodMenyColumns("CALLAZA_MDOK", this.CALLAZA_p_Matrixes, ref this.callaza_i_aCols, this.callaza_i_iAccuracy, this.callaza_i_bDisplayCurrencyontheRight);
-			    callaza_lcl_clsMatrix1.CALLAZA_m_SelectionModeAuto();
-				callaza_lcl_clsMatrix1.CALLAZA_m_Update();
+			    callaza_lcl_clsMatrixDoklady.CALLAZA_m_SelectionModeAuto();
+				callaza_lcl_clsMatrixDoklady.CALLAZA_m_Update();
 
                 this.CALLAZA_p_SboForm.Freeze(false);
 			}
@@ -3251,30 +3251,30 @@ namespace CALLAZA.MAJETOK
 				    //Pomocne premenne pre select
 				    string callaza_lcl_sSelect = "";
 				    string callaza_lcl_sSelectTemp = "";
-                    string callaza_lcl_sSelectTemp2 = "";
+                    string callaza_lcl_sUnion = "";
 					
 				    for (int i = 0; i < (callaza_lcl_arrItems.Length / 2); i += 1)
 				    {
 					    if (callaza_lcl_hsfChange.ContainsKey(callaza_lcl_arrItems[i, 1]))
 					    {
-						    callaza_lcl_sSelectTemp = callaza_lcl_sSelectTemp2 + this.callaza_i_sDM_SelectAcctCodePreSegmentovane.Replace("callaza_ItemINValue", this.CALLAZA_p_Items[callaza_lcl_arrItems[i, 1]].CALLAZA_p_Value.Replace("'", "''"));
+						    callaza_lcl_sSelectTemp = callaza_lcl_sUnion + this.callaza_i_sDM_SelectAcctCodePreSegmentovane.Replace("callaza_ItemINValue", this.CALLAZA_p_Items[callaza_lcl_arrItems[i, 1]].CALLAZA_p_Value.Replace("'", "''"));
 						    callaza_lcl_sSelectTemp = callaza_lcl_sSelectTemp.Replace("callaza_ItemUIDOut", callaza_lcl_arrItems[i, 0]);
 						    callaza_lcl_sSelect = callaza_lcl_sSelect + callaza_lcl_sSelectTemp;
-                            callaza_lcl_sSelectTemp2 = " UNION ";
+                            callaza_lcl_sUnion = " UNION ";
 					    }
 				    }
 					
-				    System.Data.DataTable callaza_lcl_dtTemp = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(callaza_lcl_sSelect);  
+				    System.Data.DataTable callaza_lcl_dtAcctCode = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(callaza_lcl_sSelect);  
 					
-                    if (callaza_lcl_dtTemp != null)
+                    if (callaza_lcl_dtAcctCode != null)
 				    {
-					    if (callaza_lcl_dtTemp.Rows.Count == callaza_lcl_hsfChange.Count)
+					    if (callaza_lcl_dtAcctCode.Rows.Count == callaza_lcl_hsfChange.Count)
 					    {
 						    for (int i = 0; i < (callaza_lcl_arrItems.Length / 2); i += 1)
 						    {
 							    if (callaza_lcl_hsfChange.ContainsKey(callaza_lcl_arrItems[i, 1]))
 							    {
-								    this.CALLAZA_p_Items[callaza_lcl_arrItems[i, 0]].CALLAZA_p_Value = callaza_lcl_dtTemp.Select("ItemUID='" + callaza_lcl_arrItems[i, 0] + "'")[0]["AcctCode"].ToString();
+								    this.CALLAZA_p_Items[callaza_lcl_arrItems[i, 0]].CALLAZA_p_Value = callaza_lcl_dtAcctCode.Select("ItemUID='" + callaza_lcl_arrItems[i, 0] + "'")[0]["AcctCode"].ToString();
 							    }
 						    }
 
@@ -3437,14 +3437,14 @@ namespace CALLAZA.MAJETOK
 				// One insert fragment is added per cost-centre row, each separated by a newline.
 				// The header template 01 is placed in front, and everything runs as a single
 				// command.
-				foreach (DataRow item in this.callaza_i_dtZostatkovaCenaPomerna.Rows)
+				foreach (DataRow drStredisko in this.callaza_i_dtZostatkovaCenaPomerna.Rows)
 				{
                     sInsertData = sInsertData + "\r\n" + this.callaza_i_sInsertRozpisUctovaniaNaStrediska02.Replace("callaza_IdKarty", this.callaza_i_sIDMajetok);
                     sInsertData = sInsertData.Replace("callaza_IdPohybu", this.callaza_i_sIDPohyb);
-                    sInsertData = sInsertData.Replace("callaza_stredisko", item["STR"].ToString());
-                    sInsertData = sInsertData.Replace("callaza_koeficient", item["Koef"].ToString());
-                    sInsertData = sInsertData.Replace("callaza_CiastkaZC_STR", item["CiastkaZC_STR"].ToString());
-                    sInsertData = sInsertData.Replace("callaza_CiastkaZCSM_STR", item["CiastkaZCSM_STR"].ToString());
+                    sInsertData = sInsertData.Replace("callaza_stredisko", drStredisko["STR"].ToString());
+                    sInsertData = sInsertData.Replace("callaza_koeficient", drStredisko["Koef"].ToString());
+                    sInsertData = sInsertData.Replace("callaza_CiastkaZC_STR", drStredisko["CiastkaZC_STR"].ToString());
+                    sInsertData = sInsertData.Replace("callaza_CiastkaZCSM_STR", drStredisko["CiastkaZCSM_STR"].ToString());
                 }
 
                 this.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(this.callaza_i_sInsertRozpisUctovaniaNaStrediska01 + sInsertData);
