@@ -207,8 +207,8 @@ namespace CALLAZA.MAJETOK {
                   CALLAZA_m_StornoPohybu();
                   break;
             }
-         } catch (Exception callaza_a_ex) {
-            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox((callaza_a_ex.Message), 1, "", "", "");
+         } catch (Exception ex) {
+            this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox((ex.Message), 1, "", "", "");
          } finally {
             base.CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent);
          }
@@ -329,10 +329,10 @@ namespace CALLAZA.MAJETOK {
                      this.CALLAZA_p_Items["CALLAZA_EKURZ"].CALLAZA_p_ValueConverted = l_clsDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["CALLAZA_EKURZ"].CALLAZA_p_Value;
                   }
 
-                  String l_callazaValue = "";
-                  CALLAZA_RecordResult l_clsRecordResult = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, out l_callazaValue, null, null);
+                  String l_sPrimaryKey = "";
+                  CALLAZA_RecordResult l_clsRecordResult = this.CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(this.callaza_i_sUserTableName, out l_sPrimaryKey, null, null);
                   if (!l_clsRecordResult.CALLAZA_p_IsError) {
-                     this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = l_callazaValue;
+                     this.CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = l_sPrimaryKey;
                   } else {
                      this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(l_clsRecordResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                   }
@@ -363,23 +363,23 @@ namespace CALLAZA.MAJETOK {
 
                CALLAZA_m_SetItemsEnablePocetObdobi();
 
-               bool l_Enable = false;
+               bool l_bVisible = false;
                if (this.CALLAZA_p_Items["CALLAZA_CUP"].CALLAZA_p_Value == "3") {
-                  l_Enable = true;
+                  l_bVisible = true;
                }
 
-               this.CALLAZA_p_Items["CALLAZA_LUP"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_CUP"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_LUPR"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_EUPR1"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_EUPR2"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_LCOD"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_LCDO"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_ECOOD"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_ECODO"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_HZPO"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_LUPOD"].CALLAZA_p_SboItem.Visible = l_Enable;
-               this.CALLAZA_p_Items["CALLAZA_EUPOD"].CALLAZA_p_SboItem.Visible = l_Enable;
+               this.CALLAZA_p_Items["CALLAZA_LUP"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_CUP"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_LUPR"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_EUPR1"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_EUPR2"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_LCOD"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_LCDO"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_ECOOD"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_ECODO"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_HZPO"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_LUPOD"].CALLAZA_p_SboItem.Visible = l_bVisible;
+               this.CALLAZA_p_Items["CALLAZA_EUPOD"].CALLAZA_p_SboItem.Visible = l_bVisible;
 
                this.CALLAZA_p_SboForm.Mode = SAPbouiCOM.BoFormMode.fm_OK_MODE;
             }
@@ -516,9 +516,9 @@ namespace CALLAZA.MAJETOK {
             aParam.Add(callaza_a_sPrepocetOdpisov);
             aParam.Add(CALLAZA_m_ParseInt(CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value));
             retVal = this.CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_VypocetNaKarte" ,aParam);
-         } catch (Exception callaza_a_ex) {
+         } catch (Exception ex) {
             retVal = new CALLAZA_ResultSP();
-            retVal.CALLAZA_p_ErrorMsg = callaza_a_ex.Message;
+            retVal.CALLAZA_p_ErrorMsg = ex.Message;
          }
          return retVal;
       }
@@ -833,9 +833,9 @@ namespace CALLAZA.MAJETOK {
             ArrayList param = new ArrayList();
             param.Add(l_sDatumPoriadzovaniaNaKartu);
             param.Add("1");
-            CALLAZA_ResultSP l_clsRR = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DajUdaje", param);
-            if (!l_clsRR.CALLAZA_p_IsError && !l_clsRR.CALLAZA_p_IsResultTableNullRows) {
-               l_dtDatumKonObd = CALLAZA_m_ParseDateTime(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(l_clsRR.CALLAZA_p_ResultTable.Rows[0]["DatumKonObdobia"].ToString()));
+            CALLAZA_ResultSP l_clsRS = this.CALLAZA_p_AddOn.CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_DajUdaje", param);
+            if (!l_clsRS.CALLAZA_p_IsError && !l_clsRS.CALLAZA_p_IsResultTableNullRows) {
+               l_dtDatumKonObd = CALLAZA_m_ParseDateTime(this.CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(l_clsRS.CALLAZA_p_ResultTable.Rows[0]["DatumKonObdobia"].ToString()));
 
                if (l_dtDatumPohybu < l_dtDatumPoriadzovaniaNaKartu) {
                   callaza_a_sErrorMessage = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_OverenieDatumuNaRokObstarania_03");
@@ -873,7 +873,7 @@ namespace CALLAZA.MAJETOK {
                   }
                }
             } else {
-               this.CALLAZA_p_SboApplication.MessageBox(l_clsRR.CALLAZA_p_ErrorDescription, 1, "", "", "");
+               this.CALLAZA_p_SboApplication.MessageBox(l_clsRS.CALLAZA_p_ErrorDescription, 1, "", "", "");
             }
          }  catch (Exception ex) {
             callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_OverenieDatumuNaRokObstarania :: " + ex.Message;
@@ -1245,17 +1245,17 @@ namespace CALLAZA.MAJETOK {
          Boolean retVal = false;
          callaza_a_sErrorMessage = "";
 
-         System.Collections.Hashtable l_clsH = new System.Collections.Hashtable();
+         System.Collections.Hashtable l_hAccts = new System.Collections.Hashtable();
          string[,] l_aFaktickeUcty = new string[,] { {"CALLAZA_EMD1", "CALLAZA_EMD"}, 
                                                               {"CALLAZA_EDAL1", "CALLAZA_EDAL"} };
          try {
             for (int l_iIT = 0; l_iIT < (l_aFaktickeUcty.Length / 2); l_iIT++) {
                this.CALLAZA_p_Items[l_aFaktickeUcty[l_iIT, 0]].CALLAZA_p_Value = "";
                if (this.CALLAZA_p_Items[l_aFaktickeUcty[l_iIT, 1]].CALLAZA_p_Mandatory) {
-                  l_clsH.Add(l_aFaktickeUcty[l_iIT, 1], "");
+                  l_hAccts.Add(l_aFaktickeUcty[l_iIT, 1], "");
                }
             }
-            if (l_clsH.Count>0) {
+            if (l_hAccts.Count>0) {
                if (this.CALLAZA_p_AddOn.CALLAZA_p_EnableAccountSegmentation){
                   string l_sSelect = this.callaza_i_sDM_SelectAcctCodePreSegmentovane.Replace("callaza_ActSep", this.CALLAZA_p_AddOn.CALLAZA_p_AccountSegmentsSeparator);
 
@@ -1263,7 +1263,7 @@ namespace CALLAZA.MAJETOK {
                   string l_sSelectTemp = "";
                   string l_sUnion = "";
                   for (int l_iIT = 0; l_iIT < (l_aFaktickeUcty.Length / 2); l_iIT++) {
-                     if (l_clsH.ContainsKey(l_aFaktickeUcty[l_iIT, 1])) {
+                     if (l_hAccts.ContainsKey(l_aFaktickeUcty[l_iIT, 1])) {
                         l_sSelectTemp = l_sUnion + l_sSelect.Replace("callaza_ItemINValue", (this.CALLAZA_p_Items[l_aFaktickeUcty[l_iIT, 1]].CALLAZA_p_Value ?? "").Replace("'", "''"));
                         l_sSelectTemp = l_sSelectTemp.Replace("callaza_ItemUIDOut", l_aFaktickeUcty[l_iIT, 0]);
                         l_sSelectComplete = l_sSelectComplete + l_sSelectTemp;
@@ -1274,10 +1274,10 @@ namespace CALLAZA.MAJETOK {
                   DataTable l_clsDataTable = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataTable(l_sSelectComplete);
 
                   if (l_clsDataTable != null) {
-                     if (l_clsDataTable.Rows.Count == l_clsH.Count)
+                     if (l_clsDataTable.Rows.Count == l_hAccts.Count)
                      {
                         for (int l_iIT = 0; l_iIT < (l_aFaktickeUcty.Length / 2); l_iIT++) {
-                           if (l_clsH.ContainsKey(l_aFaktickeUcty[l_iIT, 1])) {
+                           if (l_hAccts.ContainsKey(l_aFaktickeUcty[l_iIT, 1])) {
                               this.CALLAZA_p_Items[l_aFaktickeUcty[l_iIT, 0]].CALLAZA_p_Value = l_clsDataTable.Select("ItemUID='" + l_aFaktickeUcty[l_iIT, 0] + "'")[0]["AcctCode"].ToString();
                            }
                         }
@@ -1377,13 +1377,13 @@ namespace CALLAZA.MAJETOK {
       }
 
       bool CALLAZA_m_KontrolaDatumuOdpisov(out string callaza_a_sErrorMessage) {
-         bool retVal = false;
-         bool retVal2 = false;
+         bool l_bUctovnyOK = false;
+         bool l_bDanovyOK = false;
          
          callaza_a_sErrorMessage = "";
          CALLAZA.Base.DataSupply.CALLAZA_DataSupply l_clsDataSupply = null;
-         string tmp = "";
-         string strODpis = "";
+         string l_sErrText = "";
+         string l_sSeparator = "";
          try {
             string l_DatumPohybu = this.CALLAZA_p_Items["CALLAZA_EDPOH"].CALLAZA_p_ValueConverted;
             string l_rok, mesiac;
@@ -1404,18 +1404,18 @@ namespace CALLAZA.MAJETOK {
 
                 if (mesiac != "" && mesiac != "0" && l_rok != "" && l_rok != "0") {
                     if (l_rok == l_sRok && System.Convert.ToInt16(mesiac) < System.Convert.ToInt16(l_sMesiac) || (System.Convert.ToInt16(l_rok) < System.Convert.ToInt16(l_sRok))) {
-                        retVal = true;
+                        l_bUctovnyOK = true;
                     } else {
-                        tmp = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_01");
-                        tmp = tmp.Replace("%par1%", l_sMesiac);
-                        tmp = tmp.Replace("%par2%", l_sRok);
-                        tmp = tmp.Replace("%par3%", mesiac);
-                        tmp = tmp.Replace("%par4%", l_rok);
-                        callaza_a_sErrorMessage = callaza_a_sErrorMessage + strODpis + tmp;
-                        strODpis = "\r\n\r\n";
+                        l_sErrText = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_01");
+                        l_sErrText = l_sErrText.Replace("%par1%", l_sMesiac);
+                        l_sErrText = l_sErrText.Replace("%par2%", l_sRok);
+                        l_sErrText = l_sErrText.Replace("%par3%", mesiac);
+                        l_sErrText = l_sErrText.Replace("%par4%", l_rok);
+                        callaza_a_sErrorMessage = callaza_a_sErrorMessage + l_sSeparator + l_sErrText;
+                        l_sSeparator = "\r\n\r\n";
                     }
                 } else {
-                    retVal = true;
+                    l_bUctovnyOK = true;
                 }
             }
             l_clsDataSupply = this.CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(this.callaza_i_sSelectKontrolaDanovychOdpisov);
@@ -1427,18 +1427,18 @@ namespace CALLAZA.MAJETOK {
 
                 if (mesiac != "" && mesiac != "0" && l_rok != "" && l_rok != "0") {
                     if (l_rok == l_sRok && System.Convert.ToInt16(mesiac) < System.Convert.ToInt16(l_sMesiac) || (System.Convert.ToInt16(l_rok) < System.Convert.ToInt16(l_sRok))) {
-                        retVal2 = true;
+                        l_bDanovyOK = true;
                     } else {
-                        tmp = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_02");
-                        tmp = tmp.Replace("%par1%", l_sMesiac);
-                        tmp = tmp.Replace("%par2%", l_sRok);
-                        tmp = tmp.Replace("%par3%", mesiac);
-                        tmp = tmp.Replace("%par4%", l_rok);
-                        callaza_a_sErrorMessage = callaza_a_sErrorMessage + strODpis + tmp;
-                        strODpis = "\r\n\r\n";
+                        l_sErrText = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_02");
+                        l_sErrText = l_sErrText.Replace("%par1%", l_sMesiac);
+                        l_sErrText = l_sErrText.Replace("%par2%", l_sRok);
+                        l_sErrText = l_sErrText.Replace("%par3%", mesiac);
+                        l_sErrText = l_sErrText.Replace("%par4%", l_rok);
+                        callaza_a_sErrorMessage = callaza_a_sErrorMessage + l_sSeparator + l_sErrText;
+                        l_sSeparator = "\r\n\r\n";
                     }
                } else {
-                 retVal2 = true;
+                 l_bDanovyOK = true;
                }
             }
             
@@ -1449,7 +1449,7 @@ namespace CALLAZA.MAJETOK {
                l_clsDataSupply.Dispose();
             }
          }
-         return (retVal && retVal2);
+         return (l_bUctovnyOK && l_bDanovyOK);
       }
 
       private Boolean CALLAZA_m_ArchivaciaUdajov() {
