@@ -554,12 +554,12 @@ namespace CALLAZA.MAJETOK
                             CALLAZA_p_Items["CALLAZA_EKURZ"].CALLAZA_p_ValueConverted = callaza_i_dtUdajeKarty.Rows[0]["CALLAZA_EKURZ"].ToString();
                         }
 
-                        string sErrorDescription = "";
-                        CALLAZA_RecordResult clsRecordResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out sErrorDescription, null, null);
+                        string sUserTablePrimaryKey = "";
+                        CALLAZA_RecordResult clsRecordResult = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordEstablish(callaza_i_sUserTableName, out sUserTablePrimaryKey, null, null);
 
                         if (!clsRecordResult.CALLAZA_p_IsError)
                         {
-                            CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = sErrorDescription;
+                            CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value = sUserTablePrimaryKey;
                         }
                         else
                         {
@@ -1174,12 +1174,12 @@ namespace CALLAZA.MAJETOK
                 if (clsDataSupply.CALLAZA_p_Rows.Count > 0)
                 {
                     string sSumaPohybu = clsDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value;
-                    float dSumaPohybu = CALLAZA_m_ParseFloat(sSumaPohybu);
+                    float fSumaPohybu = CALLAZA_m_ParseFloat(sSumaPohybu);
 
                     string cSumaDokladov = CALLAZA_p_Items["CALLAZA_ESUMA"].CALLAZA_p_ValueConverted;
                     float fSumaDokladov = CALLAZA_m_ParseFloat(cSumaDokladov);
 
-                    float fVyslednaSuma = dSumaPohybu - fSumaDokladov;
+                    float fVyslednaSuma = fSumaPohybu - fSumaDokladov;
                     string cVyslednaSuma = fVyslednaSuma.ToString();
                     cVyslednaSuma = CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSqlToSap(cVyslednaSuma);
 
@@ -1203,7 +1203,7 @@ namespace CALLAZA.MAJETOK
         }
         private bool CALLAZA_m_OvereniePlatnostiDatumu(out string callaza_a_sErrorMessage)
         {
-            bool callaza_a_bVyslednyStav = false;
+            bool blVyslednyStav = false;
             callaza_a_sErrorMessage = "";
             CALLAZA_DataSupply clsDataSupply = null;
             try
@@ -1222,7 +1222,7 @@ namespace CALLAZA.MAJETOK
                     }
                     else if (sPlatnostDatumu == "1")
                     {
-                        callaza_a_bVyslednyStav = true;
+                        blVyslednyStav = true;
                     }
                 }
             }
@@ -1235,21 +1235,21 @@ namespace CALLAZA.MAJETOK
                 if (clsDataSupply != null) { clsDataSupply.Dispose(); }
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
         private bool CALLAZA_m_OverenieDatumovPohybov(out string callaza_a_sErrorMessage, bool callaza_a_bOverDatumPohybu)
         {
-            bool callaza_a_bVyslednyStav = false;
+            bool blVyslednyStav = false;
             callaza_a_sErrorMessage = "";
             CALLAZA_DataSupply clsDataSupply = null;
             try
             {
                 string sDatumPohybu = CALLAZA_p_DatumPohybu;
 
-                string sMaterialID = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_IDMajetok.ToString();
+                string sMajetokID = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_IDMajetok.ToString();
                 string sUserTablePrimaryKey = callaza_i_sIDPohyb.ToString()!=""? callaza_i_sIDPohyb.ToString():"-1";
 
-                string sSql = callaza_i_sDM_SelectMaximalnyDatumPohybov.Replace("callaza_parameter1", sMaterialID);
+                string sSql = callaza_i_sDM_SelectMaximalnyDatumPohybov.Replace("callaza_parameter1", sMajetokID);
                 sSql = sSql.Replace("callaza_parameter2", sUserTablePrimaryKey);
 
                 clsDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(sSql);
@@ -1269,7 +1269,7 @@ namespace CALLAZA.MAJETOK
 
                             if (dMaximalnyDatumPohybu <= dMinimalnyDatumPohybu)
                             {
-                                callaza_a_bVyslednyStav = true;
+                                blVyslednyStav = true;
                             }
                             else
                             {
@@ -1278,7 +1278,7 @@ namespace CALLAZA.MAJETOK
                         }
                         else
                         {
-                            callaza_a_bVyslednyStav = true;
+                            blVyslednyStav = true;
                         }
                     }
                     else
@@ -1296,11 +1296,11 @@ namespace CALLAZA.MAJETOK
                 if (clsDataSupply != null) { clsDataSupply.Dispose(); }
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
         private bool CALLAZA_m_OverenieDatumuNaRokObstarania(out string callaza_a_sErrorMessage)
         {
-            bool callaza_a_bVyslednyStav = false;
+            bool blVyslednyStav = false;
             try
             {
                 callaza_a_sErrorMessage = "";
@@ -1331,7 +1331,7 @@ namespace CALLAZA.MAJETOK
                     {
                         if ((sTypTechnZhodnotenia == "K") || (sTypTechnZhodnotenia == "L"))
                         {
-                            callaza_a_bVyslednyStav = true;
+                            blVyslednyStav = true;
                         }
                         else
                         {
@@ -1342,7 +1342,7 @@ namespace CALLAZA.MAJETOK
                     {
                         if ((sTypTechnZhodnotenia == "U") || (sTypTechnZhodnotenia == "K"))
                         {
-                            callaza_a_bVyslednyStav = true;
+                            blVyslednyStav = true;
                         }
                         else
                         {
@@ -1360,11 +1360,11 @@ namespace CALLAZA.MAJETOK
                 callaza_a_sErrorMessage = CALLAZA_p_FormName + ".CALLAZA_m_OverenieDatumuNaRokObstarania :: " + exc.Message;
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
         private bool CALLAZA_m_OverenieRozne(out string callaza_a_sErrorMessage, string callaza_a_sTyp)
         {
-            bool callaza_a_bVyslednyStav = false;
+            bool blVyslednyStav = false;
             callaza_a_sErrorMessage = "";
 
             CALLAZA_DataSupply clsDataSupply = null;
@@ -1381,11 +1381,11 @@ namespace CALLAZA.MAJETOK
 
                         if (clsDataSupply.CALLAZA_p_Rows.Count > 0)
                         {
-                            int sPocetObdobiPoOdpisoch = CALLAZA_m_ParseInt(CALLAZA_p_Items["CALLAZA_EUPR2"].CALLAZA_p_ValueConverted);
+                            int iPocetObdobiZadany = CALLAZA_m_ParseInt(CALLAZA_p_Items["CALLAZA_EUPR2"].CALLAZA_p_ValueConverted);
                             int iPocetObdobiPoOdpisoch = CALLAZA_m_ParseInt(clsDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["PocetObdobiZost"].CALLAZA_p_Value);
 
 
-                            if (sPocetObdobiPoOdpisoch < iPocetObdobiPoOdpisoch)
+                            if (iPocetObdobiZadany < iPocetObdobiPoOdpisoch)
                             {
                                 callaza_a_sErrorMessage = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_OverenieRozne_01");
                                 callaza_a_sErrorMessage = callaza_a_sErrorMessage.Replace("%par1%", clsDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["PocetObdobiZost"].CALLAZA_p_Value);
@@ -1393,13 +1393,13 @@ namespace CALLAZA.MAJETOK
                             }
                             else
                             {
-                                callaza_a_bVyslednyStav = true;
+                                blVyslednyStav = true;
                             }
                         }
                     }
                     else
                     {
-                        callaza_a_bVyslednyStav = true;
+                        blVyslednyStav = true;
                     }
                 }
             }
@@ -1412,11 +1412,11 @@ namespace CALLAZA.MAJETOK
                 if (clsDataSupply != null) { clsDataSupply.Dispose(); }
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
         private bool CALLAZA_m_KontrolaHraniceTechZhodnotenia(out string callaza_a_sErrorMessage)
         {
-            bool callaza_a_bVyslednyStav = false;
+            bool blVyslednyStav = false;
             callaza_a_sErrorMessage = "";
             CALLAZA_DataSupply clsDataSupply = null;
             try
@@ -1442,7 +1442,7 @@ namespace CALLAZA.MAJETOK
                         }
                         else
                         {
-                            callaza_a_bVyslednyStav = true;
+                            blVyslednyStav = true;
                         }
                     }
                     else if (sTypTechZhodnotenia == "K")
@@ -1454,7 +1454,7 @@ namespace CALLAZA.MAJETOK
                         }
                         else
                         {
-                            callaza_a_bVyslednyStav = true;
+                            blVyslednyStav = true;
                         }
                     }
                 }
@@ -1468,7 +1468,7 @@ namespace CALLAZA.MAJETOK
                 if (clsDataSupply != null) { clsDataSupply.Dispose(); }
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
 
         private bool CALLAZA_m_ArchivaciaUdajov()
@@ -1513,7 +1513,7 @@ namespace CALLAZA.MAJETOK
         }
         private bool CALLAZA_m_ZmenaUdajov()
         {
-            bool callaza_a_bVyslednyStav = false;
+            bool blVyslednyStav = false;
             CALLAZA_DataSupply clsDataSupply = null;
 
             try
@@ -1541,7 +1541,7 @@ namespace CALLAZA.MAJETOK
                         }
                         else
                         {
-                            callaza_a_bVyslednyStav = true;
+                            blVyslednyStav = true;
                         }
                     }
                     else if ((CALLAZA_p_Items["CALLAZA_CUP"].CALLAZA_p_Value == "3" && CALLAZA_p_Items["CALLAZA_HZPO"].CALLAZA_p_Value == "Y") && (CALLAZA_p_Items["CALLAZA_EUPR1"].CALLAZA_p_Value != CALLAZA_p_Items["CALLAZA_EUPR2"].CALLAZA_p_Value))
@@ -1557,12 +1557,12 @@ namespace CALLAZA.MAJETOK
                         }
                         else
                         {
-                            callaza_a_bVyslednyStav = true;
+                            blVyslednyStav = true;
                         }
                     }
                     else
                     {
-                        callaza_a_bVyslednyStav = true;
+                        blVyslednyStav = true;
                     }
                 }
             }
@@ -1575,7 +1575,7 @@ namespace CALLAZA.MAJETOK
                 if (clsDataSupply != null) { clsDataSupply.Dispose(); }
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
 
         private void CALLAZA_m_HandleComboCPSP(string callaza_a_sItemUID, bool callaza_a_bItemChanged)
@@ -1964,7 +1964,7 @@ namespace CALLAZA.MAJETOK
 
         private bool CALLAZA_m_ExistPohybTechZhodnotenie(out string callaza_a_sErrorMessage)
         {
-            bool callaza_a_bVyslednyStav = false;
+            bool blVyslednyStav = false;
             callaza_a_sErrorMessage = "";
             CALLAZA_DataSupply clsDataSupply = null;
             try
@@ -1976,7 +1976,7 @@ namespace CALLAZA.MAJETOK
                 {
                     if (clsDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value != "0")
                     {
-                        callaza_a_bVyslednyStav = true;
+                        blVyslednyStav = true;
                     }
                     else
                     {
@@ -1993,11 +1993,11 @@ namespace CALLAZA.MAJETOK
                 if (clsDataSupply != null) { clsDataSupply.Dispose(); }
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
         private bool CALLAZA_m_JeZauctovanieTechZhodnotenie(out string callaza_a_sErrorMessage)
         {
-            bool callaza_a_bVyslednyStav = true;
+            bool blVyslednyStav = true;
             callaza_a_sErrorMessage = "";
             CALLAZA_DataSupply clsDataSupply = null;
             try
@@ -2010,7 +2010,7 @@ namespace CALLAZA.MAJETOK
                 {
                     if (clsDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value == "0")
                     {
-                        callaza_a_bVyslednyStav = false;
+                        blVyslednyStav = false;
                     }
                     else
                     {
@@ -2027,7 +2027,7 @@ namespace CALLAZA.MAJETOK
                 if (clsDataSupply != null) { clsDataSupply.Dispose(); }
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
         private void CALLAZA_m_SetItemsEnableZauctovane()
         {
@@ -2060,7 +2060,7 @@ namespace CALLAZA.MAJETOK
 
         private bool CALLAZA_m_NastavenieUctov(out string callaza_a_sErrorMessage)
         {
-            bool callaza_a_bVyslednyStav = false;
+            bool blVyslednyStav = false;
             callaza_a_sErrorMessage = "";
 
             string[,] aZaradenieUctu = new string[,] {{"CALLAZA_EMD1", "CALLAZA_EMD"}, 
@@ -2117,7 +2117,7 @@ namespace CALLAZA.MAJETOK
                                     }
                                 }
 
-                                callaza_a_bVyslednyStav = true;
+                                blVyslednyStav = true;
                             }
                             else
                             {
@@ -2136,12 +2136,12 @@ namespace CALLAZA.MAJETOK
                             CALLAZA_p_Items[aZaradenieUctu[i, 0]].CALLAZA_p_Value = CALLAZA_p_Items[aZaradenieUctu[i, 1]].CALLAZA_p_Value;
                         }
 
-                        callaza_a_bVyslednyStav = true;
+                        blVyslednyStav = true;
                     }
                 }
                 else
                 {
-                    callaza_a_bVyslednyStav = true;
+                    blVyslednyStav = true;
                 }
             }
             catch (Exception exc)
@@ -2149,7 +2149,7 @@ namespace CALLAZA.MAJETOK
                 callaza_a_sErrorMessage = CALLAZA_p_FormName + ".CALLAZA_m_NastavenieUctov :: " + exc.Message;
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
 
         public void CALLAZA_m_RefreshDoklady()
@@ -2445,14 +2445,14 @@ namespace CALLAZA.MAJETOK
         }
         private bool CALLAZA_m_KontrolaDatumuOdpisov(out string callaza_a_sErrorMessage)
         {
-            bool callaza_a_bVyslednyStav = false;
+            bool blVyslednyStav = false;
 
-            bool callaza_a_bVyslednyStavDF = false;
-            bool callaza_a_bVyslednyStavD = false;
+            bool blVyslednyStavDF = false;
+            bool blVyslednyStavD = false;
 
             callaza_a_sErrorMessage = "";
             CALLAZA_DataSupply clsDataSupply = null;
-            String callaza_a_sErrorMessageUct = "",callaza_a_sErrorMessageDan = "";
+            String sErrorMessageUct = "",sErrorMessageDan = "";
             
            
             try
@@ -2479,20 +2479,20 @@ namespace CALLAZA.MAJETOK
                     {
                         if ((sRokPosledne == sPlatnostOdpisovRok && System.Convert.ToInt16(sMesiacPosledne) < System.Convert.ToInt16(sPlatnostOdpisovMesiac)) || (System.Convert.ToInt16(sRokPosledne) < System.Convert.ToInt16(sPlatnostOdpisovRok)))
                         {
-                            callaza_a_bVyslednyStavD = true;
+                            blVyslednyStavD = true;
                         }
                         else
                         {
-                            callaza_a_sErrorMessageUct = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_01");
-                            callaza_a_sErrorMessageUct = callaza_a_sErrorMessageUct.Replace("%par1%", sPlatnostOdpisovMesiac);
-                            callaza_a_sErrorMessageUct = callaza_a_sErrorMessageUct.Replace("%par2%", sPlatnostOdpisovRok);
-                            callaza_a_sErrorMessageUct = callaza_a_sErrorMessageUct.Replace("%par3%", sMesiacPosledne);
-                            callaza_a_sErrorMessageUct = callaza_a_sErrorMessageUct.Replace("%par4%", sRokPosledne);
+                            sErrorMessageUct = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_01");
+                            sErrorMessageUct = sErrorMessageUct.Replace("%par1%", sPlatnostOdpisovMesiac);
+                            sErrorMessageUct = sErrorMessageUct.Replace("%par2%", sPlatnostOdpisovRok);
+                            sErrorMessageUct = sErrorMessageUct.Replace("%par3%", sMesiacPosledne);
+                            sErrorMessageUct = sErrorMessageUct.Replace("%par4%", sRokPosledne);
                         }
                     }
                     else
                     {
-                        callaza_a_bVyslednyStavD = true;
+                        blVyslednyStavD = true;
                     }
                 }
 
@@ -2507,32 +2507,32 @@ namespace CALLAZA.MAJETOK
                     {
                         if ((sRokPosledne == sPlatnostOdpisovRok && System.Convert.ToInt16(sMesiacPosledne) < System.Convert.ToInt16(sPlatnostOdpisovMesiac)) || (System.Convert.ToInt16(sRokPosledne) < System.Convert.ToInt16(sPlatnostOdpisovRok)))
                         {
-                            callaza_a_bVyslednyStavDF = true;
+                            blVyslednyStavDF = true;
                         }
                         else
                         {
-                            callaza_a_sErrorMessageDan = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_02");
-                            callaza_a_sErrorMessageDan = callaza_a_sErrorMessageDan.Replace("%par1%", sPlatnostOdpisovMesiac);
-                            callaza_a_sErrorMessageDan = callaza_a_sErrorMessageDan.Replace("%par2%", sPlatnostOdpisovRok);
-                            callaza_a_sErrorMessageDan = callaza_a_sErrorMessageDan.Replace("%par3%", sMesiacPosledne);
-                            callaza_a_sErrorMessageDan = callaza_a_sErrorMessageDan.Replace("%par4%", sRokPosledne);
+                            sErrorMessageDan = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_KontrolaDatumuOdpisov_02");
+                            sErrorMessageDan = sErrorMessageDan.Replace("%par1%", sPlatnostOdpisovMesiac);
+                            sErrorMessageDan = sErrorMessageDan.Replace("%par2%", sPlatnostOdpisovRok);
+                            sErrorMessageDan = sErrorMessageDan.Replace("%par3%", sMesiacPosledne);
+                            sErrorMessageDan = sErrorMessageDan.Replace("%par4%", sRokPosledne);
                         }
                     }
                     else
                     {
-                        callaza_a_bVyslednyStavDF = true;
+                        blVyslednyStavDF = true;
                     }
                 }
 
-                if (callaza_a_sErrorMessageUct != "")
-                    callaza_a_sErrorMessage =callaza_a_sErrorMessage + callaza_a_sErrorMessageUct;
+                if (sErrorMessageUct != "")
+                    callaza_a_sErrorMessage =callaza_a_sErrorMessage + sErrorMessageUct;
 
-                if (callaza_a_sErrorMessageDan != "")
+                if (sErrorMessageDan != "")
                 {
                     if (callaza_a_sErrorMessage != "")
                         callaza_a_sErrorMessage = callaza_a_sErrorMessage + "\r\n\r\n";
                     
-                    callaza_a_sErrorMessage = callaza_a_sErrorMessage + callaza_a_sErrorMessageDan;
+                    callaza_a_sErrorMessage = callaza_a_sErrorMessage + sErrorMessageDan;
                 }
             }
             catch (Exception exc)
@@ -2544,12 +2544,12 @@ namespace CALLAZA.MAJETOK
                 if (clsDataSupply != null) { clsDataSupply.Dispose(); }
             }
 
-            if (callaza_a_bVyslednyStavD & callaza_a_bVyslednyStavDF)
+            if (blVyslednyStavD & blVyslednyStavDF)
             {
-                callaza_a_bVyslednyStav = true;
+                blVyslednyStav = true;
             }
 
-            return callaza_a_bVyslednyStav;
+            return blVyslednyStav;
         }
         public void CALLAZA_m_RefreshSumaPohybu(string callaza_a_sZmena)
         {
@@ -2565,9 +2565,9 @@ namespace CALLAZA.MAJETOK
                         case "P":
                             if (CALLAZA_p_ParentFormFDPDM != null && CALLAZA_p_IDPohyb != "" && callaza_i_sIDDokladu != "")
                             {
-                                string dSumaSql = callaza_i_sDM_SelectSumaDokladu.Replace("callaza_parameter1", callaza_i_sIDPohyb);
-                                dSumaSql = dSumaSql.Replace("callaza_parameter2", callaza_i_sIDDokladu);
-                                clsDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(dSumaSql);
+                                string sSqlSumaDokladu = callaza_i_sDM_SelectSumaDokladu.Replace("callaza_parameter1", callaza_i_sIDPohyb);
+                                sSqlSumaDokladu = sSqlSumaDokladu.Replace("callaza_parameter2", callaza_i_sIDDokladu);
+                                clsDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(sSqlSumaDokladu);
 
                                 if (clsDataSupply.CALLAZA_p_Rows.Count > 0)
                                 {
@@ -2703,17 +2703,17 @@ namespace CALLAZA.MAJETOK
         }
         private bool CALLAZA_m_KontrolaDoodpisovania(string callaza_a_DatumDoodpisovania)
         {
-            bool callaza_a_blVysledokKontroly = false;
+            bool blVysledokKontroly = false;
             try
             {
                 // alebo prazdny string, alebo nemal byt nikdy doodpisovany
                 if (callaza_a_DatumDoodpisovania == "")
                 {
-                    callaza_a_blVysledokKontroly = false;
+                    blVysledokKontroly = false;
                 }
                 else if (CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime(CALLAZA_p_DatumPohybu) > CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime(callaza_a_DatumDoodpisovania))
                 {
-                    callaza_a_blVysledokKontroly = true;
+                    blVysledokKontroly = true;
                 }
             }
             catch (Exception exc)
@@ -2721,7 +2721,7 @@ namespace CALLAZA.MAJETOK
                 throw new Exception(CALLAZA_p_FormName + ".CALLAZA_m_KontrolaDoodpisovania :: " + exc.Message);
             }
 
-            return callaza_a_blVysledokKontroly;
+            return blVysledokKontroly;
         }
     }
 }
