@@ -777,9 +777,9 @@ namespace CALLAZA.MAJETOK
                 }
                 //-----
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_a_cExc.Message);
+                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_cExc.Message);
             }
             finally
             {
@@ -1024,9 +1024,9 @@ namespace CALLAZA.MAJETOK
                     this.CALLAZA_p_SboForm.Mode = SAPbouiCOM.BoFormMode.fm_OK_MODE;
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_LoadForm :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_LoadForm :: " + callaza_l_cExc.Message);
             }
         }
 
@@ -1079,9 +1079,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_cRecordResultEstablish.CALLAZA_p_ErrorDescription);
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_LoadAktivaciaVyradenie :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_LoadAktivaciaVyradenie :: " + callaza_l_cExc.Message);
             }
             finally
             {
@@ -1126,9 +1126,9 @@ namespace CALLAZA.MAJETOK
                 callaza_i_sDM_CelkovaCena = this.CALLAZA_p_Items["CALLAZA_ECM"].CALLAZA_p_ValueConverted;
                 callaza_i_dZostCena = CALLAZA_m_ParseDouble(this.CALLAZA_p_Items["CALLAZA_EZCM"].CALLAZA_p_ValueConverted);
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw callaza_a_cExc;
+                throw callaza_l_cExc;
             }
         }
 
@@ -1156,9 +1156,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription);
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_GetInventarneCislo :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_GetInventarneCislo :: " + callaza_l_cExc.Message);
             }
             return (callaza_l_sINV);
         }
@@ -1200,9 +1200,9 @@ namespace CALLAZA.MAJETOK
                     }
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_DeleteVyradenie :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_DeleteVyradenie :: " + callaza_l_cExc.Message);
             }
             finally
             {
@@ -1235,9 +1235,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription);
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_DeleteDoklad :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_DeleteDoklad :: " + callaza_l_cExc.Message);
             }
         }
 
@@ -1265,9 +1265,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_clsResultSP.CALLAZA_p_ErrorDescription);
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_KopirujDoStornovanych :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_KopirujDoStornovanych :: " + callaza_l_cExc.Message);
             }
             return (callaza_l_bReturn);
         }
@@ -1298,10 +1298,10 @@ namespace CALLAZA.MAJETOK
                 //-----
                 callaza_l_clsResultSP = callaza_l_clsStoredProc.CALLAZA_m_RunSP("sp_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_VypocetNaKarte", callaza_l_alParameters);
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
                 callaza_l_clsResultSP = new CALLAZA.Base.StoredProcs.CALLAZA_ResultSP();
-                callaza_l_clsResultSP.CALLAZA_p_ErrorMsg = callaza_a_cExc.Message;
+                callaza_l_clsResultSP.CALLAZA_p_ErrorMsg = callaza_l_cExc.Message;
             }
             return (callaza_l_clsResultSP);
         }
@@ -1324,9 +1324,9 @@ namespace CALLAZA.MAJETOK
                     callaza_l_sReturn = callaza_l_cDM_SelectSatusVyradenie.CALLAZA_p_Rows[0].CALLAZA_p_Columns[0].CALLAZA_p_Value;
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_GetStatusPohybu :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_GetStatusPohybu :: " + callaza_l_cExc.Message);
             }
             finally
             {
@@ -1479,9 +1479,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_sErrorMessage);
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_AktualizujPohyb :: " + callaza_a_cExc.Message);
+                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_AktualizujPohyb :: " + callaza_l_cExc.Message);
             }
             finally
             {
@@ -1597,9 +1597,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg);
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_StornoPohybu :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_StornoPohybu :: " + callaza_l_cExc.Message);
             }
             finally
             {
@@ -1645,9 +1645,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_ParentFormFDPPM.CALLAZA_m_RefreshForm();
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_VymazDoklad :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_VymazDoklad :: " + callaza_l_cExc.Message);
             }
         }
 
@@ -1695,9 +1695,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_l_sErrorMessage);
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_ZauctujPohyb :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_ZauctujPohyb :: " + callaza_l_cExc.Message);
             }
         }
 
@@ -1748,9 +1748,9 @@ namespace CALLAZA.MAJETOK
                 callaza_l_clsResult = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_l_sUpdatePriznakZauctovania);
                 callaza_i_sInternyDoklad = "";
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception("CALLAZA_m_UpdatePriznakZauctovania :: " + callaza_a_cExc.Message);
+                throw new Exception("CALLAZA_m_UpdatePriznakZauctovania :: " + callaza_l_cExc.Message);
             }
             finally
             {
@@ -1865,14 +1865,14 @@ namespace CALLAZA.MAJETOK
                 //-----
 
                 // --- Pohyb DAL ---
-                CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine callaza_l_clsJournalEntriesLine1 = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
-                callaza_l_clsJournalEntriesLine1.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
-                callaza_l_clsJournalEntriesLine1.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
-                callaza_l_clsJournalEntriesLine1.CALLAZA_p_Credit = callaza_l_dObstaranieCeny;
+                CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine callaza_l_clsJournalEntriesLineCredit = new CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine(CALLAZA.Base.JournalEntries.CALLAZA_JournalEntriesLine.callaza_enum_JournalEntriesLineOperation.Credit);
+                callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_ShortName = this.CALLAZA_p_Items["CALLAZA_EDAL1"].CALLAZA_p_Value;
+                callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_ContraAccount = this.CALLAZA_p_Items["CALLAZA_EMD1"].CALLAZA_p_Value;
+                callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_Credit = callaza_l_dObstaranieCeny;
 
                 if (CALLAZA_p_AddOn.CALLAZA_p_EnableEvidenciaSM)
                 {
-                    callaza_l_clsJournalEntriesLine1.CALLAZA_p_CreditSys = callaza_l_dObstaranieCenySM;
+                    callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CreditSys = callaza_l_dObstaranieCenySM;
                 }
 
                 // --- Coding accounts ---
@@ -1880,25 +1880,25 @@ namespace CALLAZA.MAJETOK
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode2 = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode3 = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode4 = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode5 = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST1"].CALLAZA_p_Value;
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode2 = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST2"].CALLAZA_p_Value;
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode3 = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST3"].CALLAZA_p_Value;
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode4 = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST4"].CALLAZA_p_Value;
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode5 = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EKST5"].CALLAZA_p_Value;
 
                     }
                     else if (this.CALLAZA_p_ParentFormFDPPM != null)
                     {
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode = CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode = CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CKST"].CALLAZA_p_Value;
                     }
                 }
                 else
                 {
-                    callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode = "";
-                    callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode2 = "";
-                    callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode3 = "";
-                    callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode4 = "";
-                    callaza_l_clsJournalEntriesLine1.CALLAZA_p_CostingCode5 = "";
+                    callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode = "";
+                    callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode2 = "";
+                    callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode3 = "";
+                    callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode4 = "";
+                    callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_CostingCode5 = "";
                 }
 
                 // --- Projektovy kod ---
@@ -1906,32 +1906,32 @@ namespace CALLAZA.MAJETOK
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_ProjectCode = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_ProjectCode = CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                     }
                     else if (this.CALLAZA_p_ParentFormFDPPM != null)
                     {
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_ProjectCode = CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_ProjectCode = CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_EPRJ"].CALLAZA_p_Value;
                     }
                 }
                 else
                 {
-                    callaza_l_clsJournalEntriesLine1.CALLAZA_p_ProjectCode = "";
+                    callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_ProjectCode = "";
                 }
 
-                callaza_l_clsJournalEntriesLine1.CALLAZA_p_Reference1 = callaza_a_sRef1_1;
-                callaza_l_clsJournalEntriesLine1.CALLAZA_p_Reference2 = callaza_i_sInternyDoklad;
-                callaza_l_clsJournalEntriesLine1.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
+                callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_Reference1 = callaza_a_sRef1_1;
+                callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_Reference2 = callaza_i_sInternyDoklad;
+                callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_AdditionalReference = callaza_a_sRef3;
 
-                callaza_l_clsJournalEntriesLine1.CALLAZA_p_LineMemo = callaza_l_sMemoStorno + this.callaza_i_sMemoJE1 + this.CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
+                callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_LineMemo = callaza_l_sMemoStorno + this.callaza_i_sMemoJE1 + this.CALLAZA_p_Items["CALLAZA_EIC"].CALLAZA_p_Value;
                 if (CALLAZA_p_Bussiness.CALLAZA_m_EnableBranches())
                 {
                     if (this.CALLAZA_p_ParentFormFDPDM != null)
                     {
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_BPLID = CALLAZA_m_ParseInt(CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_BPLID = CALLAZA_m_ParseInt(CALLAZA_p_ParentFormFDPDM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                     }
                     else if (this.CALLAZA_p_ParentFormFDPPM != null)
                     {
-                        callaza_l_clsJournalEntriesLine1.CALLAZA_p_BPLID = CALLAZA_m_ParseInt(CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
+                        callaza_l_clsJournalEntriesLineCredit.CALLAZA_p_BPLID = CALLAZA_m_ParseInt(CALLAZA_p_ParentFormFDPPM.CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_Value);
                     }
                 }
                 //-----
@@ -1967,7 +1967,7 @@ namespace CALLAZA.MAJETOK
 
                 // --- Informacie pre JE line ---
                 callaza_l_clsJournalEntries.CALLAZA_m_JournalEntriesLineAdd(callaza_l_clsJournalEntriesLine);
-                callaza_l_clsJournalEntries.CALLAZA_m_JournalEntriesLineAdd(callaza_l_clsJournalEntriesLine1);
+                callaza_l_clsJournalEntries.CALLAZA_m_JournalEntriesLineAdd(callaza_l_clsJournalEntriesLineCredit);
 
                 // --- Add Journal entries ---
                 callaza_l_clsJournalEntries.CALLAZA_m_JournalEntriesAdd(callaza_l_clsJournalEntries);
@@ -2269,9 +2269,9 @@ namespace CALLAZA.MAJETOK
                     }
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_ExistPohybVyradenie :: " + callaza_a_cExc.Message;
+                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_ExistPohybVyradenie :: " + callaza_l_cExc.Message;
             }
             finally
             {
@@ -2331,9 +2331,9 @@ namespace CALLAZA.MAJETOK
                     }
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_JeZauctovanieVyradenie :: " + callaza_a_cExc.Message;
+                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_JeZauctovanieVyradenie :: " + callaza_l_cExc.Message;
             }
             finally
             {
@@ -2495,9 +2495,9 @@ namespace CALLAZA.MAJETOK
                 }
                 CALLAZA_m_NastavZauctovanie();
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_HandleComboCSVM :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_HandleComboCSVM :: " + callaza_l_cExc.Message);
             }
             finally
             {
@@ -2549,9 +2549,9 @@ namespace CALLAZA.MAJETOK
                     this.CALLAZA_p_Items["CALLAZA_BPDL"].CALLAZA_p_SboItem.Enabled = false;
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_HandlePredkontacieButtons :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_HandlePredkontacieButtons :: " + callaza_l_cExc.Message);
             }
 
         }
@@ -2704,9 +2704,9 @@ namespace CALLAZA.MAJETOK
                     }
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_KontrolaDatumuVyradenia: " + callaza_a_cExc.Message;
+                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_KontrolaDatumuVyradenia: " + callaza_l_cExc.Message;
             }
             finally
             {
@@ -2747,15 +2747,15 @@ namespace CALLAZA.MAJETOK
                 callaza_l_cDM_SelectMaximalnyDatum = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_l_sSelect);
                 if (callaza_l_cDM_SelectMaximalnyDatum.CALLAZA_p_Rows.Count > 0)
                 {
-                    DateTime callaza_l_sDatum = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_l_sDatumPohybu));
-                    DateTime callaza_l_sMaxDatum = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_l_cDM_SelectMaximalnyDatum.CALLAZA_p_Rows[0].CALLAZA_p_Columns["MaxDatum"].CALLAZA_p_Value));
+                    DateTime callaza_l_dtDatumPohybu = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_l_sDatumPohybu));
+                    DateTime callaza_l_dtMaxDatum = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_l_cDM_SelectMaximalnyDatum.CALLAZA_p_Rows[0].CALLAZA_p_Columns["MaxDatum"].CALLAZA_p_Value));
                     string callaza_l_sPohybDatum = callaza_l_cDM_SelectMaximalnyDatum.CALLAZA_p_Rows[0].CALLAZA_p_Columns["DatumPohybu"].CALLAZA_p_Value;
-                    if (callaza_l_sDatum >= callaza_l_sMaxDatum)
+                    if (callaza_l_dtDatumPohybu >= callaza_l_dtMaxDatum)
                     {
                         if (callaza_l_sPohybDatum != "" & callaza_a_bOverDatumPohybu)
                         {
                             DateTime callaza_l_dtPohybDatum = CALLAZA_m_ParseDateTime(CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_l_sPohybDatum));
-                            if (callaza_l_sDatum <= callaza_l_dtPohybDatum)
+                            if (callaza_l_dtDatumPohybu <= callaza_l_dtPohybDatum)
                             {
                                 callaza_l_bReturn = true;
                             }
@@ -2775,9 +2775,9 @@ namespace CALLAZA.MAJETOK
                     }
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_OverenieDatumovPohybov :: " + callaza_a_cExc.Message;
+                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_OverenieDatumovPohybov :: " + callaza_l_cExc.Message;
             }
             finally
             {
@@ -2899,9 +2899,9 @@ namespace CALLAZA.MAJETOK
                     callaza_l_bReturn = true;
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_NastavenieUctov: " + callaza_a_cExc.Message;
+                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_NastavenieUctov: " + callaza_l_cExc.Message;
             }
             return (callaza_l_bReturn);
         }
@@ -3008,9 +3008,9 @@ namespace CALLAZA.MAJETOK
                     }
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_KontrolaDatumuOdpisov: " + callaza_a_cExc.Message;
+                callaza_a_sErrorMessage = this.CALLAZA_p_FormName + ".CALLAZA_m_KontrolaDatumuOdpisov: " + callaza_l_cExc.Message;
             }
             finally
             {
@@ -3037,18 +3037,18 @@ namespace CALLAZA.MAJETOK
                 // --- pomocny datumovy retazec ---
                 callaza_l_sDatum = callaza_l_sDatum.Substring(0, 6) + "01";
                 callaza_l_sDatum = CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateSqlToDateTime_orig(callaza_l_sDatum);
-                DateTime callaza_l_sDTDatum = CALLAZA_m_ParseDateTime(callaza_l_sDatum);
+                DateTime callaza_l_dtDatum = CALLAZA_m_ParseDateTime(callaza_l_sDatum);
 
                 // --- ak nie je aktivny radio button Rotacny ---
                 if (this.CALLAZA_p_Items["CALLAZA_HPUO"].CALLAZA_p_Value != "Y")
                 {
-                    callaza_l_sDTDatum = callaza_l_sDTDatum.AddMonths(1);
+                    callaza_l_dtDatum = callaza_l_dtDatum.AddMonths(1);
                 }
-                callaza_l_sReturn = CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateTimeToSql(callaza_l_sDTDatum);
+                callaza_l_sReturn = CALLAZA_p_Bussiness.CALLAZA_m_ConvertDateTimeToSql(callaza_l_dtDatum);
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_DatumUplatnenia :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_DatumUplatnenia :: " + callaza_l_cExc.Message);
             }
             return (callaza_l_sReturn);
         }
@@ -3064,9 +3064,9 @@ namespace CALLAZA.MAJETOK
                 callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, this.CALLAZA_p_FormName, callaza_a_sMsg);
                 this.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg);
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_Oznam :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_Oznam :: " + callaza_l_cExc.Message);
             }
         }
 
@@ -3087,9 +3087,9 @@ namespace CALLAZA.MAJETOK
                 }
 
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw callaza_a_cExc;
+                throw callaza_l_cExc;
             }
         }
 
@@ -3135,9 +3135,9 @@ namespace CALLAZA.MAJETOK
                 }
 
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_VypocitajCenu :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_VypocitajCenu :: " + callaza_l_cExc.Message);
             }
         }
 
@@ -3248,9 +3248,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg);
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_SpracujZauctovanie :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_SpracujZauctovanie :: " + callaza_l_cExc.Message);
             }
             finally
             {
@@ -3348,9 +3348,9 @@ namespace CALLAZA.MAJETOK
                     }
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_HandleUcet :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_HandleUcet :: " + callaza_l_cExc.Message);
             }
             finally
             {
@@ -3384,9 +3384,9 @@ namespace CALLAZA.MAJETOK
                 }
                 CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_i_sInsertRozpisUctovaniaNaStrediska01 + callaza_l_sQueryInsert);
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_InsertRozpisUctovaniaNaStrediska :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_InsertRozpisUctovaniaNaStrediska :: " + callaza_l_cExc.Message);
             }
         }
 
@@ -3402,9 +3402,9 @@ namespace CALLAZA.MAJETOK
                 callaza_l_sQueryDelete = callaza_l_sQueryDelete.Replace("callaza_IdPohybu", this.callaza_i_sIDPohyb);
                 CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(callaza_l_sQueryDelete);
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_DeleteRozpisUctovaniaNaStrediska :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_DeleteRozpisUctovaniaNaStrediska :: " + callaza_l_cExc.Message);
             }
         }
 
@@ -3433,9 +3433,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_p_Items["CALLAZA_HPCDO"].CALLAZA_p_SboItem.Visible = false;
                 }
             }
-            catch (Exception callaza_a_cExc)
+            catch (Exception callaza_l_cExc)
             {
-                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_HandlePCDO :: " + callaza_a_cExc.Message);
+                throw new Exception(this.CALLAZA_p_FormName + ".CALLAZA_m_HandlePCDO :: " + callaza_l_cExc.Message);
             }
         }
     }
