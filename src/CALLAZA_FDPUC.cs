@@ -262,9 +262,9 @@ namespace CALLAZA.MAJETOK
                     CALLAZA_m_NacitanieSeries();
                     
                     string callaza_l_sSerieValue = "0";
-                    foreach (SAPbouiCOM.ValidValue callaza_l_sRow in CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox.ValidValues)
+                    foreach (SAPbouiCOM.ValidValue callaza_l_oValidValue in CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox.ValidValues)
                     {
-                        if (callaza_l_sRow.Value == CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value)
+                        if (callaza_l_oValidValue.Value == CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value)
                         {
                             callaza_l_sSerieValue = CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value;
                         }
@@ -284,9 +284,9 @@ namespace CALLAZA.MAJETOK
                     }
                 }
             }
-            catch (Exception callaza_p_Exc)
+            catch (Exception callaza_l_Exc)
             {
-                throw callaza_p_Exc;
+                throw callaza_l_Exc;
             }
             finally
             {
@@ -420,12 +420,12 @@ namespace CALLAZA.MAJETOK
                     }
                 }
             }
-            catch (Exception callaza_p_Exc)
+            catch (Exception callaza_l_Exc)
             {
                 callaza_i_sErrMsg = CALLAZA.Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode,
                                                                   CALLAZA_p_FormName,
                                                                   "CALLAZA_m_ZauctujPohyb_03");
-                callaza_i_sErrMsg += callaza_p_Exc.Message;
+                callaza_i_sErrMsg += callaza_l_Exc.Message;
 
                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "", "", "");
             }
@@ -441,22 +441,22 @@ namespace CALLAZA.MAJETOK
             {
                 string callaza_l_sActualValue = CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value;
 
-                string callaza_l_sSelectSeries1 = callaza_i_sSelectSeries.Replace("callaza_parameter", CALLAZA_p_Items["CALLAZA_EDU"].CALLAZA_p_ValueConverted);
-                CALLAZA_m_SetItemValidValuesDB(CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox, callaza_l_sSelectSeries1, true);
+                string callaza_l_sSelectSeries = callaza_i_sSelectSeries.Replace("callaza_parameter", CALLAZA_p_Items["CALLAZA_EDU"].CALLAZA_p_ValueConverted);
+                CALLAZA_m_SetItemValidValuesDB(CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox, callaza_l_sSelectSeries, true);
 
                 string callaza_l_sSerieValue = "0";
-                foreach (SAPbouiCOM.ValidValue callaza_l_sRow in CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox.ValidValues)
+                foreach (SAPbouiCOM.ValidValue callaza_l_oValidValue in CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox.ValidValues)
                 {
-                    if (callaza_l_sRow.Value == callaza_l_sActualValue)
+                    if (callaza_l_oValidValue.Value == callaza_l_sActualValue)
                     {
                         callaza_l_sSerieValue = callaza_l_sActualValue;
                     }
                 }
                 CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value = callaza_l_sSerieValue;
             }
-            catch(Exception callaza_p_Exc)
+            catch(Exception callaza_l_Exc)
             {
-                throw new Exception(CALLAZA_p_FormName + ".CALLAZA_m_NacitanieSeries :: " + callaza_p_Exc.Message);
+                throw new Exception(CALLAZA_p_FormName + ".CALLAZA_m_NacitanieSeries :: " + callaza_l_Exc.Message);
             }
         }
         #endregion
