@@ -231,12 +231,12 @@ namespace CALLAZA.MAJETOK
 
                     //doplnenie comba s nasledujucimi cislami pohybov
                     this.CALLAZA_m_NacitanieSeries();
-                    string sSer = "0";
-                    foreach (ValidValue VV in CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox.ValidValues)
-                        if (VV.Value == CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value)
-                            sSer = CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value;
+                    string sSerieValue = "0";
+                    foreach (ValidValue oValidValue in CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox.ValidValues)
+                        if (oValidValue.Value == CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value)
+                            sSerieValue = CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value;
 
-                    CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value = sSer;
+                    CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value = sSerieValue;
 
                     //!!!ak je aktivovana PPR a je stredisko drzitela PPR, tak pridaju na form radiobuttony
                     if (CALLAZA_p_Bussiness.CALLAZA_m_GetOADM("UseMltDims") == "N" &&
@@ -326,13 +326,13 @@ namespace CALLAZA.MAJETOK
                     //confirm messagebox
                     callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_ZauctujPohyb_01");
 
-                    String sErrMsg2 = callaza_i_sErrMsg.Substring(callaza_i_sErrMsg.LastIndexOf("%") + 1).Replace("#", "&");
+                    String sButtonNo = callaza_i_sErrMsg.Substring(callaza_i_sErrMsg.LastIndexOf("%") + 1).Replace("#", "&");
                     callaza_i_sErrMsg = callaza_i_sErrMsg.Substring(0, callaza_i_sErrMsg.LastIndexOf("%"));
 
-                    String sErrMsg1 = callaza_i_sErrMsg.Substring(callaza_i_sErrMsg.LastIndexOf("%") + 1).Replace("#", "&");
+                    String sButtonYes = callaza_i_sErrMsg.Substring(callaza_i_sErrMsg.LastIndexOf("%") + 1).Replace("#", "&");
                     callaza_i_sErrMsg = callaza_i_sErrMsg.Substring(0, callaza_i_sErrMsg.LastIndexOf("%"));
 
-                    if (CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, sErrMsg1, sErrMsg2, "") == 1)
+                    if (CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, sButtonYes, sButtonNo, "") == 1)
                     {
                         //spracujem
                         bool bSkupinaME = false;
@@ -369,11 +369,11 @@ namespace CALLAZA.MAJETOK
                         string sKodUP = CALLAZA_p_Items["CALLAZA_EVR1"].CALLAZA_p_Value;
                         string sPRJCode = CALLAZA_p_Items["CALLAZA_ER3"].CALLAZA_p_Value;
 
-                        bool bErr = false;
+                        bool bZauctovane = false;
 
                         if (CALLAZA_p_ParentFormFDPDMV != null)
                         {
-                            bErr = CALLAZA_p_ParentFormFDPDMV.CALLAZA_m_SpracujZauctovanie(
+                            bZauctovane = CALLAZA_p_ParentFormFDPDMV.CALLAZA_m_SpracujZauctovanie(
                                 bSkupinaME, bSkupinaMN,
                                 bSkupinaUME, bSkupinaUMN, sKod,
                                 bSkupinaVSME, bSkupinaVSMN, bSkupinaVPME, bSkupinaVPMN, sKodUP,
@@ -381,14 +381,14 @@ namespace CALLAZA.MAJETOK
                         }
                         else if (CALLAZA_p_ParentFormFDPDMCV != null)
                         {
-                            bErr = CALLAZA_p_ParentFormFDPDMCV.CALLAZA_m_SpracujZauctovanie(
+                            bZauctovane = CALLAZA_p_ParentFormFDPDMCV.CALLAZA_m_SpracujZauctovanie(
                                 bSkupinaME, bSkupinaMN,
                                 bSkupinaUME, bSkupinaUMN, sKod,
                                 bSkupinaVSME, bSkupinaVSMN, bSkupinaVPME, bSkupinaVPMN, sKodUP,
                                 callaza_i_bStorno, iSerieCislovania, CALLAZA_p_Items["CALLAZA_EDU"].CALLAZA_m_ValueDateConverted(true), sPRJCode);
                         }
 
-                        if (bErr)
+                        if (bZauctovane)
                         {
                             callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(CALLAZA_p_AddOn.CALLAZA_p_AddOnCode, CALLAZA_p_FormName, "CALLAZA_m_ZauctujPohyb_02");
                             CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "", "", "");
@@ -433,12 +433,12 @@ namespace CALLAZA.MAJETOK
 
                 this.CALLAZA_m_SetItemValidValuesDB(CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox, sSelect, true);
 
-                string sSer = "0";
-                foreach (ValidValue VV in CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox.ValidValues)
-                    if (VV.Value == sValue)
-                        sSer = sValue;
+                string sSerieValue = "0";
+                foreach (ValidValue oValidValue in CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_SboComboBox.ValidValues)
+                    if (oValidValue.Value == sValue)
+                        sSerieValue = sValue;
 
-                CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value = sSer;
+                CALLAZA_p_Items["CALLAZA_CSER"].CALLAZA_p_Value = sSerieValue;
             }
             catch (Exception ex)
             {
