@@ -793,7 +793,7 @@ namespace CALLAZA.MAJETOK
 
         private void CALLAZA_m_DeleteZnizenieCeny(int callaza_a_iPohybID, int callaza_a_iMajetokID, string callaza_a_sPriznak)
         {
-            bool callaza_l_bVlastnaTransakcia = !this.CALLAZA_p_SboCompany.InTransaction;
+            bool l_bVlastnaTransakcia = !this.CALLAZA_p_SboCompany.InTransaction;
             try
             {
                 System.Collections.ArrayList l_clsInParameters = new System.Collections.ArrayList();
@@ -804,7 +804,7 @@ namespace CALLAZA.MAJETOK
                 // Joins the caller's transaction when one is open, as in the storno path of
                 // CALLAZA_m_SpracujZauctovanie: a failure rolls it back, a success leaves it open
                 // for the caller's commit.
-                if (callaza_l_bVlastnaTransakcia)
+                if (l_bVlastnaTransakcia)
                 {
                     this.CALLAZA_p_SboCompany.StartTransaction();
                 }
@@ -835,7 +835,7 @@ namespace CALLAZA.MAJETOK
                         this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(
                             l_clsResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                     }
-                    else if (callaza_l_bVlastnaTransakcia)
+                    else if (l_bVlastnaTransakcia)
                     {
                         this.CALLAZA_p_SboCompany.EndTransaction(
                             SAPbobsCOM.BoWfTransOpt.wf_Commit);
@@ -851,7 +851,7 @@ namespace CALLAZA.MAJETOK
             {
                 // A transaction this method opened and did not finish, for example after an
                 // exception, is rolled back here.
-                if (this.CALLAZA_p_SboCompany.InTransaction && callaza_l_bVlastnaTransakcia)
+                if (this.CALLAZA_p_SboCompany.InTransaction && l_bVlastnaTransakcia)
                 {
                     this.CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_RollBack);
                 }
