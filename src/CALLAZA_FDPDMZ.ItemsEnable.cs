@@ -47,17 +47,17 @@ namespace CALLAZA.MAJETOK
 
             int callaza_loc_iIndex;
             string callaza_loc_sItem;
+            string callaza_loc_sSqlQuery;
             try
             {
                 if (CALLAZA_p_Items["CALLAZA_HPZAU"].CALLAZA_p_Value == "Y")
                 {
                     if (callaza_a_bPovolitUctPlan)
                     {
-                        // The query text is overwritten in the field with the parameter
-                        // substituted, so a second call finds no "callaza_parameter1" marker and
-                        // reuses the first key.
-                        callaza_i_sDM_SelectKontrolaPrePovolenieZmenyUctovnehoPlanu = callaza_i_sDM_SelectKontrolaPrePovolenieZmenyUctovnehoPlanu.Replace("callaza_parameter1", CALLAZA_m_EscapeSqlHodnota(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value));
-                        callaza_loc_oDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_i_sDM_SelectKontrolaPrePovolenieZmenyUctovnehoPlanu);
+                        // The parameter is substituted into a local copy, so the template field
+                        // keeps its "callaza_parameter1" marker for later calls.
+                        callaza_loc_sSqlQuery = callaza_i_sDM_SelectKontrolaPrePovolenieZmenyUctovnehoPlanu.Replace("callaza_parameter1", CALLAZA_m_EscapeSqlHodnota(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value));
+                        callaza_loc_oDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_loc_sSqlQuery);
                         // Plan fields are unlocked only when the query returns a row reporting no
                         // posted or unposted plan records, the asset not retired and the flag
                         // "NulovaUZC" equal to "N".
@@ -95,10 +95,9 @@ namespace CALLAZA.MAJETOK
                     }
                     if (callaza_a_bPovolitPolKPaOS)
                     {
-                        // Same as the plan query: the field keeps the substituted text after the
-                        // first call.
-                        callaza_i_sDM_SelectKontrolaPrePovolenieZmenyPolKPaOS = callaza_i_sDM_SelectKontrolaPrePovolenieZmenyPolKPaOS.Replace("callaza_parameter1", CALLAZA_m_EscapeSqlHodnota(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value));
-                        callaza_loc_oDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_i_sDM_SelectKontrolaPrePovolenieZmenyPolKPaOS);
+                        // Same as the plan query: the parameter is substituted into a local copy.
+                        callaza_loc_sSqlQuery = callaza_i_sDM_SelectKontrolaPrePovolenieZmenyPolKPaOS.Replace("callaza_parameter1", CALLAZA_m_EscapeSqlHodnota(CALLAZA_p_ForeignKeysItems[0].CALLAZA_p_Value));
+                        callaza_loc_oDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_loc_sSqlQuery);
 
                         if (callaza_loc_oDataSupply.CALLAZA_p_Rows.Count > 0)
                         {
