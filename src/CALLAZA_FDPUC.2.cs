@@ -341,21 +341,21 @@ namespace CALLAZA.MAJETOK
                     callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode,
                         this.CALLAZA_p_FormName, "CALLAZA_m_ZauctujPohyb_01");
 
-                    // The localized text is split from the end on '%': the last segment is the Yes
-                    // button caption, the one before it the No caption, and the rest is the
-                    // question. For example "Post?%No%Yes" gives Yes="Yes", No="No", question
+                    // The localized text is split from the end on '%': the last segment is the No
+                    // button caption, the one before it the Yes caption, and the rest is the
+                    // question. For example "Post?%Yes%No" gives Yes="Yes", No="No", question
                     // "Post?". '#' in a caption becomes '&', so the mnemonic marker can live in
                     // the text. The text must hold at least two '%' signs, or Substring gets -1
                     // and throws.
-                    string sZauctujPohybYES = callaza_i_sErrMsg.Substring(callaza_i_sErrMsg.LastIndexOf("%") + 1).Replace("#", "&");
-                    callaza_i_sErrMsg = callaza_i_sErrMsg.Substring(0, callaza_i_sErrMsg.LastIndexOf("%"));
                     string sZauctujPohybNO = callaza_i_sErrMsg.Substring(callaza_i_sErrMsg.LastIndexOf("%") + 1).Replace("#", "&");
                     callaza_i_sErrMsg = callaza_i_sErrMsg.Substring(0, callaza_i_sErrMsg.LastIndexOf("%"));
+                    string sZauctujPohybYES = callaza_i_sErrMsg.Substring(callaza_i_sErrMsg.LastIndexOf("%") + 1).Replace("#", "&");
+                    callaza_i_sErrMsg = callaza_i_sErrMsg.Substring(0, callaza_i_sErrMsg.LastIndexOf("%"));
 
-                    // The No caption is passed as the first button and Yes as the second, yet only
+                    // The Yes caption is passed as the first button and No as the second, and only
                     // a return of 1 (the first button) goes on to post, so the button order and
                     // this test must change together.
-                    if (this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, sZauctujPohybNO, sZauctujPohybYES, "") == 1)
+                    if (this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, sZauctujPohybYES, sZauctujPohybNO, "") == 1)
                     {
                         bool bHSM = false;
                         bool bHSD = false;
