@@ -444,8 +444,9 @@ namespace CALLAZA.MAJETOK
                             }
 
                             // The length check runs after the settings update, inside the same
-                            // transaction, so a failure here undoes that update as well.
-                            if (CALLAZA_m_SetLenght())
+                            // transaction, so a failure here undoes that update as well; a failed
+                            // update rolls back without it.
+                            if (!vclsRecordResult.CALLAZA_p_IsError && CALLAZA_m_SetLenght())
                             {
                                 string vsHodnota = "";
                                 string vsPrimaryKey = "";

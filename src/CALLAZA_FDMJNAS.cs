@@ -722,8 +722,7 @@ namespace CALLAZA.MAJETOK
                         {
                             CALLAZA_p_AddOn.CALLAZA_p_SboCompany.StartTransaction();
                             callaza_l_clsRR = CALLAZA_p_FormDataProcess.CALLAZA_m_RecordUpdate(callaza_i_sUserTableName, CALLAZA_p_PrimaryKeyItem.CALLAZA_p_Value, CALLAZA_p_Items.CALLAZA_p_ItemsChanged, null);
-                            // An error in the record update is only shown; the steps below still
-                            // run and can still commit.
+                            // An error in the record update is shown, and the save rolls back below.
                             if (callaza_l_clsRR.CALLAZA_p_IsError)
                             {
                                 CALLAZA_p_SboApplication.MessageBox(callaza_l_clsRR.CALLAZA_p_ErrorDescription);
@@ -737,7 +736,7 @@ namespace CALLAZA.MAJETOK
                             }
 
                             // update parametrov do MKONFu
-                            if (CALLAZA_m_SetLenght())
+                            if (!callaza_l_clsRR.CALLAZA_p_IsError && CALLAZA_m_SetLenght())
                             {
                                 string callaza_l_sNazov;
 
