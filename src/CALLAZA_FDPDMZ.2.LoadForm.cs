@@ -461,16 +461,17 @@ namespace CALLAZA.MAJETOK
     private void CALLAZA_m_SetItemsEnableTrue(bool callaza_a_bPovolitUctPlan, bool callaza_a_bPovolitPolKPaOS)
     {
       CALLAZA_DataSupply callaza_loc_oDataSupply = null;
+      string callaza_loc_sSqlQuery;
       try
       {
         if (this.CALLAZA_p_Items.get_Item("CALLAZA_HPZAU").CALLAZA_p_Value == "Y") // je uz zauctovane a hlada sa Kod resp. DPH - nie je mozne menyt nic v doklade
         {
           if (callaza_a_bPovolitUctPlan)
           {
-            // The replaced text is written back into the field itself, so after the first call the
-            // placeholder is gone and later calls reuse the first foreign key value.
-            callaza_i_sDM_SelectKontrolaPrePovolenieZmenyUctovnehoPlanu = callaza_i_sDM_SelectKontrolaPrePovolenieZmenyUctovnehoPlanu.Replace("callaza_parameter1", this.CALLAZA_p_ForeignKeysItems.get_Item(0).CALLAZA_p_Value);
-            callaza_loc_oDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_i_sDM_SelectKontrolaPrePovolenieZmenyUctovnehoPlanu);
+            // The parameter is substituted into a local copy, so the template field keeps its
+            // "callaza_parameter1" marker for later calls.
+            callaza_loc_sSqlQuery = callaza_i_sDM_SelectKontrolaPrePovolenieZmenyUctovnehoPlanu.Replace("callaza_parameter1", this.CALLAZA_p_ForeignKeysItems.get_Item(0).CALLAZA_p_Value);
+            callaza_loc_oDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_loc_sSqlQuery);
             if (callaza_loc_oDataSupply.CALLAZA_p_Rows.Count > 0
                 && callaza_loc_oDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["PocetNeZauctUPU"].CALLAZA_p_Value == "0"
                 && callaza_loc_oDataSupply.CALLAZA_p_Rows[0].CALLAZA_p_Columns["PocetZauctUPU"].CALLAZA_p_Value == "0"
@@ -507,12 +508,11 @@ namespace CALLAZA.MAJETOK
 
           if (callaza_a_bPovolitPolKPaOS)
           {
-            // Same write-back as for the chart-of-accounts query: only the first replacement takes
-            // effect for the life of the field.
-            callaza_i_sDM_SelectKontrolaPrePovolenieZmenyPolKPaOS = callaza_i_sDM_SelectKontrolaPrePovolenieZmenyPolKPaOS.Replace("callaza_parameter1", this.CALLAZA_p_ForeignKeysItems.get_Item(0).CALLAZA_p_Value);
+            // Same as the chart-of-accounts query: the parameter is substituted into a local copy.
+            callaza_loc_sSqlQuery = callaza_i_sDM_SelectKontrolaPrePovolenieZmenyPolKPaOS.Replace("callaza_parameter1", this.CALLAZA_p_ForeignKeysItems.get_Item(0).CALLAZA_p_Value);
             if (callaza_loc_oDataSupply != null)
               callaza_loc_oDataSupply.Dispose();
-            callaza_loc_oDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_i_sDM_SelectKontrolaPrePovolenieZmenyPolKPaOS);
+            callaza_loc_oDataSupply = CALLAZA_p_Bussiness.CALLAZA_m_GetDataSupply(callaza_loc_sSqlQuery);
             if (callaza_loc_oDataSupply.CALLAZA_p_Rows.Count > 0)
             {
               // Set only here and never reset to false in this method, so once true it keeps
