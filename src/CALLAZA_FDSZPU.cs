@@ -121,7 +121,7 @@ namespace CALLAZA.MAJETOK
                 // picked.
                 CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox.ValidValues.Add("-1", callaza_i_sErrMsg);
 
-                // The key is searched with psk_Index, yet the key passed is "-1".
+                // The "-1" entry is selected by its value.
                 CALLAZA_p_Items["CALLAZA_CBPL"].CALLAZA_p_SboComboBox.Select("-1", BoSearchKey.psk_ByValue);
 
                 
